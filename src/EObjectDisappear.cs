@@ -1,0 +1,8 @@
+/// <summary>
+/// default(EObjectDisappear) is Immediate; ShowEnd is 1.
+/// </summary>
+public enum EObjectDisappear : byte
+{
+	Immediate,
+	ShowEnd
+}

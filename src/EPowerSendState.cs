@@ -1,0 +1,8 @@
+/// <summary>
+/// NotSend is 0, the default for an unset byte field.
+/// </summary>
+public enum EPowerSendState : byte
+{
+	NotSend,
+	SendEnd
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// AutoSelect is 0, so it is the default mode.
+/// </summary>
+public enum ESelectSlotMod
+{
+	AutoSelect,
+	Resident
+}

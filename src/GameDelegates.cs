@@ -1,0 +1,5 @@
+public delegate void EndEvent(UnityEngine.Object obj);
+
+public delegate void TDebugEvent(object value);
+
+public delegate void UIAfterClosed();

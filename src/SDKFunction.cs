@@ -1,0 +1,6 @@
+using Newtonsoft.Json;
+using UnityEngine;
+
+public class SDKFunction : Singleton<SDKFunction>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component. It carries only what MonoBehaviourEx provides.
+/// </summary>
+public class TerrainMaterial : MonoBehaviourEx {
+
+}
