@@ -1,10 +1,8 @@
 public enum ESect : byte
 {
 
-	/// <summary>
-	/// Values start at 1, so default(ESect) is an unnamed 0; Max is 7.
-	/// </summary>
-	ShingTianMen = 1,
+	None,
+	ShingTianMen,
 	FengYunGu,
 	WuJiYiGung,
 	DuLungJiau,

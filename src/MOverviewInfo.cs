@@ -2,20 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 /// <summary>
-/// Values match m_ShowSequence and the sect field of the hero data, so they must stay in sync with
-/// both.
-/// </summary>
-public enum ESect : byte
-{
-    None,
-    ShingTianMen,//逍遙派 56
-    FengYunGu, //風雲谷 57
-    WuJiYiGung, //無極一宮 58
-    DuLungJiau, //獨龍教 66
-    ShiuanJianMen, //玄劍派 65
-    Other,//門派外 64
-}
-/// <summary>
 /// 角色一覽數值與方法設定
 /// </summary>
 public class MOverviewInfo : MonoBehaviour

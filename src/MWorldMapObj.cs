@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum EWorldMapObjType : byte
-{
-	Town = 0,
-	TemplateArea,
-	ExploitsSpot,
-}
 
 public class MWorldMapObj : MonoBehaviour {
 

@@ -201,18 +201,6 @@ public enum CurveAutoTangentModes
 
 public delegate void CollisionEventCallback(UnityEngine.GameObject sender);
 
-/// <summary>
-/// None = 0 is what an unset EWeapon field holds.
-/// </summary>
-public enum EWeapon : byte
-{
-    None = 0,
-    Melee = 1,        //近战
-    ShortRanged = 2,  //短兵
-    LongRanged = 3,   //长器
-    Thrown = 4,       //暗器
-    Magic = 5,        //妙法	
-}
 
 /// <summary>
 /// TempNone = 10 leaves 3 to 9 unnamed; AtkAndSkill is 2.

@@ -1245,14 +1245,3 @@ public class UIActivity : UIController
 
 }
 
-/*
- * 活動子類型資料
- */
-public struct SActivityMAterial
-{
-	public ushort m_Page;
-	public ushort m_StrID;
-	public byte m_ActivityID;
-
-	public byte m_ActivityTimes;
-}

@@ -2,25 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// UIMyRoles的Type
-/// </summary>
-public enum EMyRolesState
-{
-    /// <summary>
-    /// UIMyRoles-我的武將介面
-    /// </summary>
-    MyRoles,
-    /// <summary>
-    /// UIMyRoles-鍛造武將介面
-    /// </summary>
-    Blacksmith,
-    /// <summary>
-    /// UIMyRoles-開寶石武將介面
-    /// </summary>
-    Gem
-
-}
 
 /// <summary>
 /// Hero list shared by three modes (roster, forging, gems). It reuses a small pool of scroll items
