@@ -1323,7 +1323,7 @@ public class AIController : MonoBehaviourEx
         // 找到最近的敌人,如果找不到也没关系要继续走到目标地点
         // 只有再距离足够小的时候才会执行下面的技能
         // 选择最近的敌人
-        HashSet<uint> enemyIds = Singleton<Stage>.Inst.GetRoleIdByForceId(self.force);
+        HashSet<uint> enemyIds = Singleton<Stage>.Inst.GetRoleIdByForceId(self.force, true);
         if (enemyIds == null)
         {
             return false;

@@ -6,6 +6,16 @@ using LuaInterface;
 /// </summary>
 public class ArenaRewardData : LuaNameData
 {
+	// One row of the PVP reward table: ranks RankOn to RankDown of mode ArenaMode get these
+	// counts.
+	public ushort ID;
+	public byte ArenaMode;
+	public ushort RankOn;
+	public ushort RankDown;
+	public uint SilverCount;
+	public uint CashCount;
+	public uint ArenaCoinCount;
+
 	private SArenaReward _pInstance = new SArenaReward();
 	public new void Init()
 	{

@@ -264,6 +264,10 @@ public class BaseRoleController : MonoBehaviourEx
 	{
 	}
 
+	public virtual void MoveToPosition(Vector3 targetPosition, bool findPath, EMoveSender moveSender, Vector3[] iPaths = null)
+	{
+	}
+
 	//切换造型
 	public void ChangeRoleLook(ushort iDataIndex, byte iRank, EGender iGender)
 	{

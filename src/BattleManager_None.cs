@@ -1,4 +1,3 @@
-using GameStructForPacket;
 
 public class BattleManager_None : BattleManager
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameStructForPacket;
 
 public class BattleManager_ServerVerify : BattleManager
 {

@@ -8,6 +8,10 @@ using System.Net.Sockets;
 
 public class Command
 {
+    //主協定
+    public const byte IAP = 2;
+    public const byte Guild = 21;
+
     public byte mainKind;
     public byte subKind;
     public Packet packet = new Packet();
@@ -27,6 +31,12 @@ public class Command
 public class ClientSocket : MonoSingleton<ClientSocket>
 {
     #region Define
+
+    //主協定
+    public static class OpcodeIA
+    {
+        public const byte _TAG_TRANSPORT = 18;
+    }
 
     private const int MAX_COMMANDS = 1024;                  //Command緩衝數量
     //Header: 2 + Length: 2 + MainKind: 1 + SubKind: 1 (6 Bytes)
@@ -138,7 +148,7 @@ public class ClientSocket : MonoSingleton<ClientSocket>
                 if (BattleManager.ReSendLeaveStage())
                     break;
 
-                if (BattleManager.Inst.m_PhaseState == BattleManager.EPhaseState.StateInitOK &&
+                if (BattleManager.Inst.m_PhaseState == EPhaseState.StateInitOK &&
                     Singleton<Stage>.Inst.m_IsTownSize == EStaticScene.City)
                     Singleton<Role>.Inst.SendToEnterCity(Singleton<Stage>.Inst.zoneId);
                 break;
@@ -568,6 +578,22 @@ public class ClientSocket : MonoSingleton<ClientSocket>
     public static void Send(byte mainKind, byte subKind, Packet packet, bool waitForResponse = true, bool bSave = true)
     {
         MonoSingleton<ClientSocket>.Inst.SendPacket(mainKind, subKind, packet, waitForResponse, bSave);
+    }
+
+    //封包一律以 XOR 加密送出 (isEncrypt, encode 不改變封包), showLoading 與 camp 即 waitForResponse
+    public static void Send(byte mainKind, byte subKind, bool isEncrypt, bool showLoading, bool bSave = true)
+    {
+        Send(mainKind, subKind, showLoading, bSave);
+    }
+
+    public static void Send(byte mainKind, byte subKind, Packet packet, bool isEncrypt, bool showLoading, bool bSave = true)
+    {
+        Send(mainKind, subKind, packet, showLoading, bSave);
+    }
+
+    public static void Send(byte mainKind, byte subKind, bool camp, bool encode, Packet packet = null)
+    {
+        MonoSingleton<ClientSocket>.Inst.SendPacket(mainKind, subKind, packet, camp, true);
     }
 
     /// <summary>

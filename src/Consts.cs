@@ -277,6 +277,10 @@ public class Consts
     /// 125 bytes hold 1000 one-bit flags.
     /// </summary>
     public const byte Achievement_Flag_MaxByte = 125;
+    /// <summary>
+    /// AchievementData2.Leve below this (1 to 5) marks an achievement, above it (11 to 15) a title.
+    /// </summary>
+    public const byte AchievementLeve = 10;
 #endregion
 
     public const byte Leaderboard_Winner_Max = 3;

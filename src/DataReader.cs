@@ -1184,7 +1184,7 @@ public class DataReader
         WorldData wd;
         wd.ID                 = br.ReadUInt16();
         wd.AreaName           = br.ReadUInt32();
-        wd.Type               = br.ReadByte();
+        wd.Type               = (EWorldAreaType)br.ReadByte();
         wd.AreaPreface        = br.ReadByte();
         wd.Coord_X            = br.ReadUInt16();
         wd.Coord_Y            = br.ReadUInt16();

@@ -4,5 +4,8 @@
 public enum EObjectDisappear : byte
 {
 	Immediate,
-	ShowEnd
+	ShowEnd,
+	None = Immediate,
+	Die = ShowEnd,
+	EObjectDisappear_DontShowDeadAnimation = Immediate
 }

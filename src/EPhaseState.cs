@@ -8,5 +8,8 @@ public enum EPhaseState
 	PlayAnimation,
 	Ready,
 	Running,
-	DelayEnd
+	DelayEnd,
+	Null = None,
+	NULL = None,
+	StateInitOK = Ready
 }

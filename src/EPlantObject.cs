@@ -12,5 +12,6 @@ public enum EPlantObject : byte
 	Goal,
 	NpcLock,
 	Guide,
-	EnemyPoint
+	EnemyPoint,
+	SceneFlash
 }

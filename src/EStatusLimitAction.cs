@@ -6,5 +6,6 @@ public enum EStatusLimitAction
 	None,
 	Taunt,
 	Crazy,
-	Imprison
+	Imprison,
+	Charge = Crazy
 }

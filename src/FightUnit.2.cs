@@ -600,10 +600,10 @@ public class FightUnit
     #region Move
     //设置角色的状态，并通知显示层
     //iDuration为0表示一直保持
-    public void SetRoleState(ERoleState iNewState, float iDuration = 0f, ERoleState iNextState = ERoleState.None, bool bForce = false)
+    public void SetRoleState(ERoleState iNewState, float iDuration = 0f, ERoleState iNextState = ERoleState.None, bool canOverlay = false)
     {
         // While a state timer is running, only a forced change can replace the state.
-        if (!bForce && ActionStateEndTime > 0 && ActionStateEndTime > Time.time)
+        if (!canOverlay && ActionStateEndTime > 0 && ActionStateEndTime > Time.time)
         {
             return;
         }

@@ -1032,6 +1032,22 @@ public struct WarriorSaveBagData
 {
 	[myatt(6)]
 	public WarriorBagData[] WarriorBagData;
+
+	/// <summary>
+	/// The colour of the equipped weapon; 0 when no weapon is equipped.
+	/// </summary>
+	public EItemColor GetWeaponRank()
+	{
+		ItemData item;
+		for (int i = 0; WarriorBagData != null && i < WarriorBagData.Length; i++)
+		{
+			if (Singleton<Data>.Inst.itemData.TryGetValue((ushort)WarriorBagData[i].Id, out item) && item.kind.IsWeapon())
+			{
+				return item.color;
+			}
+		}
+		return default(EItemColor);
+	}
 }
 
 public struct WashPractice
@@ -1066,7 +1082,7 @@ public struct WorldData
 {
 	public ushort ID;
 	public uint AreaName;
-	public byte Type;
+	public EWorldAreaType Type;
 	public byte AreaPreface;
 	public ushort Coord_X;
 	public ushort Coord_Y;

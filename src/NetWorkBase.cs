@@ -15,6 +15,7 @@ public enum EAttackOrigin : int
     Trigger,      //被动触发 注:2dedb781f8
     Status,        //状态  注:77be24d9c6
     CounterDamage,//反伤 注:f886142897
+    Normal = Active,
 }
 
 /// <summary>
@@ -109,6 +110,38 @@ public enum EAttributeEffect : byte
     PVPDamageReduRateDec,   //减少PVP伤害减免
     ExtraDamageRateDec,
     ExtraDamageReduRateDec,
+
+    // Names FightFormula and FightUnit use for the slots above.
+    Undefined = None,
+    PrimaryBasicAttribute = AllBaseAttrAdd,
+    MaxHPRate = HpRateAdd,
+    MaxHP = HpAdd,
+    ExternalAttack = ExAtkAdd,
+    ExternalAttackRate = ExAtkRateAdd,
+    InternalAttack = InAtkAdd,
+    InternalAttackRate = InAtkRateAdd,
+    HitRate = HitRateAdd,
+    DodgeRate = DodgeRateAdd,
+    Defense = DefAdd,
+    CriticalRate = CritRateAdd,
+    CriticalMultiple = CritMultiAdd,
+    AntiCriticalRate = AntiCritAdd,
+    DamageReductionRate = DamageReduRateAdd,
+    BlockRate = BlockRateAdd,
+    AttackSpeed = NormalAttackSpeedAdd,
+    ExtraDamage = ExtraDamageAdd,
+    ExtraDamageReduction = ExtraDamageReduAdd,
+    ExtraDamageRate = ExtraDamageRateAdd,
+    ExtraDamageReductionRate = ExtraDamageReduRateAdd,
+    // The six slots CalcBattleAttribute copies into BattleAttrs 1..6 (EBattleAttribute order).
+    HealRate = ExSkillHitRateAdd,
+    ReboundRate = InSkillHitRateAdd,
+    ManaDrain = GetMoreExDamage,
+    ManaResistanceRate = GetMoreInDamage,
+    AntiManaDrainRate = GetMoreExtraDamage,
+    ThreatRate = GetMoreAllDamage,
+    // A Special status keeps its EStatusSpecEffect in attributeAdd[0].kind.
+    AttrAbsorb = (byte)EStatusSpecEffect.Absorb,
 }
 
 /// <summary>
@@ -131,6 +164,8 @@ public enum EAdvAttribute : byte
     ExtraDamage,     //额外伤害
     ExtraDamageReduction,//额外伤害减免
     MAX,
+    MaxHp = Health,
+    AttackSpeed = NormalAttackSpeed,
 }
 /// <summary>
 /// MAX = 5 equals the number of base attributes.

@@ -1036,6 +1036,7 @@ public enum EChargePosition : byte
 {
     Forward = 0,
     Backward,
+    Inverse = Forward,
 }
 
 public enum EConnectError : byte
@@ -1052,6 +1053,7 @@ public enum EDistanceTip : int
     TooFar,
     TooClose,
     NoTarget,
+    Normal = InRange,
 }
 
 public enum EFailMailState : byte

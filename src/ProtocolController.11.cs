@@ -1,5 +1,4 @@
 using System;
-using Proto;
 
 public partial class ProtocolController {
     public void Protocol_022_050(Packet packet) {

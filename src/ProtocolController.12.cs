@@ -1,4 +1,3 @@
-using Proto;
 using UnityEngine;
 
 public partial class ProtocolController {

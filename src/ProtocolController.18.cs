@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     /// <summary>

@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     public void Protocol_031_005(Packet packet) {

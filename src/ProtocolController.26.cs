@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     //========[ 後台推播-有新戰報 ]========

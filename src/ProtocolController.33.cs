@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     //////即時戰況資訊

@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     //////取得排名

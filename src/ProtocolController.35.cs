@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     //////回應獲得商店商品

@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     //////請求增援通知

@@ -1,4 +1,3 @@
-using Proto;
 
 public partial class ProtocolController {
     //////世界BOSS整合

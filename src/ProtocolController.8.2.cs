@@ -1,5 +1,4 @@
 using System;
-using Proto;
 using System.Collections.Generic;
 
 public partial class ProtocolController {

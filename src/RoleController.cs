@@ -901,7 +901,7 @@ public class RoleController : BaseRoleController, ICanIndex, ResourceManagement.
 		MoveDirection = direction;
 	}
 
-	public void MoveToPosition(Vector3 targetPosition, bool findPath, EMoveSender moveSender, Vector3[] iPaths = null)
+	public override void MoveToPosition(Vector3 targetPosition, bool findPath, EMoveSender moveSender, Vector3[] iPaths = null)
 	{
 		// The same target is ignored for 1 second after it was set, so repeated clicks don't start
 		// new path searches.

@@ -1,9 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RS = NetProtocol.RS;
-using EGI = NetProtocol.EGI;
-using EPI = NetProtocol.EPI;
-using EMC = NetProtocol.EMC;
 
 public class eMAPMobileData : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using ProtocolBuffer;
 
 /// <summary>
 /// Holds one hero's id, level, experience and star count.

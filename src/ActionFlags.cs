@@ -1,0 +1,4 @@
+public enum ActionFlags : ushort
+{
+	hp = (ushort)EActionFlag.hp,
+}

@@ -1,0 +1,3 @@
+using System.Net.Sockets;
+
+public delegate void AsyncSocketErrorHandler(object sender, SocketError errorCode);

@@ -1,0 +1,1 @@
+public delegate void AsyncSocketReadHandler(object sender, byte[] data, int size);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the data pool tables.
+/// </summary>
+public class CDataPoolTable
+{
+}

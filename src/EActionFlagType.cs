@@ -1,0 +1,4 @@
+public enum EActionFlagType : ushort
+{
+	GuildPraiseCource = (ushort)EActionFlag.GuildPraiseCource,
+}

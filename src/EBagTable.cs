@@ -1,0 +1,7 @@
+/// <summary>
+/// Tabs UIBag opens on.
+/// </summary>
+public enum EBagTable
+{
+	Shard
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Cloth resource ids.
+/// </summary>
+public enum ECLOTH_ID
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// City square requests.
+/// </summary>
+public enum ECity : ushort
+{
+	Enter
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Equipment slot a weapon prefab is made for.
+/// </summary>
+public enum EEquipItem
+{
+}

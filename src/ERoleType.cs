@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of role model.
+/// </summary>
+public enum ERoleType
+{
+	Hero
+}

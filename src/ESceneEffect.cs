@@ -1,0 +1,4 @@
+public enum ESceneEffect
+{
+	UI = 5,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Difficulty of the current puzzle.
+/// </summary>
+public enum EStagePuzzleLevel : byte
+{
+	Normal
+}

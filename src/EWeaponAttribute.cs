@@ -1,0 +1,6 @@
+/// <summary>
+/// Weapon numbers of the weapon model notification.
+/// </summary>
+public enum EWeaponAttribute
+{
+}

@@ -1,0 +1,7 @@
+public static class Force
+{
+	public enum EForce : byte
+	{
+		Attacker = (byte)global::EForce.Attacker,
+	}
+}

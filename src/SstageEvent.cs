@@ -1,0 +1,6 @@
+/// <summary>
+/// Stage event record filled from a Lua table.
+/// </summary>
+public class SstageEvent
+{
+}

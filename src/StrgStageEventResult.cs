@@ -1,0 +1,6 @@
+/// <summary>
+/// Trigger stage event result record.
+/// </summary>
+public class StrgStageEventResult
+{
+}

@@ -1,0 +1,33 @@
+// Stand-in for NGUI's UIEventListener: delegates that the events UICamera sends to its object call.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+
+	public object parameter;
+
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+
+	void OnClick()
+	{
+		if (onClick != null)
+			onClick(gameObject);
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (onPress != null)
+			onPress(gameObject, isPressed);
+	}
+
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null)
+			listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+}

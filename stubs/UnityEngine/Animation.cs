@@ -1,0 +1,206 @@
+// Stand-in for the Unity engine (UnityEngine): legacy Animation and Mecanim's Animator. Nothing
+// moves; they keep their clips, states and parameters, and a clip plays for its length.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Loop = 2,
+		PingPong = 4,
+	}
+
+	public class AnimationClip : Object
+	{
+		[SerializeField]
+		float m_Length;
+
+		public float length
+		{
+			get { return m_Length; }
+		}
+	}
+
+	public class AnimationState
+	{
+		internal AnimationClip m_Clip;
+
+		public bool enabled;
+		public float speed = 1f;
+		public float time;
+
+		public static implicit operator bool(AnimationState state)
+		{
+			return state != null;
+		}
+	}
+
+	public class Animation : Behaviour
+	{
+		// The clips, as a view's JSON lists them: [ { "name": "Show", "m_Length": 0.5 } ].
+		[SerializeField]
+		AnimationClip[] m_Animations = new AnimationClip[0];
+		readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+		string m_Playing;
+		float m_StartedAt;
+
+		public WrapMode wrapMode;
+		public bool playAutomatically = true;
+
+		public AnimationClip GetClip(string name)
+		{
+			foreach (AnimationClip clip in m_Animations)
+				if ((object)clip != null && clip.name == name)
+					return clip;
+			return null;
+		}
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState state;
+				if (!m_States.TryGetValue(name, out state))
+				{
+					AnimationClip clip = GetClip(name);
+					if ((object)clip == null)
+						return null;
+					state = new AnimationState();
+					state.m_Clip = clip;
+					m_States[name] = state;
+				}
+				return state;
+			}
+		}
+
+		public bool Play()
+		{
+			return m_Animations.Length > 0 && (object)m_Animations[0] != null && Play(m_Animations[0].name);
+		}
+
+		public bool Play(string animation)
+		{
+			AnimationState state = this[animation];
+			if (state == null)
+				return false;
+			state.enabled = true;
+			state.time = 0f;
+			m_Playing = animation;
+			m_StartedAt = Time.time;
+			return true;
+		}
+
+		public bool IsPlaying(string name)
+		{
+			if (m_Playing != name || !enabled)
+				return false;
+			AnimationState state = this[name];
+			return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || (Time.time - m_StartedAt) * state.speed < state.m_Clip.length;
+		}
+
+		public void Stop()
+		{
+			m_Playing = null;
+			foreach (AnimationState state in m_States.Values)
+			{
+				state.enabled = false;
+				state.time = 0f;
+			}
+		}
+
+		public void Rewind()
+		{
+			m_StartedAt = Time.time;
+			foreach (AnimationState state in m_States.Values)
+				state.time = 0f;
+		}
+
+		public void Sample()
+		{
+		}
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal int m_NameHash;
+
+		public bool IsName(string name)
+		{
+			return m_NameHash != 0 && m_NameHash == Animator.StringToHash(name);
+		}
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
+		readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
+		// The state the animator is in; CrossFade names it. A view's JSON can give the first one.
+		[SerializeField]
+		string m_State;
+		int m_StateHash;
+
+		public float speed = 1f;
+		public bool applyRootMotion = true;
+		public RuntimeAnimatorController runtimeAnimatorController;
+
+		// The CRC-32 of the name, as Unity hashes state and parameter names.
+		public static int StringToHash(string name)
+		{
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name))
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++)
+					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+			return (int)~crc;
+		}
+
+		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+		public void SetFloat(int id, float value) { m_Floats[id] = value; }
+		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+		public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+		public void SetBool(int id, bool value) { m_Bools[id] = value; }
+		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+		public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
+		// A trigger is a bool that stays set until reset (no state machine consumes it here).
+		public void SetTrigger(string name) { SetBool(name, true); }
+		public void SetTrigger(int id) { SetBool(id, true); }
+		public void ResetTrigger(string name) { SetBool(name, false); }
+		public void ResetTrigger(int id) { SetBool(id, false); }
+
+		public void CrossFade(string stateName, float transitionDuration)
+		{
+			CrossFade(StringToHash(stateName), transitionDuration);
+		}
+
+		public void CrossFade(int stateNameHash, float transitionDuration)
+		{
+			m_State = null;
+			m_StateHash = stateNameHash;
+		}
+
+		public bool IsInTransition(int layerIndex)
+		{
+			return false;
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			AnimatorStateInfo info = new AnimatorStateInfo();
+			info.m_NameHash = m_State != null ? StringToHash(m_State) : m_StateHash;
+			return info;
+		}
+
+		public void Rebind()
+		{
+			m_Floats.Clear();
+			m_Bools.Clear();
+		}
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for the Unity engine (UnityEngine): colliders, the character controller, the
+// navigation agent and Physics. There is no physics world: rays hit nothing.
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled = true;
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+	}
+
+	public class CharacterController : Collider
+	{
+		public Vector3 center;
+		public float height = 2f;
+		public float radius = 0.5f;
+
+		// Nothing stands in the way and there is no ground.
+		public bool isGrounded { get; private set; }
+
+		public void Move(Vector3 motion)
+		{
+			transform.position = transform.position + motion;
+		}
+	}
+
+	public class NavMeshAgent : Behaviour
+	{
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+}
