@@ -1434,7 +1434,7 @@ public class AIController : MonoBehaviourEx
         InputManualCommand(ECommandType.None);
         UpdateOwner();
 
-        if(self.appearance.m_ModelKind == ERoleType.Hero)//如果是英雄模型
+        if(self.appearance.m_ModelKind == EModelKind.Hero)//如果是英雄模型
         {
             maxChaseDistance = Singleton<Data>.Inst.stageData[Singleton<Stage>.Inst.stageId].m_MaxDistantOfClose;
             if (!self.isPlayerControl && self.force == 1)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json;
-using Pathfinding.Serialization.JsonFx;
 using UnityEngine;
 
 public class AliPayCash : Singleton<AliPayCash>

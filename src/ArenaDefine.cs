@@ -1,4 +1,3 @@
-using Mono.Reflection;
 using System;
 using UnityEngine;
 

@@ -12,33 +12,6 @@ public static class BattleExtension
 	}
 
 	/// <summary>
-	/// A taunted role chases its taunter, a crazy one wanders and an imprisoned one stays put, so
-	/// none of them can be walked by its controller.
-	/// </summary>
-	public static bool CanMove(this BitSingleFlag iLimitAction)
-	{
-		return !iLimitAction[(int)EStatusLimitAction.Taunt] && !iLimitAction[(int)EStatusLimitAction.Crazy] && !iLimitAction[(int)EStatusLimitAction.Imprison];
-	}
-
-	/// <summary>
-	/// The action a status of this effect takes away from the role.
-	/// </summary>
-	public static EStatusLimitAction ToStatusLimitAction(this EStatusSpecEffect iEffect)
-	{
-		switch (iEffect)
-		{
-			case EStatusSpecEffect.Taunt:
-				return EStatusLimitAction.Taunt;
-			case EStatusSpecEffect.Crazy:
-				return EStatusLimitAction.Crazy;
-			case EStatusSpecEffect.Imprison:
-				return EStatusLimitAction.Imprison;
-			default:
-				return EStatusLimitAction.None;
-		}
-	}
-
-	/// <summary>
 	/// The bit a status of this effect sets in FightUnit.m_MustBeCritFlag. A skill's
 	/// MustCriticalBits and a MustCrit status's value name these bits: hits on a target in such a
 	/// state always crit. 0 is no bit.

@@ -122,6 +122,18 @@ public abstract class BattleManager
         m_MaxTeamMemberNum = Mathf.Clamp(iNum, 1, 3);
         CoroutineMgr.StartCoroutineEx(Inst.EnterStageDo(iStageID));
     }
+    /// <summary>
+    /// A stage kind given in place of the team size; its value is used as the size.
+    /// </summary>
+    public enum BattleType : byte
+    {
+    }
+
+    public static void EnterStage(ushort iStageID, ProtocolIndex iLeaveProtocol, EVerifier iVerifier, BattleType iType)
+    {
+        EnterStage(iStageID, iLeaveProtocol, iVerifier, (int)iType);
+    }
+
     public virtual IEnumerator EnterStageDo(ushort iStageID)
     {
         m_PhaseState = EPhaseState.Loading;
@@ -295,7 +307,7 @@ public abstract class BattleManager
         // The count is capped at ArenaMaxMemberNum (9), so the arrays cannot overflow. For
         // example, a count of 12 reads only 9 entries, and the remaining entries stay unread in
         // the packet.
-        ArenaEnemyRoleNum = (byte)System.Math.Min(iPacket.Get<byte>(0), 9);
+        ArenaEnemyRoleNum = (byte)System.Math.Min(iPacket.Get<byte>(0), (byte)9);
 
         switch (EnemyKind)
         {

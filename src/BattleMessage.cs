@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LinqTools;
 
 /// <summary>
 /// Holds the pending battle notices; UIBattleMessage consumes entries by removing them, so the list

@@ -1,7 +1,5 @@
-using Mono.Reflection;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using DataPoolForMsgPacket;
 
@@ -299,7 +297,7 @@ public partial class CArenaController : CUIFormScript
                     break;
                 default:
                     // Unknown result types are only logged; state and delay stay unchanged.
-                    CDebug.Log("Packet Error :: Type Code = " + o.GetData().m_iOccation);
+                    D.Log("Packet Error :: Type Code = " + o.GetData().m_iOccation);
                     break;
             }
         }

@@ -111,6 +111,16 @@ public static class Text
 		return ParseText(Singleton<Data>.Inst.textDictionary[key]);
 	}
 
+	public static string Get(EGameText key)
+	{
+		return Get((uint)key);
+	}
+
+	public static string Get(ETextID key)
+	{
+		return Get((uint)key);
+	}
+
 	/// <summary>
 	/// Replaces %key% or %key=value% tags one at a time, left to right. Each recursive call starts
 	/// searching just after the text that was substituted, so replacement text that itself contains
@@ -451,7 +461,7 @@ public class SDKResult
 		set;
 	}
 }
-public struct LoginRewareData
+public class LoginRewareData
 {
 	public ushort Id;
 

@@ -30,6 +30,7 @@ public class Data : Singleton<Data>
 	/// </summary>
 	public RandomData[] m_RandomData;
 	public Dictionary<ushort, ActionData> m_ActionData;
+	public Dictionary<ushort, AIData> m_AIData;
 	public Dictionary<ushort, StageData> stageData;
 	public Dictionary<ushort, StageLogicData> m_DicStageLogicData;
 	public Dictionary<ushort, StageTriggerData> stageTriggerData;
@@ -183,6 +184,7 @@ public class Data : Singleton<Data>
 			Table("StatusData", b => m_StatusData = ToDictionary(DataReader.ReadStatusDataArray(b), r => r.Id)),
 			Table("RandomData", b => m_RandomData = DataReader.ReadRandomDataArray(b)),
 			Table("ActionData", b => m_ActionData = ToDictionary(DataReader.ReadActionDataArray(b), r => r.m_Id)),
+			Table("AIData", b => m_AIData = ToDictionary(ReadRows(b, ReadAIData), r => r.ID)),
 			Table("StageData", b =>
 			{
 				stageData = ToDictionary(ReadRows<StageData>(b), r => r.m_ID);
@@ -205,7 +207,7 @@ public class Data : Singleton<Data>
 				m_WorldStageCount = 0;
 				foreach (WorldData row in WorldDataDic.Values)
 				{
-					if (row.Type == EWorldAreaType.Stage)
+					if (row.Type == (byte)EWorldStageType.Stage)
 						++m_WorldStageCount;
 				}
 			}),
@@ -312,19 +314,61 @@ public class Data : Singleton<Data>
 	/// </summary>
 	private static T[] ReadRows<T>(byte[] tdata)
 	{
+		return ReadRows(tdata, packet => packet.Get<T>());
+	}
+
+	private static T[] ReadRows<T>(byte[] tdata, Func<Packet, T> readRow)
+	{
 		Packet packet = new Packet();
 		packet.Add(tdata, 0, tdata.Length);
 		int itemCount = packet.Get<int>();
 		T[] rows = new T[itemCount];
 		for (int i = 0; i < itemCount; ++i)
 		{
-			rows[i] = packet.Get<T>();
+			rows[i] = readRow(packet);
 		}
 		if (packet.Length != 0)
 		{
 			throw new Exception("read " + typeof(T).Name + " error");
 		}
 		return rows;
+	}
+
+	/// <summary>
+	/// An AI row's arrays have no fixed size: each is preceded by its element count, a byte.
+	/// </summary>
+	private static AIData ReadAIData(Packet packet)
+	{
+		AIData data = new AIData();
+		data.ID = packet.Get<ushort>();
+		data.Behaviors = new AIBehavior[packet.Get<byte>()];
+		for (int i = 0; i < data.Behaviors.Length; i++)
+		{
+			AIBehavior behavior = new AIBehavior();
+			behavior.CDGroup = packet.Get<byte>();
+			behavior.CDTime = packet.Get<ushort>();
+			behavior.Probability = packet.Get<byte>();
+			behavior.Conds = new AICondition[packet.Get<byte>()];
+			for (int j = 0; j < behavior.Conds.Length; j++)
+			{
+				behavior.Conds[j] = new AICondition();
+				behavior.Conds[j].CondKind = packet.Get<EAIConditionKind>();
+				behavior.Conds[j].Paras = ReadParas(packet);
+			}
+			behavior.Action = new AIAction();
+			behavior.Action.ActionKind = packet.Get<EAIActionKind>();
+			behavior.Action.Paras = ReadParas(packet);
+			data.Behaviors[i] = behavior;
+		}
+		return data;
+	}
+
+	private static ushort[] ReadParas(Packet packet)
+	{
+		ushort[] paras = new ushort[packet.Get<byte>()];
+		for (int i = 0; i < paras.Length; i++)
+			paras[i] = packet.Get<ushort>();
+		return paras;
 	}
 
 	private static List<string> ReadTexts(byte[] tdata)

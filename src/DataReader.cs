@@ -1181,10 +1181,10 @@ public class DataReader
     {
         int l;
         byte[] c;
-        WorldData wd;
+        WorldData wd = new WorldData();
         wd.ID                 = br.ReadUInt16();
         wd.AreaName           = br.ReadUInt32();
-        wd.Type               = (EWorldAreaType)br.ReadByte();
+        wd.Type               = br.ReadByte();
         wd.AreaPreface        = br.ReadByte();
         wd.Coord_X            = br.ReadUInt16();
         wd.Coord_Y            = br.ReadUInt16();

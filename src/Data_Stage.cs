@@ -1,4 +1,4 @@
-public struct StageData
+public class StageData
 {
     public ushort m_ID;
 

@@ -5,5 +5,6 @@ public enum EPowerGetState : byte
 {
 	NotGet,
 	WaitGet,
-	GetEnd
+	GetEnd,
+	Not = NotGet
 }

@@ -4,5 +4,7 @@
 public enum EPowerSendState : byte
 {
 	NotSend,
-	SendEnd
+	SendEnd,
+	Not = NotSend,
+	Should = SendEnd
 }

@@ -6,5 +6,6 @@ public enum EPuzzleLevel : byte
 	Normal,
 	Hard,
 	Hero,
-	Max
+	Max,
+	Common = Normal
 }

@@ -20,5 +20,6 @@ public enum EStage : byte
 	Activity_Master,
 	Activity_Matreial,
 	RealPVP,
-	CreateRole = 255
+	CreateRole = 255,
+	Main = Quest
 }

@@ -1,6 +1,7 @@
 public enum EStageInfoType
 {
 	Puzzle,
+	Story = Puzzle,
 	Activity_AtkCity,
 	Activity_BattleWL,
 	Arena_Lose,

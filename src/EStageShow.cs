@@ -17,5 +17,6 @@ public enum EStageShow : byte
 
 	Finished,
 	CompositeFightEnd,
-	NewHandStageStart
+	NewHandStageStart,
+	None
 }

@@ -85,5 +85,7 @@ public enum EUISell
 	Revive_EActivity_37 = 68,
 	Revive_EActivity_38,
 	Revive_EActivity_39,
-	RefreshExpeditionShop
+	RefreshExpeditionShop,
+	SophisticatedItem = EquipmentSophisticated1,
+	SophisticatedCash = EquipmentSophisticated2,
 }

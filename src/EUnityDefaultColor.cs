@@ -13,5 +13,6 @@ public enum EUnityDefaultColor : byte
 	magenta,
 	red,
 	white,
-	yellow
+	yellow,
+	Cyan = cyan, Red = red, Yellow = yellow
 }

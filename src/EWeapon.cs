@@ -8,5 +8,9 @@ public enum EWeapon : byte
 	PoleWeapon,
 	HeavyWeapon,
 	Fist,
-	MAX
+	MAX,
+	劍 = Sword,
+	軟兵 = PoleWeapon,
+	重兵 = HeavyWeapon,
+	拳腳 = Fist
 }

@@ -1,4 +1,3 @@
-using GameDefine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -1224,7 +1223,7 @@ public class Effect : MonoBehaviourEx
 		list.Clear();
 	}
 
-	public static GameObject[] GetEffectsByOwnerId(uint[] onwerIdAy)
+	public static GameObject[] GetEffectsByOwnerId(params uint[] onwerIdAy)
 	{
 		List<GameObject> list = new List<GameObject>();
 		for (int i = 0; i < Effect.effManager.playingEffects.Count; i++)

@@ -342,7 +342,7 @@ public struct ItemEffectData
 	public ushort refinedID;
 }
 
-public struct LVData
+public class LVData
 {
 	public ushort m_Level;
 	public uint m_RequireExp;
@@ -432,7 +432,7 @@ public struct MaterialData
 	public byte num;
 }
 
-public struct MergeData
+public class MergeData
 {
 	public ushort id;
 	public ushort itemId;
@@ -1078,11 +1078,11 @@ public struct WelfareServerItemData
 	public ushort Item_Count;
 }
 
-public struct WorldData
+public class WorldData
 {
 	public ushort ID;
 	public uint AreaName;
-	public EWorldAreaType Type;
+	public byte Type;
 	public byte AreaPreface;
 	public ushort Coord_X;
 	public ushort Coord_Y;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RO;
 
 // 角色提煉
 public class MAlchemyInfo : MonoBehaviour

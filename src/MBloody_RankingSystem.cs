@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BloodyOctagonSetting;
+using static BloodyOctagonSetting;
 
 public class MBloody_RankingSystem : MonoBehaviour
 {

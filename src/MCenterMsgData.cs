@@ -1,6 +1,4 @@
 using UnityEngine;
-using DataTable;
-using Logic;
 
 
 // 中间弹窗ui

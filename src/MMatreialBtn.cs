@@ -1,6 +1,5 @@
 #region
 
-using MobileCustomControl;
 using UnityEngine;
 
 #endregion

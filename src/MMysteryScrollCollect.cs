@@ -1,5 +1,4 @@
 using UnityEngine;
-using HLib;
 
 /// <summary>
 /// Holds references to the collect icon and to the collect and effect labels.

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Soul;
 using System;
 
-using struct_warrior;
 
 public class Mall : Singleton<Mall>
 {

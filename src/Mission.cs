@@ -1,5 +1,3 @@
-using QuavaNix;
-using StartContent;
 using Mathf = UnityEngine.Mathf;
 
 public class Mission : Singleton<Mission>

@@ -529,11 +529,6 @@ public class ModelController : MonoBehaviourEx
 		}
 	}
 
-	private void InterludeEndByParms (object[] iParms)
-	{
-		InterludeEndMethod ((EInterlude)iParms [0], (Vector3)iParms [1]);
-	}
-
 	private void InterludeEnd (TweenEvent iEvent)
 	{
 		// The parms are expected as {EInterlude, Vector3}, the same layout InterludeStart builds.

@@ -32,6 +32,8 @@ public enum EDamageType : byte
     Direct,         //直接结果、直接伤害 注:88bfa738fc
     NowHpRate,		//当前生命值百分比
     MAX,
+    外功 = External,
+    內功 = Internal,
 }
 /// <summary>
 /// Every Dec member is its Add member plus 100, e.g. DefAdd is 15 and DefDec is 115, up to

@@ -251,6 +251,9 @@ public enum EGender : byte
     Girl,
     Boy,
     Max,
+    Woman = Girl,
+    女 = Girl,
+    男 = Boy,
 }
 
 /// <summary>
@@ -486,7 +489,11 @@ public enum EGashaponKind : byte
     VipBox,
     HeroBox,
     TaelBox,
-    Max
+    Max,
+    Zodiac = VipBox,
+    Element = HeroBox,
+    Covenant = TaelBox,
+    Total = Max
 }
 
 /// <summary>
@@ -661,7 +668,8 @@ public enum EMissionType : byte
 
 public enum EMissionType_ActivityAppoint : byte
 {
-    Steel = 6  //合炼 注:990d559770
+    Steel = 6,  //合炼 注:990d559770
+    Worldboss,
 }
 
 public enum EMissionType_Spend : byte
@@ -719,6 +727,56 @@ public enum EFunctionColumns : byte
     Reserved4,                        // 预留 注:9ce837763b
     Reserved5,                        // 预留 注:d807ccfb2b
     Reserved6,                        // 预留 注:21a6adcc6a
+    // The function-column buttons' names for the entries above (same buttons)
+    Mission = Task,
+    Society = SecretSociety,
+    ActivitySystem = Answers,
+    Backpack = 31,
+    MysteryScroll,
+    Generals,
+    Ranking,
+    Tutorial,
+    Puzzle,
+    City,
+    MyGenerals,
+    ToUp,
+    DepartmentStore,
+    Welfare,
+    Gashapon,
+    Shop,
+    Formation,
+    PET,
+    WISH,
+    Spread,
+    PVP,
+    DailyLogIn,
+    // UIMain's feature buttons
+    Magazine,
+    Exam,
+    Vipstore,
+    UIMap,
+    Minister,
+    FamousStores,
+    ElPsyCongroo,
+    Lovemetal,
+    Lottery,
+    Deposit,
+    UIWelfare_Surprise,
+    Gashapon1,
+    Arena,
+    Transcript,
+    UIEquipment,
+    OnSale,
+    Sale,
+    UITenshaDan,
+    UISpread,
+    GuildStartTime,
+    DailyLoginAward,
+    // Other names under which UIMain.m_FeaturesBtn is read for those buttons
+    TenShaDan = UITenshaDan,
+    Function_TenShaDan = UITenshaDan,
+    World = UITenshaDan,
+    分享 = UISpread,
 }
 
 public enum EFiveElement : byte
@@ -751,7 +809,8 @@ public enum EGuildChildUIType : byte
     Party,   //Member 注:4b2821aa36
     War,
     Store,
-    GuildList
+    GuildList,
+    None
 };
 
 public enum EFriendTab : byte
@@ -761,6 +820,7 @@ public enum EFriendTab : byte
     Apply,
     Black,
     SearchResult,
+    Non,
 };
 
 public enum EFriendOrFoePlayerType : int
@@ -982,6 +1042,7 @@ public enum EActivityType : byte
     TimePvP,
     TimePvP2,
     Max,
+    EActivity_Num = Max,
 }
 
 public enum EBundleDLType : byte
@@ -1069,6 +1130,9 @@ public enum EFeature : byte
     Attack,
     Support,
     MAX,
+    防 = Defend,
+    攻 = Attack,
+    輔 = Support,
 }
 
 public enum EFightResult : int
@@ -1251,6 +1315,7 @@ public enum EInTeamState : int
     Waiting = 0,
     Fighting,
     Dead,
+    UnFight = Waiting,
 }
 
 /// <summary>
@@ -1320,6 +1385,9 @@ public enum EInterFaceKind : byte
     UISale,
     UILoginAward,
     UIGuildChallengeSchedule,
+    Multiplayer = City,
+    Activity,
+    商店英雄 = DirectPurchaseWarriorFeatures,
 }
 
 public enum EKILLALL : int
@@ -1449,6 +1517,7 @@ public enum EModelKind : int
 {
     Hero = 0,
     Npc,
+    Player = Hero,
 }
 
 public enum EModelMotionKind : int

@@ -181,7 +181,8 @@ public enum EBtnCDType : int
     Start,
     Running,
     StopPartical,
-    FriendExsit
+    FriendExsit,
+    OK = Start,     // the cooldown overlay is empty: the skill can be used
 }
 
 #endregion

@@ -18,7 +18,7 @@ public static class NumericalVerify
 	{
 		HitVerify hit = iDead.m_LastBeSkillHit;
 		hit.BeAttacker.HP = iOriHP;
-		m_KillHits.Add(hit);
+		Record(hit);
 	}
 
 	public static void RecordStatusHit(FightUnit iDead, uint iOriHP, Status iStatus)
@@ -40,7 +40,7 @@ public static class NumericalVerify
 		hit.BeAttacker = new UnitVerify(iDead);
 		hit.BeAttacker.HP = iOriHP;
 		hit.RealDamage = iOriHP;
-		m_KillHits.Add(hit);
+		Record(hit);
 	}
 
 	/// <summary>
@@ -57,7 +57,21 @@ public static class NumericalVerify
 		hit.BeAttacker = new UnitVerify(iDead);
 		hit.OriDamage = (uint)System.Math.Abs(iHitValue);
 		hit.RealDamage = (uint)System.Math.Abs(iCounterValue);
-		m_KillHits.Add(hit);
+		Record(hit);
+	}
+
+	private static void Record(HitVerify iHit)
+	{
+		// Every record has the same size in the packet, so a unit not known is sent empty.
+		if (iHit.Attacker.Statuses == null)
+		{
+			iHit.Attacker.Statuses = new StatusVerify[40];
+		}
+		if (iHit.BeAttacker.Statuses == null)
+		{
+			iHit.BeAttacker.Statuses = new StatusVerify[40];
+		}
+		m_KillHits.Add(iHit);
 	}
 
 	private static byte VerifyID(FightUnit iUnit)

@@ -661,9 +661,9 @@ public partial class ProtocolController
         byte schedulType = iPacket.Get<byte>(0);
         byte rightChairIndex = iPacket.Get<byte>(0);
         byte leftChairIndex = iPacket.Get<byte>(0);
-        GuildChallengeGuildData tempGuildData = null;
-        GuildChallengePlayerData rightPlayerData = null;
-        GuildChallengePlayerData leftPlayerData = null;
+        GuildChallengeGuildData tempGuildData = default(GuildChallengeGuildData);
+        GuildChallengePlayerData rightPlayerData = default(GuildChallengePlayerData);
+        GuildChallengePlayerData leftPlayerData = default(GuildChallengePlayerData);
 
         switch (returnType)
         {

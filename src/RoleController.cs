@@ -943,6 +943,13 @@ public class RoleController : BaseRoleController, ICanIndex, ResourceManagement.
 				RoleAction_OtherMove.Inst.AskToDo(this, ref iActionParas, ProtocolIndex.WarriorMove);
 				return;
 			}
+
+			// The player's own role walks at once; the action tells the battle or the server.
+			if (isPlayerControl)
+			{
+				ActionParas iPlayerParas = new ActionParas(targetPosition, 0, null);
+				RoleAction_PlayerMove.Inst.AskToDo(this, ref iPlayerParas, ProtocolIndex.WarriorMove);
+			}
 		}
 
 		this.moveSender = moveSender;
@@ -982,7 +989,7 @@ public class RoleController : BaseRoleController, ICanIndex, ResourceManagement.
 		}
 	}
 
-	public void TeleportToPosition(Vector3 targetPosition, EObjectTeleport kind)
+	public void TeleportToPosition(Vector3 targetPosition, EObjectTeleport kind = EObjectTeleport.None)
 	{
 		if (UIDebug.battleLog)
 		{

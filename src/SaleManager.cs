@@ -3,6 +3,25 @@ using System;
 
 public class SaleManager : Singleton<SaleManager>
 {
+    /// <summary>活動種類 (m_SaleState 的值); Consts.Sale_* 以此值 - 1 為索引</summary>
+    public static class eSale
+    {
+        public const byte None = 0;
+        public const byte Rookie = 1;
+        public const byte Normal = 2;
+        public const byte GnC = 3;
+        public const byte SuperDiscount = 4;
+    }
+
+    /// <summary>m_PurchaseState 的值</summary>
+    public enum eOpenLuckyBag
+    {
+        No,
+        Can_Not,
+        Can,
+        Completed,
+    }
+
     /// <summary>當前活動狀態</summary>
     public byte m_SaleState;
     

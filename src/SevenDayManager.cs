@@ -9,6 +9,15 @@ using UnityEngine;
 
 public class SevenDayManager : Singleton<SevenDayManager>
 {
+    /// <summary>m_PurchaseState 的值: 1 未達成, 2 已達成可領, 3 今日已領</summary>
+    public enum eSevenDay
+    {
+        No,
+        Can_Not,
+        Can,
+        Completed,
+    }
+
     // 當前天數
     public byte m_CurrentDay;
     // 總天數

@@ -5,8 +5,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CaldeRex.Rendering;
-using MyLinq;
 
 public class Society : Singleton<Society>
 {

@@ -726,7 +726,7 @@ public class UIBattle : UIController
         return base.OnCloseUI(paramList);
     }
 
-    public void UpdateUI(bool inUpdate)
+    public void UpdateUI(bool inUpdate = false)
     {
         UpdateGeneralRoleHP(inUpdate);
         UpdateAutoBattle(inUpdate);

@@ -90,7 +90,7 @@ public class UIExpedition : UIController {
         // The expedition view is shown only when a difficulty is set and no reset is pending. A
         // pending reset (m_PushReset) forces the difficulty select even when a difficulty already
         // exists.
-        if (Singleton<MExpedition_Manager>.Inst.m_Schedule.Difficultylndex != EExpedition_Difficult.Non && !Singleton<MExpedition_Manager>.Inst.m_PushReset)
+        if (Singleton<MExpedition_Manager>.Inst.m_Schedule.Difficultylndex != MExpedition_Manager.EDifficultylndex.None && !Singleton<MExpedition_Manager>.Inst.m_PushReset)
 		{
 			//點選難度不為零時
 			this.SetData();								// data
@@ -179,7 +179,7 @@ public class UIExpedition : UIController {
                 m_Button_Reset.SetActive(true);
                 Extension.SetActive(m_SurpluCont, true);
             }
-            else if (m_Select.activeSelf && Singleton<MExpedition_Manager>.Inst.m_Schedule.Difficultylndex != EExpedition_Difficult.Non)
+            else if (m_Select.activeSelf && Singleton<MExpedition_Manager>.Inst.m_Schedule.Difficultylndex != MExpedition_Manager.EDifficultylndex.None)
             {
                 //難度選擇中時 (關鍵字 UpDataManager)
                 SetData();
@@ -219,12 +219,12 @@ public class UIExpedition : UIController {
         else if (iObj == m_Button_Easy)
         {
             //選擇簡易難度
-            Singleton<MExpedition_Manager>.Inst.SendClientSocket(CommandID.CLIENT_SEARCH_EXPLORATION, (byte)ExplorationOperateENUM.RAID, (int)EExpedition_Difficult.Easy);
+            Singleton<MExpedition_Manager>.Inst.SendClientSocket(CommandID.CLIENT_SEARCH_EXPLORATION, (byte)ExplorationOperateENUM.RAID, (int)MExpedition_Manager.EDifficultylndex.Easy);
         }
         else if (iObj == m_Button_Difficult)
         {
             //選擇困難難度
-            Singleton<MExpedition_Manager>.Inst.SendClientSocket(CommandID.CLIENT_SEARCH_EXPLORATION, (byte)ExplorationOperateENUM.RAID, (int)EExpedition_Difficult.Difficult);
+            Singleton<MExpedition_Manager>.Inst.SendClientSocket(CommandID.CLIENT_SEARCH_EXPLORATION, (byte)ExplorationOperateENUM.RAID, (int)MExpedition_Manager.EDifficultylndex.Difficult);
         }
 	}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Extension;
 
 public class UIFrame : UIController
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Extension;
 
 /// <summary>
 /// 這個物件統一處理圖像的Prefab
@@ -20,6 +19,9 @@ public class UIHeroFrame : MonoBehaviour
 	private const int LV_BG_TWODIGITS_WIDTH = 29;
 	private const int LV_BG_THREEDIGITS_WIDTH = 37;
 	private const int LV_MAX = 999;
+
+	/// <summary>Sticker icon ids for SetStickersIcon (sprite ICON_001, ICON_002).</summary>
+	public enum StickersQualityIcon : ushort { CanInvited = 1, CanUpgradeStar = 2 }
 
 	#endregion Const
 

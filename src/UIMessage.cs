@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Logic;
-using DataTable;
 
 
 public class UIMessage : UIController
@@ -48,6 +46,8 @@ public class UIMessage : UIController
         Achievement_Other = 4,
         Mission_Self = 5,
         Mission_Other = 6,
+        Mine,
+        Other,
     }
     public class TopMsgData
     {

@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleDataContainer;
 
-using TELRINIA;
-using TELRINIA.UI;
 
 
 

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using DataTable;
-using Logic;
 using LitJson;
 
 /// <summary>

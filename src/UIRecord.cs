@@ -20,6 +20,7 @@ public class UIRecord : UIController
     public enum RecordState
     {
         OutsideUI = 0,
+        Scroll = OutsideUI,     // the scroll list, where a chapter reply opens its scroll
         InsideUI,
         FullScreen,
         Sharing,

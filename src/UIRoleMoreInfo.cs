@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Txt=Settings.Text;
-using IL.MsgLogin;
 using Settings;
 /// <summary>
 /// Hero detail screen with sub-pages picked by m_State. m_State returns to ERoleMoreInfo.Zero

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyAccess.Debug;
 
 /// <summary>
 /// Guild screen controller. One child view is shown at a time, picked by EGuildChildUIType, and tab

@@ -1481,7 +1481,7 @@ public class UIStageInfo : UIController
         m_Btn_Next.SetActive(true);
         int puzzleID_End = Singleton<Role>.Inst.m_CurPuzzleID % 1000 / 10;
 
-        if (Singleton<Role>.Inst.m_CurPuzzleLevel == EStagePuzzleLevel.Normal)
+        if (Singleton<Role>.Inst.m_CurPuzzleLevel == EPuzzleLevel.Normal)
         {
             if (puzzleID_End == 1)
                 m_Btn_Pre.SetActive(false);
@@ -1524,7 +1524,7 @@ public class UIStageInfo : UIController
     {
         int puzzleID = Singleton<Role>.Inst.m_CurPuzzleID;
 
-        if (Singleton<Role>.Inst.m_CurPuzzleLevel == EStagePuzzleLevel.Normal)
+        if (Singleton<Role>.Inst.m_CurPuzzleLevel == EPuzzleLevel.Normal)
         {
             puzzleID = iIsNext ? (puzzleID + 10) : (puzzleID - 10);
         }

@@ -1,6 +1,10 @@
 using System;
-using System.Collections.Generic;
 
+/// <summary>VIP 商品的已購次數, 以 MallData.limitDayBuyFlag - 1 為索引</summary>
 public class VipBuyRecords
 {
+	public const int COUNT = 100;
+
+	[myatt(COUNT)]
+	public byte[] items = new byte[COUNT];
 }

@@ -1253,7 +1253,7 @@ public class Warrior : Singleton<Warrior>
     private Color GetGemColor(ushort iItemId)
     {
         Color gemColor = Color.black;
-        ItemData item = null;
+        ItemData item;
         Singleton<Data>.Inst.itemData.TryGetValue(iItemId, out item);
         // Looks the item up with no existence check, so an unknown ID fails at the effects access.
         EGemType gemID = (EGemType)item.effects[0].kind;

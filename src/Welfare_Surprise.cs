@@ -408,8 +408,8 @@ public class Welfare_Surprise : Singleton<Welfare_Surprise> {
 	{
 		if (Singleton<SevenDayManager>.Inst.IsProcessing() == true)
 		{
-			int purchase = Singleton<SevenDayManager>.Inst.GetCurrentPurchase();
-            int target = Singleton<SevenDayManager>.Inst.m_TodayPurchaseGoal;
+			uint purchase = Singleton<SevenDayManager>.Inst.GetCurrentPurchase();
+            uint target = Singleton<SevenDayManager>.Inst.m_TodayPurchaseGoal;
             if (purchase >= target)
             {
 				if (Function.GetFlag(Singleton<Role>.Inst.m_RDBFlagS.m_FlagsByteArray, 2422) == false)

@@ -67,9 +67,9 @@ public class WorldMap :Singleton<WorldMap>
 		D.LogWarning("InitWorldDataList.");
 
 		List<WorldData> _WorldDataList = new List<WorldData>(Data.Inst.WorldDataDic.Values);
-		StageList = new List<WorldData>(_WorldDataList.FindAll(x => x.Type == EWorldAreaType.Stage));
-		WorldBossWeekdayData = _WorldDataList.Find(x => x.Type == EWorldAreaType.WorldBoss_Weekday);
-		WorldBossWeekendData = _WorldDataList.Find(x => x.Type == EWorldAreaType.WorldBoss_Weekend);
+		StageList = new List<WorldData>(_WorldDataList.FindAll(x => x.Type == (byte)EWorldStageType.Stage));
+		WorldBossWeekdayData = _WorldDataList.Find(x => x.Type == (byte)EWorldStageType.WorldBossWeekday);
+		WorldBossWeekendData = _WorldDataList.Find(x => x.Type == (byte)EWorldStageType.WorldBossWeekend);
 	}
 	#endregion
 

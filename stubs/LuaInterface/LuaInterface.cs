@@ -1,18 +1,10 @@
 // Stands in for LuaInterface (the Lua state and tables of Unity's Lua bindings): handed on to NLua,
 // whose native Lua ships for x64 and Arm.
-using System;
-using System.Collections;
-
 namespace LuaInterface
 {
-	public class LuaState : IDisposable
+	public class Lua
 	{
 		private readonly NLua.Lua m_Lua = new NLua.Lua();
-
-		public object[] DoFile(string fileName)
-		{
-			return m_Lua.DoFile(fileName);
-		}
 
 		public object[] DoString(string chunk)
 		{
@@ -25,11 +17,6 @@ namespace LuaInterface
 		public LuaTable GetTable(string fullPath)
 		{
 			return LuaTable.Wrap(m_Lua[fullPath]) as LuaTable;
-		}
-
-		public void Dispose()
-		{
-			m_Lua.Dispose();
 		}
 	}
 
@@ -45,14 +32,9 @@ namespace LuaInterface
 		/// <summary>
 		/// A field's value; a table comes back as a LuaTable, a Lua number as a long or a double.
 		/// </summary>
-		public object this[object field]
+		public object this[string field]
 		{
 			get { return Wrap(m_Table[field]); }
-		}
-
-		public ICollection Keys
-		{
-			get { return m_Table.Keys; }
 		}
 
 		internal static object Wrap(object value)

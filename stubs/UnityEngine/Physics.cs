@@ -5,6 +5,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
+		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider
@@ -38,6 +39,11 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			return false;
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
+		{
+			return new RaycastHit[0];
 		}
 
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)

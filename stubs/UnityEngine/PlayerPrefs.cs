@@ -8,31 +8,34 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, int> s_Ints;
+		// A key holds one value: an int or a string.
+		sealed class Store
+		{
+			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+		}
+
+		static Store s_Store;
 
 		static string FilePath
 		{
 			get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
 		}
 
-		static Dictionary<string, int> Ints
+		static Store Prefs
 		{
 			get
 			{
-				if (s_Ints == null)
-				{
-					s_Ints = new Dictionary<string, int>();
-					if (File.Exists(FilePath))
-						s_Ints = JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath)) ?? s_Ints;
-				}
-				return s_Ints;
+				if (s_Store == null)
+					s_Store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) ?? new Store() : new Store();
+				return s_Store;
 			}
 		}
 
 		// Reads the file again (after persistentDataPath changed).
 		internal static void Reload()
 		{
-			s_Ints = null;
+			s_Store = null;
 		}
 
 		public static int GetInt(string key)
@@ -43,35 +46,50 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue)
 		{
 			int value;
-			return Ints.TryGetValue(key, out value) ? value : defaultValue;
+			return Prefs.Ints.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
 		{
-			Ints[key] = value;
+			Prefs.Strings.Remove(key);
+			Prefs.Ints[key] = value;
+			Save();
+		}
+
+		public static string GetString(string key)
+		{
+			string value;
+			return Prefs.Strings.TryGetValue(key, out value) ? value : "";
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Prefs.Ints.Remove(key);
+			Prefs.Strings[key] = value;
 			Save();
 		}
 
 		public static bool HasKey(string key)
 		{
-			return Ints.ContainsKey(key);
+			return Prefs.Ints.ContainsKey(key) || Prefs.Strings.ContainsKey(key);
 		}
 
 		public static void DeleteKey(string key)
 		{
-			if (Ints.Remove(key))
+			if (Prefs.Ints.Remove(key) | Prefs.Strings.Remove(key))
 				Save();
 		}
 
 		public static void DeleteAll()
 		{
-			Ints.Clear();
+			Prefs.Ints.Clear();
+			Prefs.Strings.Clear();
 			Save();
 		}
 
 		public static void Save()
 		{
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(Ints));
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
 		}
 	}
 }

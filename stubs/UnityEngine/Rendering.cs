@@ -47,6 +47,11 @@ namespace UnityEngine
 		public Shader shader;
 		public Color color = Color.white;
 
+		// For a material that a view's JSON describes.
+		Material() : this(Shader.Find("Diffuse"))
+		{
+		}
+
 		public Material(Material source)
 		{
 			name = source.name;
@@ -155,6 +160,12 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
+
+		public Mesh mesh
+		{
+			get { return sharedMesh; }
+			set { sharedMesh = value; }
+		}
 	}
 
 	public class Renderer : Component
@@ -164,6 +175,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool receiveShadows = true;
 		public int sortingOrder;
+		public Material sharedMaterial;
 
 		// Unity gives each renderer its own copy of the shared material on first access.
 		public Material material
@@ -171,10 +183,10 @@ namespace UnityEngine
 			get
 			{
 				if ((object)m_Material == null)
-					m_Material = new Material(Shader.Find("Diffuse"));
+					sharedMaterial = m_Material = (object)sharedMaterial != null ? new Material(sharedMaterial) : new Material(Shader.Find("Diffuse"));
 				return m_Material;
 			}
-			set { m_Material = value; }
+			set { sharedMaterial = m_Material = value; }
 		}
 	}
 
@@ -184,15 +196,29 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
+		// Nothing is skinned: the mesh is left as it is.
+		public void BakeMesh(Mesh mesh)
+		{
+		}
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
 		public float orthographicSize = 5f;
 		public int cullingMask = -1;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+		float m_Aspect = -1f;
+
+		// Width over height of the screen unless set.
+		public float aspect
+		{
+			get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
+			set { m_Aspect = value; }
+		}
 
 		// The first enabled camera tagged MainCamera.
 		public static Camera main

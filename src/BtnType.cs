@@ -1,0 +1,8 @@
+/// <summary>
+/// Index of the switching buttons in UIEquipAllInfo.m_SwitchingBtn.
+/// </summary>
+public enum BtnType
+{
+	ADD,
+	SUB,
+}

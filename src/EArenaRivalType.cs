@@ -1,0 +1,8 @@
+/// <summary>
+/// 競技場對手的種類
+/// </summary>
+public enum EArenaRivalType : byte
+{
+	Player,
+	Npc,
+}

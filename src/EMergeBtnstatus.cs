@@ -1,0 +1,8 @@
+/// <summary>
+/// MergeData.btnShowType: what the merge screen's button does.
+/// </summary>
+public enum EMergeBtnstatus : byte
+{
+	UPGRADE,
+	MERGE,
+}

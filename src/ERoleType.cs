@@ -1,7 +1,0 @@
-/// <summary>
-/// Kinds of role model.
-/// </summary>
-public enum ERoleType
-{
-	Hero
-}

@@ -1,7 +1,0 @@
-/// <summary>
-/// Difficulty of the current puzzle.
-/// </summary>
-public enum EStagePuzzleLevel : byte
-{
-	Normal
-}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Screen ids of the rookie guide's RGC_UI lessons (the numbered screens use 3 to 24).
+/// </summary>
+public enum EUIKind : byte
+{
+	UI_Puzzle = 26,
+}

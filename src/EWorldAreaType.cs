@@ -1,9 +1,0 @@
-/// <summary>
-/// Kinds of WorldData row.
-/// </summary>
-public enum EWorldAreaType : byte
-{
-	Stage,
-	WorldBoss_Weekday,
-	WorldBoss_Weekend
-}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 探勘 (主協定 10) 的操作
+/// </summary>
+public enum ExplorationOperateENUM : byte
+{
+	RAID,
+}

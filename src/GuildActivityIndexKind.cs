@@ -1,0 +1,7 @@
+/// <summary>
+/// guildActivityRewardData 的索引
+/// </summary>
+public enum GuildActivityIndexKind : byte
+{
+	GuildFundsFristDay,
+}

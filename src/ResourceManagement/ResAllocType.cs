@@ -1,0 +1,10 @@
+namespace ResourceManagement
+{
+	/// <summary>
+	/// Where a loaded asset came from.
+	/// </summary>
+	public enum ResAllocType
+	{
+		Resource,
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Sound ids of the arena screen.
+/// </summary>
+public enum eSound : ushort
+{
+	ChallengeListBtn,
+}
