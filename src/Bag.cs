@@ -202,7 +202,7 @@ public class Bag : Singleton<Bag>
 	/// <summary>背包已滿: 從背包要求時直接購買擴充, 其他地方開啟背包</summary>
 	public void ShowCheckBagFull(EExpandBagType iType)
 	{
-		UIs.OpenUI<UICheckBox>(Text.Get(640076), Text.Get(586), Text.Get(111), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(CheckBagFullCallback), iType);
+		UIs.OpenUI<UICheckBox>(Text.Get(586), string.Empty, Text.Get(111), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(CheckBagFullCallback), iType);
 	}
 
 	private void CheckBagFullCallback(UICheckBox.ECheckResult iResult, object iParam, bool iExtraCheck)

@@ -105,7 +105,7 @@ public class CameraController : MonoBehaviour
 				{
 					float t = Mathf.Clamp01(Time.deltaTime * LERP_SPEED);
 					position = Vector3.Lerp(transform.position, position, t);
-					rotation = Quaternion.Slerp(transform.rotation, rotation, t);
+					rotation = Quaternion.Lerp(transform.rotation, rotation, t);
 				}
 				transform.position = position;
 				transform.rotation = rotation;
@@ -320,7 +320,7 @@ public class CameraController : MonoBehaviour
 		{
 			float t = elapsed / circleLerpTime;
 			position = Vector3.Lerp(transform.position, position, t);
-			rotation = Quaternion.Slerp(transform.rotation, rotation, t);
+			rotation = Quaternion.Lerp(transform.rotation, rotation, t);
 		}
 		transform.position = position;
 		transform.rotation = rotation;

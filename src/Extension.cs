@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -44,6 +46,14 @@ public static class Extension
 	{
 		T component = iComponent.GetComponent<T>();
 		return component != null ? component : iComponent.gameObject.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The component on the child at the path: the one already there, or a new one.
+	/// </summary>
+	public static T AddComponent<T>(this GameObject iObj, string iPath) where T : Component
+	{
+		return iObj.transform.Find(iPath).AddComponent<T>();
 	}
 
 	public static void SetActive(this Component iComponent, bool iActive)
@@ -122,6 +132,50 @@ public static class Extension
 		iObj.transform.localEulerAngles = iAngles;
 	}
 
+	private class ColdDownTime
+	{
+		public float seconds;
+	}
+
+	private static ConditionalWeakTable<UIButton, ColdDownTime> s_ColdDownTimes = new ConditionalWeakTable<UIButton, ColdDownTime>();
+
+	/// <summary>
+	/// Gives the button a cool-down: after ColdDown it stays disabled for that many seconds of
+	/// real time. The MBtnColdDown component marks a button that has one.
+	/// </summary>
+	public static void InitColdDown(this UIButton iButton, float iSeconds = 2f)
+	{
+		s_ColdDownTimes.AddOrUpdate(iButton, new ColdDownTime { seconds = iSeconds });
+		if (iButton.GetComponent<MBtnColdDown>() == null)
+		{
+			iButton.gameObject.AddComponent<MBtnColdDown>();
+		}
+	}
+
+	public static void ColdDown(this UIButton iButton)
+	{
+		ColdDownTime time;
+		if (!s_ColdDownTimes.TryGetValue(iButton, out time) || time.seconds <= 0f)
+		{
+			return;
+		}
+		iButton.isEnabled = false;
+		CoroutineMgr.StartCoroutineEx(EnableAfter(iButton, time.seconds));
+	}
+
+	private static IEnumerator EnableAfter(UIButton iButton, float iSeconds)
+	{
+		float endTime = Time.realtimeSinceStartup + iSeconds;
+		while (Time.realtimeSinceStartup < endTime)
+		{
+			yield return null;
+		}
+		if (iButton != null)
+		{
+			iButton.isEnabled = true;
+		}
+	}
+
 	#endregion
 
 	#region Values
@@ -196,7 +250,7 @@ public static class Extension
 		}
 	}
 
-	public static string GetAttributeText(EAttributeEffect iAttribute)
+	public static string GetAttributeText(this EAttributeEffect iAttribute)
 	{
 		return Function.GetAttributeText(iAttribute);
 	}

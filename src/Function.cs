@@ -1844,7 +1844,7 @@ public static class Function
     /// </summary>
     /// <param name="iNum"></param>
     /// <returns></returns>
-    public static string ToChineseNumber(int iNum)
+    public static string ToChineseNumber(this int iNum)
     {
         // Digits are processed from the lowest place up, so index i selects the unit for 10 to the
         // power i.

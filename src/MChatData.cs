@@ -1,7 +1,26 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// 私訊名單的一列: 對象的頭像框、名字與未讀提示.
+/// </summary>
 public class MChatData : MonoBehaviour
 {
+	public UIHeroFrame m_HeroFrame;
+	public byte m_HeroVIPFrame;			// VIP 外框 ID
+	public UISprite m_Spr_MsgTip;		// 有未讀
+	public UILabel m_Lab_PlayerName;
+	public uint m_RoleId;
+
+	/// <summary>名單只在私訊頻道建立; 新的一列先不顯示未讀.</summary>
+	public void Init(EChannel iChannel)
+	{
+		m_Spr_MsgTip.gameObject.SetActive(false);
+	}
+
+	public void SetData(WhisperData iData)
+	{
+		m_RoleId = iData.RoleId;
+		m_Lab_PlayerName.text = iData.RoleName;
+		m_Spr_MsgTip.gameObject.SetActive(iData.RoleMsgCount > 0);
+	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using EXP = System.Linq.Expressions;
-using Network;
 
 public class MTransportData : MonoBehaviourEx
 { 

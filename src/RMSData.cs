@@ -333,6 +333,71 @@ public partial class RMSData  {
     {
         if (RMS.VersionState == EVersionState.SaveDataError) { yield break; }        
     }
+    // 下載伺服器清單上本機沒有或MD5不同的AssetBundle, 每下載完一批就存一次本機清單
+    private IEnumerator LoadFromAssetsBundle()
+    {
+        RMSGlobal.Total_Size = 0;
+        RMSGlobal.CurFlow_Size = 0;
+        RMSGlobal.m_DownLoadList = new AssetInfoList();
+        foreach (AssetsInfo _Tmp in RMSGlobal.m_RSInfoList_FTP.Infos.Values)
+        {
+            AssetsInfo _Local = null;
+            if (RMSGlobal.m_RSInfoList_Local.Infos.TryGetValue(_Tmp.Name, out _Local) && _Local.MD5 == _Tmp.MD5
+                && RMSGlobal.ChkSaveDataHaveAB(_Tmp.AssetName + RMSGlobal.RESOURCES_EXTENSION))
+            {
+                continue;
+            }
+            if (!IsInsideDataPath(RMSGlobal.GetSaveDataPath(_Tmp.AssetName + RMSGlobal.RESOURCES_EXTENSION)))
+            {
+                D.LogError("Invalid asset name : " + _Tmp.AssetName);
+                continue;
+            }
+            if (!RMSGlobal.m_DownLoadList.Infos.ContainsKey(_Tmp.Name))
+            {
+                RMSGlobal.m_DownLoadList.Infos.Add(_Tmp.Name, _Tmp);
+                RMSGlobal.Total_Size += _Tmp.Size;
+            }
+        }
+        RMSGlobal.m_RMSState = RMSGlobal.m_DownLoadList.Infos.Count > 0 ? ERMSState.DLAssetsBundle : ERMSState.None;
+        RMSGlobal.m_CurDownLoadCount = 0;
+        RMSGlobal.m_AllDownLoadCount = RMSGlobal.m_DownLoadList.Infos.Count;
+        foreach (AssetsInfo _Tmp in RMSGlobal.m_DownLoadList.Infos.Values)
+        {
+            string _FileName = _Tmp.AssetName + RMSGlobal.RESOURCES_EXTENSION;
+            RequestState _RS = new RequestState(_Tmp.Name, _Tmp.AssetName, RMSGlobal.GetServerUrl(_FileName), RMSGlobal.GetSaveDataPath(_FileName));
+            _RS.request = System.Net.WebRequest.Create(_RS.mLoadPath);
+            _RS.request.BeginGetResponse(new AsyncCallback(RespCallback), _RS);
+        }
+        int _LastCurDownLoadCount = 0;
+        while (RMSGlobal.m_CurDownLoadCount < RMSGlobal.m_AllDownLoadCount)
+        {
+            if (_LastCurDownLoadCount < RMSGlobal.m_CurDownLoadCount)
+            {
+                _LastCurDownLoadCount = RMSGlobal.m_CurDownLoadCount;
+                for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+                {
+                    ResetLoaclResourcesList(ref RMSGlobal.m_RSInfoList_Local, ref RMSGlobal.m_RSInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+                }
+                RMSGlobal.m_TmpDLList.Clear();
+                SaveResourceList("ResourceList", RMSGlobal.m_RSInfoList_Local);
+            }
+            if (RMSGlobal.m_RMSState == ERMSState.Error)
+            {
+                SelectErrorState("EndRead failure");
+                yield break;
+            }
+            yield return new WaitForSeconds(0.1f);
+        }
+        for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+        {
+            ResetLoaclResourcesList(ref RMSGlobal.m_RSInfoList_Local, ref RMSGlobal.m_RSInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+        }
+        RMSGlobal.m_TmpDLList.Clear();
+        SaveResourceList("ResourceList", RMSGlobal.m_RSInfoList_Local);
+        RMSGlobal.m_CurDownLoadCount = 0;
+        RMSGlobal.m_DownLoadList.Infos.Clear();
+        RMSGlobal.m_RMSState = ERMSState.None;
+    }
     // Download patch
     public IEnumerator DownLoadBasePackage(EBundlePackage[] iPackageAy)
     {

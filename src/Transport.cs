@@ -1117,7 +1117,7 @@ public class Transport : Singleton<Transport>
     /// <param name="iIsFinish">是否結束</param>
     /// <param name="iIsSort">是否要排序</param>
     /// <returns></returns>
-    public List<TransportTeamData> GetTransportTeamList(bool iIsFinish, bool iIsSort)
+    public List<TransportTeamData> GetTransportTeamList(bool iIsFinish = false, bool iIsSort = false)
     {
         List<TransportTeamData> tmpList = new List<TransportTeamData>();
 
@@ -1243,7 +1243,7 @@ public class Transport : Singleton<Transport>
     /// <param name="iIsFinish"></param>
     /// <param name="iIsSort"></param>
     /// <returns></returns>
-    public List<RobberyTeamData> GetRobberyTeamList(bool iIsFinish, bool iIsSort)
+    public List<RobberyTeamData> GetRobberyTeamList(bool iIsFinish = false, bool iIsSort = false)
     {
         List<RobberyTeamData> tmpList = new List<RobberyTeamData>();
 

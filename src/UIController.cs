@@ -105,6 +105,16 @@ public class UIController : MonoBehaviour
 		return true;
 	}
 
+	public Transform FindChild(string iPath)
+	{
+		return transform.Find(iPath);
+	}
+
+	public static Transform FindChild(GameObject iObj, string iPath)
+	{
+		return iObj.transform.Find(iPath);
+	}
+
 	public void Popup_Clear()
 	{
 		m_PopupRecords.Clear();
