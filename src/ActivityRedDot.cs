@@ -73,7 +73,7 @@ public class ActivityRedDot : Singleton<ActivityRedDot>
  星期幾
  活動開始的時分，要拿來計算之後比對要長涌的時間
  */ 
-                if (!Function.GetFlag((int)mDataTemp.weekFlag.flag, (int)Singleton<Role>.Inst.serverDateTime.DayOfWeek + 1))
+                if (!Function.GetFlag(mDataTemp.weekFlag.flag, (int)Singleton<Role>.Inst.serverDateTime.DayOfWeek + 1))
                     continue;
                 if (m_isOverDay(i))
                 {
@@ -433,7 +433,7 @@ public class ActivityRedDot : Singleton<ActivityRedDot>
             mTheAddDay = 7;
         
         // 判斷開啟時間 //星期型態是否符合
-        if (!Function.GetFlag((int)iDataTemp.weekFlag.flag, (int)Singleton<Role>.Inst.serverDateTime.DayOfWeek + mTheAddDay))
+        if (!Function.GetFlag(iDataTemp.weekFlag.flag, (int)Singleton<Role>.Inst.serverDateTime.DayOfWeek + mTheAddDay))
             return false;
         if (m_isOverDay(iDataTemp.Id))
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -57,5 +58,36 @@ public class CUIFormScript : MonoBehaviour
 	public void endEvent<T>(string eventName, T target, string methodName) where T : Component
 	{
 		m_EndEvents[eventName] = delegate() { target.SendMessage(methodName); };
+	}
+
+	/// <summary>
+	/// 攝影機在 iMoveTime 秒內移到 iRootName 底下 iSettingName 的位置與角度, 再等 iWaitTime 秒後觸發 iEventName
+	/// </summary>
+	protected IEnumerator PkCameraMove(string iRootName, string iSettingName, float iMoveTime, float iWaitTime, string iEventName)
+	{
+		Camera camera = Camera.main;
+		GameObject root = GameObject.Find(iRootName);
+		Transform setting = root != null ? root.transform.Find(iSettingName) : null;
+		if (camera != null && setting != null)
+		{
+			Vector3 startPos = camera.transform.position;
+			Quaternion startRot = camera.transform.rotation;
+			for (float t = 0f; t < iMoveTime; t += Time.deltaTime)
+			{
+				camera.transform.position = Vector3.Lerp(startPos, setting.position, t / iMoveTime);
+				camera.transform.rotation = Quaternion.Lerp(startRot, setting.rotation, t / iMoveTime);
+				yield return null;
+			}
+			camera.transform.position = setting.position;
+			camera.transform.rotation = setting.rotation;
+		}
+
+		yield return new WaitForSeconds(iWaitTime);
+
+		Action handler;
+		if (m_EndEvents.TryGetValue(iEventName, out handler))
+		{
+			handler();
+		}
 	}
 }

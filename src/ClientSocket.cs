@@ -327,7 +327,7 @@ public class ClientSocket : MonoSingleton<ClientSocket>
             case EScene.Game:
             case EScene.Multiplayer:
                 Title = Text.Get(2048);//"Disconnect" // 與遊戲伺服器連線中斷
-                Content = Text.Get(Main.state == EScene.Game ? 2062 : 425);//"Leave The Game" // 人數不足,返回城市 or 結束遊戲
+                Content = Text.Get(Main.state == EScene.Game ? 2062u : 425u);//"Leave The Game" // 人數不足,返回城市 or 結束遊戲
                 EventButton = Text.Get(422);//"Retry" // 重試
                 CancelButton = Text.Get(2050);       //"Cancel" 取消
                 tmpCommand = this.ConnectCallback_LoginOrGame;

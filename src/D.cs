@@ -38,6 +38,11 @@ public class D
 	{
 	}
 
+	[Conditional("DEBUG_LEVEL_LOG")]
+	public static void LogVerse(Color iColor, object format, params object[] paramList)
+	{
+	}
+
 
 	[Conditional("DEBUG_LEVEL_LOG"),
 		Conditional("UNITY_EDITOR")]

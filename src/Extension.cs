@@ -193,6 +193,14 @@ public static class Extension
 		return new DateTime(iTime.Year, iTime.Month, iTime.Day, iHour, iMinute, iSecond, iTime.Kind);
 	}
 
+	/// <summary>
+	/// 骨架的動畫控制器名稱 (與列舉名稱相同)
+	/// </summary>
+	public static string GetName(this ESkeleton iSkeleton)
+	{
+		return iSkeleton.ToString();
+	}
+
 	#endregion
 
 	#region Attributes

@@ -557,7 +557,7 @@ public static class Function
             case EHeroRank.Legend:
                 // Rank text IDs follow the enum value plus 1020, so the enum values of these ranks
                 // must stay in step with the text table.
-                uint tmpMLStrIndex = (uint)(1020 + iHeroRank);
+                uint tmpMLStrIndex = (uint)(1020 + (int)iHeroRank);
                 tmpText = Text.Get(tmpMLStrIndex);
                 break;
 

@@ -1,7 +1,8 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Marks a button that Extension.InitColdDown gave a cool-down.
+/// </summary>
 public class MBtnColdDown : MonoBehaviour
 {
 }

@@ -980,7 +980,7 @@ public class Main : MonoBehaviourEx
 		UIs.CloseUI<UICheckBox> () ;		
 	}
 
-	public static void DisconnectCheckCallback( UICheckBox.ECheckResult result , object param , bool extraCheck )
+	public static void DisconnectCheckCallback( UICheckBox.ECheckResult result , object param = null , bool extraCheck = false )
 	{
         // Any answer other than yes leaves the disconnect box open and changes nothing.
         if (result != UICheckBox.ECheckResult.True)

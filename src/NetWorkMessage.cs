@@ -1043,6 +1043,9 @@ public enum EActivityType : byte
     TimePvP2,
     Max,
     EActivity_Num = Max,
+    Month,
+    Weekly,
+    Daily,
 }
 
 public enum EBundleDLType : byte

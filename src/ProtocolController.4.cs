@@ -803,7 +803,7 @@ public partial class ProtocolController
 					// id-to-index lookup as in the gem handlers.
 					WarriorBagData warriorBag = Singleton<Warrior>.Inst.GetWarriorBag((ushort)b, j);
 					warriorBag.IntensifyVal1 = (ushort)array[j];
-					Singleton<Warrior>.Inst.SetWarriorBag((int)b, j, warriorBag);
+					Singleton<Warrior>.Inst.SetWarriorBag((ushort)b, j, warriorBag);
 					D.Log("俠客ID: " + b.ToString() + " ; 裝備位置: " + (j + 1).ToString() + " ; LV: " + array[j].ToString() + " ; 爆擊: " + array2[j].ToString(), new object[0]);
 				}
 			}
@@ -858,7 +858,7 @@ public partial class ProtocolController
 			// This byte is read only to skip to the bag data.
 			packet.Get<byte>((byte)0);
 			WarriorBagData struct2 = packet.Get<WarriorBagData>(default(WarriorBagData));
-			Singleton<Warrior>.Inst.SetWarriorBag((int)byte2, (int)(byte3 - 1), struct2);
+			Singleton<Warrior>.Inst.SetWarriorBag((ushort)byte2, (int)(byte3 - 1), struct2);
 			ui.UpdateBase(ui.m_EquipmentIndex);
 			break;
 		}
@@ -958,7 +958,7 @@ public partial class ProtocolController
 			{
 				UIs.AddCenterMessage(string.Format(Text.Get(700064U), Text.Get(Singleton<Data>.Inst.itemData[(ushort)struct2.Id].name)), false);
 			}
-			Singleton<Warrior>.Inst.SetWarriorBag((int)idx, (int)(b - 1), struct2);
+			Singleton<Warrior>.Inst.SetWarriorBag((ushort)idx, (int)(b - 1), struct2);
 			if (flag)
 			{
 				Effect.Play(5018, false, 5, UIs.GetUI<UIRoleMoreInfo>().m_UIEquipmentInfo.m_Equipment[(int)(b - 1)], 1f, 0f, 0U);
@@ -992,7 +992,7 @@ public partial class ProtocolController
 			byte byte3 = packet.Get<byte>((byte)0);
 			ui.m_IsFirstOpening = true;
 			WarriorBagData struct2 = packet.Get<WarriorBagData>(default(WarriorBagData));
-			Singleton<Warrior>.Inst.SetWarriorBag((int)byte2, (int)(byte3 - 1), struct2);
+			Singleton<Warrior>.Inst.SetWarriorBag((ushort)byte2, (int)(byte3 - 1), struct2);
 			Extension.SetActive(ui.m_BtnSophisticated[0], true);
 			Extension.SetActive(ui.m_BtnSophisticated[1], false);
 			// Undoing the refinement clears the spent amount and the refine count, and restores

@@ -176,7 +176,7 @@ public class Role : Singleton<Role>
 		// The login packet is sent only after resource paths load and the version is valid; any
 		// other version state ends the coroutine without sending anything.
 		yield return CoroutineMgr.StartCoroutineEx(RMSGlobal.LoadResourcePath()).coroutine;
-		if(RMS.VersionState != RMS.EVersionState.VersionValid)
+		if(RMS.VersionState != EVersionState.Normal)
 			yield break;
 		
 		Packet sendPacket = new Packet();        

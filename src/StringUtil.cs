@@ -4,6 +4,16 @@ using System.Text;
 public static class StringUtil
 {
 	/// <summary>
+	/// 字元順序倒過來的字串
+	/// </summary>
+	public static string Reverse(this string iText)
+	{
+		char[] chars = iText.ToCharArray();
+		System.Array.Reverse(chars);
+		return new string(chars);
+	}
+
+	/// <summary>
 	/// Text that is not a whole number gives 0.
 	/// </summary>
 	public static int ToInt(string iText)

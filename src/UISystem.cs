@@ -653,7 +653,7 @@ public class UISystem : UIController
 	/// 關閉頭像編輯面板
 	/// </summary>
 	/// <param name="iObje">I object.</param>
-	public void OnClick_CloseIconBox(GameObject iObje)
+	public void OnClick_CloseIconBox(GameObject iObje = null)
 	{
 		m_MainUI.SetActive(true);
 		m_IconBoxObj.SetActive(false);
@@ -823,7 +823,7 @@ public class UISystem : UIController
 	/// 密碼變更關閉
 	/// </summary>
 	/// <param name="iObj">I object.</param>
-	public void OnClick_ClosePassword(GameObject iObj)
+	public void OnClick_ClosePassword(GameObject iObj = null)
 	{
 		m_MainUI.SetActive(true);
 		m_PasswordObj.SetActive(false);
@@ -979,7 +979,7 @@ public class UISystem : UIController
 	/// 關閉兌換授權碼
 	/// </summary>
 	/// <param name="iObj">I object.</param>
-	public void OnClick_CloseGiftCard(GameObject iObj)
+	public void OnClick_CloseGiftCard(GameObject iObj = null)
 	{
 		m_MainUI.SetActive(true);
 		m_GiftCardObj.SetActive(false);

@@ -14,6 +14,18 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 	}
 
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+	}
+
+	public class Rigidbody : Component
+	{
+		public bool isKinematic;
+		public bool useGravity = true;
+	}
+
 	public class CharacterController : Collider
 	{
 		public Vector3 center;
