@@ -93,7 +93,7 @@ public class UIBag : UIController
     {
         if (Singleton<Bag>.Inst.IsBagHasGarbage())
         {
-            Singleton<Bag>.Inst.SendSellJunk();
+            UIs.OpenUI<UISellJunk>();
         }
     }
 

@@ -967,6 +967,13 @@ public class UIHeroFrame : MonoBehaviour
 		m_Callback( this.GetComponent<UIHeroFrame>());
     }
 
+	/// <summary>縮放到和 iTarget 一樣大, 放在它的位置.</summary>
+	public void AdjustToSize(UISprite iTarget)
+	{
+		transform.position = iTarget.transform.position;
+		transform.localScale = Vector3.one * ((float)iTarget.width / m_FrameColorSprite.width);
+	}
+
     #region Fashion
 		
 	public void SetFashion( CheckCallback iFashion)

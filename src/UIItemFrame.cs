@@ -1341,6 +1341,13 @@ public class UIItemFrame : MonoBehaviour
         SetCommonInfoItem(id, true);
     }
 
+    /// <summary>縮放到和 iTarget 一樣大, 放在它的位置.</summary>
+    public void AdjustToSize(UISprite iTarget)
+    {
+        transform.position = iTarget.transform.position;
+        transform.localScale = Vector3.one * ((float)iTarget.width / m_FrameColorSprite.width);
+    }
+
     /// <summary>
     /// Stores the single callback used by both quantity selection and warrior slot clicks; a second
     /// call replaces the first.
