@@ -243,10 +243,10 @@ public class Bag : Singleton<Bag>
 		m_IndianaShards[id] = iPacket.Get<ushort>();
 	}
 
-	public int GetIndianaShardCount(ushort iShardId)
+	public byte GetIndianaShardCount(ushort iShardId)
 	{
 		int count;
-		return m_IndianaShards.TryGetValue(iShardId, out count) ? count : 0;
+		return (byte)(m_IndianaShards.TryGetValue(iShardId, out count) ? count : 0);
 	}
 	#endregion
 

@@ -7,5 +7,6 @@ public enum EObject : byte
 	Player,
 	Npc,
 	Actor,
-	Teleport
+	Teleport,
+	Role = Player,
 }

@@ -9,5 +9,6 @@ public enum ERGCheckKind : byte
 	RGC_Flag,
 	RGC_Hero,
 	RGC_Level,
-	RGC_Max
+	RGC_Max,
+	TriggerByMission,
 }

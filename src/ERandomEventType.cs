@@ -5,5 +5,7 @@ public enum ERandomEventType
 {
 	DailyLimited = 2,
 	ChanceTrigger,
-	TimeTrigger
+	TimeTrigger,
+	Boss = DailyLimited,
+	Zaku = TimeTrigger,
 }

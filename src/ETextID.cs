@@ -10,4 +10,6 @@ public enum ETextID : uint
 	MoneyNotEnough = 700032,
 	NotJoin = 700107,
 	Revise = 700121,
+	Upgrade = 700135,
+	UpgradeNeed = 700137,
 }

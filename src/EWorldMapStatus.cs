@@ -1,7 +1,7 @@
 /// <summary>
-/// States of the world map.
+/// 世界地圖管理的狀態 (WorldMapMgr.m_CurrStatus): 介面串還在進行 (Working) 就是還沒退出完成
 /// </summary>
-public enum EWorldMapStatus
+public static class EWorldMapStatus
 {
-	EXIT_WORLD
+	public const EWorldMapMgrStatusType EXIT_WORLD = EWorldMapMgrStatusType.Working;
 }

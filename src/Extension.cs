@@ -180,7 +180,7 @@ public static class Extension
 
 	#region Values
 
-	public static bool IsNullOrEmpty(string iText)
+	public static bool IsNullOrEmpty(this string iText)
 	{
 		return string.IsNullOrEmpty(iText);
 	}
@@ -365,7 +365,7 @@ public static class Extension
 		return (ushort)iWeapon;
 	}
 
-	public static bool IsFightScene(EStage iKind)
+	public static bool IsFightScene(this EStage iKind)
 	{
 		return iKind != EStage.None && iKind != EStage.Town && iKind != EStage.CreateRole;
 	}

@@ -777,6 +777,11 @@ public static class Function
 
     }
 
+    public static bool GetFlag(this byte[] flagArray, uint index)
+    {
+        return flagArray.GetFlag((int)index);
+    }
+
     public static bool GetFlag(this uint flag, int index)
     {
         // BitConverter uses the machine's byte order, so on a little-endian platform index 1 is

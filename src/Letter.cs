@@ -53,8 +53,8 @@ public class Letter : Singleton<Letter>
 			m_MailList.RemoveAt(index);
 	}
 
-	public int GetUnreadLetterCount()
+	public byte GetUnreadLetterCount()
 	{
-		return m_MailList.FindAll(mail => !mail.IsRead && mail.State != EMailState.Invisible).Count;
+		return (byte)m_MailList.FindAll(mail => !mail.IsRead && mail.State != EMailState.Invisible).Count;
 	}
 }

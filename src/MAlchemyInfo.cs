@@ -380,7 +380,7 @@ public class MAlchemyInfo : MonoBehaviour
 			// iFrequency is 10.
 			if (!Singleton<Role>.Inst.CheckPrice (iType == 1 ? ECurrency.Money : ECurrency.Cash,
 			                                     uint.Parse(m_LabelAy[iType == 1 ? 0 : 2].GetComponent<UILabel>("Label_2").text),
-			                                     checkClient: true))
+			                                     true))
 			{
 				return;
 			}
@@ -498,7 +498,7 @@ public class MAlchemyInfo : MonoBehaviour
 			
 			// Buying more refinement costs a fixed 100 gold, checked on the client before the mall
 			// request.
-			if (!Singleton<Role>.Inst.CheckPrice (ECurrency.Cash, 100, checkClient: true))
+			if (!Singleton<Role>.Inst.CheckPrice (ECurrency.Cash, 100, true))
 			{
 				return;
 			}

@@ -182,7 +182,7 @@ public class MExpedition_Manager : Singleton<MExpedition_Manager>
                                 }
 
                                 Singleton<Role>.Inst.m_PlayerInfo = new InfoTmpData();
-                                Singleton<Role>.Inst.m_PlayerInfo.SetData((ushort)0, Singleton<Role>.Inst.roleData.level, (int)Singleton<Role>.Inst.roleData.exp, (byte)0);
+                                Singleton<Role>.Inst.m_PlayerInfo.SetData((ushort)0, Singleton<Role>.Inst.roleData.level, (uint)Singleton<Role>.Inst.roleData.exp, (byte)0);
 
                                 // Fills exactly three warrior info entries from the first three
                                 // team slots, so the team needs at least three heroes that

@@ -254,6 +254,7 @@ public enum EGender : byte
     Woman = Girl,
     女 = Girl,
     男 = Boy,
+    Male = Boy,
 }
 
 /// <summary>
@@ -295,6 +296,8 @@ public enum ECurrency : byte
     Money,
     Free,
     VCash,
+    RealCash = Cash,
+    Gold = Money,
 }
 
 public enum EIndianaType : int
@@ -853,6 +856,7 @@ public enum ELanguage : byte
 {
     Taiwanese = 0,//注:adada79116
     Minnan,//注:2425effad7
+    Traditional = Taiwanese,
 }
 
 #region Server=>ClientInner
@@ -990,6 +994,7 @@ public enum EActivityTag : byte
     MAterial,
     RealPVP,
     Max,
+    BeerContest = (byte)EActivityType.PinJiu,
 }
 
 /// <summary>
@@ -1088,6 +1093,11 @@ public enum EBundlePackage : int
     Patch,
     AUDIO_TW,
     Max,
+    A0_None,
+    A00_Begin,
+    A01_Total,
+    A02_First,
+    A99_End,
 }
 
 public enum EChargeAttackMode : byte
@@ -1142,6 +1152,7 @@ public enum EFightResult : int
 {
     Success = 1,
     Fail,
+    Failure = Fail,
 }
 
 public enum EGameState : byte
@@ -1521,6 +1532,7 @@ public enum EModelKind : int
     Hero = 0,
     Npc,
     Player = Hero,
+    NPC = Npc,
 }
 
 public enum EModelMotionKind : int

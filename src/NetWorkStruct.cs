@@ -25,7 +25,8 @@ public enum ELogin : byte
     Rigister,
     Login,
     Reconnect,
-    None
+    None,
+    Update,
 }
 
 public enum EGetHero : byte

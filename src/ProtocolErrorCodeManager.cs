@@ -51,8 +51,8 @@ public class ProtocolErrorCodeManager : Singleton<ProtocolErrorCodeManager>
 	public string Get_ErrorMsg(int iDicIndex1, 
 	                           int iDicIndex2, 
 	                           int iDicIndex3, 
-	                           int iDicIndex4, 
-	                           int iDicIndex5)
+	                           int iDicIndex4 = 0, 
+	                           int iDicIndex5 = 0)
 	{
 		string tKey = Get_ConvertedKey(iDicIndex1, iDicIndex2, iDicIndex3, iDicIndex4, iDicIndex5);
 		if(!ErrorCode_TextDic.ContainsKey(tKey))

@@ -838,7 +838,7 @@ public class Role : Singleton<Role>
 		}
 	}
 	
-	public void SendToEnterCity(ushort iZoneID)
+	public void SendToEnterCity(ushort iZoneID = 0)
 	{
 		Packet SendPacket = Packet.GetTemp();
 		SendPacket.Add((ushort)ECity.Enter);

@@ -431,7 +431,7 @@ public class Team : Singleton<Team>
 	#region Local function
 	/// <summary>舊版轉新版推薦</summary>
 	/// <param name="iOldESectArray">old eSectArray.</param>
-	public ETeamRecommend[] TeamRecommend_Converter(ESect[] iOldESectArray)
+	public ETeamRecommend[] TeamRecommend_Converter(params ESect[] iOldESectArray)
 	{
 		List<ETeamRecommend> l_Temp = new List<ETeamRecommend>();
 		// Only sect values that have a matching recommendation are carried over; anything else is

@@ -221,7 +221,7 @@ public class UIActivity : UIController
 	/*
 	 * 開啟資料
 	 */
-	public void LoadDataOpen( object[] paramList )
+	public void LoadDataOpen( params object[] paramList )
 	{
 		if( paramList.Length >= 1 )
 		{

@@ -1772,7 +1772,7 @@ public class UIFeats : UIController
                 D.Log("送出領獎協定17-2 ID:"+iId);
                 break;
             case EButton.GoTo:
-                Singleton<UILink>.Inst.OpenUI(iLinkID, callOpenTypeCallBack: false, where: EWhereToGuild.Feats);
+                Singleton<UILink>.Inst.OpenUI(iLinkID, false, EWhereToGuild.Feats);
                 D.Log("連結UI:" + iLinkID);
                 break;
             case EButton.InstallTitle:

@@ -193,7 +193,7 @@ public class UIGuildActivity : UIController
     /// </summary>
     public void OnClickHero(GameObject iObj)
     {
-        m_CurClickHeroBrandId = iObj.GetComponent<UIHeroFrame>().m_HeroID + 42000;
+        m_CurClickHeroBrandId = (UInt32)(iObj.GetComponent<UIHeroFrame>().m_HeroID + 42000);
         string heroName = ItemUtil.SetItemNameAndColor((UInt16)m_CurClickHeroBrandId);
         
         UIs.OpenUI<UICheckBox>(Text.Get(515011), string.Format(Text.Get(515012), heroName), Text.Get(640005), Text.Get(640004), string.Empty, new UICheckBox.CheckCallback(CheckHeroCallback));

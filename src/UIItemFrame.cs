@@ -42,11 +42,6 @@ public class UIItemFrame : MonoBehaviour
     public  EItemColor m_Color;
 
     //连选部分
-    public enum EOnClickState
-    {
-        Addition,
-        Subtraction,
-    }
     public EOnClickState m_OnClickState = EOnClickState.Addition;
     public Vector3 m_MousPos = Vector3.zero;
     public GameObject m_SelectContinuous;

@@ -658,8 +658,7 @@ public class UILink : Singleton<UILink>
     /// </summary>
     private bool PuzzleCheck(byte iLevel)
     {
-        // This value is read but not used by the checks below.
-        ushort m_PuzzleLevelCheck = Singleton<Role>.Inst.GetHighestStage();
+        Singleton<Role>.Inst.GetHighestStage();
 
         int iPuzzleLevel = (byte)iLevel;
         StageData iStageData;

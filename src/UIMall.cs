@@ -110,7 +110,7 @@ public class UIMall : UIController
         }
         if (Singleton<Role>.Inst.serverDateTime > Singleton<Mall>.Inst.nextExpeditionRefreshTime)
         {
-            Singleton<MExpedition_Manager>.Inst.SendClientSocket(cmd: 85);
+            ClientSocket.Send(5, 85, true);
         }
         // Opens on the Cash store unless the caller passes a store type. paramList[0] must be a
         // boxed Byte, because the unboxing cast fails for any other type.

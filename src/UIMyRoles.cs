@@ -322,7 +322,7 @@ public class UIMyRoles : UIController
                 }
                 //升星
                 else if (m_State == EMyRolesState.MyRoles &&
-                         Singleton<RedDotMessage>.Inst.IsSetRedDot(null, ERedDotInfo.WarriorSkill, iParameter1: Singleton<Warrior>.Inst.m_MyHeroIDAy[iDataIndex]))
+                         Singleton<RedDotMessage>.Inst.IsSetRedDot(null, ERedDotInfo.WarriorSkill, iGetIndex: Singleton<Warrior>.Inst.m_MyHeroIDAy[iDataIndex]))
                 {
                     m_DragUIData[iObjIndex].FindChild("Role/icon4").gameObject.SetActive(true);
                 }
@@ -371,7 +371,7 @@ public class UIMyRoles : UIController
             {
                 UIItemFrame star = m_DragUIData[iObjIndex].GetComponent<UIItemFrame>
                     ("Role/Object/Sprite_" + (i + 1) + "/ItemFrameObj");
-                star.SetWarriorEquipInfo(Singleton<Warrior>.Inst.m_MyHeroIDAy[iDataIndex], 0, i + 1, true, showBtn: 4);
+                star.SetWarriorEquipInfo(Singleton<Warrior>.Inst.m_MyHeroIDAy[iDataIndex], 0, i + 1, true, ClassEffects: 4);
             }
             m_DragUIData[iObjIndex].GetComponent<UILabel>("Role/Label_01").text = "[fbef66]" + warrior.level + "[-] " + WarriorUtil.NpcName(warrior);
 

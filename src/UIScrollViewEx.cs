@@ -645,19 +645,19 @@ public class UIScrollViewEx : MonoBehaviour
 		}
     }
 
-	public void InitGetComponent<T>(int iWidth, int iHeight, Vector2 iCell, Vector3 iPos, int iDataCount,
-	                Transform iTmp, onSetData iOnSetData, ref List<T>  iComponentAy, UIEventListener.VoidDelegate iEvent = null) where T : Component
+	public void InitGetComponent<T>(int colSize, int linSize, Vector2 horSpace, Vector3 tablePos, int iDataCount,
+	                Transform tra_DataTmp, onSetData set_Data, ref List<T>  objectList, UIEventListener.VoidDelegate onClick = null) where T : Component
 	{
-		Init(iWidth, iHeight, iCell, iPos, iDataCount, iTmp, iOnSetData, false, eScrollType.Forward);
+		Init(colSize, linSize, horSpace, tablePos, iDataCount, tra_DataTmp, set_Data, false, eScrollType.Forward);
 		
 		for (int i = 0; i < MAX_WIDTH * MAX_HEIGH; ++i)
 		{
-			if(iComponentAy != null)
+			if(objectList != null)
 			{
-				// An existing onClick on a clone is kept; only empty handlers get iEvent.
-				if(iEvent != null && UIEventListener.Get(m_List[i]).onClick == null)
-					UIEventListener.Get(m_List[i]).onClick = iEvent;
-				iComponentAy.Add(m_List[i].GetComponent<T>());
+				// An existing onClick on a clone is kept; only empty handlers get the given one.
+				if(onClick != null && UIEventListener.Get(m_List[i]).onClick == null)
+					UIEventListener.Get(m_List[i]).onClick = onClick;
+				objectList.Add(m_List[i].GetComponent<T>());
 				OnSetData(i, i);
 			}
 		}

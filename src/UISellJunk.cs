@@ -69,10 +69,10 @@ public class UISellJunk : UIController
                 // experience total. For example a price of 5 with a stack of 3 adds 15 coins.
                 switch (_Data.effects[0].kind)
                 {
-                    case (sbyte)EItemEffect.get_money:
+                    case (ushort)EItemEffect.get_money:
                         _TotalMoney += _Data.price * _GarbageItems[i].item.stackCount;
                         break;
-                    case (sbyte)EItemEffect.get_exp_to_character:
+                    case (ushort)EItemEffect.get_exp_to_character:
                         _TotalExp += _Data.effects[0].value * _GarbageItems[i].item.stackCount;
                         break;
                 }

@@ -722,7 +722,7 @@ public class UIStageInfo : UIController
         {
             if (m_RemainCount < 10)
                 q = m_RemainCount;
-            m_Label_Challenge.text = Text.Get(q == 0 ? 550015 : 2038);
+            m_Label_Challenge.text = Text.Get(q == 0 ? 550015u : 2038u);
         }
         else
             m_Label_Challenge.text = Text.Get(2038);

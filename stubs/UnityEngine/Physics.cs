@@ -20,6 +20,10 @@ namespace UnityEngine
 		public float radius = 0.5f;
 	}
 
+	public class HingeJoint : Component
+	{
+	}
+
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;

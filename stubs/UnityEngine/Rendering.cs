@@ -238,6 +238,14 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public float intensity = 1f;
 		public float shadowStrength = 1f;
+		public LightShadows shadows;
+	}
+
+	public enum LightShadows
+	{
+		None,
+		Hard,
+		Soft,
 	}
 
 	public class Projector : Behaviour
