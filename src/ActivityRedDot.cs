@@ -435,16 +435,16 @@ public class ActivityRedDot : Singleton<ActivityRedDot>
         // 判斷開啟時間 //星期型態是否符合
         if (!Function.GetFlag(iDataTemp.weekFlag.flag, (int)Singleton<Role>.Inst.serverDateTime.DayOfWeek + mTheAddDay))
             return false;
-        if (m_isOverDay(iDataTemp.Id))
+        if (m_isOverDay((byte)(iDataTemp.Id - 1)))
         {
-            if (m_isOverDayOpen(iDataTemp.Id))
+            if (m_isOverDayOpen((byte)(iDataTemp.Id - 1)))
                 return true;
             else
                 return false;
         }
         else
         {
-            if (m_isOpen(iDataTemp.Id))
+            if (m_isOpen((byte)(iDataTemp.Id - 1)))
                 return true;
             else
                 return false;

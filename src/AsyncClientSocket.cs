@@ -397,13 +397,18 @@ public class AsyncClientSocket
 			socket = (Socket)ar.AsyncState;
 			int receieveSize = socket.EndReceive(ar);
 
-			// A zero-byte read is not treated as a disconnect; a new receive is posted anyway.
+			// A zero-byte read means the server closed the connection: no new receive is posted.
 			if(receieveSize > 0)
 			{
 				lock(receiveBufferLock)
 				{
                     receivePacket.Add(receiveBuffer, 0, receieveSize);
                 }
+			}
+			else
+			{
+				currentStatus = ENetStatus.Disconnected;
+				return;
 			}
 
 			// Each completed read posts the next one on the same shared receiveBuffer; the buffer

@@ -110,12 +110,16 @@ public struct BattleAttribute
 		FixedAttrEffects[(int)EAttributeEffect.ExtraDamageRate] = 10000;
 		FixedAttrEffects[(int)EAttributeEffect.ExtraDamageReductionRate] = 10000;
 
-		FightFormula.GetAttribute(ref this, default(BitSingleFlag), EModelKind.Npc);
-
 		long[] rows = { iGrow.Health, iGrow.ExternalAttack, iGrow.InternalAttack, iGrow.Defense, iGrow.HitRate, iGrow.DodgeRate, iGrow.CriticalRate, iGrow.CriticalMultiple, iGrow.AntiCriticalRate, iGrow.DamageReduction, iGrow.BlockRate, iGrow.NormalAttackSpeed };
-		for (int i = 0; i < rows.Length; i++)
+		// A floor (10 attack, 10 life) hides how far the formulas fall short of the row, so the
+		// difference is taken a second time with the row's values in.
+		for (int pass = 0; pass < 2; pass++)
 		{
-			FixedAttrEffects[(int)AdvEffectKinds[i]] += rows[i] - AdvAttrs[i];
+			FightFormula.GetAttribute(ref this, default(BitSingleFlag), EModelKind.Npc);
+			for (int i = 0; i < rows.Length; i++)
+			{
+				FixedAttrEffects[(int)AdvEffectKinds[i]] += rows[i] - AdvAttrs[i];
+			}
 		}
 		FixedAttrEffects[(int)EAttributeEffect.ExtraDamage] = iGrow.ExtraDamage;
 		FixedAttrEffects[(int)EAttributeEffect.ExtraDamageReduction] = iGrow.ExtraDamageRedu;

@@ -228,7 +228,7 @@ public class ClientSocket : MonoSingleton<ClientSocket>
 
     public IEnumerator ConnectAfterSocketReset(bool restart = true)
     {
-        while (asyncClient.currentStatus != ENetStatus.Disconnected)
+        while (asyncClient.currentStatus == ENetStatus.Disconnecting)
             yield return null;
         Connect(restart);
     }

@@ -325,6 +325,10 @@ public class Data : Singleton<Data>
 		T[] rows = new T[itemCount];
 		for (int i = 0; i < itemCount; ++i)
 		{
+			// Packet gives default values past the end instead of throwing, so a missing row is
+			// caught here.
+			if (packet.Length == 0)
+				throw new Exception("read " + typeof(T).Name + " error");
 			rows[i] = readRow(packet);
 		}
 		if (packet.Length != 0)

@@ -35,7 +35,7 @@ public class DataReader
         sd.picture = br.ReadUInt16();
         sd.icon = br.ReadUInt16();
         sd.OpenRank = (EHeroRank)br.ReadByte();
-        // The nested record is read inline, in the middle of the row. It takes 9 bytes
+        // The nested record is read inline, in the middle of the row. It takes 10 bytes
         // (1+2+1+2+2+2), and its position between OpenRank and calculateRadius is part of the
         // layout.
         sd.UpgradeCond = ReadSkillUpgradeCondition(br);

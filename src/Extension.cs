@@ -273,11 +273,11 @@ public static class Extension
 	#region Battle
 
 	/// <summary>
-	/// Idle, between actions or loop-attacking.
+	/// Idle or between actions, as BaseRoleController.m_CanUseSkill.
 	/// </summary>
 	public static bool CanUseAllSkill(this ERoleState iState)
 	{
-		return GUtil.In(iState, ERoleState.None, ERoleState.ActionCanCut, ERoleState.LoopAttack);
+		return GUtil.In(iState, ERoleState.None, ERoleState.ActionCanCut);
 	}
 
 	/// <summary>
@@ -371,10 +371,21 @@ public static class Extension
 	}
 
 	/// <summary>
-	/// The battle result a puzzle or activity stage is left through.
+	/// The battle result a puzzle or activity stage is left through: each activity stage asks for
+	/// the settlement its own reply answers (the leave packets of BattleManager_ClientVerify's
+	/// SendLeaveStage follow the same stage types); a puzzle, 10-59.
 	/// </summary>
 	public static ProtocolIndex GetLeaveStageProtocol(ushort iStageID)
 	{
+		StageData stage;
+		Singleton<Data>.Inst.stageData.TryGetValue(iStageID, out stage);
+		switch (stage != null ? (EStage)stage.m_StageType : EStage.None)
+		{
+			case EStage.ChipPlunder: return new ProtocolIndex(6, 59);
+			case EStage.Activity_AtkCity: return new ProtocolIndex(20, 62);
+			case EStage.Activity_BattleWL: return new ProtocolIndex(20, 67);
+			case EStage.Activity_Master: return new ProtocolIndex(34, 11);
+		}
 		return new ProtocolIndex(10, 59);
 	}
 

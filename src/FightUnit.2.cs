@@ -1810,6 +1810,7 @@ public class FightUnit
 
         //重新计算角色属性
         FightFormula.GetAttribute(ref m_RoleData.m_Attr, flags, m_RoleData.m_Appearance.m_ModelKind);
+        m_RoleData.m_Appearance.maxHp = m_RoleData.m_Attr.AdvAttrs[0];
 
         //当前血量大于最大血量时
         if (m_RoleData.m_Attr.AdvAttrs[0] < m_CurrentHp)
@@ -2241,9 +2242,9 @@ public class FightUnit
 
             // For each hurt kind, the strongest absorb status wins. Slot 0 is added to the Normal,
             // External and Internal slots in GetAbsorbRate.
-            if (m_AbsorbRates[(byte)s.statusData.hurtKind] < (byte)s.EffectValue)
+            if (m_AbsorbRates[(byte)s.statusData.hurtKind] < s.EffectValue)
             {
-                m_AbsorbRates[(byte)s.statusData.hurtKind] = (byte)s.EffectValue;
+                m_AbsorbRates[(byte)s.statusData.hurtKind] = s.EffectValue;
             }
         }
     }
@@ -2256,9 +2257,8 @@ public class FightUnit
             case EDamageType.Normal:
             case EDamageType.External:
             case EDamageType.Internal:
-                // The absorb sum is capped at 10000 and then cast to byte, so the result is kept
-                // within 0–255.
-                return (byte)Math.Min(m_AbsorbRates[(byte)iDamageType] + m_AbsorbRates[0], 10000);
+                // The absorb sum is capped at 10000, the whole hit.
+                return Math.Min(m_AbsorbRates[(byte)iDamageType] + m_AbsorbRates[0], 10000);
             default:
                 return 0;
         }

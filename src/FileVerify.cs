@@ -23,6 +23,8 @@ public static class FileVerify
 			yield break;
 
 		m_FileHash.Clear();
+		if (RMSGlobal.m_RSInfoList_Local == null)
+			yield break;
 		foreach (AssetsInfo info in RMSGlobal.m_RSInfoList_Local.Infos.Values)
 		{
 			string path = RMSGlobal.GetSaveUnity3DPath(info.Name, info.Package);

@@ -128,7 +128,7 @@ public class LoginAward : Singleton<LoginAward>
     {
         int month = 0;
         // Counts how many times 30 can be taken off days+1 while the value is still at least 31.
-        // Examples: days 29 gives 0; days 30 gives 1 (31 becomes 1); days 60 gives 1 (61 becomes
+        // Examples: days 29 gives 0; days 30 gives 1 (31 becomes 1); days 60 gives 2 (61 becomes
         // 31, then 1).
         for (int i = Singleton<Role>.Inst.roleData.dailyLoginDays + 1; (i / MOD_NUM) > 0; i -= 30)
         {

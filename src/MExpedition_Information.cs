@@ -154,7 +154,7 @@ public class MExpedition_Information : MonoBehaviour
             // Health has to be worked out before the team screen opens, because the screen reads
             // Team.m_BloodData and uses the team array, where dead heroes are cleared.
             ComputeTeamHp();
-            UIs.OpenUI<UITeam>(EOtherTeamIndex.Expedition, Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)EOtherTeamIndex.Expedition].HeroIDAy, new UITeam.TeamCallback(TeamCallback));
+            UIs.OpenUI<UITeam>(EOtherTeamIndex.Expedition, Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)ETeamIndex.Expedition].HeroIDAy, new UITeam.TeamCallback(TeamCallback));
             return;
         }
     }

@@ -176,9 +176,9 @@ public class MExpedition_Manager : Singleton<MExpedition_Manager>
 
                                 pak.Add(m_InformationData.Index);
                                 byte i = 0;
-                                for (; i < Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)EOtherTeamIndex.Expedition].HeroIDAy.Length; i++)                                            //4位上陣武將
+                                for (; i < Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)ETeamIndex.Expedition].HeroIDAy.Length; i++)                                            //4位上陣武將
                                 {
-                                    pak.Add(Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)EOtherTeamIndex.Expedition].HeroIDAy[i]);
+                                    pak.Add(Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)ETeamIndex.Expedition].HeroIDAy[i]);
                                 }
 
                                 Singleton<Role>.Inst.m_PlayerInfo = new InfoTmpData();
@@ -193,7 +193,7 @@ public class MExpedition_Manager : Singleton<MExpedition_Manager>
                                     {
                                         Singleton<Role>.Inst.m_WarriorInfoAy[i] = new InfoTmpData();
                                     }
-                                    WarriorSaveData TempWarriorSaveData = Singleton<Warrior>.Inst.GetWarriorByID((ushort)Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)EOtherTeamIndex.Expedition].HeroIDAy[i]);
+                                    WarriorSaveData TempWarriorSaveData = Singleton<Warrior>.Inst.GetWarriorByID((ushort)Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(byte)ETeamIndex.Expedition].HeroIDAy[i]);
                                     Singleton<Role>.Inst.m_WarriorInfoAy[i].SetData(TempWarriorSaveData.npcId, TempWarriorSaveData.level, TempWarriorSaveData.exp, TempWarriorSaveData.star);
                                 }
                                 ClientSocket.Send(ivalue1, ivalue2, pak, true, true);

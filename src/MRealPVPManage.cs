@@ -261,11 +261,11 @@ public class MRealPVPManage : Singleton<MRealPVPManage>
                 (int)m_ActivityData[i].endMinute,
                 0);
 
-            // Unlimited only if every activity has equal start and stop times and sets the checked
-            // week flags; flags 1 to 6 are tested here.
+            // Unlimited only if every activity has equal start and stop times and sets all seven
+            // week flags.
             if (FreeTime &= (StartTime[i] == StopTime[i]))
             {
-                for (byte _Week = 0; _Week < 6; _Week++)
+                for (byte _Week = 0; _Week < 7; _Week++)
                 {
                     FreeTime &= (m_ActivityData[i].weekFlag.flag).GetFlag(_Week + 1);
                 }

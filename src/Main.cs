@@ -316,9 +316,9 @@ public class Main : MonoBehaviourEx
 		case EScene.Contract:
 		case EScene.Login:
         {
-			// The login UI is built by LoadDataToLogin the first time and only reopened on later
-			// passes.
-			if (UIs.GetUI<UILogin>() == null)
+			// The login UI is loaded with the local screens at the start; LoadDataToLogin opens it
+			// with its accounts and servers filled in once the stage has loaded.
+			if (UIs.GetUI<UILogin>() != null)
             {
                 CoroutineMgr.StartCoroutineEx(LoadDataToLogin());
             }

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// 福利活動表的一列; 伺服器開啟的活動另帶 ServerStartTime / ServerEndTime (見 Welfare_Surprise)
+/// 福利活動表的一列; 伺服器開啟的活動另帶 ServerStartTime / ServerEndTime (見 Welfare_Surprise, 不在表中)
 /// </summary>
 public class MallEventData
 {
@@ -36,9 +36,9 @@ public class MallEventData
 	[myatt(6)]
 	public WelfareData[] welfaredata;
 
-	public DateTime ServerStartTime;
+	public DateTime ServerStartTime { get; set; }
 
-	public DateTime ServerEndTime;
+	public DateTime ServerEndTime { get; set; }
 
 	public DateTime startDate
 	{

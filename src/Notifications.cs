@@ -161,7 +161,7 @@ public class Notifications {
         GetLegendBoxTime();
         GetNotificationsTime((byte)eNotificationsKind.GuildPVP);
 
-        if(!Singleton<Setting>.Inst.GetNotification(ENotifications.BloodyOctagon)) {
+        if(Singleton<Setting>.Inst.GetNotification(ENotifications.BloodyOctagon)) {
             GetNotificationsTime((byte)eNotificationsKind.BloodWar);
         }
 

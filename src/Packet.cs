@@ -5,7 +5,7 @@ using System.Text;
 /// <summary>
 /// 封包緩衝: 從 ReadIndex 讀, 在尾端寫, Length = 未讀的位元組數.
 /// 數值一律 little-endian; 字串 = ushort 位元組長度 + UTF-16LE (與資料表相同);
-/// bool 1 byte; enum 依其基礎型別; struct/class 依欄位宣告順序, 陣列長度取 [myatt(n)] 或預設值的長度.
+/// bool 1 byte; char 2 bytes; DateTime = double (OLE Automation 日期); enum 依其基礎型別; struct/class 依欄位宣告順序, 陣列長度取 [myatt(n)] 或預設值的長度.
 /// Get 資料不足時不移動讀取位置, 傳回呼叫者給的預設值.
 /// </summary>
 public class Packet
@@ -125,6 +125,8 @@ public class Packet
 			case TypeCode.UInt64: bytes = BitConverter.GetBytes((ulong)value); break;
 			case TypeCode.Single: bytes = BitConverter.GetBytes((float)value); break;
 			case TypeCode.Double: bytes = BitConverter.GetBytes((double)value); break;
+			case TypeCode.Char: bytes = BitConverter.GetBytes((char)value); break;
+			case TypeCode.DateTime: bytes = BitConverter.GetBytes(((DateTime)value).ToOADate()); break;
 			case TypeCode.String:
 				bytes = Encoding.Unicode.GetBytes((string)value ?? string.Empty);
 				Write(typeof(ushort), (ushort)bytes.Length);
@@ -209,6 +211,7 @@ public class Packet
 				break;
 			case TypeCode.Int16:
 			case TypeCode.UInt16:
+			case TypeCode.Char:
 				size = 2;
 				break;
 			case TypeCode.Int32:
@@ -219,6 +222,7 @@ public class Packet
 			case TypeCode.Int64:
 			case TypeCode.UInt64:
 			case TypeCode.Double:
+			case TypeCode.DateTime:
 				size = 8;
 				break;
 			case TypeCode.String:
@@ -245,6 +249,8 @@ public class Packet
 			case TypeCode.Single: result = BitConverter.ToSingle(m_Data, m_ReadIndex); break;
 			case TypeCode.Int64: result = BitConverter.ToInt64(m_Data, m_ReadIndex); break;
 			case TypeCode.UInt64: result = BitConverter.ToUInt64(m_Data, m_ReadIndex); break;
+			case TypeCode.Char: result = BitConverter.ToChar(m_Data, m_ReadIndex); break;
+			case TypeCode.DateTime: result = DateTime.FromOADate(BitConverter.ToDouble(m_Data, m_ReadIndex)); break;
 			default: result = BitConverter.ToDouble(m_Data, m_ReadIndex); break;
 		}
 		m_ReadIndex += size;

@@ -70,7 +70,7 @@ public partial class ProtocolController
                 StageData iStageData;
                 if (Singleton<Data>.Inst.stageData.TryGetValue(iArtObjectID,out iStageData) == true)
                 {
-                    string Name  = Text.Get(iStageData.m_Name);
+                    ArticleName  = Text.Get(iStageData.m_Name);
                 }
             }
 

@@ -162,7 +162,7 @@ public partial class ProtocolController
 				
 			}else{
 				
-				ushort m_VoiceID = packet.Get((ushort)0);
+				ushort m_VoiceID = c.RoleChat_VoiceId = packet.Get((ushort)0);
 				
 				// The voice clip is not in this packet. Only its duration is looked up by id here,
 				// formatted with no decimals, so 3.6 seconds shows as "4".
@@ -239,7 +239,7 @@ public partial class ProtocolController
 					}
 				}else{
 					
-					ushort m_VoiceID2 = packet.Get((ushort)0);
+					ushort m_VoiceID2 = c2.RoleChat_VoiceId = packet.Get((ushort)0);
 					
 					c2.VoiceSec = Singleton<TVoiceRecordingData>.Inst.GetDataSecond(m_VoiceID2).ToString("F0");
 					

@@ -440,7 +440,7 @@ public class RMSGlobal
         RMSGlobal.RESOURCES_VERSION_PATH = string.Empty;
         RMSGlobal.RESOURCES_VERSION = string.Empty;
 
-        string _URL = string.Format("{0}{1}?{2}", HTTP_PATH, VERSIONDATA, DateTime.Now.ToOADate().ToString());
+        string _URL = string.Format("{0}{1}?{2}", GetRMSPath(), VERSIONDATA, DateTime.Now.ToOADate().ToString());
 
         WWW _WWW = new WWW(_URL);
         yield return _WWW;

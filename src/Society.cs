@@ -243,9 +243,9 @@ public class Society : Singleton<Society>
 
             int partyRedpoint = Singleton<RedDotMessage>.Inst.SetActivityRedPoint(EActivityType.MasterTeachMe, iFromClient); 
 
-			// -9999 from the MasterTeachMe check suppresses the icon update. Any other result
+			// -99999 from the MasterTeachMe check suppresses the icon update. Any other result
 			// refreshes it.
-			if (partyRedpoint != -9999)
+			if (partyRedpoint != -99999)
 			    Singleton<RedDotMessage>.Inst.SetRedDot(iRedPoint, iRedDotInfo, false);
         }
         else
@@ -1717,9 +1717,8 @@ public class Society : Singleton<Society>
     /// 由於推送沒有判斷任何時間狀態,所以自己設定推送後的動作
      public void SetSupHeroRedDot(bool iIsShow)
     {
-        // This writes slot 39 directly, which under the enum-minus-one scheme is the activity
-        // whose value is 40. 1 means show and 0 means hide.
-        Singleton<Role>.Inst.ActivityRedPoint[39] = (byte)(iIsShow ? 1 : 0);                   
+        // 1 means show and 0 means hide.
+        Singleton<Role>.Inst.ActivityRedPoint[(byte)EActivityType.SupHero - 1] = (byte)(iIsShow ? 1 : 0);                   
     }
 
     /// 支援英雄獎勵

@@ -1258,10 +1258,6 @@ public class Transport : Singleton<Transport>
         return tmpList;
     }
 
-    /// <summary>
-    /// This never returns 1, so the ordering it gives to List.Sort is not consistent and the result
-    /// can vary.
-    /// </summary>
     private int SortByFinishData(TransportTeamData iDataA, TransportTeamData iDataB)
     {
         if (iDataA.IsNotGain && !iDataB.IsNotGain)
@@ -1270,7 +1266,7 @@ public class Transport : Singleton<Transport>
         }
         else if (!iDataA.IsNotGain && iDataB.IsNotGain)
         {
-            return 0;
+            return 1;
         }
 
         return 0;
@@ -1278,14 +1274,13 @@ public class Transport : Singleton<Transport>
 
     private int SortByTransportFinishData(TransportTeamData iDataA, TransportTeamData iDataB)
     {
-        // This returns 0 rather than 1 when A is older, so the sort order is not reliable.
         if (iDataA.SortTime > iDataB.SortTime)
         {
             return -1;
         }
         else if (iDataA.SortTime < iDataB.SortTime)
         {
-            return 0;
+            return 1;
         }
 
         return 0;
@@ -1299,7 +1294,7 @@ public class Transport : Singleton<Transport>
         }
         else if (iDataA.SortTime < iDataB.SortTime)
         {
-            return 0;
+            return 1;
         }
 
         return 0;

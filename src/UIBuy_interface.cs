@@ -14,6 +14,12 @@ public class UIBuy_interface : UIController
 
     private EUISell m_Kind = EUISell.None;
 
+    /// <summary>Without a kind the screen is only built (Main.ToLogin opens and closes it so).</summary>
+    public override bool CanOpenUI(params object[] paramList)
+    {
+        return paramList.Length >= 1;
+    }
+
     protected override void OnOpenUI(bool callByPrevius, params object[] paramList)
     {
         if (paramList.Length >= 1)

@@ -896,7 +896,7 @@ public class UIChat : UIController
       }
 
       //系統訊息不能collider
-      if (_MsgList[i].RoleitemSaveData == null || _MsgList[i].RoleChat_VoiceId == 0)
+      if (_MsgList[i].RoleitemSaveData == null && _MsgList[i].RoleChat_VoiceId == 0)
       {
         ChatDataPosList[i].GetComponent<UIButton>().enabled = false;
       }

@@ -35,9 +35,8 @@ public class UIHUD : UIController
     void Update()
     {
         float dt = Time.deltaTime;
-        // StoreNumber removes the item from this list, so the element after it is skipped until
-        // the next frame.
-        for (int i = 0; i < numberList.Count; i++)
+        // Backwards, as StoreNumber removes the item from this list.
+        for (int i = numberList.Count - 1; i >= 0; i--)
         {
             numberList[i].showTime -= dt;
             if (numberList[i].showTime <= 0)

@@ -512,9 +512,7 @@ public class UILink : Singleton<UILink>
 
     }
     /// <summary>
-    /// Polls every 0.1 s by starting a fresh copy of itself. Each pass adds only Time.deltaTime,
-    /// one frame's time, to the budget, not the 0.1 s waited. So the 3 s limit counts frames: at 60
-    /// fps that is about 180 passes, roughly 18 s of real time.
+    /// Polls every 0.1 s by starting a fresh copy of itself, for up to 3 s.
     /// </summary>
     private IEnumerator Implement<T>(IEnumerator iIEnumerator)
     {
@@ -531,7 +529,7 @@ public class UILink : Singleton<UILink>
             yield break;
         }
         yield return new WaitForSeconds(0.1f);
-        m_CenterReadyTime += Time.deltaTime;
+        m_CenterReadyTime += 0.1f;
         if (UIs.GetUI<T>() != null)
         {
             // The flag is cleared before the action runs, so a new link can start during it.

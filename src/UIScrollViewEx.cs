@@ -449,13 +449,12 @@ public class UIScrollViewEx : MonoBehaviour
 		CELL_WIDTH = iCell.x;
 		CELL_HEIGHT = iCell.y;
 
-		// Must follow the MAX_WIDTH and MAX_HEIGH assignments; the setter rounds with them.
-		// ScrollView is still null on the first call here, so the count is stored without
-		// rounding.
+		// Must follow the MAX_WIDTH and MAX_HEIGH assignments and the scroll view lookup; the
+		// setter rounds with them.
+		m_UIScrollView = this.gameObject.GetComponent<UIScrollView>();
 		m_Max_Data_Count = iDataCount;
 		mOriPos = iPos;
 		OnSetData = iOnSetData;
-		m_UIScrollView = this.gameObject.GetComponent<UIScrollView>();
         mUIPanel = this.gameObject.GetComponent<UIPanel>();
 		// Edge arrays hold one entry per recycled row (width) or column (height); a movement other
 		// than these two leaves them null and Update will fail.

@@ -116,10 +116,9 @@ public class UIs : MonoBehaviourEx
             {
                 if (Singleton<Stage>.Inst.kind == EStage.Town && townUIQueue.Count > 0)
                 {
-                    // A town entry is only dequeued and marked as current, never opened here, so
-                    // it just occupies the current slot until it is replaced.
                     uiInfo = townUIQueue.Dequeue();
                     currentWaitUI = uiInfo.name;
+                    Open(uiInfo.name, uiInfo.paramList);
                 }
                 if (Singleton<Stage>.Inst.kind == EStage.Town && pushUIList.Count > 0)
                 {

@@ -161,9 +161,7 @@ using UnityEngine;
                  // does not list.
                  if ( m_InitRedTipList[i].TargetKind != 5 )
                  {
-                     // Find returns the first task with the same TargetKind. If a day has two
-                     // tasks of one kind, only the first is checked, once for each of them.
-                     MallEventData  iData = m_InitRedTipList.Find( idata => idata.TargetKind == m_InitRedTipList[i].TargetKind );
+                     MallEventData  iData = m_InitRedTipList[i];
 
                      IsListBool = ReturnList( iData );
 

@@ -53,11 +53,8 @@ namespace UnityEngine
 			}
 		}
 
-		// The URL of a web player's page; a standalone player has none.
-		public static string absoluteURL
-		{
-			get { return ""; }
-		}
+		// The URL of a web player's page; a standalone player has none unless the start sets one.
+		public static string absoluteURL { get; set; } = "";
 
 		public static bool isPlaying
 		{

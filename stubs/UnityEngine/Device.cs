@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): device and platform services that do nothing here:
-// Handheld (movies return at once), Network, Ping, GUI, QualitySettings and the Android bridges.
+// Handheld (movies return at once, named on standard output, where the player shows the screen),
+// Network, Ping, GUI, QualitySettings and the Android bridges.
 namespace UnityEngine
 {
 	public enum FullScreenMovieControlMode
@@ -17,6 +18,7 @@ namespace UnityEngine
 	{
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
 		{
+			System.Console.WriteLine("(movie " + path + ")");
 			return true;
 		}
 

@@ -1,0 +1,172 @@
+// The start: Unity's part and no more. It builds what the first scene holds (Main, the UI root
+// with UIs and its camera and light), points the resource server at the folder that ships under
+// Resources/Server, and steps the engine's frame loop 30 times a second. Standard output shows
+// what the open screens show: each visible label's text by its path in the UI tree, once a second
+// and before each command, when it changed. Standard input takes one command a line:
+//   click <path>          a touch on that object (or the first of its parents with a collider)
+//   type <path> <text>    the text typed into the input at that path
+//   wait <n>              n frames before the next command
+//   quit                  (as does the end of the input or Ctrl+C)
+// Options: --data <folder> keeps the PlayerPrefs and downloads there (else
+// GAME_PERSISTENT_DATA_PATH, else a default folder).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	const float FrameTime = 1f / 30f;
+
+	static readonly Dictionary<string, string> s_Shown = new Dictionary<string, string>();
+	static volatile bool s_Interrupted;
+
+	public static int Main(string[] args)
+	{
+		Console.OutputEncoding = Encoding.UTF8;
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--data")
+				Application.persistentDataPath = Path.GetFullPath(args[i + 1]);
+		}
+
+		Transform uiCamera = BuildScene();
+
+		BlockingCollection<string> commands = new BlockingCollection<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+				commands.Add(line);
+			commands.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		Console.CancelKeyPress += (sender, e) =>
+		{
+			e.Cancel = true;
+			s_Interrupted = true;
+		};
+
+		int waitFrames = 0;
+		for (int frame = 1; !EngineLoop.QuitRequested && !s_Interrupted; frame++)
+		{
+			DateTime frameStart = DateTime.UtcNow;
+			EngineLoop.Step(FrameTime);
+			// The screens are shown once a second and before each command.
+			if (frame % 30 == 0)
+				Show(uiCamera);
+
+			string command;
+			if (waitFrames > 0)
+				waitFrames--;
+			else if (commands.TryTake(out command))
+			{
+				Show(uiCamera);
+				waitFrames = Run(uiCamera, command.Trim());
+			}
+			else if (commands.IsCompleted)
+				break;
+
+			TimeSpan left = TimeSpan.FromSeconds(FrameTime) - (DateTime.UtcNow - frameStart);
+			if (left > TimeSpan.Zero)
+				Thread.Sleep(left);
+		}
+		Show(uiCamera);
+		Application.Quit();
+		return 0;
+	}
+
+	// The first scene: Main, and the UI root with UIs, its camera and its light. The resource
+	// server is the Server folder beside the views and tables.
+	static Transform BuildScene()
+	{
+		Application.absoluteURL = new Uri(Path.Combine(Resources.RootPath, "Server") + Path.DirectorySeparatorChar).AbsoluteUri;
+		Application.loadedLevelName = "Main";
+
+		GameObject root = new GameObject("UIRoot");
+		root.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("UICamera");
+		camera.transform.parent = root.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		GameObject light = new GameObject("UILight");
+		light.transform.parent = root.transform;
+		light.AddComponent<Light>();
+		light.AddComponent<UILightController>();
+		root.AddComponent<UIs>().m_Camera = camera.GetComponent<Camera>();
+
+		new GameObject("Main").AddComponent<Main>();
+		return camera.transform;
+	}
+
+	// Prints each visible label of the open screens whose text changed since the last time.
+	static void Show(Transform uiCamera)
+	{
+		HashSet<string> seen = new HashSet<string>();
+		foreach (UILabel label in uiCamera.GetComponentsInChildren<UILabel>(false))
+		{
+			if (string.IsNullOrEmpty(label.text))
+				continue;
+			string path = PathOf(label.transform, uiCamera);
+			seen.Add(path);
+			string shown;
+			if (s_Shown.TryGetValue(path, out shown) && shown == label.text)
+				continue;
+			s_Shown[path] = label.text;
+			Console.WriteLine(path + ": " + label.text.Replace("\n", "\n    "));
+		}
+		foreach (string path in new List<string>(s_Shown.Keys))
+		{
+			if (!seen.Contains(path))
+				s_Shown.Remove(path);
+		}
+	}
+
+	static string PathOf(Transform t, Transform top)
+	{
+		string path = t.name;
+		for (Transform p = t.parent; p != null && p != top; p = p.parent)
+			path = p.name + "/" + path;
+		return path;
+	}
+
+	// Runs one command; returns the frames to wait before the next.
+	static int Run(Transform uiCamera, string command)
+	{
+		string[] parts = command.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0)
+			return 0;
+		Transform target = parts.Length > 1 ? uiCamera.Find(parts[1]) : null;
+		switch (parts[0])
+		{
+			case "wait":
+				int frames;
+				return parts.Length > 1 && int.TryParse(parts[1], out frames) ? frames : 0;
+			case "quit":
+				Application.Quit();
+				return 0;
+			case "click":
+				while (target != null && target.GetComponent<Collider>() == null)
+					target = target.parent;
+				if (target == null || !target.gameObject.activeInHierarchy)
+					break;
+				UICamera.Notify(target.gameObject, "OnPress", true);
+				UICamera.Notify(target.gameObject, "OnPress", false);
+				UICamera.Notify(target.gameObject, "OnClick", null);
+				return 0;
+			case "type":
+				UIInput input = target != null ? target.GetComponent<UIInput>() : null;
+				if (input == null || !target.gameObject.activeInHierarchy)
+					break;
+				input.value = parts.Length > 2 ? parts[2] : "";
+				return 0;
+		}
+		Console.Error.WriteLine("? " + command);
+		return 0;
+	}
+}
