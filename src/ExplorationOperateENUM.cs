@@ -3,5 +3,5 @@
 /// </summary>
 public enum ExplorationOperateENUM : byte
 {
-	RAID,
+	RAID = (byte)EActivityRealmPath.ResetStage,
 }

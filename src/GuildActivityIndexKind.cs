@@ -3,5 +3,5 @@
 /// </summary>
 public enum GuildActivityIndexKind : byte
 {
-	GuildFundsFristDay,
+	GuildFundsFristDay = 21,
 }

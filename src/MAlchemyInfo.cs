@@ -368,9 +368,8 @@ public class MAlchemyInfo : MonoBehaviour
 	/// <param name="iFrequency">I frequency.</param>
 	private void SendAlchemy (byte iResult , byte iType , byte iFrequency)
 	{
-		// Compares against the plain string 456, but the full state writes that string with a
-		// colour prefix and leaves m_AlchemyNumber empty.
-		if (m_AlchemyNumber.text == Text.Get (456)) return;
+		// No refinements left: the full state that UpdateRoleData writes.
+		if (m_AlchemyName.text == "[ff5555]" + Text.Get (456)) return;
 		
 		// Only a purchase (iResult 1) checks the price. Keep or discard (iResult 2) sends without
 		// it.

@@ -131,7 +131,7 @@ public class MInterfaceHint : MonoBehaviour
         if (Singleton<Role>.Inst.roleData.energy >= Singleton<Role>.Inst.roleData.energyLimit)
         {
             m_RecoverTime.text = Text.Get(2188);
-            m_AllRecoverTime.text = Text.Get(2182) + m_LastAndTotalTimes(ieKind);
+            m_AllRecoverTime.text = Text.Get(2187) + m_LastAndTotalTimes(ieKind);
         }
         else
         {

@@ -907,7 +907,7 @@ public class MSkillInfo : MonoBehaviour
         else 
         if(oneMoneyCheckDerived == 1)
         {
-            oneMesssageIndex = 5133;
+            oneMesssageIndexDerived = 5133;
         }
 
         // The request is stopped only when both the regular and the index-6 groups have a blocking

@@ -112,8 +112,7 @@ public class MStageAwardData : MonoBehaviour
                     }
                     m_CurExp -= m_MaxExp;
                     m_Lv++;
-                    // m_DataLv is not incremented with m_Lv, so each later level uses the same
-                    // requirement row.
+                    if (m_DataLv < Singleton<Data>.Inst.lvData.Count) m_DataLv++;
                     m_MaxExp = m_Type == EType.Player ? Singleton<Data>.Inst.lvData[m_DataLv].m_RequireExp : Singleton<Data>.Inst.lvData[m_DataLv].m_KnightExp;
                 }
 			}

@@ -99,9 +99,8 @@ public class MTransportData : MonoBehaviourEx
 				}
 				else
 				{
-					// The division is integer, so Math.Ceiling receives a whole number and rounds
-					// nothing: 13 / 6 gives 2, and amounts under 6 give 0.
-					count = (uint)Math.Ceiling((double)(iRewardData[i].stackCount / 6));
+					// One sixth, rounded up: 13 gives 3.
+					count = (uint)Math.Ceiling(iRewardData[i].stackCount / 6.0);
 				}
 				m_ItemFrames[i].SetCommonInfoItem(iRewardData[i].itemId, true, count);
 			}
@@ -169,16 +168,15 @@ public class MTransportData : MonoBehaviourEx
 			count = iRewardCount;
 			break;
 		case 1:
-			// Integer division runs before Ceiling, so the result rounds down: 13 / 6 * 5 gives 2
-			// * 5 = 10, and amounts under 6 give 0.
-			count = (uint)Math.Ceiling((double)(iRewardCount / 6 * 5));
+			// Five sixths, rounded up: 13 gives 11.
+			count = (uint)Math.Ceiling(iRewardCount * 5 / 6.0);
 			break;
 		case 2:
-			count = (uint)Math.Ceiling((double)(iRewardCount / 6 * 4));
+			count = (uint)Math.Ceiling(iRewardCount * 4 / 6.0);
 			break;
 		// Three or more robberies all fall here, so the cut stops at half.
 		default:
-			count = (uint)Math.Ceiling((double)(iRewardCount / 6 * 3));
+			count = (uint)Math.Ceiling(iRewardCount * 3 / 6.0);
 			break;
 		}
 		return count;

@@ -800,7 +800,7 @@ public partial class ProtocolController
 			{
 				FriendSaveData friend;
 				FriendSaveData.AnalysePacket(packet, out friend);
-				UIs.OpenTownUI<UICheckBox>(Text.Get(488), Text.Get(111), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(Singleton<Social>.Inst.InviteCheckCallback), friend);
+				UIs.OpenTownUI<UICheckBox>(Text.Get(488), string.Empty, Text.Get(111), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(Singleton<Social>.Inst.InviteCheckCallback), friend);
 			} break;
 		case 2:
 			break;

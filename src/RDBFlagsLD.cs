@@ -3,5 +3,5 @@
 /// </summary>
 public enum RDBFlagsLD : ushort
 {
-	ResetDaily_GetGuildGatherGroundOfPeopleSignCount = 2423,
+	ResetDaily_GetGuildGatherGroundOfPeopleSignCount = 2803,
 }

@@ -4,5 +4,5 @@
 public enum RDBStringFlagsS : ushort
 {
 	GetGuildGatherGroundOfPeopleSignCount = 900,
-	ReceiveGuildFunds = 744,
+	ReceiveGuildFunds = 2403,
 }

@@ -317,11 +317,11 @@ public class UIActivity : UIController
 					continue;
 				}
 
-				if( (_ActivityData.startDays == 0 || ( (_ActivityData.startDays >= m_ServerStartDay) &&
-				( _ActivityData.startDays+_ActivityData.durationDays <= m_ServerStartDay )) ) )
+				if( (_ActivityData.startDays == 0 || ( (_ActivityData.startDays <= m_ServerStartDay) &&
+				( _ActivityData.startDays+_ActivityData.durationDays >= m_ServerStartDay )) ) )
 				{
-					if( _ActivityData.weekFlag.flag > 0 || (_ActivityData.startDays >= m_ServerStartDay &&
-					                                        _ActivityData.startDays + _ActivityData.durationDays <= m_ServerStartDay) )
+					if( _ActivityData.weekFlag.flag > 0 || (_ActivityData.startDays <= m_ServerStartDay &&
+					                                        _ActivityData.startDays + _ActivityData.durationDays >= m_ServerStartDay) )
 					{
 						if( (( (_ActivityData.startYear + m_YearAdd) <= m_SystemTime.Year || _ActivityData.startYear+m_YearAdd == 0) &&
 						    ((_ActivityData.endYear + m_YearAdd >= m_SystemTime.Year || _ActivityData.endYear+m_YearAdd == 0)) &&

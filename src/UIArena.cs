@@ -451,7 +451,7 @@ public class UIArena : UIController
     }
     public void Click_Reward()
     {
-        UIs.OpenUI<UIArena_Reward>(m_ArenaMode);
+        UIs.OpenUI<UIArena_Reward>(m_ArenaIndex + 1);
         D.Log("競技獎勵");
     }
     public void Click_Record()

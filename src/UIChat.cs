@@ -507,7 +507,7 @@ public class UIChat : UIController
         // the setting is turned off in WorldChatCheckCallback.
         if (Singleton<Setting>.Inst.worldChennelCheck && m_ChatType == EChatTypr.VoiceType)
         {
-          UIs.OpenUI<UICheckBox>(Text.Get(178), string.Format(Text.Get(198)), Text.Get(111), Text.Get(112), string.Empty, WorldChatCheckCallback, null, null, false);
+          UIs.OpenUI<UICheckBox>(Text.Get(178), string.Format(Text.Get(198)), Text.Get(111), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(WorldChatCheckCallback), null, null, false);
         }
         else
         {
@@ -613,7 +613,7 @@ public class UIChat : UIController
 
   private void CheckBox_OnClick()
   {
-    UIs.OpenUI<UICheckBox>(Text.Get(351), string.Format(Text.Get(204)), Text.Get(111), Text.Get(112), string.Empty, ByeItemCheckCallback, null, null, false);
+    UIs.OpenUI<UICheckBox>(Text.Get(351), string.Format(Text.Get(204)), Text.Get(111), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(ByeItemCheckCallback), null, null, false);
   }
 
   //消耗MCoin購物
@@ -1072,7 +1072,7 @@ public class UIChat : UIController
     if (!m_IsRecording) { return; }
     m_IsRecording = false;
     MVoiceRecordingMgr.Self.Stop();
-    UIs.OpenUI<UICheckBox>(Text.Get(378), string.Format(Text.Get(2236)), Text.Get(111), Text.Get(112), string.Empty, VoiceChatCheckCallback, null, null, false);
+    UIs.OpenUI<UICheckBox>(Text.Get(378), string.Format(Text.Get(2236)), Text.Get(111), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(VoiceChatCheckCallback), null, null, false);
   }
 
   private void VoiceChatCheckCallback(UICheckBox.ECheckResult result, object param, bool extraCheck)

@@ -439,11 +439,11 @@ public class UIIndianaSingleRunReward : UIController
     {
         if (iGender == EGender.Male)
         {
-            return Consts.m_NpcD_BWSword_PlayerID;
+            return Consts.m_NpcD_BMSword_PlayerID;
         }
         else
         {
-            return Consts.m_NpcD_BMSword_PlayerID;
+            return Consts.m_NpcD_BWSword_PlayerID;
         }
     }
 

@@ -72,8 +72,8 @@ class UILoginAward : UIController
 
 
     /// <summary>
-    /// Runs once on load: hooks the buttons, builds the pooled award frames, then loads the 3D
-    /// model.
+    /// Runs once on load: hooks the buttons, builds the pooled award frames and the tabs, then loads
+    /// the 3D model.
     /// </summary>
     protected override void OnLoadComplete()
     {
@@ -81,6 +81,7 @@ class UILoginAward : UIController
         transform.localPosition = new Vector3(0, 0, AWARD_START_X);
         InitEvent();
         InitAwardItem();
+        InitTab();
         CoroutineMgr.StartCoroutineEx(Get3DModel());
     }
 
@@ -102,6 +103,7 @@ class UILoginAward : UIController
         SetCountTime();
         // The award ID lists must be rebuilt before ShowDailyAward reads them.
         Singleton<LoginAward>.Inst.CollactionAward();
+        CheckTabOpen();
 
         RenderSettingsController.SetRender(ERenderKind.UI3D, EQuality.None, eWeatherType.None);
 

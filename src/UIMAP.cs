@@ -123,7 +123,7 @@ public class UIMAP : UIController
                 UIMain.m_SecneNpcList[(EInterFaceKind)Consts.MAP_Index[i]].m_ModelController.gameObject.activeSelf == true)
             {
                 m_SceneNpcData.Add(UIMain.m_SecneNpcList[(EInterFaceKind)Consts.MAP_Index[i]]);
-                m_SpecifyUpdatePos.Add((EInterFaceKind)Consts.MAP_Index[i], i);
+                m_SpecifyUpdatePos.Add((EInterFaceKind)Consts.MAP_Index[i], m_SceneNpcData.Count - 1);
             }
         }
         // m_Number must be set before RsInit, which sizes the scroll to it.

@@ -595,7 +595,7 @@ public class UIMall : UIController
         }
 
         // 道具是否超出可堆疊數量
-        if (Singleton<Bag>.Inst.GetItemCount((ushort)iMyShopData.itemId) + iMyShopData.itemNum >= iMyItemData.stackLimit)
+        if (Singleton<Bag>.Inst.GetItemCount((ushort)iMyShopData.itemId) + iMyShopData.itemNum > iMyItemData.stackLimit)
         {
             UIs.AddCenterMessage(Text.Get(612007));
             return;

@@ -836,7 +836,7 @@ public class UIMission : UIController
             // used for the label, so the two can disagree.
             if (Singleton<Role>.Inst.roleData.cash < 5)
             {
-                UIs.OpenUI<UICheckBox>(Text.Get(348u), Text.Get(550007u), Text.Get(139), Text.Get(112), string.Empty, this.Store);                
+                UIs.OpenUI<UICheckBox>(Text.Get(348u), Text.Get(550007u), Text.Get(139), Text.Get(112), string.Empty, new UICheckBox.CheckCallback(this.Store));                
             }
             else
             {

@@ -411,7 +411,7 @@ public class UIPaging:UIController
             }
 
             //是好友先確認要不要解除
-            if (Singleton<Friends>.Inst.IsBestFriend(Singleton<Friends>.Inst.m_CurClickRoleId))
+            if (Singleton<Friends>.Inst.IsBestFriend(m_CurData.RoleId))
             {
                 UIs.AddCenterMessage(Text.Get(2429), false);
                 return;

@@ -697,7 +697,7 @@ public class UIPuzzle : UIController
             if (PuzzleLevel > EPuzzleLevel.Normal && !this.CheckNext((ushort)(Role.Inst.m_CurStageID + 1), (byte)(PuzzleLevel - 1)))
             {
                 if (!iIsShow)   //不顯示提示時
-                { UIs.AddCenterMessage(Text.Get(this.TEXT_IDAY_CHECKNEXT[(byte)this.PuzzleLevel - 1]), false); }
+                { UIs.AddCenterMessage(Text.Get(this.TEXT_IDAY_CHECKNEXT[(byte)this.PuzzleLevel]), false); }
                 return;
             }
 

@@ -1950,7 +1950,7 @@ public class UIStageInfo : UIController
 
     public void OnClick_AS_Challenge()
     {
-        if (!Singleton<ActivityRedDot>.Inst.IsActivityOpen(Singleton<Data>.Inst.m_DactivityData[(byte)m_Type]))
+        if (!Singleton<ActivityRedDot>.Inst.IsActivityOpen(Singleton<Data>.Inst.m_DactivityData[(byte)m_Activity_Type]))
         {
             UIs.AddCenterMessage(Text.Get(550121));
             OnClick_Close();

@@ -281,10 +281,9 @@ public class UIStar_Activities : UIController
             tTmpTitleIdx++;
         }
 
-        // Hides only rows up to index 4. Row 5 is left as it was when six rows were shown earlier.
-        if (tTmpTitleIdx != 5)
+        if (tTmpTitleIdx != m_TitelManager.Length)
         {
-            for (int i = tTmpTitleIdx; i < 5; i++)
+            for (int i = tTmpTitleIdx; i < m_TitelManager.Length; i++)
             {
                 m_TitelManager[i].gameObject.SetActive(false);
             }

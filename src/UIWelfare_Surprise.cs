@@ -487,8 +487,7 @@ public class UIWelfare_Surprise : UIController
             m_IsTotalPayScrollInit = true;
             m_IsTotalInit = true;
         }
-        // Resizes m_DailyScrollView, not m_TotalScrollView, using the total pay count.
-        m_DailyScrollView.RsInit(Singleton<Welfare_Surprise>.Inst.m_MallTotalPayList.Count);
+        m_TotalScrollView.RsInit(Singleton<Welfare_Surprise>.Inst.m_MallTotalPayList.Count);
     }
     #endregion
     
@@ -2254,7 +2253,7 @@ public class UIWelfare_Surprise : UIController
             case EMallEventType.DailyPay:    
                 if (Singleton<Welfare_Surprise>.Inst.m_MallDailyPayList.Count > 0)
                 {
-                    m_TotalScrollView.RsInit(Singleton<Welfare_Surprise>.Inst.m_MallDailyPayList.Count);
+                    m_DailyScrollView.RsInit(Singleton<Welfare_Surprise>.Inst.m_MallDailyPayList.Count);
                     BannerDailyText_OnChange();
                 }
                 else
@@ -2266,7 +2265,7 @@ public class UIWelfare_Surprise : UIController
             case EMallEventType.DailySpend:
                 if (Singleton<Welfare_Surprise>.Inst.m_MallDailySpendList.Count > 0)
                 {
-                    m_TotalScrollView.RsInit(Singleton<Welfare_Surprise>.Inst.m_MallDailySpendList.Count);
+                    m_DailyScrollView.RsInit(Singleton<Welfare_Surprise>.Inst.m_MallDailySpendList.Count);
                     BannerDailyText_OnChange();
                 }
                 else

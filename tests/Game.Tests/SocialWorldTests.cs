@@ -369,6 +369,62 @@ public class SocialWorldTests : IDisposable
 		Assert.Equal((byte)EPacketProtocolIndex.Friend_Blacklist, LastSent().subKind);
 	}
 
+	[Fact]
+	public void FriendInvite_TheDialogInTownSendsTheAnswerBack()
+	{
+		string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "friend-invite-" + Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(root, "LocalUI"));
+		System.IO.File.WriteAllText(System.IO.Path.Combine(root, "LocalUI", "UI_CheckBox.json"), """
+			{ "name": "UI_CheckBox",
+			  "components": [ { "type": "UICheckBox", "fields": {
+			    "m_Lab_Title": { "ref": "Title" }, "m_Lab_Content": { "ref": "Content" },
+			    "m_Btn_Yes": { "ref": "Yes" }, "m_Lab_Yes": { "ref": "Yes" },
+			    "m_Btn_No": { "ref": "No" }, "m_Lab_No": { "ref": "No" },
+			    "m_Btn_Text": { "ref": "Text" }, "m_Lab_Text": { "ref": "Text" },
+			    "m_Lab_Extra": { "ref": "Extra" } } } ],
+			  "children": [
+			    { "name": "Title", "components": [ { "type": "UILabel" } ] },
+			    { "name": "Content", "components": [ { "type": "UILabel" } ] },
+			    { "name": "Yes", "components": [ { "type": "UILabel" } ] },
+			    { "name": "No", "components": [ { "type": "UILabel" } ] },
+			    { "name": "Text", "components": [ { "type": "UILabel" } ] },
+			    { "name": "Extra", "components": [ { "type": "UILabel" } ] } ] }
+			""");
+		string oldRoot = Resources.RootPath;
+		Resources.RootPath = root;
+		try
+		{
+			new GameObject("UI Root").AddComponent<UIRoot>();
+			new GameObject("UIs").AddComponent<UIs>();
+			UIs.LoadLocalUI();
+			typeof(Stage).GetProperty("kind").SetValue(Singleton<Stage>.Inst, EStage.Town);
+			Singleton<Data>.Inst.textDictionary[111] = "Yes";
+			Singleton<Data>.Inst.textDictionary[112] = "No";
+			Packet invite = P((byte)1);
+			AddFriend(invite, 300, "A", 20);
+			Receive(10, 20, invite);
+			EngineLoop.Step(0.02f);
+			UICheckBox box = UIs.GetUI<UICheckBox>();
+			Assert.True(UIs.Visible<UICheckBox>());
+			Assert.True(box.m_Btn_No.activeSelf);
+
+			box.Yes_OnClick();
+			Command sent = LastSent();
+			Assert.Equal((byte)20, sent.subKind);
+			Assert.Equal((byte)1, sent.packet.Get<byte>());
+			Assert.Equal(300u, sent.packet.Get<uint>());
+			Assert.False(UIs.Visible<UICheckBox>());
+		}
+		finally
+		{
+			UIs.FreeUI<UICheckBox>();
+			UIs.ClearUIStack();
+			Singleton<Stage>.DestroyInst();
+			Resources.RootPath = oldRoot;
+			System.IO.Directory.Delete(root, true);
+		}
+	}
+
 	// ---------------------------------------------------------------- guild
 
 	private static void AddMember(Packet iPacket, byte iIndex, EGuildCareer iCareer, uint iRoleId, ushort iLevel, byte iOfflineDaysAgo)
