@@ -36,14 +36,10 @@ public class AccountData
 	public Dictionary<ushort, c_FightingSkillData> m_WarriorsFightingSkill = new Dictionary<ushort, c_FightingSkillData>();
 
 	/// <summary>
-	/// 登入種類的圖示: 第三方帳號存成 帳號@fb / 帳號@gf
+	/// 登入種類的圖示 (登入畫面的帳號欄)
 	/// </summary>
 	public string GetLoginPicture()
 	{
-		if (account.EndsWith("@fb"))
-			return "login_icon_fb";
-		if (account.EndsWith("@gf"))
-			return "login_icon_gf";
 		return "login_icon07";
 	}
 }

@@ -358,11 +358,12 @@ public static class Extension
 	}
 
 	/// <summary>
-	/// The normal attack skills come first, one for each weapon in weapon order.
+	/// The normal attack skills come first, a combo of three (J1, J2, J3) for each weapon in weapon
+	/// order: the weapon's J1 is 1, 4, 7 or 10 (FightUnit's SetNormalSkillID cycles 1→2→3→1).
 	/// </summary>
 	public static ushort GetNormalAttackID(EWeapon iWeapon)
 	{
-		return (ushort)iWeapon;
+		return (ushort)(((int)iWeapon - 1) * 3 + 1);
 	}
 
 	public static bool IsFightScene(this EStage iKind)

@@ -583,4 +583,19 @@ public class BattleTests : IDisposable
 		StageTimer.Clear();
 		StageTimer.coroutine = null;
 	}
+
+	[Theory]
+	[InlineData(EWeapon.Sword, EFeature.Attack, 1)]
+	[InlineData(EWeapon.PoleWeapon, EFeature.Attack, 4)]
+	[InlineData(EWeapon.Fist, EFeature.Defend, 22)]
+	public void HeroSkills_StartWithTheFirstNormalAttackOfItsWeapon(EWeapon weapon, EFeature feature, ushort normalAttack)
+	{
+		HeroData hero = new HeroData { Weapon = weapon, Feature = feature, SpecialSkillID = 40, SkillIDs = new ushort[] { 41, 42, 43, 44 } };
+
+		ushort[] skills = hero.GetBattleSkills();
+
+		Assert.Equal(normalAttack, skills[0]);
+		Assert.True(Function.IsNormalAttack(skills[0]));
+		Assert.Equal(new ushort[] { 40, 41, 42, 43, 44 }, skills[1..]);
+	}
 }
