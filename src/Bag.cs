@@ -290,13 +290,13 @@ public class Bag : Singleton<Bag>
 	}
 
 	/// <summary>結果 byte(1 成功), 得到的獎勵數 byte + RewardData</summary>
-	private static void RecReward(Packet iPacket)
+	private static bool RecReward(Packet iPacket)
 	{
 		byte result = iPacket.Get<byte>();
 		if (result != 1)
 		{
 			D.Log("use item failed " + result);
-			return;
+			return false;
 		}
 		byte count = iPacket.Get<byte>();
 		RewardData[] rewards = new RewardData[count];
@@ -304,6 +304,16 @@ public class Bag : Singleton<Bag>
 			rewards[i] = new RewardData(ref iPacket);
 		if (count > 0)
 			UIs.OpenUI<UIObtain>(rewards, UIObtain.EIntent.GetReward);
+		return true;
+	}
+
+	/// <summary>俠客裝備頁開著的合成/升級框</summary>
+	private static UIMergeInfo GetOpenMergeInfo()
+	{
+		UIRoleMoreInfo info = UIs.GetUI<UIRoleMoreInfo>();
+		if (info == null || info.m_UIEquipmentInfo == null || !info.m_UIEquipmentInfo.m_MergeInfo.gameObject.activeInHierarchy)
+			return null;
+		return info.m_UIEquipmentInfo.m_MergeInfo;
 	}
 
 	public void RecUseBagItem(Packet iPacket)
@@ -321,17 +331,30 @@ public class Bag : Singleton<Bag>
 		RecReward(iPacket);
 	}
 
+	/// <summary>成功時開著的合成畫面重算數量並播合成特效</summary>
 	public void RecMergeScrap(Packet iPacket)
 	{
-		RecReward(iPacket);
+		if (!RecReward(iPacket))
+			return;
+		if (UIs.Visible<UIBagMergeInfo>())
+			UIs.GetUI<UIBagMergeInfo>().RecActionUpdate();
+		UIMergeInfo merge = GetOpenMergeInfo();
+		if (merge != null)
+			merge.RecMergeMaterialAction();
 	}
 
-	/// <summary>結果 byte(1 成功); 身上裝備由 8-x 的俠客包包更新</summary>
+	/// <summary>結果 byte(1 成功); 身上裝備由 8-x 的俠客包包更新, 升級框關閉</summary>
 	public void RecUpgradeEquip(Packet iPacket)
 	{
 		byte result = iPacket.Get<byte>();
 		if (result != 1)
+		{
 			D.Log("upgrade equip failed " + result);
+			return;
+		}
+		UIMergeInfo merge = GetOpenMergeInfo();
+		if (merge != null)
+			merge.RecUpgradeEquipAction();
 	}
 
 	/// <summary>結果 byte(1 成功); 格子與金錢由 5-51 及角色資料更新</summary>

@@ -94,8 +94,9 @@ public struct BattleAttribute
 	}
 
 	/// <summary>
-	/// An NPC takes its advanced attributes from its grow row. The fixed effects are set to what
-	/// the row adds on top of the formulas, so later recalculations (statuses) start from the row.
+	/// An NPC takes its base and advanced attributes from its grow row. The fixed effects are set
+	/// to what the row adds on top of the formulas, so later recalculations (statuses) start from
+	/// the row.
 	/// </summary>
 	public void CalcBattleAttribute(NpcGrowData iGrow)
 	{
@@ -106,6 +107,8 @@ public struct BattleAttribute
 		for (int i = 0; i < OriBaseAttrs.Length && i < iGrow.OriBaseAttributes.Length; i++)
 		{
 			OriBaseAttrs[i] = iGrow.OriBaseAttributes[i];
+			// The row's base values (基础值) become the base attributes.
+			FixedAttrEffects[(int)EAttributeEffect.StrAdd + i] = iGrow.BaseAttributes[i] - iGrow.OriBaseAttributes[i];
 		}
 		FixedAttrEffects[(int)EAttributeEffect.ExtraDamageRate] = 10000;
 		FixedAttrEffects[(int)EAttributeEffect.ExtraDamageReductionRate] = 10000;

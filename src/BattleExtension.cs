@@ -16,50 +16,50 @@ public static class BattleExtension
 	/// MustCriticalBits and a MustCrit status's value name these bits: hits on a target in such a
 	/// state always crit. 0 is no bit.
 	/// </summary>
-	public static int ToMustCritFlag(this EStatusSpecEffect iEffect)
+	public static EMustCritFlag ToMustCritFlag(this EStatusSpecEffect iEffect)
 	{
 		switch (iEffect)
 		{
-			case EStatusSpecEffect.InterInjury:
-				return 1;
+			case EStatusSpecEffect.Dizzy:
+				return EMustCritFlag.WhenDizzy;
 			case EStatusSpecEffect.Weak:
-				return 2;
-			case EStatusSpecEffect.Imprison:
-				return 3;
+				return EMustCritFlag.WhenWeak;
 			case EStatusSpecEffect.Crazy:
-				return 4;
-			case EStatusSpecEffect.Taunt:
-				return 5;
+				return EMustCritFlag.WhenCrazy;
+			case EStatusSpecEffect.Imprison:
+				return EMustCritFlag.WhenImprison;
+			case EStatusSpecEffect.InterInjury:
+				return EMustCritFlag.WhenInterInjury;
 			default:
-				return 0;
+				return EMustCritFlag.None;
 		}
 	}
 
 	/// <summary>
 	/// The immune flag bit that keeps a status of this effect off a character.
 	/// </summary>
-	public static EStatusImmune ToImmuneFlag(this EStatusSpecEffect iEffect)
+	public static EImmuneFlag ToImmuneFlag(this EStatusSpecEffect iEffect)
 	{
 		switch (iEffect)
 		{
 			case EStatusSpecEffect.Dizzy:
-				return EStatusImmune.Dizzy;
+				return EImmuneFlag.Dizzy;
 			case EStatusSpecEffect.KnockBack:
-				return EStatusImmune.KnockBack;
+				return EImmuneFlag.KnockBack;
 			case EStatusSpecEffect.Suction:
-				return EStatusImmune.Suction;
+				return EImmuneFlag.Suction;
 			case EStatusSpecEffect.Taunt:
-				return EStatusImmune.Taunt;
+				return EImmuneFlag.Taunt;
 			case EStatusSpecEffect.Imprison:
-				return EStatusImmune.Imprison;
+				return EImmuneFlag.Imprison;
 			case EStatusSpecEffect.Crazy:
-				return EStatusImmune.Crazy;
+				return EImmuneFlag.Crazy;
 			case EStatusSpecEffect.Weak:
-				return EStatusImmune.Weak;
+				return EImmuneFlag.Weak;
 			case EStatusSpecEffect.InterInjury:
-				return EStatusImmune.InterInjury;
+				return EImmuneFlag.InterInjury;
 			default:
-				return EStatusImmune.None;
+				return EImmuneFlag.None;
 		}
 	}
 }

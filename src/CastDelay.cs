@@ -1,19 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// 冷却: runs from its creation until completeTime. completeTime may be moved by the owner, for
-/// example when a pause ends or a cooldown is cleared.
+/// 冷却: a cooldown of the given duration that ends at completeTime. completeTime may be moved by
+/// the owner, for example when a pause ends or a cooldown is cleared.
 /// </summary>
 public class CastDelay
 {
-	private float m_StartTime;
+	private float m_Duration;
 
 	public float completeTime;
 
 	public CastDelay(float iDurationSecs)
 	{
-		m_StartTime = Time.time;
-		completeTime = m_StartTime + iDurationSecs;
+		m_Duration = iDurationSecs;
+		completeTime = Time.time + iDurationSecs;
 	}
 
 	public bool complete
@@ -22,18 +22,17 @@ public class CastDelay
 	}
 
 	/// <summary>
-	/// 0 when just started, 1 when done.
+	/// 0 with the whole duration left, 1 when done.
 	/// </summary>
 	public float completeRate
 	{
 		get
 		{
-			float total = completeTime - m_StartTime;
-			if (total <= 0f || complete)
+			if (m_Duration <= 0f || complete)
 			{
 				return 1f;
 			}
-			return Mathf.Clamp01((Time.time - m_StartTime) / total);
+			return Mathf.Clamp01(1f - (completeTime - Time.time) / m_Duration);
 		}
 	}
 }

@@ -53,17 +53,7 @@ public static class DamageCalculate
 	{
 		int index = m_RandomIndexes[(int)iType]++;
 		RandomData[] table = Singleton<Data>.Inst.m_RandomData;
-		if (table != null && table.Length > 0)
-		{
-			return table[index % table.Length].Value;
-		}
-		// Without the table the value is taken from a fixed integer hash of the index, which the
-		// same index always gives again.
-		uint x = (uint)index * 2654435761u;
-		x ^= x >> 15;
-		x *= 2246822519u;
-		x ^= x >> 13;
-		return (int)(x & 0xFFFF);
+		return table[index % table.Length].Value;
 	}
 
 	private static int Roll()

@@ -1,18 +1,7 @@
 /// <summary>
-/// Bits (1-based) of a character's 16-bit immune flag (NpcData.ImmuneFlag). A set bit keeps the
-/// matching status, life steal or damage reflection off the character.
+/// The immune flag's bits (EImmuneFlag) under the name the mixed verifier reads them by.
 /// </summary>
 public enum EStatusImmune
 {
-	None,
-	Dizzy,
-	KnockBack,
-	Suction,
-	Taunt,
-	Imprison,
-	Crazy,
-	Weak,
-	InterInjury,
-	Vampire = 11,
-	CounterDamage = 12,
+	Vampire = (int)EImmuneFlag.Vampire,
 }

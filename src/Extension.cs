@@ -425,8 +425,8 @@ public static class Extension
 		{
 			return;
 		}
-		HeroData hero;
-		if (!Singleton<Data>.Inst.m_HeroData.TryGetValue((byte)iAttacker.appearance.npcId, out hero) || hero.Voice == null || hero.Voice.Length == 0)
+		HeroData hero = iAttacker.appearance.characterData as HeroData;
+		if (hero == null || hero.Voice == null || hero.Voice.Length == 0)
 		{
 			return;
 		}

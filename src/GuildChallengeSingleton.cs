@@ -169,7 +169,7 @@ public class GuildChallengeSingleton : Singleton<GuildChallengeSingleton>
 		m_Session = iPacket.Get<ushort>();
 		m_ProStartTime = (month >= 1 && month <= 12 && day >= 1 && day <= DateTime.DaysInMonth(year, month))
 			? new DateTime(year, month, day, hour % 24, minute % 60, second % 60)
-			: DateTime.MinValue;
+			: new DateTime(year, 1, 1);
 	}
 
 	/// <summary>200-120: 隊數 byte, 每隊依 GuildChallengeScheduleData 欄位順序</summary>

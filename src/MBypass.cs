@@ -2,11 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 城鎮分流切換: 按鈕開啟後要分流列表(4-9), 回應的每條分流一列, 點選就進入該分流.
+/// 城鎮分流切換: 按鈕開啟後要分流列表(4-9), 回應的每條分流一列, 點選就進入該分流; 換好場景後由 Main 關閉.
 /// </summary>
 public class MBypass : MonoBehaviour
 {
-	public GameObject m_Panel;
 	public UIGrid m_Grid;
 	public GameObject m_RowSample;		// 有 BypassData 的一列
 
@@ -14,7 +13,7 @@ public class MBypass : MonoBehaviour
 
 	public void Init()
 	{
-		m_Panel.SetActive(true);
+		gameObject.SetActive(true);
 		ClientSocket.Send(4, 9);
 	}
 
@@ -43,7 +42,6 @@ public class MBypass : MonoBehaviour
 
 	private void OnClick_Zone(GameObject iObj)
 	{
-		m_Panel.SetActive(false);
 		ushort zone = ushort.Parse(iObj.name);
 		if (zone != Singleton<Stage>.Inst.zoneId)
 		{
@@ -53,6 +51,6 @@ public class MBypass : MonoBehaviour
 
 	public void OnClick_Close()
 	{
-		m_Panel.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 搖錢樹: 活動期間的儲值決定能搖幾次; 搖一次送 22-21, 回應帶這次得到的金葉、現在階段與累積金葉.
+/// 搖錢樹: 活動期間的儲值決定能搖幾次; 搖一次送 22-21 帶現在階段, 回應帶這次得到的金葉、現在階段與累積金葉
+/// (階段不符時只回伺服器的現在階段).
 /// </summary>
 public class MMoneyTree : MonoBehaviour
 {
@@ -13,7 +14,6 @@ public class MMoneyTree : MonoBehaviour
 	public GameObject m_MsgObj;				// 搖到金葉的訊息
 	public GameObject m_LeafEffectObj;		// 落葉特效
 
-	/// <summary>正在搖樹(等回應); 這段時間不再送出.</summary>
 	public bool m_IsStrat;
 
 	public ushort m_GetMoney;
@@ -22,7 +22,6 @@ public class MMoneyTree : MonoBehaviour
 
 	public void SetInitMoneyTree()
 	{
-		m_IsStrat = false;
 		m_Lab_Stage.text = m_MoneyStage.ToString();
 		m_Lab_TotalMoney.text = m_TotalMoney.ToString();
 		m_MsgObj.SetActive(false);
@@ -37,12 +36,13 @@ public class MMoneyTree : MonoBehaviour
 
 	public void OnClick_Shake()
 	{
-		if (m_IsStrat || !Singleton<Welfare_Surprise>.Inst.m_IsMoneyTreeOpen)
+		if (!Singleton<Welfare_Surprise>.Inst.m_IsMoneyTreeOpen)
 		{
 			return;
 		}
-		m_IsStrat = true;
-		ClientSocket.Send(22, 21, true, true);
+		Packet packet = new Packet();
+		packet.Add(m_MoneyStage);
+		ClientSocket.Send(22, 21, packet, true, true);
 	}
 
 	public void GetLeaf()

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// 飲酒人生(拼酒): 限時內連續點擊乾杯, 連打越長每杯得分越高.
-/// 開啟時要首頁(22-15): 第一次先看活動說明或倒數對話, 之後開始; 時間到送結算(22-18), 結算畫面的領獎送 22-19.
+/// 開啟時要首頁(22-15 種類 1, 回應 254 是種類不是 1 或 2): 先看活動說明或倒數對話, 之後開始; 時間到送結算(22-18), 結算畫面的領獎送 22-19.
 /// </summary>
 public class UIActivity_Pinjiu : UIController
 {
@@ -42,7 +42,9 @@ public class UIActivity_Pinjiu : UIController
         m_Combo = 0;
         m_LabHighScore.text = m_Data.m_MaxHeightScore.ToString();
         ShowGame();
-        ClientSocket.Send(22, 15);
+        Packet packet = new Packet();
+        packet.Add((byte)1);
+        ClientSocket.Send(22, 15, packet);
         base.OnOpenUI(callByPrevius, paramList);
     }
 

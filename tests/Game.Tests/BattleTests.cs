@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -306,8 +308,8 @@ public class BattleTests : IDisposable
 	[Fact]
 	public void Immunities_KeepTheirStatusesOff()
 	{
-		// NPC 900 is immune to dizziness (bit 1); the other unit wears an anti-debuff status.
-		Singleton<Data>.Inst.npcData[900] = new NpcData { Id = 900, ImmuneFlag = 1 };
+		// NPC 900 is immune to dizziness (EImmuneFlag bit 3); the other unit wears an anti-debuff status.
+		Singleton<Data>.Inst.npcData[900] = new NpcData { Id = 900, ImmuneFlag = (ushort)(1 << ((int)EImmuneFlag.Dizzy - 1)) };
 		Status(80, EStatusKind.RoleStatus, 4, 20, (EAttributeEffect)EStatusSpecEffect.Dizzy, 0);
 		Status(81, EStatusKind.Special, 5, 0, (EAttributeEffect)EStatusSpecEffect.ImmuneDebuff, 0).IsGood = true;
 		FightUnit a = Unit(1, 1, 0f, Attr());
@@ -337,7 +339,7 @@ public class BattleTests : IDisposable
 	public void NpcAttributes_AreThoseOfItsGrowRow()
 	{
 		// A level-1 NPC with no Spirit, whose formulas give less than the floors (10 attack, 10 life).
-		NpcGrowData grow = new NpcGrowData { ID = 3, Level = 1, OriBaseAttributes = new byte[] { 5, 5, 1, 0, 5 }, BaseAttributes = new ushort[5],
+		NpcGrowData grow = new NpcGrowData { ID = 3, Level = 1, OriBaseAttributes = new byte[] { 5, 5, 1, 0, 5 }, BaseAttributes = new ushort[] { 30, 20, 40, 10, 20 },
 			Health = 800, ExternalAttack = 120, InternalAttack = 300, Defense = 40, HitRate = 9500, DodgeRate = 500, CriticalRate = 700, CriticalMultiple = 15000, AntiCriticalRate = 300, DamageReduction = 200, BlockRate = 100, NormalAttackSpeed = 70 };
 		BattleAttribute attr = new BattleAttribute();
 
@@ -345,6 +347,7 @@ public class BattleTests : IDisposable
 
 		uint[] row = { 800, 120, 300, 40, 9500, 500, 700, 15000, 300, 200, 100, 70 };
 		Assert.Equal(row, attr.AdvAttrs[0..12]);
+		Assert.Equal(new ushort[] { 30, 20, 40, 10, 20 }, attr.BaseAttrs);
 	}
 
 	[Fact]
@@ -597,5 +600,72 @@ public class BattleTests : IDisposable
 		Assert.Equal(normalAttack, skills[0]);
 		Assert.True(Function.IsNormalAttack(skills[0]));
 		Assert.Equal(new ushort[] { 40, 41, 42, 43, 44 }, skills[1..]);
+	}
+
+	[Fact]
+	public void MustCritSkill_AlwaysCritsATargetInItsState()
+	{
+		// The skill always crits on the internally injured (EMustCritFlag.WhenInterInjury, bit 5).
+		Status(90, EStatusKind.Special, 6, 50, (EAttributeEffect)EStatusSpecEffect.InterInjury, 0);
+		Skill(Blow, EDamageType.External, 10000).MustCriticalBits = (byte)(1 << ((int)EMustCritFlag.WhenInterInjury - 1));
+		FightUnit a = Unit(1, 1, 0f, Attr(), Blow);
+		FightUnit b = Unit(5, 2, 2f, Attr());
+		Go();
+		b.TryToAddStatus(StatusFactory.Get(90, 1), a, ref DamageParas.Empty);
+
+		Strike(a, b, Blow);
+		Run(0.3f);
+
+		// critical: 475 * 150%
+		Assert.Equal(288u, b.m_CurrentHp);
+	}
+
+	[Fact]
+	public void FriendButton_ShowsTheShareOfItsCooldownLeft()
+	{
+		MBtnFriend button = new GameObject("Friend").AddComponent<MBtnFriend>();
+		UISprite mask = new GameObject("CD").AddComponent<UISprite>();
+		BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+		typeof(MBtnFriend).GetField("m_CD", flags).SetValue(button, mask);
+		typeof(MBtnFriend).GetField("m_Particle", flags).SetValue(button, new GameObject[] { new GameObject(), new GameObject(), new GameObject() });
+		typeof(MBtnFriend).GetField("m_F_BattleTimes_HIDE", flags).SetValue(button, (byte)1);
+		EngineLoop.Run(20, 0.1f);
+
+		// The friend was called 4.75 s ago, which started its 9.5 s cooldown, and has just left.
+		button.ResetHero(Time.time + 4.75f);
+		button.UpdateCD(false);
+
+		Assert.Equal(0.5f, mask.fillAmount, 3);
+	}
+
+	[Fact]
+	public void KillVoice_IsOneOfTheKillingHerosVoices()
+	{
+		// Voice 42 ships as a 10 s clip (a WAV header of 1 byte a second).
+		string root = Resources.RootPath;
+		string dir = Path.Combine(Path.GetTempPath(), "BattleTests_" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "Audio"));
+		byte[] wav = new byte[54];
+		System.Text.Encoding.ASCII.GetBytes("WAVE").CopyTo(wav, 8);
+		BitConverter.GetBytes(1).CopyTo(wav, 28);
+		File.WriteAllBytes(Path.Combine(dir, "Audio", "00042.wav"), wav);
+		Resources.RootPath = dir;
+		try
+		{
+			Singleton<Data>.Inst.m_HeroData[10] = new HeroData { ID = 10, Voice = new byte[] { 42, 42 } };
+			Role(1, 1, 0f, Attr());
+			RoleController killer = Singleton<Stage>.Inst.roles[1];
+			killer.appearance.m_DataIndex = 10;
+
+			Extension.PlayKillVoice(killer);
+			EngineLoop.Run(5, 0.1f);
+
+			Assert.True(Audio.PlayingNormalSound(42));
+		}
+		finally
+		{
+			Resources.RootPath = root;
+			Directory.Delete(dir, true);
+		}
 	}
 }

@@ -532,4 +532,36 @@ public class ProtocolHandlerTests : IDisposable
 		Assert.Equal(3001, Singleton<Stage>.Inst.stageId);
 		Assert.Equal(iSettlement, LeaveProtocol());
 	}
+
+	[Fact]
+	public void ScrapMerge_RefreshesTheOpenMergeScreen()
+	{
+		// Two of scrap 300 merge into item 301; five are left in the bag after the merge.
+		Data data = Singleton<Data>.Inst;
+		data.itemData = new Dictionary<ushort, ItemData> { { 300, new ItemData { Id = 300, equipNextLevelItem = 301 } }, { 301, new ItemData { Id = 301, equipMergeID = 7 } } };
+		data.mergeData = new Dictionary<ushort, MergeData> { { 7, new MergeData { id = 7, compositeMoney = 10, materialData = new MaterialData[] { new MaterialData { materialID = 301, num = 1 }, new MaterialData { materialID = 300, num = 2 } } } } };
+		Singleton<Bag>.Inst.AddBagItem(1, 0, new ItemSaveData(300, 5));
+		UIBagMergeInfo merge = new GameObject("UIBagMergeInfo").AddComponent<UIBagMergeInfo>();
+		merge.m_MergeDetailLabel = new GameObject("Detail").AddComponent<UILabel>();
+		merge.m_TotalMoneyLabel = new GameObject("Money").AddComponent<UILabel>();
+		merge.m_NotEnoughLabelObj = new GameObject("NotEnough").AddComponent<UILabel>().gameObject;
+		merge.m_TypeNumObj = new GameObject("TypeNum");
+		merge.m_ProductParentObj = new GameObject("Product");
+		merge.MergeNumInput = new GameObject("Num").AddComponent<UIInput>();
+		typeof(UIBagMergeInfo).GetField("m_ItemData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(merge, data.itemData[300]);
+		typeof(UIBagMergeInfo).GetField("m_MergeNum", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(merge, 2);
+		OpenScreens()[typeof(UIBagMergeInfo).ToString()] = merge;
+		try
+		{
+			m_Controller.Protocol_006_061(P((byte)1, (byte)0));
+
+			Assert.Equal("1", merge.MergeNumInput.value);
+			Assert.Equal("5/2", merge.m_MergeDetailLabel.text);
+			Assert.Equal("10", merge.m_TotalMoneyLabel.text);
+		}
+		finally
+		{
+			OpenScreens().Remove(typeof(UIBagMergeInfo).ToString());
+		}
+	}
 }
