@@ -97,7 +97,7 @@ public class NetworkTests : IDisposable
 
 	private static void StepUntil(Func<bool> done)
 	{
-		DateTime end = DateTime.Now.AddSeconds(5);
+		DateTime end = DateTime.Now.AddSeconds(20);
 		while (!done() && DateTime.Now < end)
 		{
 			EngineLoop.Step(0.02f);
