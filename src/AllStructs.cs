@@ -682,8 +682,6 @@ public class TownSaveData
 			return 0;
 		}
 
-		// The guard checks m_StagePreface but the lookups below use m_Area. Indexing a missing
-		// m_Area key throws KeyNotFoundException.
 		if (!puzzleAchieves.ContainsKey(data.m_StagePreface))
 		{
 			return 0;
@@ -692,22 +690,22 @@ public class TownSaveData
 		switch ((EStageDifficulty)data.m_HardLevel)
 		{
 			case EStageDifficulty.Normal:
-				// puzzleAchieves holds one value per area that stacks difficulties: 0-3 stars are
-				// Normal, 4-6 Nightmare and 7-9 Hell. For example, a stored 8 gives Normal 3,
-				// Nightmare 3 and Hell 2.
-				return (byte)Mathf.Clamp(puzzleAchieves[data.m_Area],0,3);
+				// puzzleAchieves holds one value per puzzle (stage preface) that stacks difficulties:
+				// 0-3 stars are Normal, 4-6 Nightmare and 7-9 Hell. For example, a stored 8 gives
+				// Normal 3, Nightmare 3 and Hell 2.
+				return (byte)Mathf.Clamp(puzzleAchieves[data.m_StagePreface],0,3);
 				
 			case EStageDifficulty.Nightmare:
-				if (puzzleAchieves[data.m_Area] > 3 )
+				if (puzzleAchieves[data.m_StagePreface] > 3 )
 				{
-					return (byte)Mathf.Clamp(puzzleAchieves[data.m_Area] - 3,0,3);
+					return (byte)Mathf.Clamp(puzzleAchieves[data.m_StagePreface] - 3,0,3);
 				}
 				return 0;
 				
 			case EStageDifficulty.Hell:
-				if (puzzleAchieves[data.m_Area] > 6 )
+				if (puzzleAchieves[data.m_StagePreface] > 6 )
 				{
-					return (byte)Mathf.Clamp(puzzleAchieves[data.m_Area] - 6,0,3);
+					return (byte)Mathf.Clamp(puzzleAchieves[data.m_StagePreface] - 6,0,3);
 				}
 				return 0;
 			default:

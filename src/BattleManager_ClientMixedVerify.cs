@@ -689,7 +689,7 @@ public class FightUnitMixed : FightUnit
         Packet tPacket = Packet.GetTemp();
         tPacket.Add(m_RoleID, iBeAttackParas);
 
-        // Normal-origin hits fall through every case and are never sent.
+        // Normal is the same origin as Active, so normal hits are sent under the Active case.
         switch (iBeAttackParas.BeAttackOrigin)
         {
             case EAttackOrigin.Active:

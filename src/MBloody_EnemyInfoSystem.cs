@@ -156,8 +156,9 @@ public class MBloody_EnemyInfoSystem : MonoBehaviour {
 		int _BossSeqIndex = 0;
 		StageData _BossSeqData;
 		MBloody_EnemyInfoComponent _BossComponent;
-		float _OriginHealthValue = 0f;
-		float _LeftHealthvalue = 0f;
+		// The loop below adds troops 2 and 1 to the total; troop 0 is counted here.
+		float _OriginHealthValue = Singleton<BloodyOctagonSetting>.Inst.m_BossOriginHealth[0];
+		float _LeftHealthvalue = Singleton<BloodyOctagonSetting>.Inst.m_BossLeftHealth[0];
 		for (int i = EmenyWave_MaxWaveNum; i > 0; i--){
 			if (i != EmemyTroop_DisplayIndex){
 				// The other slots list the remaining troops in order and skip the one being

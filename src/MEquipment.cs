@@ -255,9 +255,7 @@ public class MEquipment : MonoBehaviour
 		for ( int i = 0; i < 13; i++ )
 		{
 			_EAdvAttribute = (EAdvAttribute)(byte)(i + 1);
-			// The test reads m_OldContentsTmp[i], but the comparison below uses [i+1]. Both depend
-			// on the earlier snapshot having been taken.
-			if(m_OldContentsTmp[i] != 0)
+			if(m_OldContentsTmp[i+1] != 0)
 			{
 				if(_AdvAttribute[i+1] - m_OldContentsTmp[i+1] > 0)
 				{

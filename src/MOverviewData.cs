@@ -31,9 +31,8 @@ public class MOverviewData : MonoBehaviour
     #endregion
     #region Array
     /// <summary>
-    /// Holds the hero ID shown in each slot for selection matching, but only the third branch of
-    /// Init writes it, so slots filled by the first two branches keep the ID from the row's
-    /// previous use.
+    /// Holds the hero ID shown in each slot (0 for an empty slot) for the name and selection
+    /// matching.
     /// </summary>
     public ushort[] m_HeroID = new ushort[8];
     #endregion
@@ -148,6 +147,7 @@ public class MOverviewData : MonoBehaviour
             {
                 this.m_HeroFrame[i].GetComponent<UIHeroFrame>().SetRelationHeroPic(0, true, false);
                 _sarr[i] = "0" + "_" + m_DataIndex + "_" + (i + (_i - 1) * 8);
+                this.m_HeroID[i] = 0;
                 this.m_HeroFrame[i].transform.parent.GetComponent<UILabel>("Label").text = string.Empty;
                 this.m_HeroFrame[i].transform.parent.GetComponent<UISlider>("ProgressBar/Progress_Bar").value = 0;
             }
@@ -156,6 +156,7 @@ public class MOverviewData : MonoBehaviour
                 {
                     this.m_HeroFrame[i].GetComponent<UIHeroFrame>().SetRelationHeroPic(_list[i + (_i - 1) * 8], true, false);
                     _sarr[i] = _list[i + (_i - 1) * 8] + "_" + m_DataIndex + "_" + (i + (_i - 1) * 8);
+                    this.m_HeroID[i] = _list[i + (_i - 1) * 8];
                     this.m_HeroFrame[i].transform.parent.GetComponent<UILabel>("Label").text = string.Empty;
                     this.m_HeroFrame[i].transform.parent.GetComponent<UISlider>("ProgressBar/Progress_Bar").value = 0;
                     UIEventListener.Get(this.m_HeroFrame[i].gameObject).onClick = OnClicRole;
@@ -202,8 +203,8 @@ public class MOverviewData : MonoBehaviour
                 }
 
             #region 設定角色資料
-            // Uses m_HeroID[i], which the empty and not-open branches never set, so those slots
-            // get the name and level of whatever ID the slot held before.
+            // An empty slot reads hero 0's row, as OnClicRole does; heroes that are not open show
+            // "???".
             if (Singleton<Warrior>.Inst.warriors.ContainsKey(m_HeroID[i]))
             {
                 m_HeroFrame[i].transform.parent.GetComponent<UILabel>("Label_Name").text = Singleton<Data>.Inst.m_HeroData[(byte)m_HeroID[i]].IsOpen ? Function.GetHeroName(m_HeroID[i], true, true) + "[-]" : "???";

@@ -300,9 +300,7 @@ public class RookieGuideMgr : Singleton<RookieGuideMgr>
             {
                 case ERGCheckKind.RGC_UI:
                     {
-                        // This case compares the caller's sub-conditions with those of the first
-                        // condition entry.
-                        tConditionPass[i] = (iSubCondition1 == tData.Condition[0].Value_1 && iSubConditon2 == tData.Condition[0].Value_2);
+                        tConditionPass[i] = (iSubCondition1 == tData.Condition[i].Value_1 && iSubConditon2 == tData.Condition[i].Value_2);
                         break;
                     }
                 case ERGCheckKind.RGC_Flag:

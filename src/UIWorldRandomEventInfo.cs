@@ -216,10 +216,7 @@ public class UIWorldRandomEventInfo : UIController
     {
         // --- Background ---
         bool hasWorldData        = Singleton<Data>.Inst.WorldDataDic.TryGetValue(m_CurrStageEventData.EventID, out m_CurrWorldData);
-        // m_CurrWorldData is read before hasWorldData is checked. If the lookup fails, the out
-        // value is null for a reference type, and this line throws instead of reaching the close
-        // below.
-        bool hasStageData        = Singleton<Data>.Inst.stageData.TryGetValue(m_CurrWorldData.StartStage, out m_CurrStageData);
+        bool hasStageData        = hasWorldData && Singleton<Data>.Inst.stageData.TryGetValue(m_CurrWorldData.StartStage, out m_CurrStageData);
         if (!hasWorldData || !hasStageData)
         {
             UIs.CloseUI<UIWorldRandomEventInfo>();

@@ -613,6 +613,22 @@ public class SocialWorldTests : IDisposable
 		Assert.False(guide.SearchTriggerLesson(ERGCheckKind.RGC_UI, 16, 2));
 	}
 
+	[Fact]
+	public void RookieGuide_AScreenConditionAfterALevelOneMatchesItsOwnScreen()
+	{
+		RookieGuideDataType lesson = new RookieGuideDataType();
+		lesson.LessonID = 700;
+		lesson.Condition = new RGConditionInfo[3];
+		lesson.Condition[0].Kind = ERGCheckKind.RGC_Level;
+		lesson.Condition[1].Kind = ERGCheckKind.RGC_UI;
+		lesson.Condition[1].Value_1 = 16;
+		lesson.Condition[1].Value_2 = 2;
+		Singleton<Data>.Inst.m_RookieGuideData = new Dictionary<ushort, RookieGuideDataType> { { lesson.LessonID, lesson } };
+
+		Assert.True(Singleton<RookieGuideMgr>.Inst.LessonConditionCheck(lesson.LessonID, 16, 2));
+		Assert.False(Singleton<RookieGuideMgr>.Inst.LessonConditionCheck(lesson.LessonID, 16, 3));
+	}
+
 	// ---------------------------------------------------------------- teams and missions
 
 	private static void Hero(byte iId, ESect iSect, byte iGender, byte iDamage, EWeapon iWeapon, EFeature iFeature)
