@@ -83,7 +83,7 @@ public static class Program
 
 	// The first scene: Main, and the UI root with UIs, its camera and its light. The resource
 	// server is the Server folder beside the views and tables.
-	static Transform BuildScene()
+	public static Transform BuildScene()
 	{
 		Application.absoluteURL = new Uri(Path.Combine(Resources.RootPath, "Server") + Path.DirectorySeparatorChar).AbsoluteUri;
 		Application.loadedLevelName = "Main";

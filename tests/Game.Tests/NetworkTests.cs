@@ -261,22 +261,7 @@ public class NetworkTests : IDisposable
 	{
 		string root = Path.Combine(m_Dir, "Resources");
 		Directory.CreateDirectory(Path.Combine(root, "LocalUI"));
-		File.WriteAllText(Path.Combine(root, "LocalUI", "UI_CheckBox.json"), """
-			{ "name": "UI_CheckBox",
-			  "components": [ { "type": "UICheckBox", "fields": {
-			    "m_Lab_Title": { "ref": "Title" }, "m_Lab_Content": { "ref": "Content" },
-			    "m_Btn_Yes": { "ref": "Yes" }, "m_Lab_Yes": { "ref": "Yes" },
-			    "m_Btn_No": { "ref": "No" }, "m_Lab_No": { "ref": "No" },
-			    "m_Btn_Text": { "ref": "Text" }, "m_Lab_Text": { "ref": "Text" },
-			    "m_Lab_Extra": { "ref": "Extra" } } } ],
-			  "children": [
-			    { "name": "Title", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Content", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Yes", "components": [ { "type": "UILabel" } ] },
-			    { "name": "No", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Text", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Extra", "components": [ { "type": "UILabel" } ] } ] }
-			""");
+		File.WriteAllText(Path.Combine(root, "LocalUI", "UI_CheckBox.json"), UiFrameworkTests.CheckBoxView);
 		string oldRoot = Resources.RootPath;
 		Resources.RootPath = root;
 		new GameObject("UI Root").AddComponent<UIRoot>();

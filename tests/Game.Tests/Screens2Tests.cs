@@ -319,20 +319,11 @@ public class Screens2Tests : IDisposable
 
 	// ---------------------------------------------------------------- chat
 
-	const string CheckBoxView = """
-	{ "name": "UI_CheckBox",
-	  "components": [ { "type": "UICheckBox", "fields": {
-	    "m_Lab_Title": { "ref": "L" }, "m_Lab_Content": { "ref": "L" }, "m_Btn_Yes": { "ref": "L" }, "m_Lab_Yes": { "ref": "L" },
-	    "m_Btn_No": { "ref": "L" }, "m_Lab_No": { "ref": "L" }, "m_Btn_Text": { "ref": "L" }, "m_Lab_Text": { "ref": "L" },
-	    "m_Lab_Extra": { "ref": "L" } } } ],
-	  "children": [ { "name": "L", "components": [ { "type": "UILabel" } ] } ] }
-	""";
-
 	[Fact]
 	public void Chat_VoiceToTheWorldIsConfirmedThenTheMissingHornIsBought()
 	{
 		Directory.CreateDirectory(Path.Combine(m_Root, "LocalUI"));
-		File.WriteAllText(Path.Combine(m_Root, "LocalUI", "UI_CheckBox.json"), CheckBoxView);
+		File.WriteAllText(Path.Combine(m_Root, "LocalUI", "UI_CheckBox.json"), UiFrameworkTests.CheckBoxView);
 		new GameObject("UI Root").AddComponent<UIRoot>();
 		UIs.LoadLocalUI();
 		UICheckBox box = UIs.GetUI<UICheckBox>();

@@ -374,22 +374,7 @@ public class SocialWorldTests : IDisposable
 	{
 		string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "friend-invite-" + Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(root, "LocalUI"));
-		System.IO.File.WriteAllText(System.IO.Path.Combine(root, "LocalUI", "UI_CheckBox.json"), """
-			{ "name": "UI_CheckBox",
-			  "components": [ { "type": "UICheckBox", "fields": {
-			    "m_Lab_Title": { "ref": "Title" }, "m_Lab_Content": { "ref": "Content" },
-			    "m_Btn_Yes": { "ref": "Yes" }, "m_Lab_Yes": { "ref": "Yes" },
-			    "m_Btn_No": { "ref": "No" }, "m_Lab_No": { "ref": "No" },
-			    "m_Btn_Text": { "ref": "Text" }, "m_Lab_Text": { "ref": "Text" },
-			    "m_Lab_Extra": { "ref": "Extra" } } } ],
-			  "children": [
-			    { "name": "Title", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Content", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Yes", "components": [ { "type": "UILabel" } ] },
-			    { "name": "No", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Text", "components": [ { "type": "UILabel" } ] },
-			    { "name": "Extra", "components": [ { "type": "UILabel" } ] } ] }
-			""");
+		System.IO.File.WriteAllText(System.IO.Path.Combine(root, "LocalUI", "UI_CheckBox.json"), UiFrameworkTests.CheckBoxView);
 		string oldRoot = Resources.RootPath;
 		Resources.RootPath = root;
 		try

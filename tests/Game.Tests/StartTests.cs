@@ -34,24 +34,11 @@ public class StartTests : IDisposable
 		Singleton<Data>.DestroyInst();
 	}
 
-	// A fresh engine and the first scene, as player/Program.cs builds it.
+	// A fresh engine and the first scene that player/Program.cs builds.
 	static Transform StartGame()
 	{
 		ResetGame();
-		Application.absoluteURL = new Uri(Path.Combine(Resources.RootPath, "Server") + Path.DirectorySeparatorChar).AbsoluteUri;
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("UICamera");
-		camera.transform.parent = root.transform;
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
-		GameObject light = new GameObject("UILight");
-		light.transform.parent = root.transform;
-		light.AddComponent<Light>();
-		light.AddComponent<UILightController>();
-		root.AddComponent<UIs>().m_Camera = camera.GetComponent<Camera>();
-		new GameObject("Main").AddComponent<Main>();
-		return camera.transform;
+		return Program.BuildScene();
 	}
 
 	static bool RunUntil(Func<bool> done)

@@ -11,7 +11,8 @@ using Xunit;
 // resource loading (CoroutineMgr, the asset caches, the recycled scroll list).
 public class UiFrameworkTests : IDisposable
 {
-	const string CheckBoxView = """
+	// The yes/no dialog's view, shared by the tests that answer one.
+	internal const string CheckBoxView = """
 	{ "name": "UI_CheckBox",
 	  "components": [ { "type": "UICheckBox", "fields": {
 	    "havePrevious": true,
