@@ -135,13 +135,33 @@ public static class Program
 		return path;
 	}
 
+	// The object at that path, taking at each step an active child of that name where there is one
+	// (a pooled list keeps its inactive template beside the copies, all of one name).
+	public static Transform Find(Transform root, string path)
+	{
+		Transform t = root;
+		foreach (string name in path.Split('/'))
+		{
+			Transform found = null;
+			for (int i = 0; i < t.childCount; i++)
+			{
+				if (t.GetChild(i).name == name && (found == null || !found.gameObject.activeSelf))
+					found = t.GetChild(i);
+			}
+			if (found == null)
+				return null;
+			t = found;
+		}
+		return t;
+	}
+
 	// Runs one command; returns the frames to wait before the next.
 	static int Run(Transform uiCamera, string command)
 	{
 		string[] parts = command.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0)
 			return 0;
-		Transform target = parts.Length > 1 ? uiCamera.Find(parts[1]) : null;
+		Transform target = parts.Length > 1 ? Find(uiCamera, parts[1]) : null;
 		switch (parts[0])
 		{
 			case "wait":
