@@ -247,8 +247,9 @@ public static class Heroes
 
 	/// <summary>
 	/// Draws count items among the box's GashaponItemData rows and sends 5/103: u8 sale id, u8 n,
-	/// n x (u16 item, u16 count, u16 item before conversion, u16 its count); for one draw u8 0 (no
-	/// bonus offer); u8 box. A hero the role lacks joins it (8/1); one it has becomes shards.
+	/// n x (u16 item, u16 count, u16 item before conversion, u16 its count); for one draw the bonus
+	/// block (u8 2, the box's first two items as u16 item and u16 count, u32 price 0: no offer, u8
+	/// discount); u8 box. A hero the role lacks joins it (8/1); one it has becomes shards.
 	/// </summary>
 	static void Draw(Session s, EUISell id, EGashaponKind box, byte count)
 	{
@@ -287,7 +288,16 @@ public static class Heroes
 			reply.Add(beforeCount);
 		}
 		if (count == 1)
+		{
+			reply.Add((byte)2);
+			for (int i = 0; i < 2; i++)
+			{
+				reply.Add(rows.Count > i ? rows[i].ItemID : (ushort)0);
+				reply.Add((ushort)1);
+			}
+			reply.Add(0u);
 			reply.Add((byte)0);
+		}
 		reply.Add((byte)box);
 		s.Send(5, 52);
 		s.Send(5, 103, reply);

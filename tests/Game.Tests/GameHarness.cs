@@ -160,7 +160,7 @@ public sealed class GameHarness : IDisposable
 
 	public string Label(string path)
 	{
-		Transform t = Program.Find(Ui, path);
+		Transform t = Ui.Find(path);
 		return t != null ? t.GetComponent<UILabel>().text : null;
 	}
 
@@ -168,12 +168,12 @@ public sealed class GameHarness : IDisposable
 	// player's click command does it.
 	public void Click(string path)
 	{
-		Transform target = Program.Find(Ui, path);
+		Transform target = Ui.Find(path);
 		if (target == null)
 			throw new ArgumentException("no object at " + path);
 		while (target != null && target.GetComponent<Collider>() == null)
 			target = target.parent;
-		GameObject button = (target ?? Program.Find(Ui, path)).gameObject;
+		GameObject button = (target ?? Ui.Find(path)).gameObject;
 		UICamera.Notify(button, "OnPress", true);
 		UICamera.Notify(button, "OnPress", false);
 		UICamera.Notify(button, "OnClick", null);
