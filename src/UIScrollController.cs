@@ -57,7 +57,7 @@ public class UIScrollController : MonoBehaviour
 
 	void Update()
 	{
-		if (m_Items == null || m_FirstLine < 0)
+		if (m_Items == null)
 		{
 			return;
 		}

@@ -108,6 +108,63 @@ public static class Login
 	}
 
 	/// <summary>
+	/// 2/4: is the name free? 1 yes, 3 taken (the client checks its form itself).
+	/// </summary>
+	[Request(2, 4)]
+	static void NamePass(Session s, Packet p)
+	{
+		string name = p.Get<string>();
+		s.Send(2, 4, (byte)(Server.Inst.State.FindRoleByName(name) != null ? 3 : 1));
+	}
+
+	/// <summary>
+	/// 2/2: creates the account's role on this server (gender, tutorial flag, weapon, name), then it
+	/// enters the game: 1 and the 2/3 blocks; 3 if the name is taken.
+	/// </summary>
+	[Request(2, 2)]
+	static void AddRole(Session s, Packet p)
+	{
+		byte gender = p.Get<byte>();
+		p.Get<byte>();                  // isTeach
+		p.Get<byte>();                  // weapon
+		string name = p.Get<string>();
+		if (s.Account == null || s.Role != null)
+			return;
+		if (Server.Inst.State.FindRoleByName(name) != null)
+		{
+			s.Send(2, 2, (byte)3);
+			return;
+		}
+		s.Role = NewRole(s.Account.Account, name, gender);
+		s.Send(2, 2, (byte)1);
+		Server.Inst.SendLoginBlocks(s);
+	}
+
+	/// <summary>
+	/// A new role of the account on this server: level 1, its physical strength and energy at the
+	/// limits of LVData's level 1 row, created now.
+	/// </summary>
+	public static RoleState NewRole(string account, string name, byte gender)
+	{
+		RoleState role = new RoleState();
+		role.Id = Server.Inst.State.NextRoleId++;
+		role.Account = account;
+		role.ServerId = Server.Inst.ServerId;
+		role.Name = name;
+		role.Gender = gender;
+		role.Data.level = 1;
+		role.Data.createOADate = DateTime.Now.ToOADate();
+		LVData first = Array.Find(Tables.Rows<LVData>("LVData"), r => r.m_Level == 1);
+		if (first != null)
+		{
+			role.Data.physical = role.Data.physicalLimit = first.m_PhysicalMAX;
+			role.Data.energy = role.Data.energyLimit = first.m_EnergyMAX;
+		}
+		Server.Inst.State.Roles.Add(role);
+		return role;
+	}
+
+	/// <summary>
 	/// The role's own blocks: name and gender (1), RoleData (2), the bag (20), heroes (22), the
 	/// team (24) and the flags (50).
 	/// </summary>

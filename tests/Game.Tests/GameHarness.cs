@@ -153,6 +153,52 @@ public sealed class GameHarness : IDisposable
 			row.port = Server.Port;
 	}
 
+	// A player with a role in the lobby. The account and its role (named after the account) go into
+	// the server's state through Login's own new-role code, setup adding what a test needs (heroes,
+	// items, money); then the player goes the way a player goes: the terms, "Log in with an
+	// account", the account and password, the server, until the lobby (UIMain) is up and the
+	// waiting screen closed.
+	public RoleState EnterLobby(string account, string password, Action<RoleState> setup = null)
+	{
+		RoleState role;
+		lock (Server.Sync)
+		{
+			if (Server.State.FindAccount(account) == null)
+				Server.State.Accounts.Add(new AccountState { Account = account, Password = password });
+			role = Server.State.FindRole(account, Server.ServerId) ?? Login.NewRole(account, account, 1);
+			if (setup != null)
+				setup(role);
+			Server.State.Save();
+		}
+		const string login = "UILogin/Login/";
+		RunUntil(() => Visible("UIContract/Btn_Yes") || Visible(login + "Login1") || Visible(login + "Login2"));
+		if (Visible("UIContract/Btn_Yes"))
+		{
+			Click("UIContract/Btn_Check");
+			Click("UIContract/Btn_Yes");
+			RunUntil(() => Visible(login + "Login1") || Visible(login + "Login2"));
+		}
+		if (Visible(login + "Login1"))
+			Click(login + "Login1/Btn_ChangeAccount");
+		Type(login + "Login2/Inp_Account", account);
+		Type(login + "Login2/Inp_Password", password);
+		Click(login + "Login2/Btn_Login");
+		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/Sprite_BG";
+		if (!RunUntil(() => Visible(server) || UIs.Visible<UIMain>(), 600))
+			throw new InvalidOperationException("no server list after logging in as " + account);
+		if (Visible(server))
+			Click(server);
+		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
+			throw new InvalidOperationException("the lobby did not open for " + account);
+		return role;
+	}
+
+	public bool Visible(string path)
+	{
+		Transform t = Ui.Find(path);
+		return t != null && t.gameObject.activeInHierarchy;
+	}
+
 	public Transform Find(string path)
 	{
 		return Ui.Find(path);
