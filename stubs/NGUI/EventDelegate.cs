@@ -10,10 +10,18 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	// Set from a view: the component and the name of its method without parameters.
+	// Set from a view: the component and the name of its method, and the objects handed to its
+	// parameters (none for a method without parameters).
 	public MonoBehaviour target;
 	public string methodName;
+	public Parameter[] parameters;
 	public bool oneShot;
+
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+	}
 
 	Callback m_Callback;
 
@@ -46,12 +54,19 @@ public class EventDelegate
 		}
 		if (target == null || string.IsNullOrEmpty(methodName))
 			return false;
+		object[] args = parameters != null ? Array.ConvertAll(parameters, p => (object)p.obj) : new object[0];
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
-			MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			// Parameters past the given ones must be optional; they take their defaults.
+			MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+				mi => mi.Name == methodName && Array.TrueForAll(mi.GetParameters(), pi => pi.Position < args.Length || pi.IsOptional)
+					&& mi.GetParameters().Length >= args.Length);
 			if (m != null)
 			{
-				m.Invoke(target, null);
+				object[] all = new object[m.GetParameters().Length];
+				for (int i = 0; i < all.Length; i++)
+					all[i] = i < args.Length ? args[i] : Type.Missing;
+				m.Invoke(target, all);
 				return true;
 			}
 		}
