@@ -156,6 +156,26 @@ public partial class CArenaController : CUIFormScript
         return true;
     }
 
+    /// <summary>
+    /// The end of the intro camera move (StartEndEvent): the camera goes back to where it was
+    /// saved, the hidden markers show again and the form owns its stage.
+    /// </summary>
+    void EndGoToPk()
+    {
+        Camera camera = Camera.main;
+        if (camera != null)
+        {
+            camera.transform.position = CUISystem.GetInst().m_SavedCameraPosition;
+            camera.transform.rotation = CUISystem.GetInst().m_SavedCameraRotation;
+            camera.fieldOfView = CUISystem.GetInst().m_SavedCameraFieldOfView;
+        }
+        foreach (GameObject pObj in m_AllMonsterList)
+            pObj.SetActive(true);
+        foreach (GameObject pObj in m_AllPlayerList)
+            pObj.SetActive(true);
+        SetIsOwnedStage(true);
+    }
+
     public override void UnLateInit()
     {
         base.UnLateInit();

@@ -180,10 +180,9 @@ public class CArenaData : Singleton<CArenaData>
         Packet packet = new Packet();
         if (iIndex <= 0)
         {
-            // The same packet object is added to on each pass. This send gets earlier indexes too:
-            // the second send holds 1,2,2,2.
             for (byte iLoop = 0; iLoop < m_DataCount; ++iLoop)
             {
+                packet = new Packet();
                 packet.Add((byte)(iLoop + 1));
                 packet.Add((byte)2);
                 ClientSocket.Send(31, 6, packet);

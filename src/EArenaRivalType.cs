@@ -3,6 +3,6 @@
 /// </summary>
 public enum EArenaRivalType : byte
 {
-	Player,
 	Npc,
+	Player,
 }
