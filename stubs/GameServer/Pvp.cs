@@ -1,0 +1,512 @@
+// Stand-in for the game server, area "PvP": the arena (31/x; its teams 8/31), battle history (31/7,
+// 31/8), the PvP record (login block 69), real-time PvP (16/x), the Bloody Octagon (33/x, 41/1; its
+// teams 8/32) and the memoir (32/2). Battles are the client's own; the stand-in takes their results.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// One arena (1-based index 1-3: three, six and nine heroes a side) as a role stands in it.
+/// </summary>
+public class ArenaState
+{
+	public ushort LastRank;
+	public ushort NowRank;
+	public DateTime LastChallenge;
+	public DateTime LastReset;
+	public ushort[] Team = new ushort[9];
+	/// <summary>The opponents shown now, by slot: a role's id, or 0 and the NPC's rank.</summary>
+	public List<ArenaFoe> Foes = new List<ArenaFoe>();
+	/// <summary>The slot fought last (31/1), taken by its result (31/2); -1 when none.</summary>
+	public int Fighting = -1;
+}
+
+public class ArenaFoe
+{
+	public uint RoleId;
+	public ushort Rank;
+}
+
+/// <summary>
+/// One battle of the arena history, as SArenaFireData and the two sides' heroes.
+/// </summary>
+public class ArenaFire
+{
+	public SArenaFireData Data;
+	public List<UnitRecord> Mine = new List<UnitRecord>();
+	public List<UnitRecord> Theirs = new List<UnitRecord>();
+}
+
+public partial class RoleState
+{
+	public List<ArenaState> Arenas = new List<ArenaState>();
+	public List<ArenaFire> ArenaHistory = new List<ArenaFire>();
+	public bool ArenaHistoryUnread;
+	public string ArenaMessage = string.Empty;
+	public sPVPRecord PvpRecord;
+
+	public ArenaState Arena(int index)
+	{
+		while (Arenas.Count < 3)
+			Arenas.Add(new ArenaState());
+		return Arenas[index - 1];
+	}
+}
+
+public static class Pvp
+{
+	/// <summary>Ranks 1 to this are held by NPCs until a role takes them.</summary>
+	const ushort NpcRanks = 10;
+	const int HistoryKept = 20;
+
+	static RoleState[] Roles { get { return Server.Inst.State.Roles.ToArray(); } }
+
+	/// <summary>The arena rows of ActivityData, in id order, as CArenaData lists them.</summary>
+	static ActivityData ArenaRow(int index)
+	{
+		ActivityData[] rows = Tables.Rows<ActivityData>("ActivityData").Where(r => r.activityKind == EActivityTag.Arena).OrderBy(r => r.Id).ToArray();
+		return index >= 1 && index <= rows.Length ? rows[index - 1] : null;
+	}
+
+	static NpcData[] Npcs { get { return Tables.Read("NpcData", DataReader.ReadNpcDataArray); } }
+
+	static byte[] Time6(DateTime t)
+	{
+		if (t == default(DateTime))
+			return new byte[6];
+		return new byte[] { (byte)(t.Year - 2000), (byte)t.Month, (byte)t.Day, (byte)t.Hour, (byte)t.Minute, (byte)t.Second };
+	}
+
+	/// <summary>
+	/// The role's rank in the arena; a role that has none takes the first free one below the others.
+	/// </summary>
+	static ushort Rank(RoleState role, int index)
+	{
+		ArenaState arena = role.Arena(index);
+		if (arena.NowRank == 0)
+		{
+			ushort last = NpcRanks;
+			foreach (RoleState other in Roles)
+				last = Math.Max(last, other.Arena(index).NowRank);
+			arena.NowRank = arena.LastRank = (ushort)(last + 1);
+		}
+		return arena.NowRank;
+	}
+
+	static RoleState HolderOf(int index, ushort rank)
+	{
+		return Array.Find(Roles, r => r.Arena(index).NowRank == rank);
+	}
+
+	/// <summary>The heroes a role fields in the arena: its arena team, else its first heroes.</summary>
+	static List<HeroState> ArenaHeroes(RoleState role, int index)
+	{
+		List<HeroState> heroes = new List<HeroState>();
+		foreach (ushort id in role.Arena(index).Team.Take(index * 3))
+		{
+			HeroState hero = id != 0 ? role.FindHero(id) : null;
+			if (hero != null)
+				heroes.Add(hero);
+		}
+		if (heroes.Count == 0)
+			heroes.AddRange(role.Heroes.Take(index * 3));
+		return heroes;
+	}
+
+	static ushort[] NpcTeam(int index, ushort rank)
+	{
+		NpcData[] npcs = Npcs;
+		ushort[] team = new ushort[npcs.Length == 0 ? 0 : index * 3];
+		for (int i = 0; i < team.Length; i++)
+			team[i] = npcs[(rank + i) % npcs.Length].Id;
+		return team;
+	}
+
+	/// <summary>The arena's NPCs stand at the challenger's level.</summary>
+	static ushort NpcLevel(RoleState role)
+	{
+		return (ushort)Math.Max(1, (int)role.Data.level);
+	}
+
+	[Request(31, 6)]
+	static void ArenaInfo(Session s, Packet p)
+	{
+		byte index = p.Get<byte>();
+		byte kind = p.Get<byte>();
+		if (ArenaRow(index) == null)
+			return;
+		Packet reply = new Packet();
+		reply.Add(index);
+		reply.Add(kind);
+		if (kind == 2)
+		{
+			ArenaState arena = s.Role.Arena(index);
+			Rank(s.Role, index);
+			reply.Add(arena.LastRank);
+			reply.Add(arena.NowRank);
+			reply.Add(Time6(arena.LastChallenge));
+			reply.Add(Time6(arena.LastReset));
+			foreach (ushort id in arena.Team)
+				reply.Add(id);
+		}
+		else
+		{
+			// The pool: the first three of the arena.
+			List<Packet> top = new List<Packet>();
+			for (ushort rank = 1; top.Count < 3 && rank <= NpcRanks + Roles.Length; rank++)
+			{
+				Packet entry = new Packet();
+				RoleState holder = HolderOf(index, rank);
+				if (holder != null)
+				{
+					List<HeroState> heroes = ArenaHeroes(holder, index);
+					entry.Add((byte)1);
+					entry.Add(heroes.Count > 0 ? heroes[0].Data.npcId : (ushort)0);
+					entry.Add(heroes.Count > 0 ? heroes[0].Data.star : (byte)0);
+					entry.Add(holder.Name);
+					entry.Add(holder.Data.level);
+				}
+				else if (rank <= NpcRanks && Npcs.Length > 0)
+				{
+					entry.Add((byte)0);
+					entry.Add((ushort)0);
+					entry.Add((byte)0);
+					entry.Add(NpcTeam(index, rank)[0]);
+					entry.Add(NpcLevel(s.Role));
+				}
+				else
+					continue;
+				top.Add(entry);
+			}
+			reply.Add((byte)top.Count);
+			foreach (Packet entry in top)
+				reply.Add(entry, entry.Length);
+		}
+		s.Send(31, 6, reply);
+	}
+
+	/// <summary>
+	/// The opponents: the three holders of the ranks just above the role's (below it for the first).
+	/// </summary>
+	[Request(31, 4)]
+	static void ArenaFoes(Session s, Packet p)
+	{
+		byte index = p.Get<byte>();
+		if (ArenaRow(index) == null)
+		{
+			s.Send(31, 4, (byte)2, index);
+			return;
+		}
+		ArenaState arena = s.Role.Arena(index);
+		ushort mine = Rank(s.Role, index);
+		arena.Foes.Clear();
+		int last = NpcRanks + Roles.Length;
+		List<int> ranks = Enumerable.Range(1, mine - 1).Reverse().Concat(Enumerable.Range(mine + 1, Math.Max(0, last - mine))).ToList();
+		foreach (int rank in ranks)
+		{
+			if (arena.Foes.Count == 3)
+				break;
+			RoleState holder = HolderOf(index, (ushort)rank);
+			if (holder != null || (rank <= NpcRanks && Npcs.Length > 0))
+				arena.Foes.Add(new ArenaFoe { RoleId = holder != null ? holder.Id : 0, Rank = (ushort)rank });
+		}
+		arena.Foes.Sort((a, b) => a.Rank.CompareTo(b.Rank));
+
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(index);
+		reply.Add((byte)arena.Foes.Count);
+		foreach (ArenaFoe foe in arena.Foes)
+		{
+			RoleState holder = Server.Inst.State.FindRole(foe.RoleId);
+			reply.Add((byte)(holder != null ? EArenaRivalType.Player : EArenaRivalType.Npc));
+			reply.Add(foe.Rank);
+			if (holder != null)
+			{
+				reply.Add((uint)ArenaHeroes(holder, index).Sum(h => h.Data.Fighting));
+				reply.Add(holder.Name);
+				reply.Add(holder.Data.iconID);
+				reply.Add(holder.Data.level);
+				reply.Add(holder.Id);
+			}
+			else
+			{
+				reply.Add(0u);
+				ushort[] team = NpcTeam(index, foe.Rank);
+				reply.Add(team[0]);
+				reply.Add(team[0]);
+				reply.Add(NpcLevel(s.Role));
+			}
+		}
+		s.Send(31, 4, reply);
+	}
+
+	/// <summary>
+	/// A challenge: 2 while the arena's cooldown (its row's parameter 0, in seconds) runs, 4 for a
+	/// wrong arena or slot; else the seeds, the arena and the opponent's team for the client's battle.
+	/// </summary>
+	[Request(31, 1)]
+	static void ArenaChallenge(Session s, Packet p)
+	{
+		byte index = p.Get<byte>();
+		int slot = p.Get<byte>() - 1;
+		ActivityData row = ArenaRow(index);
+		ArenaState arena = row != null ? s.Role.Arena(index) : null;
+		if (arena == null || slot < 0 || slot >= arena.Foes.Count)
+		{
+			s.Send(31, 1, (byte)4);
+			return;
+		}
+		if ((DateTime.Now - arena.LastChallenge).TotalSeconds < row.parameter[0])
+		{
+			s.Send(31, 1, (byte)2);
+			return;
+		}
+		arena.LastChallenge = DateTime.Now;
+		arena.Fighting = slot;
+		ArenaFoe foe = arena.Foes[slot];
+		RoleState holder = Server.Inst.State.FindRole(foe.RoleId);
+		Random random = new Random();
+
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((ushort)random.Next(1000));
+		reply.Add((ushort)random.Next(1000));
+		reply.Add(index);
+		reply.Add((byte)ArenaHeroes(s.Role, index).Count);
+		if (holder != null)
+		{
+			List<HeroState> heroes = ArenaHeroes(holder, index);
+			reply.Add((byte)EArenaRivalType.Player);
+			reply.Add((byte)heroes.Count);
+			foreach (HeroState hero in heroes)
+			{
+				reply.Add(hero.Data);
+				reply.Add(hero.Bag);
+				reply.Add(new byte[3]);
+			}
+			reply.Add((byte)0);             // guild buildings
+		}
+		else
+		{
+			ushort[] team = NpcTeam(index, foe.Rank);
+			reply.Add((byte)EArenaRivalType.Npc);
+			reply.Add((byte)team.Length);
+			foreach (ushort npc in team)
+			{
+				reply.Add(npc);
+				reply.Add(NpcLevel(s.Role));
+			}
+		}
+		s.Send(31, 1, reply);
+	}
+
+	/// <summary>
+	/// The client's result: a win over a better rank takes that rank (the loser takes the old one),
+	/// both sides' histories get the battle, and a win pays the reward of the new rank's
+	/// ArenaRewardData row and shows the arena row's item rewards in the boxes.
+	/// </summary>
+	[Request(31, 2)]
+	static void ArenaResult(Session s, Packet p)
+	{
+		byte index = p.Get<byte>();
+		bool win = p.Get<byte>() == 1;
+		ActivityData row = ArenaRow(index);
+		ArenaState arena = row != null ? s.Role.Arena(index) : null;
+		if (arena == null || arena.Fighting < 0 || arena.Fighting >= arena.Foes.Count)
+			return;
+		ArenaFoe foe = arena.Foes[arena.Fighting];
+		arena.Fighting = -1;
+		RoleState holder = Server.Inst.State.FindRole(foe.RoleId);
+		ArenaFire fire = new ArenaFire();
+		if (holder != null)
+		{
+			for (int n = p.Get<byte>(), i = 0; i < n; i++)
+				fire.Mine.Add(p.Get<UnitRecord>());
+			for (int n = p.Get<byte>(), i = 0; i < n; i++)
+				fire.Theirs.Add(p.Get<UnitRecord>());
+			string message = p.Get<string>();
+			if (!string.IsNullOrEmpty(message))
+				s.Role.ArenaMessage = message;
+		}
+
+		ushort old = Rank(s.Role, index);
+		arena.LastRank = old;
+		ushort change = 0;
+		if (win && foe.Rank < old)
+		{
+			change = (ushort)(old - foe.Rank);
+			arena.NowRank = foe.Rank;
+			if (holder != null)
+			{
+				holder.Arena(index).LastRank = foe.Rank;
+				holder.Arena(index).NowRank = old;
+			}
+		}
+
+		fire.Data = FireData(index, holder, win, change, holder != null ? holder.ArenaMessage : string.Empty);
+		AddHistory(s.Role, fire);
+		if (holder != null)
+		{
+			ArenaFire theirs = new ArenaFire { Mine = fire.Theirs, Theirs = fire.Mine };
+			theirs.Data = FireData(index, s.Role, !win, change, s.Role.ArenaMessage);
+			AddHistory(holder, theirs);
+			Session online = Server.Inst.Online(holder.Id);
+			if (online != null)
+				online.Send(31, 8);
+		}
+
+		Packet reply = new Packet();
+		reply.Add(index);
+		reply.Add(arena.NowRank);
+		List<RewardData> items = win ? row.rewards.Where(r => r.kind == EReward.Item && r.parameters != null && r.parameters[0] != 0).ToList() : new List<RewardData>();
+		reply.Add((byte)items.Count);
+		foreach (RewardData item in items)
+		{
+			reply.Add((ushort)item.parameters[0]);
+			reply.Add((byte)Math.Max(1u, item.parameters[1]));
+		}
+		reply.Add(holder != null ? holder.Id : 0u);
+		if (win)
+			PayRankReward(s, index, arena.NowRank);
+		s.Send(31, 2, reply);
+	}
+
+	static void PayRankReward(Session s, int index, ushort rank)
+	{
+		foreach (ArenaRewardData reward in Tables.Rows<ArenaRewardData>("ArenaRewardData"))
+		{
+			if (reward.ArenaMode != index || rank < reward.RankOn || rank > reward.RankDown)
+				continue;
+			s.Role.Data.money += reward.SilverCount;
+			s.Role.Data.m_Arenacoin += reward.ArenaCoinCount;
+			s.Send(3, 0, (ushort)5, s.Role.Data.money);
+			s.Send(3, 0, (ushort)69, s.Role.Data.m_Arenacoin);
+			return;
+		}
+	}
+
+	static SArenaFireData FireData(int index, RoleState other, bool win, ushort change, string message)
+	{
+		SArenaFireData data = new SArenaFireData();
+		data.m_ArenaKind = (byte)index;
+		data.m_CompetitorName = other != null ? other.Name : Function.GetArenaName(1);
+		if (other != null)
+		{
+			data.m_CompetitorID = other.Id;
+			data.m_CompetitorLv = other.Data.level;
+			data.m_CompetitorHeadNum = other.Data.iconID;
+			data.m_CompetitorHeadBoxNum = other.Data.frameID;
+		}
+		data.m_FireResult = (byte)(win ? 1 : 0);
+		data.m_VaryRank = change;
+		data.m_LeaveMsg = message ?? string.Empty;
+		byte[] t = Time6(DateTime.Now);
+		data.m_FireChallengeYear = t[0];
+		data.m_FireChallengeMonth = t[1];
+		data.m_FireChallengeDay = t[2];
+		data.m_FireChallengeHour = t[3];
+		data.m_FireChallengeMin = t[4];
+		data.m_FireChallengeSec = t[5];
+		return data;
+	}
+
+	static void AddHistory(RoleState role, ArenaFire fire)
+	{
+		role.ArenaHistory.Insert(0, fire);
+		if (role.ArenaHistory.Count > HistoryKept)
+			role.ArenaHistory.RemoveAt(HistoryKept);
+		role.ArenaHistoryUnread = true;
+	}
+
+	/// <summary>The history, newest first, with each side's heroes.</summary>
+	[Request(31, 7)]
+	static void ArenaHistory(Session s, Packet p)
+	{
+		Packet reply = new Packet();
+		reply.Add((byte)s.Role.ArenaHistory.Count);
+		foreach (ArenaFire fire in s.Role.ArenaHistory)
+		{
+			reply.Add(fire.Data);
+			foreach (List<UnitRecord> side in new[] { fire.Mine, fire.Theirs })
+			{
+				reply.Add((byte)side.Count);
+				foreach (UnitRecord unit in side)
+				{
+					SArenaFireHeroInfo hero = new SArenaFireHeroInfo();
+					hero.m_HeroID = unit.DataID;
+					hero.m_HeorStar = unit.Rank;
+					hero.m_HeroLv = unit.Level;
+					hero.m_HeroGetHurt = unit.Damage;
+					hero.m_HeroHP = unit.NowHP;
+					hero.m_HeroMaxHP = unit.MaxHP;
+					reply.Add(hero);
+				}
+			}
+		}
+		s.Send(31, 7, reply);
+	}
+
+	/// <summary>The history is read: no reply.</summary>
+	[Request(31, 8)]
+	static void ArenaHistoryRead(Session s, Packet p)
+	{
+		s.Role.ArenaHistoryUnread = false;
+	}
+
+	/// <summary>The message the role leaves with those it beats.</summary>
+	[Request(31, 9)]
+	static void ArenaMessage(Session s, Packet p)
+	{
+		s.Role.ArenaMessage = p.Get<string>();
+		s.Send(31, 9, (byte)1);
+	}
+
+	/// <summary>
+	/// An arena team (kind = EOtherTeamIndex Arena3-Arena9): a count and the heroes' ids, each one the
+	/// role owns.
+	/// </summary>
+	[Request(8, 31)]
+	static void ArenaTeam(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		byte count = p.Get<byte>();
+		ushort[] ids = new ushort[count];
+		for (int i = 0; i < count; i++)
+			ids[i] = p.Get<ushort>();
+		if (kind < (byte)EOtherTeamIndex.Arena3 || kind > (byte)EOtherTeamIndex.Arena9)
+		{
+			s.Send(8, 31, (byte)2);
+			return;
+		}
+		if (Array.Exists(ids, id => id != 0 && s.Role.FindHero(id) == null))
+		{
+			s.Send(8, 31, (byte)3);
+			return;
+		}
+		ushort[] team = s.Role.Arena(kind).Team;
+		Array.Clear(team, 0, team.Length);
+		Array.Copy(ids, team, Math.Min(ids.Length, team.Length));
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(kind);
+		reply.Add(count);
+		foreach (ushort id in ids)
+			reply.Add(id);
+		s.Send(8, 31, reply);
+	}
+
+	/// <summary>
+	/// The PvP record (block 69): the score, the solo and team records and the ranks.
+	/// </summary>
+	[LoginBlocks(70)]
+	static void PvpBlocks(Session s)
+	{
+		if (s.Role.PvpRecord.RecordData == null)
+		{
+			s.Role.PvpRecord.RecordData = new sPVPRecordData[2];
+			s.Role.PvpRecord.Ranking = new uint[3];
+		}
+		s.Send(2, 3, (byte)69, s.Role.PvpRecord);
+	}
+}
