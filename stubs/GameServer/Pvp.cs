@@ -344,12 +344,12 @@ public static class Pvp
 			}
 		}
 
-		fire.Data = FireData(index, holder, win, change, holder != null ? holder.ArenaMessage : string.Empty);
+		fire.Data = FireData(index, holder, (byte)(win ? 1 : 0), change, holder != null ? holder.ArenaMessage : string.Empty);
 		AddHistory(s.Role, fire);
 		if (holder != null)
 		{
 			ArenaFire theirs = new ArenaFire { Mine = fire.Theirs, Theirs = fire.Mine };
-			theirs.Data = FireData(index, s.Role, !win, change, s.Role.ArenaMessage);
+			theirs.Data = FireData(index, s.Role, (byte)(win ? 2 : 3), change, s.Role.ArenaMessage);
 			AddHistory(holder, theirs);
 			Session online = Server.Inst.Online(holder.Id);
 			if (online != null)
@@ -386,7 +386,8 @@ public static class Pvp
 		}
 	}
 
-	static SArenaFireData FireData(int index, RoleState other, bool win, ushort change, string message)
+	/// <summary>Result: 1 won or 0 lost a challenge, 2 lost or 3 held a defence.</summary>
+	static SArenaFireData FireData(int index, RoleState other, byte result, ushort change, string message)
 	{
 		SArenaFireData data = new SArenaFireData();
 		data.m_ArenaKind = (byte)index;
@@ -398,7 +399,7 @@ public static class Pvp
 			data.m_CompetitorHeadNum = other.Data.iconID;
 			data.m_CompetitorHeadBoxNum = other.Data.frameID;
 		}
-		data.m_FireResult = (byte)(win ? 1 : 0);
+		data.m_FireResult = result;
 		data.m_VaryRank = change;
 		data.m_LeaveMsg = message ?? string.Empty;
 		byte[] t = Time6(DateTime.Now);
@@ -413,13 +414,13 @@ public static class Pvp
 
 	static void AddHistory(RoleState role, ArenaFire fire)
 	{
-		role.ArenaHistory.Insert(0, fire);
+		role.ArenaHistory.Add(fire);
 		if (role.ArenaHistory.Count > HistoryKept)
-			role.ArenaHistory.RemoveAt(HistoryKept);
+			role.ArenaHistory.RemoveAt(0);
 		role.ArenaHistoryUnread = true;
 	}
 
-	/// <summary>The history, newest first, with each side's heroes.</summary>
+	/// <summary>The history, oldest first (the screen shows the last first), with each side's heroes.</summary>
 	[Request(31, 7)]
 	static void ArenaHistory(Session s, Packet p)
 	{
@@ -494,6 +495,22 @@ public static class Pvp
 		foreach (ushort id in ids)
 			reply.Add(id);
 		s.Send(8, 31, reply);
+	}
+
+	/// <summary>
+	/// A memoir chapter opens (1 and its id) once the role has its RecallData row's unlock flag, else 2.
+	/// </summary>
+	[Request(32, 2)]
+	static void OpenChapter(Session s, Packet p)
+	{
+		ushort chapter = p.Get<ushort>();
+		RecallData[] rows = Tables.Read("RecallData", DataReader.ReadRecallDataArray);
+		int row = Array.FindIndex(rows, r => r.ChapterID == chapter);
+		uint flag;
+		if (row >= 0 && s.Role.Flags.TryGetValue(rows[row].ChapterUnlockFlag, out flag) && flag != 0)
+			s.Send(32, 2, (byte)1, chapter);
+		else
+			s.Send(32, 2, (byte)2);
 	}
 
 	/// <summary>
