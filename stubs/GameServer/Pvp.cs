@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 /// <summary>
 /// One arena (1-based index 1-3: three, six and nine heroes a side) as a role stands in it.
@@ -35,6 +36,27 @@ public class ArenaFire
 	public SArenaFireData Data;
 	public List<UnitRecord> Mine = new List<UnitRecord>();
 	public List<UnitRecord> Theirs = new List<UnitRecord>();
+}
+
+/// <summary>
+/// A real-time match: its players' sessions, and for each unit (role id 1-18, three a team) its
+/// warrior, health and what it did.
+/// </summary>
+public class PvpMatch
+{
+	public List<Session> Players = new List<Session>();
+	public List<RoleState> Roles = new List<RoleState>();
+	public WarriorAttr[][] Teams;
+	public uint[] Hp;
+	public uint[] MaxHp;
+	public uint[] Hurt;
+	public uint[] Endure;
+	public uint[] Cure;
+	public byte[] Kills;
+
+	public int TeamOf(uint unit) { return (int)(unit - 1) / 3; }
+	public bool TeamDead(int team) { return Enumerable.Range(team * 3, 3).All(i => Hp[i] == 0); }
+	public bool Valid(uint unit) { return unit >= 1 && unit <= Hp.Length; }
 }
 
 public partial class RoleState
@@ -512,6 +534,357 @@ public static class Pvp
 		else
 			s.Send(32, 2, (byte)2);
 	}
+
+	#region Real-time PvP
+	/// <summary>The stage of the mixed-verification battle (UIRealTimePVP_TeamInfo enters it).</summary>
+	const ushort RealTimeStage = 0xD323;
+	static readonly List<Session> s_Queue = new List<Session>();
+	static readonly Dictionary<Session, PvpMatch> s_Matches = new Dictionary<Session, PvpMatch>();
+
+	/// <summary>The rank of the real-time record: the role's place by score among all roles.</summary>
+	[Request(16, 3)]
+	static void RealTimeRank(Session s, Packet p)
+	{
+		s.Send(16, 3, (ushort)(1 + Roles.Count(r => r.PvpRecord.Score > s.Role.PvpRecord.Score)));
+	}
+
+	/// <summary>
+	/// The solo queue: 7 below the real-time row's level, else 1 and the wait; two roles waiting are
+	/// matched at once.
+	/// </summary>
+	[Request(16, 1)]
+	static void RealTimeQueue(Session s, Packet p)
+	{
+		ActivityData row = Tables.Rows<ActivityData>("ActivityData").FirstOrDefault(r => r.Id == (byte)EActivityType.TimePvP);
+		if (row == null || row.available == 0)
+		{
+			s.Send(16, 1, (byte)4);
+			return;
+		}
+		if (s.Role.Data.level < row.requireLv)
+		{
+			s.Send(16, 1, (byte)7);
+			return;
+		}
+		s.Send(16, 1, (byte)1);
+		s_Queue.RemoveAll(q => q == s || !q.Connected || q.Role == null);
+		s_Queue.Add(s);
+		if (s_Queue.Count >= 2)
+		{
+			StartMatch(s_Queue.Take(2).ToList());
+			s_Queue.RemoveRange(0, 2);
+		}
+	}
+
+	/// <summary>Leaves the queue: no reply.</summary>
+	[Request(16, 2)]
+	static void RealTimeCancel(Session s, Packet p)
+	{
+		s_Queue.Remove(s);
+	}
+
+	/// <summary>A team: the role's first team, else its first three heroes.</summary>
+	static WarriorAttr[] RealTimeTeam(RoleState role)
+	{
+		List<HeroState> heroes = new List<HeroState>();
+		if (role.Team.teamInfo != null && role.Team.teamInfo.Length > 0 && role.Team.teamInfo[0].HeroIDAy != null)
+			heroes.AddRange(role.Team.teamInfo[0].HeroIDAy.Where(id => id != 0).Select(id => role.FindHero((ushort)id)).Where(h => h != null));
+		if (heroes.Count == 0)
+			heroes.AddRange(role.Heroes);
+		WarriorAttr[] team = new WarriorAttr[3];
+		for (int i = 0; i < 3 && i < heroes.Count; i++)
+		{
+			team[i].Self = heroes[i].Data;
+			team[i].Equips = heroes[i].Bag;
+			team[i].Relation = new byte[3];
+		}
+		return team;
+	}
+
+	static void StartMatch(List<Session> players)
+	{
+		LoadGameTables();
+		PvpMatch match = new PvpMatch();
+		match.Players = players;
+		match.Roles = players.Select(x => x.Role).ToList();
+		match.Teams = match.Roles.Select(RealTimeTeam).ToArray();
+		int units = players.Count * 3;
+		match.Hp = new uint[units];
+		match.MaxHp = new uint[units];
+		match.Hurt = new uint[units];
+		match.Endure = new uint[units];
+		match.Cure = new uint[units];
+		match.Kills = new byte[units];
+		StageData stage;
+		Singleton<Data>.Inst.stageData.TryGetValue(RealTimeStage, out stage);
+		Random random = new Random();
+		Packet start = new Packet();
+		start.Add((byte)players.Count);
+		for (int t = 0; t < players.Count; t++)
+		{
+			RoleState role = match.Roles[t];
+			start.Add(role.Id);
+			start.Add(role.Data.level);
+			start.Add((byte)0);                 // camp: every team against every other
+			start.Add(role.Name);
+			for (int j = 0; j < 3; j++)
+			{
+				WarriorAttr warrior = match.Teams[t][j];
+				uint hp = warrior.Self.npcId != 0 ? MaxHp(warrior, match.Teams[t][0], stage) : 0;
+				match.Hp[t * 3 + j] = match.MaxHp[t * 3 + j] = hp;
+				start.Add((byte)(t * 3 + j + 1));
+				start.Add(warrior);
+			}
+			start.Add((byte)0);                 // guild buildings
+		}
+		start.Add((ushort)random.Next(1000));
+		start.Add((ushort)random.Next(1000));
+		start.Add(DateTime.Now.ToOADate());
+		start.Add(DateTime.Now.AddMinutes(3).ToOADate());
+		foreach (Session player in players)
+		{
+			s_Matches[player] = match;
+			Packet copy = new Packet();
+			copy.Add(start.GetData(), start.ReadIndex, start.Length);
+			player.Send(16, 100, copy);
+		}
+	}
+
+	static bool s_GameTables;
+
+	/// <summary>
+	/// The game's own tables in Data, read by its own table list, for the battle attributes the
+	/// health is kept by (in-process, as in the tests, they are the client's already).
+	/// </summary>
+	static void LoadGameTables()
+	{
+		if (s_GameTables || Singleton<Data>.Inst.m_HeroData != null)
+			return;
+		s_GameTables = true;
+		KeyValuePair<string, Action<byte[]>>[] tables = (KeyValuePair<string, Action<byte[]>>[])typeof(Data)
+			.GetMethod("GetTables", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Singleton<Data>.Inst, null);
+		foreach (KeyValuePair<string, Action<byte[]>> table in tables)
+			table.Value(Tables.Bytes(table.Key));
+	}
+
+	/// <summary>A warrior's health as the client's battle computes it, the team's captain leading.</summary>
+	static uint MaxHp(WarriorAttr warrior, WarriorAttr captain, StageData stage)
+	{
+		AttributeEffect[] effects = new AttributeEffect[2];
+		HeroData hero;
+		if (Singleton<Data>.Inst.m_HeroData.TryGetValue((byte)captain.Self.npcId, out hero))
+			hero.GetCaptainEffect(ref effects, captain.Self.star);
+		BattleAttribute attr = new BattleAttribute();
+		attr.CalcBattleAttribute(ref warrior.Self, ref warrior.Equips, warrior.Relation, effects, stage, new List<ServerBuildData>());
+		return attr.AdvAttrs[(byte)EAdvAttribute.MaxHp];
+	}
+
+	/// <summary>Sends to every player of the match: 1, the time, then the rest.</summary>
+	static void Relay(PvpMatch match, byte sub, Packet rest)
+	{
+		foreach (Session player in match.Players)
+		{
+			Packet packet = new Packet();
+			packet.Add((byte)1);
+			packet.Add(DateTime.Now.ToOADate());
+			packet.Add(rest.GetData(), rest.ReadIndex, rest.Length);
+			player.Send(16, sub, packet);
+		}
+	}
+
+	/// <summary>
+	/// An act of one of the sender's own units (else 3: not its unit, 4: the unit is dead), checked
+	/// and relayed to both; health changes are kept and a unit at 0 dies.
+	/// </summary>
+	static void Act(Session s, Packet p, byte sub)
+	{
+		PvpMatch match;
+		if (!s_Matches.TryGetValue(s, out match))
+		{
+			s.Send(16, sub, (byte)2);
+			return;
+		}
+		uint unit = p.Get<uint>();
+		int team = match.Roles.IndexOf(s.Role);
+		if (!match.Valid(unit) || (sub != 103 && sub != 104 && sub != 106 && match.TeamOf(unit) != team))
+		{
+			s.Send(16, sub, (byte)3);
+			return;
+		}
+		if (match.Hp[unit - 1] == 0)
+		{
+			s.Send(16, sub, (byte)4);
+			return;
+		}
+		Packet rest = new Packet();
+		rest.Add(unit);
+		uint killer = 0;
+		switch (sub)
+		{
+			case 102:
+				AttackParas attack = p.GetAttack();
+				int cost = p.Get<int>();
+				rest.Add(attack.TargetRoleID);
+				Packet attackParas = new Packet();
+				attackParas.Add(unit, attack);
+				attackParas.Get<uint>();
+				rest.Add(attackParas, attackParas.Length);
+				match.Hp[unit - 1] = (uint)Math.Max(1, (long)match.Hp[unit - 1] - cost);
+				break;
+			case 103:
+			case 104:
+				BeAttackParas hit = p.GetBeAttack(sub == 104);
+				killer = hit.AttackerRoleID;
+				rest.Add(Hit(match, unit, hit.HitValue, hit.AttackerRoleID));
+				Packet paras = new Packet();
+				paras.Add(unit, hit);
+				paras.Get<uint>();
+				rest.Add(paras, paras.Length);
+				break;
+			case 105:
+				int value = p.Get<int>();
+				rest.Add(value);
+				rest.Add(Hit(match, unit, value, 0));
+				break;
+			case 106:
+				int damage = p.Get<int>();
+				killer = p.Get<uint>();
+				rest.Add(Hit(match, unit, damage, killer));
+				rest.Add(damage);
+				rest.Add(killer);
+				break;
+			default:
+				rest.Add(p, p.Length);
+				break;
+		}
+		Relay(match, sub, rest);
+		if (match.Hp[unit - 1] == 0)
+			Dead(match, unit, killer);
+	}
+
+	static uint Hit(PvpMatch match, uint unit, int value, uint attacker)
+	{
+		int i = (int)unit - 1;
+		long hp = Math.Min(match.MaxHp[i], Math.Max(0, match.Hp[i] + (long)value));
+		if (value < 0)
+		{
+			match.Endure[i] += (uint)-value;
+			if (match.Valid(attacker))
+				match.Hurt[attacker - 1] += (uint)-value;
+		}
+		else
+			match.Cure[i] += (uint)value;
+		match.Hp[i] = (uint)hp;
+		return match.Hp[i];
+	}
+
+	/// <summary>A death (16/202); the last team standing ends the match (16/201).</summary>
+	static void Dead(PvpMatch match, uint unit, uint killer)
+	{
+		if (match.Valid(killer))
+			match.Kills[killer - 1]++;
+		Packet dead = new Packet();
+		dead.Add(unit);
+		dead.Add(killer);
+		Relay(match, 202, dead);
+		int[] alive = Enumerable.Range(0, match.Roles.Count).Where(t => !match.TeamDead(t)).ToArray();
+		if (alive.Length <= 1)
+			End(match, alive.Length == 1 ? alive[0] : -1);
+	}
+
+	/// <summary>
+	/// The end: each team's rank (the winner 1), heroes' statistics and the updated record; the
+	/// winner's streak grows and both records count the fight.
+	/// </summary>
+	static void End(PvpMatch match, int winner)
+	{
+		for (int t = 0; t < match.Roles.Count; t++)
+		{
+			RoleState role = match.Roles[t];
+			if (role.PvpRecord.RecordData == null)
+			{
+				role.PvpRecord.RecordData = new sPVPRecordData[2];
+				role.PvpRecord.Ranking = new uint[3];
+			}
+			sPVPRecordData record = role.PvpRecord.RecordData[0];
+			record.WeekFightTime++;
+			record.TotalFightTime++;
+			record.TotalKillNum += (uint)Enumerable.Range(t * 3, 3).Sum(i => match.Kills[i]);
+			if (t == winner)
+			{
+				record.WeekWinTime++;
+				record.TotalWinTime++;
+				record.ContinueWinTime++;
+				role.PvpRecord.Score += 10;
+			}
+			else
+				record.ContinueWinTime = 0;
+			record.BestWinRate = (ushort)Math.Max(record.BestWinRate, record.TotalWinTime * 100 / record.TotalFightTime);
+			role.PvpRecord.RecordData[0] = record;
+		}
+		foreach (RoleState role in match.Roles)
+			role.PvpRecord.Ranking[0] = (uint)(1 + Roles.Count(r => r.PvpRecord.Score > role.PvpRecord.Score));
+
+		for (int n = 0; n < match.Players.Count; n++)
+		{
+			Session player = match.Players[n];
+			Packet end = new Packet();
+			end.Add((byte)0);
+			end.Add((byte)match.Roles.Count);
+			for (int t = 0; t < match.Roles.Count; t++)
+			{
+				RoleState role = match.Roles[t];
+				end.Add(role.Id);
+				end.Add(role.Data.level);
+				end.Add(role.Name);
+				end.Add((uint)match.Teams[t].Sum(w => w.Self.Fighting));
+				end.Add((byte)t);
+				end.Add((byte)(t == winner ? 1 : 2));
+				end.Add((byte)3);
+				for (int j = 0; j < 3; j++)
+				{
+					int i = t * 3 + j;
+					sHeroInjuryData hero = new sHeroInjuryData();
+					hero.heroID = match.Teams[t][j].Self.npcId;
+					hero.Level = match.Teams[t][j].Self.level;
+					hero.Class = match.Teams[t][j].Self.star;
+					hero.HP_Left = match.Hp[i];
+					hero.HP_Max = match.MaxHp[i];
+					hero.hurt = match.Hurt[i];
+					hero.cure = match.Cure[i];
+					hero.endure = match.Endure[i];
+					hero.killnumber = match.Kills[i];
+					end.Add(hero);
+				}
+			}
+			end.Add(match.Roles[n].PvpRecord);
+			PayRealTimeReward(player, n == winner ? 1 : 2);
+			player.Send(16, 201, end);
+			s_Matches.Remove(player);
+		}
+	}
+
+	static void PayRealTimeReward(Session s, int rank)
+	{
+		foreach (ArenaRewardData reward in Tables.Rows<ArenaRewardData>("ArenaRewardData"))
+		{
+			if (reward.ArenaMode != 5 || rank < reward.RankOn || rank > reward.RankDown)
+				continue;
+			s.Role.Data.money += reward.SilverCount;
+			s.Send(3, 0, (ushort)5, s.Role.Data.money);
+			return;
+		}
+	}
+
+	[Request(16, 101)] static void Move(Session s, Packet p) { Act(s, p, 101); }
+	[Request(16, 102)] static void Attack(Session s, Packet p) { Act(s, p, 102); }
+	[Request(16, 103)] static void BeAttack(Session s, Packet p) { Act(s, p, 103); }
+	[Request(16, 104)] static void BeAttackOfStatus(Session s, Packet p) { Act(s, p, 104); }
+	[Request(16, 105)] static void Vampire(Session s, Packet p) { Act(s, p, 105); }
+	[Request(16, 106)] static void CounterDamage(Session s, Packet p) { Act(s, p, 106); }
+	[Request(16, 107)] static void AddStatus(Session s, Packet p) { Act(s, p, 107); }
+	[Request(16, 108)] static void DeleteStatus(Session s, Packet p) { Act(s, p, 108); }
+	#endregion
 
 	/// <summary>
 	/// The PvP record (block 69): the score, the solo and team records and the ranks.
