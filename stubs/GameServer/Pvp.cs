@@ -839,7 +839,7 @@ public static class Pvp
 				end.Add(role.Name);
 				end.Add((uint)match.Teams[t].Sum(w => w.Self.Fighting));
 				end.Add((byte)t);
-				end.Add((byte)(t == winner ? 1 : 2));
+				end.Add((byte)(t == winner ? 1 : winner < 0 ? t + 1 : 2));
 				end.Add((byte)3);
 				for (int j = 0; j < 3; j++)
 				{
