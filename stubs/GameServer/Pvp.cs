@@ -66,6 +66,12 @@ public partial class RoleState
 	public bool ArenaHistoryUnread;
 	public string ArenaMessage = string.Empty;
 	public sPVPRecord PvpRecord;
+	/// <summary>The Bloody Octagon: the three world-boss teams (8/32), the score, the next entry.</summary>
+	public ushort[][] OctagonTeams = new ushort[3][];
+	public uint OctagonScore;
+	public DateTime OctagonNextFight;
+	public byte OctagonCharges;
+	public byte OctagonTroop;
 
 	public ArenaState Arena(int index)
 	{
@@ -884,6 +890,200 @@ public static class Pvp
 	[Request(16, 106)] static void CounterDamage(Session s, Packet p) { Act(s, p, 106); }
 	[Request(16, 107)] static void AddStatus(Session s, Packet p) { Act(s, p, 107); }
 	[Request(16, 108)] static void DeleteStatus(Session s, Packet p) { Act(s, p, 108); }
+	#endregion
+
+	#region Bloody Octagon
+	/// <summary>Each of the three boss troops' health as the event starts (the stand-in's setting).</summary>
+	const uint OctagonTroopHealth = 100000;
+	const byte OctagonChargesPerFight = 3;
+	const int OctagonCooldownSeconds = 60;
+	static readonly uint[] s_BossLeft = { OctagonTroopHealth, OctagonTroopHealth, OctagonTroopHealth };
+	static ushort s_Morale;
+	static readonly HashSet<Session> s_OctagonLive = new HashSet<Session>();
+
+	/// <summary>The event is on (41/1 type 1), as the role enters the game.</summary>
+	[LoginBlocks(71)]
+	static void OctagonOn(Session s)
+	{
+		s.Send(41, 1, (byte)1, (byte)1, (byte)1);
+	}
+
+	static void BossHealth(Packet packet)
+	{
+		foreach (uint left in s_BossLeft)
+		{
+			packet.Add(left);
+			packet.Add(OctagonTroopHealth);
+		}
+		packet.Add(s_Morale);
+	}
+
+	/// <summary>33/3: 1 the live feed on or off, 2 the next entry time, 3 the bosses' health.</summary>
+	[Request(33, 3)]
+	static void OctagonSetting(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		Packet reply = new Packet();
+		reply.Add(kind);
+		switch (kind)
+		{
+			case 1:
+				byte on = p.Get<byte>();
+				if (on == 1)
+					s_OctagonLive.Add(s);
+				else
+					s_OctagonLive.Remove(s);
+				reply.Add(on);
+				break;
+			case 2:
+				reply.Add(Time6(s.Role.OctagonNextFight == default(DateTime) ? DateTime.Now : s.Role.OctagonNextFight));
+				break;
+			case 3:
+				BossHealth(reply);
+				break;
+		}
+		s.Send(33, 3, reply);
+	}
+
+	/// <summary>The world-boss teams: the knock-out skill (none) and each team's heroes.</summary>
+	[Request(33, 9)]
+	static void OctagonTeamInfo(Session s, Packet p)
+	{
+		Packet reply = new Packet();
+		reply.Add(ushort.MaxValue);
+		foreach (ushort[] team in s.Role.OctagonTeams)
+		{
+			ushort[] ids = (team ?? new ushort[0]).Where(id => id != 0).ToArray();
+			reply.Add((byte)ids.Length);
+			foreach (ushort id in ids)
+				reply.Add((uint)id);
+		}
+		s.Send(33, 9, reply);
+	}
+
+	/// <summary>A world-boss team (kind = EOtherTeamIndex less 4: 1-3), as 8/31 takes an arena one.</summary>
+	[Request(8, 32)]
+	static void OctagonTeam(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		byte count = p.Get<byte>();
+		ushort[] ids = new ushort[count];
+		for (int i = 0; i < count; i++)
+			ids[i] = p.Get<ushort>();
+		if (kind < 1 || kind > 3)
+		{
+			s.Send(8, 32, (byte)2);
+			return;
+		}
+		if (Array.Exists(ids, id => id != 0 && s.Role.FindHero(id) == null))
+		{
+			s.Send(8, 32, (byte)3);
+			return;
+		}
+		s.Role.OctagonTeams[kind - 1] = ids;
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(kind);
+		reply.Add(count);
+		foreach (ushort id in ids)
+			reply.Add(id);
+		s.Send(8, 32, reply);
+	}
+
+	/// <summary>
+	/// Entering a fight with a troop (1-3): 2 while the cooldown runs, 3 for a beaten troop; else
+	/// the troop's health and the charges of this fight.
+	/// </summary>
+	[Request(33, 1)]
+	static void OctagonEnter(Session s, Packet p)
+	{
+		byte troop = p.Get<byte>();
+		byte result = 1;
+		if (troop < 1 || troop > 3 || s_BossLeft[troop - 1] == 0)
+			result = 3;
+		else if (DateTime.Now < s.Role.OctagonNextFight)
+			result = 2;
+		if (result == 1)
+		{
+			s.Role.OctagonTroop = troop;
+			s.Role.OctagonCharges = OctagonChargesPerFight;
+			s.Role.OctagonNextFight = DateTime.Now.AddSeconds(OctagonCooldownSeconds);
+		}
+		s.Send(33, 1, result, troop, troop >= 1 && troop <= 3 ? s_BossLeft[troop - 1] : 0u, OctagonTroopHealth, s.Role.OctagonCharges);
+	}
+
+	/// <summary>
+	/// An attack (0 free, 1 silver, 2 gold: the last two paid by 5/90 first): the damage is the
+	/// power of the role's team for the troop; the troop's health falls by it, the score rises, and
+	/// the live feed shows it to everyone watching.
+	/// </summary>
+	[Request(33, 2)]
+	static void OctagonAttack(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		int troop = s.Role.OctagonTroop - 1;
+		if (troop < 0 || troop > 2 || (kind == 0 && s.Role.OctagonCharges == 0))
+		{
+			s.Send(33, 2, (byte)2);
+			return;
+		}
+		if (kind == 0)
+			s.Role.OctagonCharges--;
+		ushort[] team = s.Role.OctagonTeams[troop] ?? new ushort[0];
+		List<HeroState> heroes = team.Select(id => s.Role.FindHero(id)).Where(h => h != null).ToList();
+		if (heroes.Count == 0)
+			heroes = s.Role.Heroes.Take(3).ToList();
+		uint damage = (uint)Math.Min(s_BossLeft[troop], heroes.Sum(h => (long)h.Data.Fighting));
+		s_BossLeft[troop] -= damage;
+		s.Role.OctagonScore += damage;
+		s_Morale = (ushort)Math.Min(100, s_Morale + 1);
+		s.Send(33, 2, (byte)1, damage, s_BossLeft[troop], s_Morale, s.Role.OctagonCharges);
+
+		Packet message = new Packet();
+		message.Add((byte)1);
+		message.Add((byte)1);
+		message.Add((byte)(troop + 1));
+		message.Add((byte)1);
+		message.Add(s.Role.Name);
+		message.Add(damage);
+		Packet boss = new Packet();
+		boss.Add((byte)2);
+		boss.Add((byte)1);
+		foreach (uint left in s_BossLeft)
+			boss.Add(left);
+		boss.Add(s_Morale);
+		foreach (Session watcher in s_OctagonLive.Where(w => w.Connected).ToList())
+		{
+			watcher.Send(33, 4, new Packet().Also(message));
+			watcher.Send(33, 4, new Packet().Also(boss));
+		}
+	}
+
+	/// <summary>The ranking by score: the role's place and score, then the first ten.</summary>
+	[Request(33, 5)]
+	static void OctagonRanking(Session s, Packet p)
+	{
+		List<RoleState> ranked = Roles.Where(r => r.OctagonScore > 0).OrderByDescending(r => r.OctagonScore).ToList();
+		Packet reply = new Packet();
+		reply.Add((ushort)(ranked.IndexOf(s.Role) + 1));
+		reply.Add(s.Role.OctagonScore);
+		List<RoleState> top = ranked.Take(10).ToList();
+		reply.Add((byte)top.Count);
+		foreach (RoleState role in top)
+		{
+			reply.Add(role.Name);
+			reply.Add(role.OctagonScore);
+			reply.Add((byte)Math.Min(3, ranked.IndexOf(role) + 1));
+		}
+		s.Send(33, 5, reply);
+	}
+
+	/// <summary>A copy of the packet's unread bytes.</summary>
+	static Packet Also(this Packet copy, Packet from)
+	{
+		copy.Add(from.GetData(), from.ReadIndex, from.Length);
+		return copy;
+	}
 	#endregion
 
 	/// <summary>
