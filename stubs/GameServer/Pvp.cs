@@ -893,11 +893,10 @@ public static class Pvp
 	#endregion
 
 	#region Bloody Octagon
-	/// <summary>Each of the three boss troops' health as the event starts (the stand-in's setting).</summary>
-	const uint OctagonTroopHealth = 100000;
 	const byte OctagonChargesPerFight = 3;
 	const int OctagonCooldownSeconds = 60;
-	static readonly uint[] s_BossLeft = { OctagonTroopHealth, OctagonTroopHealth, OctagonTroopHealth };
+	static uint[] s_BossLeft;
+	static uint[] s_BossOrigin;
 	static ushort s_Morale;
 	static readonly HashSet<Session> s_OctagonLive = new HashSet<Session>();
 
@@ -908,12 +907,35 @@ public static class Pvp
 		s.Send(41, 1, (byte)1, (byte)1, (byte)1);
 	}
 
+	/// <summary>The day's boss (WorldData) troops' health, from their stages' StageData rows.</summary>
+	static void Bosses()
+	{
+		if (s_BossLeft != null)
+			return;
+		WorldData[] world = Tables.Read("WorldData", DataReader.ReadWorldDataArray);
+		WorldData boss = Array.Find(world, w => w.Type == (byte)BossType());
+		StageData[] stages = Tables.Rows<StageData>("StageData");
+		s_BossOrigin = new uint[3];
+		for (int i = 0; i < 3 && boss != null; i++)
+		{
+			StageData stage = Array.Find(stages, st => st.m_ID == boss.StartStage + i);
+			s_BossOrigin[i] = stage != null ? stage.m_TroopHealthPoints : 0;
+		}
+		s_BossLeft = (uint[])s_BossOrigin.Clone();
+	}
+
+	static EWorldStageType BossType()
+	{
+		return DateTime.Now.DayOfWeek == DayOfWeek.Saturday || DateTime.Now.DayOfWeek == DayOfWeek.Sunday ? EWorldStageType.WorldBossWeekend : EWorldStageType.WorldBossWeekday;
+	}
+
 	static void BossHealth(Packet packet)
 	{
-		foreach (uint left in s_BossLeft)
+		Bosses();
+		for (int i = 0; i < 3; i++)
 		{
-			packet.Add(left);
-			packet.Add(OctagonTroopHealth);
+			packet.Add(s_BossLeft[i]);
+			packet.Add(s_BossOrigin[i]);
 		}
 		packet.Add(s_Morale);
 	}
@@ -998,6 +1020,7 @@ public static class Pvp
 	static void OctagonEnter(Session s, Packet p)
 	{
 		byte troop = p.Get<byte>();
+		Bosses();
 		byte result = 1;
 		if (troop < 1 || troop > 3 || s_BossLeft[troop - 1] == 0)
 			result = 3;
@@ -1009,7 +1032,7 @@ public static class Pvp
 			s.Role.OctagonCharges = OctagonChargesPerFight;
 			s.Role.OctagonNextFight = DateTime.Now.AddSeconds(OctagonCooldownSeconds);
 		}
-		s.Send(33, 1, result, troop, troop >= 1 && troop <= 3 ? s_BossLeft[troop - 1] : 0u, OctagonTroopHealth, s.Role.OctagonCharges);
+		s.Send(33, 1, result, troop, troop >= 1 && troop <= 3 ? s_BossLeft[troop - 1] : 0u, troop >= 1 && troop <= 3 ? s_BossOrigin[troop - 1] : 0u, s.Role.OctagonCharges);
 	}
 
 	/// <summary>
@@ -1021,6 +1044,7 @@ public static class Pvp
 	static void OctagonAttack(Session s, Packet p)
 	{
 		byte kind = p.Get<byte>();
+		Bosses();
 		int troop = s.Role.OctagonTroop - 1;
 		if (troop < 0 || troop > 2 || (kind == 0 && s.Role.OctagonCharges == 0))
 		{
@@ -1085,6 +1109,51 @@ public static class Pvp
 		return copy;
 	}
 	#endregion
+
+	/// <summary>
+	/// What a paid UI consumption (5/90, the mall's) does here, for the mall's handler to call once
+	/// it has taken the price: new arena opponents (31/3 kind 3), the challenge cooldown cleared
+	/// (kind 2), the challenges refilled (kind 1), the Octagon's entry cooldown cleared (33/7).
+	/// param1 is the consumption's first parameter (the arena index where the screen passes one).
+	/// </summary>
+	public static void Consumed(Session s, EUISell id, uint param1)
+	{
+		ArenaState arena = param1 >= 1 && param1 <= 3 ? s.Role.Arena((int)param1) : null;
+		switch (id)
+		{
+			case EUISell.ArenaSilverReset:
+				if (arena != null)
+				{
+					arena.LastReset = DateTime.Now;
+					arena.Foes.Clear();
+				}
+				s.Send(31, 3, (byte)3, (byte)(arena != null ? 1 : 2));
+				break;
+			case EUISell.ArenaResetCDTime:
+				if (arena != null)
+					arena.LastChallenge = default(DateTime);
+				s.Send(31, 3, (byte)2, (byte)(arena != null ? 1 : 2));
+				break;
+			case EUISell.ArenaKind3ResetTimes:
+			case EUISell.ArenaKind6ResetTimes:
+			case EUISell.ArenaKind9ResetTimes:
+				s.Send(31, 3, (byte)1, (byte)0, (byte)1);
+				break;
+			case EUISell.BloodyOctagon_ClearFightCD:
+				s.Role.OctagonNextFight = DateTime.Now;
+				s.Send(33, 7, (byte)1);
+				break;
+		}
+	}
+
+	/// <summary>The world boss is open (flag 40) for the roles that reach the day's boss level.</summary>
+	[LoginBlocks(-1)]
+	static void OctagonOpen(Session s)
+	{
+		WorldData boss = Array.Find(Tables.Read("WorldData", DataReader.ReadWorldDataArray), w => w.Type == (byte)BossType());
+		if (boss != null && s.Role.Data.level >= boss.LevelLimit)
+			s.Role.Flags[40] = 1;
+	}
 
 	/// <summary>
 	/// The PvP record (block 69): the score, the solo and team records and the ranks.
