@@ -2,7 +2,8 @@
 // with UIs and its camera and light), points the resource server at the folder that ships under
 // Resources/Server, and steps the engine's frame loop 30 times a second. Standard output shows
 // what the open screens show: each visible label's text by its path in the UI tree, once a second
-// and before each command, when it changed. Standard input takes one command a line:
+// and before each command, when it changed (a list's copies of one row are "Row", "Row#2", ...).
+// Standard input takes one command a line:
 //   click <path>          a touch on that object (or the first of its parents with a collider)
 //   type <path> <text>    the text typed into the input at that path
 //   wait <n>              n frames before the next command
@@ -129,10 +130,54 @@ public static class Program
 
 	static string PathOf(Transform t, Transform top)
 	{
-		string path = t.name;
+		string path = NameOf(t);
 		for (Transform p = t.parent; p != null && p != top; p = p.parent)
-			path = p.name + "/" + path;
+			path = NameOf(p) + "/" + path;
 		return path;
+	}
+
+	// A name, with "#n" for the n-th (from 2) active one among active siblings of that name: the
+	// copies a list makes of its row.
+	static string NameOf(Transform t)
+	{
+		int n = 0;
+		if (t.parent != null && t.gameObject.activeSelf)
+		{
+			foreach (Transform sibling in t.parent)
+			{
+				if (sibling.name == t.name && sibling.gameObject.activeSelf)
+					n++;
+				if (sibling == t)
+					break;
+			}
+		}
+		return n > 1 ? t.name + "#" + n : t.name;
+	}
+
+	// The object at a path as PathOf writes it: a part "name" is the first child of that name,
+	// active ones first, and "name#n" the n-th active one.
+	static Transform Find(Transform t, string path)
+	{
+		foreach (string part in path.Split('/'))
+		{
+			string[] name = part.Split('#');
+			int n = name.Length > 1 ? int.Parse(name[1]) : 1;
+			Transform next = null;
+			foreach (Transform child in t)
+			{
+				if (child.name == name[0] && child.gameObject.activeSelf && --n == 0)
+				{
+					next = child;
+					break;
+				}
+			}
+			if (next == null)
+				next = name.Length == 1 ? t.Find(part) : null;
+			if (next == null)
+				return null;
+			t = next;
+		}
+		return t;
 	}
 
 	// Runs one command; returns the frames to wait before the next.
@@ -141,7 +186,7 @@ public static class Program
 		string[] parts = command.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0)
 			return 0;
-		Transform target = parts.Length > 1 ? uiCamera.Find(parts[1]) : null;
+		Transform target = parts.Length > 1 ? Find(uiCamera, parts[1]) : null;
 		switch (parts[0])
 		{
 			case "wait":
