@@ -4,5 +4,5 @@
 public enum ECreatGuld : byte
 {
 	Create = 1,
-	OneKeyApply = 2,
+	OneKeyApply = 100,
 }

@@ -14,6 +14,10 @@ public class MChatData : MonoBehaviour
 	/// <summary>名單只在私訊頻道建立; 新的一列先不顯示未讀.</summary>
 	public void Init(EChannel iChannel)
 	{
+		// 頭像框是開啟介面時才放進範本的, 複本要自己找
+		UIHeroFrame[] frames = GetComponentsInChildren<UIHeroFrame>(true);
+		if (frames.Length > 0)
+			m_HeroFrame = frames[0];
 		m_Spr_MsgTip.gameObject.SetActive(false);
 	}
 

@@ -930,5 +930,6 @@ public class MGuildInfoUI : MonoBehaviour {
         {
             return;
         }
+        Singleton<Society>.Inst.SendSearchGuild(m_InputSearch.value);
     }
 }

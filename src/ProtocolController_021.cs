@@ -336,6 +336,7 @@ public partial class ProtocolController
 			ServerData.Min = packet.Get<byte>( (byte) 0);
 			ServerData.Sec = packet.Get<byte>( (byte) 0);
 			ServerData.ShortInfo = packet.Get<string>( string.Empty);
+			Singleton<Society>.Inst.SearchGuildResult(ServerData);
 			break;
 		}
 	}

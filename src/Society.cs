@@ -955,6 +955,18 @@ public class Society : Singleton<Society>
     /// 搜尋公會結果
     public void SearchGuildResult(ServerGuildData iData)
     {
+        // 找到的公會成為排行頁的唯一一列
+        ServerGuildRankData rankData = new ServerGuildRankData();
+        rankData.GuildName = iData.GuildName;
+        rankData.GuildLv = iData.GuildLv;
+        rankData.BossName = iData.BossName;
+        rankData.MemberCount = iData.MemberNum;
+        rankData.ShortInfo = iData.ShortInfo;
+        m_GuildRankList.Clear();
+        m_GuildRankList.Add(rankData);
+        UISociety ui = UIs.GetUI<UISociety>();
+        if (ui != null && ui.isVisible)
+            ui.m_GuildInfoUI.UpdateRankList();
     }
 
     //----- level data -----

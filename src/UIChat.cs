@@ -698,6 +698,7 @@ public class UIChat : UIController
       }
 
       ClientSocket.Send(9, 10, rPacket);
+      ChatTime();
       m_Inp_Message.value = string.Empty;
       m_IsItemOnly = false;
     }
@@ -707,6 +708,7 @@ public class UIChat : UIController
       {
         Singleton<TVoiceRecordingData>.Inst.EncodePacket(ref rPacket);
         ClientSocket.Send(9, 10, rPacket);
+        ChatTime();
         // The chat type is set back to text after a voice send, whether it succeeded or not, so
         // the next Enter sends text.
         m_ChatType = EChatTypr.MsgType;

@@ -10,7 +10,7 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
-public class ServerState
+public partial class ServerState
 {
 	public uint NextRoleId = 1;
 	public uint NextGuestNo = 1;

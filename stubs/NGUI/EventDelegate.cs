@@ -10,10 +10,24 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	// Set from a view: the component and the name of its method without parameters.
+	// Set from a view: the component and the name of its method, and the method's arguments: each
+	// parameter's object (a component is handed on as its GameObject where the method wants one).
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+		public string field;
+	}
+
 	public MonoBehaviour target;
 	public string methodName;
 	public bool oneShot;
+	[SerializeField] Parameter[] mParameters;
+
+	public Parameter[] parameters
+	{
+		get { return mParameters; }
+	}
 
 	Callback m_Callback;
 
@@ -48,10 +62,23 @@ public class EventDelegate
 			return false;
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
-			MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			if (m != null)
+			int count = mParameters != null ? mParameters.Length : 0;
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				m.Invoke(target, null);
+				ParameterInfo[] wanted = m.GetParameters();
+				if (m.Name != methodName || wanted.Length != count)
+					continue;
+				object[] args = new object[count];
+				for (int i = 0; i < count; i++)
+				{
+					object value = mParameters[i].obj;
+					if (value != null && !string.IsNullOrEmpty(mParameters[i].field))
+						value = value.GetType().GetField(mParameters[i].field).GetValue(value);
+					if (value is Component && wanted[i].ParameterType == typeof(GameObject))
+						value = ((Component)value).gameObject;
+					args[i] = value;
+				}
+				m.Invoke(target, args);
 				return true;
 			}
 		}
