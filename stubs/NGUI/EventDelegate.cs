@@ -10,23 +10,17 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	// Set from a view: the component and the name of its method, and the method's arguments: each
-	// parameter's object (a component is handed on as its GameObject where the method wants one).
+	// Set from a view: the component and the name of its method, and the objects handed to its
+	// parameters (none for a method without parameters).
+	public MonoBehaviour target;
+	public string methodName;
+	public Parameter[] parameters;
+	public bool oneShot;
+
 	[Serializable]
 	public class Parameter
 	{
 		public UnityEngine.Object obj;
-		public string field;
-	}
-
-	public MonoBehaviour target;
-	public string methodName;
-	public bool oneShot;
-	[SerializeField] Parameter[] mParameters;
-
-	public Parameter[] parameters
-	{
-		get { return mParameters; }
 	}
 
 	Callback m_Callback;
@@ -60,25 +54,19 @@ public class EventDelegate
 		}
 		if (target == null || string.IsNullOrEmpty(methodName))
 			return false;
+		object[] args = parameters != null ? Array.ConvertAll(parameters, p => (object)p.obj) : new object[0];
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
-			int count = mParameters != null ? mParameters.Length : 0;
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			// Parameters past the given ones must be optional; they take their defaults.
+			MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+				mi => mi.Name == methodName && Array.TrueForAll(mi.GetParameters(), pi => pi.Position < args.Length || pi.IsOptional)
+					&& mi.GetParameters().Length >= args.Length);
+			if (m != null)
 			{
-				ParameterInfo[] wanted = m.GetParameters();
-				if (m.Name != methodName || wanted.Length != count)
-					continue;
-				object[] args = new object[count];
-				for (int i = 0; i < count; i++)
-				{
-					object value = mParameters[i].obj;
-					if (value != null && !string.IsNullOrEmpty(mParameters[i].field))
-						value = value.GetType().GetField(mParameters[i].field).GetValue(value);
-					if (value is Component && wanted[i].ParameterType == typeof(GameObject))
-						value = ((Component)value).gameObject;
-					args[i] = value;
-				}
-				m.Invoke(target, args);
+				object[] all = new object[m.GetParameters().Length];
+				for (int i = 0; i < all.Length; i++)
+					all[i] = i < args.Length ? args[i] : Type.Missing;
+				m.Invoke(target, all);
 				return true;
 			}
 		}
