@@ -99,9 +99,14 @@ public static class SocialArea
 	static Packet P(params object[] values)
 	{
 		Packet p = new Packet();
+		Put(p, values);
+		return p;
+	}
+
+	static void Put(Packet p, params object[] values)
+	{
 		foreach (object v in values)
 			p.Add(v);
-		return p;
 	}
 
 	/// <summary>A time as 6 bytes: year - 2000, month, day, hour, minute, second.</summary>
@@ -1078,6 +1083,111 @@ public static class SocialArea
 		Packet reply = P((byte)1);
 		AddGuildEntry(reply, g);
 		s.Send(21, 10, reply);
+	}
+
+	#endregion
+
+	#region Guild challenge
+
+	/// <summary>The guilds by level, then reputation, then age, as the guild list ranks them.</summary>
+	static List<GuildState> Ranked()
+	{
+		List<GuildState> guilds = new List<GuildState>(Server.Inst.State.Guilds);
+		guilds.Sort((a, b) => a.Level != b.Level ? b.Level.CompareTo(a.Level)
+			: a.Reputation != b.Reputation ? b.Reputation.CompareTo(a.Reputation) : a.Created.CompareTo(b.Created));
+		return guilds;
+	}
+
+	static uint Power(RoleState r)
+	{
+		uint power = 0;
+		foreach (HeroState h in r.Heroes)
+			power += h.Data.Fighting;
+		return power;
+	}
+
+	static string BossName(GuildState g)
+	{
+		GuildMember boss = g.Members.Find(m => m.Post == EGuildCareer.Boss);
+		return boss != null ? Role(boss.RoleId).Name : string.Empty;
+	}
+
+	/// <summary>
+	/// The challenge's state: 1, one's guild as side 1 with its members as fighters (their power),
+	/// no fight going on and no other side yet; 0 without a guild.
+	/// </summary>
+	[Request(200, 102)]
+	static void ChallengeState(Session s, Packet p)
+	{
+		GuildState g = Guild(s.Role.Data.m_GuildId);
+		if (g == null)
+		{
+			s.Send(200, 102, (byte)0);
+			return;
+		}
+		GuildChallengeTotalData total = new GuildChallengeTotalData();
+		total.Init();
+		GuildChallengeGuildData mine = total.TeamArray[0];
+		mine.GS_ID = Server.Inst.ServerId;
+		mine.GuildID = g.Id;
+		mine.GuildLevel = g.Level;
+		mine.GuildName = g.Name;
+		for (int i = 0; i < g.Members.Count && i < mine.PlayerData.Length; i++)
+		{
+			RoleState r = Role(g.Members[i].RoleId);
+			HeroState leader = Leader(r);
+			mine.PlayerData[i].PlayerID = r.Id;
+			mine.PlayerData[i].PlayerName = r.Name;
+			mine.PlayerData[i].LeaderID = leader != null ? leader.Data.npcId : (ushort)0;
+			mine.PlayerData[i].LeaderRank = leader != null ? leader.Data.star : (byte)0;
+			mine.PlayerData[i].OriginCombat = mine.PlayerData[i].CurrentCombat = Power(r);
+			mine.PlayerData[i].PlayerVIP = r.Data.vip;
+		}
+		total.TeamArray[0] = mine;
+		Packet reply = P((byte)1, (byte)1, false, false, false, (ushort)0, 0u, 0u);
+		reply.Add(total);
+		s.Send(200, 102, reply);
+	}
+
+	/// <summary>When the challenge's special period starts: the start of its ActivityData row (zeros when it has none), and its session.</summary>
+	[Request(200, 108)]
+	static void ChallengeStart(Session s, Packet p)
+	{
+		ActivityData row = Array.Find(Tables.Rows<ActivityData>("ActivityData"), r => r.Id == (byte)EActivityType.GuildChallengePro);
+		Packet reply = row != null && row.startYear > 0
+			? P(new byte[] { (byte)(row.startYear % 100), row.startMonth, row.startDay, row.startHour, row.startMinute, 0 }, (ushort)1)
+			: P(new byte[6], (ushort)0);
+		s.Send(200, 108, reply);
+	}
+
+	/// <summary>The schedule: the guilds in rank order, none of them beaten yet.</summary>
+	[Request(200, 120)]
+	static void ChallengeSchedule(Session s, Packet p)
+	{
+		List<GuildState> guilds = Ranked();
+		if (guilds.Count > 64)
+			guilds.RemoveRange(64, guilds.Count - 64);
+		Packet reply = P((byte)guilds.Count);
+		foreach (GuildState g in guilds)
+			Put(reply, g.Name, (byte)g.Level, BossName(g), Server.Inst.ServerId, (byte)0, false);
+		s.Send(200, 120, reply);
+	}
+
+	/// <summary>The challenge's ranking: one's own guild's place (0 without one) and every guild with its members' power.</summary>
+	[Request(19, 4)]
+	static void ChallengeRank(Session s, Packet p)
+	{
+		List<GuildState> guilds = Ranked();
+		int mine = guilds.FindIndex(g => g.Id == s.Role.Data.m_GuildId) + 1;
+		Packet reply = P((ushort)mine, (byte)Math.Min(guilds.Count, byte.MaxValue));
+		for (int i = 0; i < guilds.Count && i < byte.MaxValue; i++)
+		{
+			uint power = 0;
+			foreach (GuildMember m in guilds[i].Members)
+				power += Power(Role(m.RoleId));
+			Put(reply, (ushort)(i + 1), guilds[i].Name, Server.Inst.ServerId, BossName(guilds[i]), (byte)guilds[i].Level, guilds[i].Reputation, power);
+		}
+		s.Send(19, 4, reply);
 	}
 
 	#endregion
