@@ -1,5 +1,6 @@
 // Stands in for DaikonForge VoIP: the voice data types, a microphone that hears nothing and the
-// recorder that turns what it hears into voice packets and plays packets back.
+// recorder that turns what it hears (silence, one frame a fixed step) into voice packets and plays
+// packets back.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -55,7 +56,12 @@ namespace DaikonForge.VoIP
 
 	public class VoiceRecording : MonoBehaviour
 	{
+		/// <summary>The microphone's rate; each fixed step of speaking yields one encoded frame.</summary>
+		private const int Frequency = 8000;
+		/// <summary>An encoded frame of 20 ms at that rate.</summary>
+		private const int FrameBytes = 20;
 		private bool m_Speaking;
+		private ulong m_Index;
 		private List<VoicePacketWrapper> m_Recorded = new List<VoicePacketWrapper>();
 		private readonly List<VoicePacketWrapper> m_Played = new List<VoicePacketWrapper>();
 
@@ -75,6 +81,16 @@ namespace DaikonForge.VoIP
 		public void Speak()
 		{
 			m_Speaking = true;
+		}
+
+		/// <summary>
+		/// While speaking, the microphone's frame of this step is recorded; it hears nothing, so
+		/// the frame is silence.
+		/// </summary>
+		void FixedUpdate()
+		{
+			if (m_Speaking)
+				m_Recorded.Add(new VoicePacketWrapper(m_Index++, Frequency, new byte[FrameBytes]));
 		}
 
 		/// <summary>
