@@ -10,18 +10,18 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	// An argument of the method, as a view sets it: an object of the tree.
+	// Set from a view: the component and the name of its method, and the objects handed to its
+	// parameters (none for a method without parameters).
+	public MonoBehaviour target;
+	public string methodName;
+	public Parameter[] parameters;
+	public bool oneShot;
+
 	[Serializable]
 	public class Parameter
 	{
 		public UnityEngine.Object obj;
 	}
-
-	// Set from a view: the component, the name of its method and its arguments, if any.
-	public MonoBehaviour target;
-	public string methodName;
-	public Parameter[] parameters;
-	public bool oneShot;
 
 	Callback m_Callback;
 
@@ -54,14 +54,19 @@ public class EventDelegate
 		}
 		if (target == null || string.IsNullOrEmpty(methodName))
 			return false;
-		int count = parameters != null ? parameters.Length : 0;
+		object[] args = parameters != null ? Array.ConvertAll(parameters, p => (object)p.obj) : new object[0];
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			// Parameters past the given ones must be optional; they take their defaults.
+			MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+				mi => mi.Name == methodName && Array.TrueForAll(mi.GetParameters(), pi => pi.Position < args.Length || pi.IsOptional)
+					&& mi.GetParameters().Length >= args.Length);
+			if (m != null)
 			{
-				if (m.Name != methodName || m.GetParameters().Length != count)
-					continue;
-				m.Invoke(target, count == 0 ? null : Array.ConvertAll(parameters, p => (object)p.obj));
+				object[] all = new object[m.GetParameters().Length];
+				for (int i = 0; i < all.Length; i++)
+					all[i] = i < args.Length ? args[i] : Type.Missing;
+				m.Invoke(target, all);
 				return true;
 			}
 		}
