@@ -59,6 +59,7 @@ public class UIItemFrame : MonoBehaviour
 
     private ItemData m_ItemData;
     private bool m_IsFromFudai = false;
+    private bool m_IsBagItem = false;
     public bool m_IsSetHintPos = false;
     [SerializeField]
     private UILabel m_Label_ID;
@@ -232,7 +233,7 @@ public class UIItemFrame : MonoBehaviour
                     UIs.CloseUI<UIPropsEquip>();
                     UIs.CloseUI<UIPropsItem>();
                     UIs.CloseUI<UIPropsFudai>();
-                    UIs.OpenUI<UIPropsFudai>(false, iObj, (int)m_ItemID,
+                    UIs.OpenUI<UIPropsFudai>(m_IsBagItem, iObj, (int)m_ItemID,
                         m_IsSetHintPos, (int)m_HintPos.x, (int)m_HintPos.y, (int)m_HintPos.z);
                 }
                 break;
@@ -253,8 +254,13 @@ public class UIItemFrame : MonoBehaviour
                     UIs.CloseUI<UIPropsFudai>();
                 }
                 UIs.CloseUI<UIPropsItem>();
-                UIs.OpenUI<UIPropsItem>(iObj, (int)m_ItemID,
-                    m_IsSetHintPos, (int)m_HintPos.x, (int)m_HintPos.y, (int)m_HintPos.z);
+                // A bag item that merges into the next one opens the merge screen.
+                ItemData next;
+                if (m_IsBagItem && Singleton<Data>.Inst.itemData.TryGetValue(m_ItemData.equipNextLevelItem, out next) && Singleton<Data>.Inst.mergeData.ContainsKey(next.equipMergeID))
+                    UIs.OpenUI<UIBagMergeInfo>(m_ItemID);
+                else
+                    UIs.OpenUI<UIPropsItem>(iObj, (int)m_ItemID,
+                        m_IsSetHintPos, (int)m_HintPos.x, (int)m_HintPos.y, (int)m_HintPos.z);
                 break;
         }
 
@@ -920,7 +926,8 @@ public class UIItemFrame : MonoBehaviour
     /// <param name="iScrollView"></param>
     public void SetBagItem(MyBagItem iBagItem, UIScrollView iScrollView)
     {
-        SetCommonInfoItem(iBagItem.item.itemId);
+        m_IsBagItem = true;
+        SetCommonInfoItem(iBagItem.item.itemId, true);
 
         SetItemNum(iBagItem.item.stackCount);
         SetDragScrollView(iScrollView);

@@ -475,7 +475,10 @@ public class UISophisticated : UIController
             m_EffectIdx = Singleton<Warrior>.Inst.GetWarriorBag(m_RoleID, m_EquipmentIndex - 1).EffectIdx;
         }
         D.Log("-------送介面消費裝備洗練--------");
-        UIConsumerParams[] consumerParams = new UIConsumerParams[] { new UIConsumerParams((byte)m_RoleID, (byte)m_ItemData.kind) };
+        // Send_UIConsume writes one pair of parameters for each time.
+        UIConsumerParams[] consumerParams = new UIConsumerParams[m_SophisticatedNumber];
+        for (int i = 0; i < consumerParams.Length; ++i)
+            consumerParams[i] = new UIConsumerParams((byte)m_RoleID, (byte)m_ItemData.kind);
         Singleton<Mall>.Inst.Send_UIConsume(m_Consume == (int)ESophisticated.iItem ? EUISell.SophisticatedItem : EUISell.SophisticatedCash, m_SophisticatedNumber, (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_Consume == (int)ESophisticated.iCash ? 1 : m_SophisticatedNumber == 1 ? 1 : 10)), consumerParams);
         D.Log("俠客ID: " + m_RoleID + " ; 裝備種類: " + m_ItemData.kind + " ; 介消編號: " + (byte)(m_Consume == (int)ESophisticated.iItem ? EUISell.SophisticatedItem : EUISell.SophisticatedCash)
             + " ; 消費次數: " + m_SophisticatedNumber + " ; 消費金額: " + (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_Consume == (int)ESophisticated.iCash ? 1 : m_SophisticatedNumber == 1 ? 1 : 10)));
