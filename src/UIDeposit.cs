@@ -289,6 +289,13 @@ public class UIDeposit : UIController
             // Marks that a purchase was started, so the next UpdateAction shows the deposit
             // success message.
             m_IsDeposit = true;
+            // A pack with payment channels (a bit each in CashFlowFlag) is paid through the one
+            // chosen on the channel panel.
+            if (goldData.CashFlowFlag != 0)
+            {
+                m_HKCashTypeScript.SetUpInfo(goldData);
+                return;
+            }
             // The plugin's item list is indexed from 0 while deposit IDs start at 1, hence the
             // minus one.
             CashFlowManage.BuyMobileItem(Singleton<PluginManager>.Inst.mCashFlowItem[tDepositID - 1]);
