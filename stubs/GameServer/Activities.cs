@@ -1,0 +1,358 @@
+// Stand-in for the game server, area "activities, welfare, missions and the side games": the daily
+// login award (2/31, 2/32), the daily missions (2/3 block 4, 11/51-53), the feats (17/2-4), the
+// activity screens' counts and rankings, the welfare pages and the side games. Rewards are the
+// client's table rows; what a role has claimed is kept per role below.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// What a role keeps of this area.
+/// </summary>
+public partial class RoleState
+{
+	/// <summary>
+	/// The day (OLE date, whole days) of the last entry into the game: a new day clears the daily
+	/// award flags and counts the login days.
+	/// </summary>
+	public int LastLoginDay;
+	public DailyMission[] Missions;
+	public SpecialMission SpecialMission;
+	public byte MissionRefreshCount;
+	public byte MissionCompleteCount;
+	public ushort MissionScore;
+}
+
+public static class Activities
+{
+	static RoleState Role(Session s)
+	{
+		return s.Role;
+	}
+
+	/// <summary>
+	/// Gives a reward to the role and tells the client: 3/0 for the role's values, 5/50 for an item
+	/// put into the bag. False when the bag has no room for the item.
+	/// </summary>
+	public static bool Give(Session s, RewardData reward)
+	{
+		RoleData data = s.Role.Data;
+		uint count = reward.parameters != null ? reward.parameters[1] : 0;
+		switch (reward.kind)
+		{
+			case EReward.Exp:
+				data.exp += count;
+				s.Send(3, 0, (ushort)3, data.exp);
+				return true;
+			case EReward.Money:
+				data.money += count;
+				s.Send(3, 0, (ushort)5, data.money);
+				return true;
+			case EReward.Cash:
+				data.HandselCash += count;
+				s.Send(3, 0, (ushort)7, data.DepositCash, data.HandselCash);
+				return true;
+			case EReward.Physical:
+				data.physical = (ushort)Math.Min(ushort.MaxValue, data.physical + count);
+				s.Send(3, 0, (ushort)12, data.physical);
+				return true;
+			case EReward.Item:
+			case EReward.ClientItem:
+				return GiveItem(s, (ushort)reward.parameters[0], (ushort)count);
+		}
+		Server.Log(s, "reward kind " + reward.kind + " not kept");
+		return true;
+	}
+
+	public static bool GiveItem(Session s, ushort itemId, ushort count)
+	{
+		RoleState role = s.Role;
+		BagItem item = role.Bag.Find(i => i.BagNo == 1 && i.Item.itemId == itemId && i.Item.stackCount + count <= ushort.MaxValue);
+		if (item == null)
+		{
+			byte slot = 0;
+			while (slot < role.BagLimit && role.Bag.Exists(i => i.BagNo == 1 && i.Slot == slot))
+				slot++;
+			if (slot >= role.BagLimit || slot == byte.MaxValue)
+				return false;
+			item = new BagItem { BagNo = 1, Slot = slot, Item = new ItemSaveData(itemId, 0) };
+			role.Bag.Add(item);
+		}
+		item.Item.stackCount += count;
+		s.Send(5, 50, item.BagNo, item.Slot, item.Item);
+		return true;
+	}
+
+	/// <summary>
+	/// Sets one flag of the role and pushes it (2/3 block 51).
+	/// </summary>
+	public static void SetFlag(Session s, ushort key, uint value)
+	{
+		s.Role.Flags[key] = value;
+		s.Send(2, 3, (byte)51, key, value);
+	}
+
+	public static bool GetFlag(RoleState role, ushort key)
+	{
+		uint value;
+		return role.Flags.TryGetValue(key, out value) && value != 0;
+	}
+
+	static void AddRewards(Packet packet, IList<RewardData> rewards)
+	{
+		packet.Add((byte)rewards.Count);
+		foreach (RewardData reward in rewards)
+			packet.Add(reward);
+	}
+
+	/// <summary>
+	/// A new day: the daily award flags are cleared, the login days counted, the daily missions
+	/// dealt again. Runs before the role's own blocks so that RoleData goes out with it.
+	/// </summary>
+	[LoginBlocks(-1)]
+	static void NewDay(Session s)
+	{
+		RoleState role = s.Role;
+		int today = (int)DateTime.Now.Date.ToOADate();
+		if (role.LastLoginDay == today && role.Missions != null)
+			return;
+		if (role.LastLoginDay != 0)
+		{
+			role.Data.dailyLoginDays++;
+			role.Data.continueLoginDays = role.LastLoginDay == today - 1 ? (byte)(role.Data.continueLoginDays + 1) : (byte)0;
+		}
+		role.LastLoginDay = today;
+		role.Data.dailyAwardFlag = 0;
+		DealMissions(role);
+	}
+
+	#region 每日登入 2/31, 2/32
+
+	/// <summary>
+	/// The daily rows of the role's 30-day cycle, as LoginAward.CollactionAward picks them.
+	/// </summary>
+	static List<LoginRewareData> DailyRows(RoleState role)
+	{
+		int month = 0;
+		for (int i = role.Data.dailyLoginDays + 1; i / 31 > 0; i -= 30)
+			month++;
+		return Tables.Rows<LoginRewareData>("LoginRewareData")
+			.Where(r => r.kind == ELoginreward.DailyLogin && r.days > month * 30 && r.days <= month * 30 + 30)
+			.OrderBy(r => r.Id).ToList();
+	}
+
+	[Request(2, 31)]
+	static void DailyLogin(Session s, Packet p)
+	{
+		RoleData data = s.Role.Data;
+		List<LoginRewareData> rows = DailyRows(s.Role);
+		int index = data.dailyLoginDays % 30;
+		if (index >= rows.Count)
+		{
+			s.Send(2, 31, (byte)4);
+			return;
+		}
+		LoginRewareData row = rows[index];
+		bool daily = !data.dailyAwardFlag.GetFlag(1);
+		bool vip = !daily && row.vipLevel != 0 && data.vip >= row.vipLevel && !data.dailyAwardFlag.GetFlag(2);
+		if (!daily && !vip)
+		{
+			s.Send(2, 31, (byte)2);
+			return;
+		}
+		if (!Give(s, row.rewardData))
+		{
+			s.Send(2, 31, (byte)255);
+			return;
+		}
+		data.dailyAwardFlag = data.dailyAwardFlag.SetFlag(daily ? 1 : 2, true);
+		s.Send(2, 31, (byte)1, data.dailyAwardFlag, (byte)EAwardType.Optional, (byte)1, row.rewardData);
+	}
+
+	[Request(2, 32)]
+	static void ContinueLogin(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleData data = s.Role.Data;
+		LoginRewareData row = Array.Find(Tables.Rows<LoginRewareData>("LoginRewareData"), r => r.Id == id && r.kind == ELoginreward.ContinueLogin);
+		if (row == null || row.days != data.continueLoginDays + 1)
+		{
+			s.Send(2, 32, (byte)2);
+			return;
+		}
+		if (data.dailyAwardFlag.GetFlag(3))
+		{
+			s.Send(2, 32, (byte)3);
+			return;
+		}
+		if (!Give(s, row.rewardData))
+		{
+			s.Send(2, 32, (byte)255);
+			return;
+		}
+		data.dailyAwardFlag = data.dailyAwardFlag.SetFlag(3, true);
+		s.Send(2, 32, (byte)1, data.dailyAwardFlag, (byte)1, row.rewardData);
+	}
+
+	#endregion
+
+	#region 每日任務 2/3#4, 11/51-53
+
+	static MissionData[] MissionRows()
+	{
+		return Tables.Rows<MissionData>("MissionData");
+	}
+
+	/// <summary>
+	/// The day's missions: the first row of each daily kind (Type2) in its slot, in table order;
+	/// the special mission is the first Special row.
+	/// </summary>
+	static void DealMissions(RoleState role)
+	{
+		role.Missions = new DailyMission[30];
+		role.MissionRefreshCount = 1;
+		role.MissionCompleteCount = 0;
+		role.MissionScore = 0;
+		int slot = 0;
+		HashSet<byte> kinds = new HashSet<byte>();
+		foreach (MissionData row in MissionRows())
+		{
+			if (row.Sort == EMissionSort.Mission && row.Type2 != 0 && kinds.Add(row.Type2) && slot < role.Missions.Length)
+				role.Missions[slot++].Id = row.Id;
+			if (row.Sort != EMissionSort.Special && row.FlagId != 0)
+				role.Flags.Remove(row.FlagId);
+		}
+		role.SpecialMission = new SpecialMission { _Data = new SpecialMission.RSMission[3] };
+		foreach (MissionData row in MissionRows())
+		{
+			if (row.Sort == EMissionSort.Special)
+			{
+				role.SpecialMission.Id = row.Id;
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// A mission's count: what the kept state tells (the role's experience); kinds the stand-in
+	/// doesn't follow stay at 0.
+	/// </summary>
+	static uint MissionNumber(RoleState role, MissionData row)
+	{
+		return row.Condition == EMissionType.Experience ? role.Data.exp : 0u;
+	}
+
+	/// <summary>
+	/// Reached: the count of an experience mission against its goal (Parametric[0], as
+	/// Mission.GetConditionNumber reads it).
+	/// </summary>
+	static bool MissionDone(RoleState role, MissionData row)
+	{
+		return row.Condition == EMissionType.Experience && MissionNumber(role, row) >= row.Parametric[0];
+	}
+
+	static void SendMissions(Session s)
+	{
+		RoleState role = s.Role;
+		Packet packet = new Packet();
+		packet.Add((byte)4);
+		packet.Add(role.SpecialMission);
+		MissionData[] rows = MissionRows();
+		for (int i = 0; i < role.Missions.Length; i++)
+		{
+			MissionData row = Array.Find(rows, r => r.Id == role.Missions[i].Id);
+			if (role.Missions[i].Id != 0)
+				role.Missions[i].Number = MissionNumber(role, row);
+			packet.Add(role.Missions[i]);
+		}
+		packet.Add(role.MissionRefreshCount);
+		packet.Add(role.MissionCompleteCount);
+		packet.Add(role.MissionScore);
+		s.Send(2, 3, packet);
+	}
+
+	[LoginBlocks(10)]
+	static void MissionBlock(Session s)
+	{
+		if (s.Role.Missions == null)
+			DealMissions(s.Role);
+		SendMissions(s);
+	}
+
+	/// <summary>
+	/// 11/51 u8 slot (from 1): the mission's reward, once its count is reached.
+	/// </summary>
+	[Request(11, 51)]
+	static void MissionReward(Session s, Packet p)
+	{
+		int index = p.Get<byte>() - 1;
+		RoleState role = s.Role;
+		MissionData row = index >= 0 && index < role.Missions.Length ? Array.Find(MissionRows(), r => r.Id == role.Missions[index].Id) : default(MissionData);
+		if (row.Id == 0 || GetFlag(role, row.FlagId) || role.Data.level < row.Level || !MissionDone(role, row))
+		{
+			s.Send(11, 51, (byte)0);
+			return;
+		}
+		if (row.Reward.kind != EReward.None && !Give(s, row.Reward))
+		{
+			s.Send(11, 51, (byte)0);
+			return;
+		}
+		SetFlag(s, row.FlagId, 1);
+		role.MissionScore += row.Fraction;
+		role.MissionCompleteCount++;
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, row.Reward.kind != EReward.None ? new[] { row.Reward } : new RewardData[0]);
+		s.Send(11, 51, reply);
+		SendMissions(s);
+	}
+
+	/// <summary>
+	/// 11/52 u8 slot: the slot's mission goes to the next row of its kind (Id + 1), using the day's
+	/// free refresh (after it, the client pays through the mall).
+	/// </summary>
+	[Request(11, 52)]
+	static void MissionRefresh(Session s, Packet p)
+	{
+		int index = p.Get<byte>() - 1;
+		RoleState role = s.Role;
+		MissionData[] rows = MissionRows();
+		MissionData row = index >= 0 && index < role.Missions.Length ? Array.Find(rows, r => r.Id == role.Missions[index].Id) : default(MissionData);
+		MissionData next = Array.Find(rows, r => r.Id == row.Id + 1);
+		if (row.Id == 0 || next.Id == 0 || next.Type2 != row.Type2 || role.MissionRefreshCount == 0 || role.Data.level < next.Level)
+		{
+			s.Send(11, 52, (byte)0);
+			return;
+		}
+		role.MissionRefreshCount--;
+		role.Missions[index].Id = next.Id;
+		s.Send(11, 52, (byte)1);
+		SendMissions(s);
+	}
+
+	/// <summary>
+	/// 11/53: every score reward that the day's score reaches and that isn't taken yet.
+	/// </summary>
+	[Request(11, 53)]
+	static void MissionScoreReward(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		List<RewardData> given = new List<RewardData>();
+		foreach (MissionData row in MissionRows())
+		{
+			if (row.Sort != EMissionSort.Reward || row.Fraction > role.MissionScore || GetFlag(role, row.FlagId))
+				continue;
+			if (!Give(s, row.Reward))
+				break;
+			SetFlag(s, row.FlagId, 1);
+			given.Add(row.Reward);
+		}
+		Packet reply = new Packet();
+		reply.Add(given.Count > 0 ? (byte)1 : (byte)0);
+		AddRewards(reply, given);
+		s.Send(11, 53, reply);
+	}
+
+	#endregion
+}
