@@ -17,8 +17,8 @@ public class UILeaderboard : UIController
     protected override void OnOpenUI(bool callByPrevius, params object[] paramList)
     {
         Leaderboard board = Singleton<Leaderboard>.Inst;
-        // 直接開啟時還沒有名單: 先要, 回應來了會再開一次.
-        if (board.Top50List.Count == 0)
+        // 直接開啟時還沒有名單: 先要, 回應來了會再開一次 (空名單的回應不再要).
+        if (board.Top50List.Count == 0 && board.RankKind == 0)
         {
             board.Send_Leaderboard(board.RankKind == 0 ? Leaderboard.RankInfo.Arena3 : (Leaderboard.RankInfo)board.RankKind);
         }

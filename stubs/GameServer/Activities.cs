@@ -21,6 +21,19 @@ public partial class RoleState
 	public byte MissionRefreshCount;
 	public byte MissionCompleteCount;
 	public ushort MissionScore;
+	/// <summary>
+	/// The day's tries of each activity (ActivityData.SaveIndex - 1), as 20/3 sends them.
+	/// </summary>
+	public byte[] ActivityTimes = new byte[50];
+	/// <summary>
+	/// Best scores of the score games, by EActivityScore (login block 68).
+	/// </summary>
+	public uint[] ActivityScores = new uint[8];
+	public uint PinJiuBestCombo;
+	/// <summary>
+	/// The last drinking game counted (22/18) and not yet rewarded (22/19): its best combo + 1.
+	/// </summary>
+	public uint PinJiuPending;
 }
 
 public static class Activities
@@ -123,6 +136,7 @@ public static class Activities
 		}
 		role.LastLoginDay = today;
 		role.Data.dailyAwardFlag = 0;
+		role.ActivityTimes = new byte[50];
 		DealMissions(role);
 	}
 
@@ -352,6 +366,170 @@ public static class Activities
 		reply.Add(given.Count > 0 ? (byte)1 : (byte)0);
 		AddRewards(reply, given);
 		s.Send(11, 53, reply);
+	}
+
+	#endregion
+
+	#region 名人榜 19/3
+
+	/// <summary>
+	/// 19/3 u8 kind (1-3): the players of this server by level, highest first (type 1 entries), and
+	/// the role's own place.
+	/// </summary>
+	[Request(19, 3)]
+	static void Ranking(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		List<RoleState> roles = Server.Inst.State.Roles.FindAll(r => r.ServerId == s.Role.ServerId)
+			.OrderByDescending(r => r.Data.level).ThenBy(r => r.Id).Take(50).ToList();
+		ushort place = (ushort)(roles.IndexOf(s.Role) + 1);
+		Packet reply = new Packet();
+		reply.Add(kind);
+		reply.Add(place);
+		reply.Add(place);
+		reply.Add((byte)roles.Count);
+		foreach (RoleState role in roles)
+		{
+			reply.Add((byte)1);
+			reply.Add(role.Id);
+			reply.Add(role.Name);
+			reply.Add((uint)role.Data.level);
+			reply.Add(0u);
+			reply.Add(role.Data.level);
+			reply.Add(role.Gender);
+			reply.Add(role.Data.iconID);
+			reply.Add(role.Data.frameID);
+			reply.Add((byte)0);
+		}
+		s.Send(19, 3, reply);
+	}
+
+	#endregion
+
+	#region 活動次數 20/3, 20/59; 活動排行 2/3#68
+
+	static ActivityData ActivityRow(EActivityType kind)
+	{
+		return Array.Find(Tables.Rows<ActivityData>("ActivityData"), r => r.Id == (byte)kind);
+	}
+
+	/// <summary>
+	/// Counts one try of the activity and tells the client (20/59 kind, tries). False when the day's
+	/// tries are used up.
+	/// </summary>
+	static bool CountTry(Session s, EActivityType kind)
+	{
+		ActivityData row = ActivityRow(kind);
+		if (row == null || row.SaveIndex == 0)
+			return false;
+		byte[] times = s.Role.ActivityTimes;
+		if (row.timesLimit != 0 && times[row.SaveIndex - 1] >= row.timesLimit)
+			return false;
+		times[row.SaveIndex - 1]++;
+		s.Send(20, 59, (byte)kind, times[row.SaveIndex - 1]);
+		return true;
+	}
+
+	static bool TriesLeft(RoleState role, EActivityType kind)
+	{
+		ActivityData row = ActivityRow(kind);
+		return row != null && row.SaveIndex != 0 && (row.timesLimit == 0 || role.ActivityTimes[row.SaveIndex - 1] < row.timesLimit);
+	}
+
+	/// <summary>
+	/// The day's tries (20/3) and the score games' ranking (2/3 block 68: the role's own scores; the
+	/// stand-in keeps no friends' scores of its own).
+	/// </summary>
+	[LoginBlocks(11)]
+	static void ActivityBlocks(Session s)
+	{
+		s.Send(20, 3, s.Role.ActivityTimes);
+		Packet ranking = new Packet();
+		ranking.Add((byte)68);
+		ranking.Add(s.Role.Id);
+		foreach (uint score in s.Role.ActivityScores)
+			ranking.Add(score);
+		ranking.Add((byte)0);
+		s.Send(2, 3, ranking);
+	}
+
+	#endregion
+
+	#region 拼酒 22/15-19
+
+	/// <summary>
+	/// 22/17: may the drinking game open; 250 when the day's tries are used (it opens to practise).
+	/// </summary>
+	[Request(22, 17)]
+	static void PinJiuOpen(Session s, Packet p)
+	{
+		s.Send(22, 17, TriesLeft(s.Role, EActivityType.PinJiu) ? (byte)1 : (byte)250);
+	}
+
+	[Request(22, 15)]
+	static void PinJiuStart(Session s, Packet p)
+	{
+		s.Send(22, 15, (byte)1);
+	}
+
+	/// <summary>
+	/// 22/18 u32 score, u32 best combo: the client's result; a counted try keeps the best score.
+	/// </summary>
+	[Request(22, 18)]
+	static void PinJiuEnd(Session s, Packet p)
+	{
+		uint score = p.Get<uint>();
+		uint combo = p.Get<uint>();
+		RoleState role = s.Role;
+		role.PinJiuPending = 0;
+		if (CountTry(s, EActivityType.PinJiu))
+		{
+			role.PinJiuPending = combo + 1;
+			role.ActivityScores[(int)EActivityScore.ActivityPinJiuScore] = Math.Max(role.ActivityScores[(int)EActivityScore.ActivityPinJiuScore], score);
+			role.PinJiuBestCombo = Math.Max(role.PinJiuBestCombo, combo);
+		}
+		s.Send(22, 18, (byte)1, 0u);
+	}
+
+	/// <summary>
+	/// 22/19: the counted game's rewards (the activity row's), and the titles its combo reached
+	/// (AchievementData2 WineFraction rows: their complete flags); 248 for a game not counted.
+	/// </summary>
+	[Request(22, 19)]
+	static void PinJiuReward(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		if (role.PinJiuPending == 0)
+		{
+			s.Send(22, 19, (byte)248);
+			return;
+		}
+		uint combo = role.PinJiuPending - 1;
+		role.PinJiuPending = 0;
+		foreach (AchievementData2 title in Tables.Rows<AchievementData2>("AchievementData2"))
+		{
+			if (title.Condition == EAchievementkind.WineFraction && combo >= title.ConditionParamete[0] && !GetFlag(role, title.CompleteMark))
+				SetFlag(s, title.CompleteMark, 1);
+		}
+		List<RewardData> given = new List<RewardData>();
+		foreach (RewardData reward in ActivityRow(EActivityType.PinJiu).rewards)
+		{
+			if (reward.kind != EReward.None && Give(s, reward))
+				given.Add(reward);
+		}
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, given);
+		s.Send(22, 19, reply);
+	}
+
+	/// <summary>
+	/// 22/16 u16 activity: the best score and combo of the drinking game.
+	/// </summary>
+	[Request(22, 16)]
+	static void PinJiuRecord(Session s, Packet p)
+	{
+		s.Send(22, 16, (byte)1, s.Role.ActivityScores[(int)EActivityScore.ActivityPinJiuScore], s.Role.PinJiuBestCombo);
 	}
 
 	#endregion
