@@ -34,6 +34,8 @@ public partial class RoleState
 	/// The last drinking game counted (22/18) and not yet rewarded (22/19): its best combo + 1.
 	/// </summary>
 	public uint PinJiuPending;
+	public byte[] ScrollLevels = new byte[6];
+	public byte[] ScrollActive = new byte[3];
 }
 
 public static class Activities
@@ -530,6 +532,102 @@ public static class Activities
 	static void PinJiuRecord(Session s, Packet p)
 	{
 		s.Send(22, 16, (byte)1, s.Role.ActivityScores[(int)EActivityScore.ActivityPinJiuScore], s.Role.PinJiuBestCombo);
+	}
+
+	#endregion
+
+	#region 玄天秘卷 2/3#45, 8/6-8/8
+
+	/// <summary>
+	/// The mystery scroll (2/3 block 45): six skill levels, the points spent and left (a role has
+	/// one point a level), the three skills set.
+	/// </summary>
+	static void SendScroll(Session s)
+	{
+		RoleState role = s.Role;
+		int spent = role.ScrollLevels.Sum(l => l);
+		Packet packet = new Packet();
+		packet.Add((byte)45);
+		packet.Add(role.ScrollLevels);
+		packet.Add((byte)spent);
+		packet.Add((byte)Math.Max(0, role.Data.level - spent));
+		packet.Add(role.ScrollActive);
+		s.Send(2, 3, packet);
+	}
+
+	[LoginBlocks(12)]
+	static void ScrollBlock(Session s)
+	{
+		SendScroll(s);
+	}
+
+	/// <summary>
+	/// 8/6: every point back (free under level 45; from 45 the client pays through the mall).
+	/// </summary>
+	[Request(8, 6)]
+	static void ScrollReset(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		if (role.ScrollLevels.All(l => l == 0) || role.Data.level >= Consts.MysteryScroll_FreeForResetLv)
+		{
+			s.Send(8, 6, (byte)0);
+			return;
+		}
+		role.ScrollLevels = new byte[6];
+		role.ScrollActive = new byte[3];
+		SendScroll(s);
+		s.Send(8, 6, (byte)1);
+	}
+
+	/// <summary>
+	/// 8/7 u8 series (1-6): one level more for a point, up to 4, when the role's level reaches the
+	/// next level's SkillData row.
+	/// </summary>
+	[Request(8, 7)]
+	static void ScrollUpgrade(Session s, Packet p)
+	{
+		int series = p.Get<byte>() - 1;
+		RoleState role = s.Role;
+		if (series < 0 || series >= 6 || role.ScrollLevels[series] >= 4 || role.ScrollLevels.Sum(l => l) >= role.Data.level)
+		{
+			s.Send(8, 7, (byte)0);
+			return;
+		}
+		Dictionary<ushort, SkillData> skills = Tables.Read("SkillData", DataReader.ReadSkillDataArray).ToDictionary(r => r.Id);
+		ushort id = Consts.MysteryScroll_Series_Final[series];
+		for (int level = 4; level > role.ScrollLevels[series] + 1 && skills.ContainsKey(id); level--)
+			id = skills[id].UpgradeCond.PreSkillID;
+		SkillData next;
+		if (!skills.TryGetValue(id, out next) || role.Data.level < next.learnLv)
+		{
+			s.Send(8, 7, (byte)0);
+			return;
+		}
+		role.ScrollLevels[series]++;
+		SendScroll(s);
+		s.Send(8, 7, (byte)1);
+	}
+
+	/// <summary>
+	/// 8/8 3×u8: the skills set in the three slots (a series learnt, or 0).
+	/// </summary>
+	[Request(8, 8)]
+	static void ScrollActive(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		byte[] active = new byte[3];
+		for (int i = 0; i < 3; i++)
+		{
+			active[i] = p.Get<byte>();
+			if (active[i] > 6 || (active[i] != 0 && role.ScrollLevels[active[i] - 1] == 0))
+			{
+				s.Send(8, 8, (byte)0);
+				return;
+			}
+		}
+		role.ScrollActive = active;
+		SendScroll(s);
+		s.Send(8, 8, (byte)1);
 	}
 
 	#endregion
