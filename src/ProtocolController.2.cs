@@ -1073,7 +1073,7 @@ public partial class ProtocolController {
                 break;
             case 67:
                 // 遠征
-                Singleton<MExpedition_Manager>.Inst.ReceiveServerSocket(2, 3, packet, new byte[] { 0x43 });
+                Singleton<MExpedition_Manager>.Inst.ReceiveServerSocket(2, (byte)ELogin.Update, packet, new byte[] { 0x43 });
                 break;
             case 68:
                 Singleton<ScoreRank>.Inst.ProtocolBack_002_003_68(packet);

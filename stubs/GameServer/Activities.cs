@@ -36,6 +36,12 @@ public partial class RoleState
 	public uint PinJiuPending;
 	public byte[] ScrollLevels = new byte[6];
 	public byte[] ScrollActive = new byte[3];
+	/// <summary>
+	/// The expedition: the stage reached (from 0), the difficulty (0 = not chosen), resets left.
+	/// </summary>
+	public byte ExpeditionIndex;
+	public byte ExpeditionDifficulty;
+	public byte ExpeditionResets = 1;
 }
 
 public static class Activities
@@ -628,6 +634,147 @@ public static class Activities
 		role.ScrollActive = active;
 		SendScroll(s);
 		s.Send(8, 8, (byte)1);
+	}
+
+	#endregion
+
+	#region 武林長征 2/3#67, 10/70-75
+
+	static void SendExpedition(Session s)
+	{
+		RoleState role = s.Role;
+		s.Send(2, 3, (byte)67, role.ExpeditionIndex, role.ExpeditionDifficulty, role.ExpeditionResets);
+	}
+
+	[LoginBlocks(13)]
+	static void ExpeditionBlock(Session s)
+	{
+		SendExpedition(s);
+	}
+
+	/// <summary>
+	/// 10/70 i32 difficulty: a new expedition at its first stage (a reset once one is under way);
+	/// the stages' award flags are cleared.
+	/// </summary>
+	[Request(10, 70)]
+	static void ExpeditionReset(Session s, Packet p)
+	{
+		int difficulty = p.Get<int>();
+		RoleState role = s.Role;
+		if (difficulty < 1 || difficulty > 2 || (role.ExpeditionDifficulty != 0 && role.ExpeditionResets == 0))
+		{
+			s.Send(10, 70, (byte)7);
+			return;
+		}
+		if (role.ExpeditionDifficulty != 0)
+			role.ExpeditionResets--;
+		role.ExpeditionIndex = 0;
+		role.ExpeditionDifficulty = (byte)difficulty;
+		foreach (ushort flag in Consts.Expedition_AwardFlagsAy)
+		{
+			if (GetFlag(role, flag))
+				SetFlag(s, flag, 0);
+		}
+		SendExpedition(s);
+		s.Send(10, 70, (byte)1, (byte)0);
+	}
+
+	/// <summary>
+	/// The role's heroes' health in the expedition: every hero whole (u8 n, n×(u16 id, u32 hp)).
+	/// </summary>
+	static void AddHeroHp(Packet packet, RoleState role)
+	{
+		packet.Add((byte)role.Heroes.Count);
+		foreach (HeroState hero in role.Heroes)
+		{
+			packet.Add(hero.Data.npcId);
+			packet.Add(uint.MaxValue);
+		}
+	}
+
+	[Request(10, 75)]
+	static void ExpeditionHeroHp(Session s, Packet p)
+	{
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddHeroHp(reply, s.Role);
+		s.Send(10, 75, reply);
+	}
+
+	/// <summary>
+	/// The stage's rewards: the expedition activity row's, more for the later stages and the hard
+	/// difficulty.
+	/// </summary>
+	static List<RewardData> ExpeditionRewards(RoleState role, int stage)
+	{
+		List<RewardData> rewards = new List<RewardData>();
+		foreach (RewardData reward in ActivityRow(EActivityType.Expedition).rewards)
+		{
+			if (reward.kind != EReward.None)
+				rewards.Add(new RewardData(reward.kind, reward.parameters[0], reward.parameters[1] * (uint)stage * role.ExpeditionDifficulty));
+		}
+		return rewards;
+	}
+
+	/// <summary>
+	/// 10/73 i32 stage (from 1): the stage's foe (another role of this server, else a name of the
+	/// the bandit chief) with heroes of the HeroData table at the role's level, and its rewards.
+	/// </summary>
+	[Request(10, 73)]
+	static void ExpeditionStage(Session s, Packet p)
+	{
+		int stage = p.Get<int>();
+		RoleState role = s.Role;
+		if (role.ExpeditionDifficulty == 0 || stage < 1 || stage > 8 || stage > role.ExpeditionIndex + 1)
+		{
+			s.Send(10, 73, (byte)0);
+			return;
+		}
+		HeroData[] heroes = Tables.Read("HeroData", DataReader.ReadHeroDataArray);
+		RoleState foe = Server.Inst.State.Roles.Find(r => r != role && r.ServerId == role.ServerId);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddHeroHp(reply, role);
+		reply.Add((byte)stage);
+		reply.Add(foe != null ? foe.Name : "Bandit chief");
+		int count = Math.Min(3, heroes.Length);
+		reply.Add((byte)count);
+		for (int i = 0; i < count; i++)
+		{
+			uint hp = (uint)(role.Data.level * 100 * stage * role.ExpeditionDifficulty);
+			reply.Add((ushort)heroes[(stage + i) % heroes.Length].ID);
+			reply.Add(role.Data.level);
+			reply.Add((byte)1);
+			reply.Add(hp);
+			reply.Add(hp);
+		}
+		List<RewardData> rewards = ExpeditionRewards(role, stage);
+		for (int i = 0; i < 6; i++)
+			reply.Add(i < rewards.Count ? rewards[i] : new RewardData(EReward.None, 0, 0));
+		s.Send(10, 73, reply);
+	}
+
+	/// <summary>
+	/// 10/74 i32 stage (from 1): the rewards of a stage won and not yet taken (its award flag).
+	/// </summary>
+	[Request(10, 74)]
+	static void ExpeditionReward(Session s, Packet p)
+	{
+		int stage = p.Get<int>();
+		RoleState role = s.Role;
+		if (stage < 1 || stage > role.ExpeditionIndex || GetFlag(role, Consts.Expedition_AwardFlagsAy[stage - 1]))
+		{
+			s.Send(10, 74, (byte)0);
+			return;
+		}
+		List<RewardData> rewards = ExpeditionRewards(role, stage);
+		foreach (RewardData reward in rewards)
+			Give(s, reward);
+		SetFlag(s, Consts.Expedition_AwardFlagsAy[stage - 1], 1);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, rewards);
+		s.Send(10, 74, reply);
 	}
 
 	#endregion
