@@ -42,6 +42,10 @@ public partial class RoleState
 	public byte ExpeditionIndex;
 	public byte ExpeditionDifficulty;
 	public byte ExpeditionResets = 1;
+	/// <summary>
+	/// The star boxes taken in each town (bits 1-3), as 10/56 sends them.
+	/// </summary>
+	public Dictionary<byte, byte> TownBoxes = new Dictionary<byte, byte>();
 }
 
 public static class Activities
@@ -775,6 +779,52 @@ public static class Activities
 		reply.Add((byte)1);
 		AddRewards(reply, rewards);
 		s.Send(10, 74, reply);
+	}
+
+	#endregion
+
+	#region 江湖路星數寶箱 10/56
+
+	/// <summary>
+	/// A lucky bag's rewards: all of them, or one drawn for a DrawOne bag.
+	/// </summary>
+	public static List<RewardData> OpenBag(ushort id)
+	{
+		LuckyBagData bag = Array.Find(Tables.Rows<LuckyBagData>("LuckyBagData"), r => r.Id == id);
+		List<RewardData> rewards = bag.Id == 0 ? new List<RewardData>() : bag.rewards.Where(r => r.kind != EReward.None).ToList();
+		if (bag.kind == ELuckyBag.DrawOne && rewards.Count > 1)
+			rewards = new List<RewardData> { rewards[new Random().Next(rewards.Count)] };
+		return rewards;
+	}
+
+	/// <summary>
+	/// 10/56 u8 town, u8 box (1-3): the box's lucky bag (TownPuzzleRewardData), once; the client
+	/// counts the stars that open it.
+	/// </summary>
+	[Request(10, 56)]
+	static void TownBox(Session s, Packet p)
+	{
+		byte town = p.Get<byte>();
+		byte box = p.Get<byte>();
+		RoleState role = s.Role;
+		TownPuzzleRewardData row = Array.Find(Tables.Rows<TownPuzzleRewardData>("TownPuzzleRewardData"), r => r.Id == town);
+		byte taken;
+		role.TownBoxes.TryGetValue(town, out taken);
+		if (row.Id == 0 || box < 1 || box > row.reward.Length || taken.GetFlag(box))
+		{
+			s.Send(10, 56, (byte)0);
+			return;
+		}
+		List<RewardData> rewards = OpenBag(row.reward[box - 1].reward);
+		foreach (RewardData reward in rewards)
+			Give(s, reward);
+		role.TownBoxes[town] = taken.SetFlag(box, true);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(town);
+		reply.Add(role.TownBoxes[town]);
+		AddRewards(reply, rewards);
+		s.Send(10, 56, reply);
 	}
 
 	#endregion
