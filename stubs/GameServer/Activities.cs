@@ -46,6 +46,10 @@ public partial class RoleState
 	/// The star boxes taken in each town (bits 1-3), as 10/56 sends them.
 	/// </summary>
 	public Dictionary<byte, byte> TownBoxes = new Dictionary<byte, byte>();
+	/// <summary>
+	/// The title worn (an AchievementData2 id, 0 = none).
+	/// </summary>
+	public ushort Title;
 }
 
 public static class Activities
@@ -449,13 +453,15 @@ public static class Activities
 	}
 
 	/// <summary>
-	/// The day's tries (20/3) and the score games' ranking (2/3 block 68: the role's own scores; the
-	/// stand-in keeps no friends' scores of its own).
+	/// The day's tries (20/3), the title worn (3/0 kind 9) and the score games' ranking (2/3 block
+	/// 68: the role's own scores; the stand-in keeps no friends' scores of its own).
 	/// </summary>
 	[LoginBlocks(11)]
 	static void ActivityBlocks(Session s)
 	{
 		s.Send(20, 3, s.Role.ActivityTimes);
+		if (s.Role.Title != 0)
+			s.Send(3, 0, (ushort)9, s.Role.Title);
 		Packet ranking = new Packet();
 		ranking.Add((byte)68);
 		ranking.Add(s.Role.Id);
@@ -825,6 +831,110 @@ public static class Activities
 		reply.Add(role.TownBoxes[town]);
 		AddRewards(reply, rewards);
 		s.Send(10, 56, reply);
+	}
+
+	#endregion
+
+	#region 成就 17/2-4
+
+	/// <summary>
+	/// What the kept state counts for a feat's condition; kinds the stand-in doesn't follow count 0.
+	/// </summary>
+	static uint FeatCount(RoleState role, EAchievementkind kind)
+	{
+		switch (kind)
+		{
+			case EAchievementkind.Leve: return role.Data.level;
+			case EAchievementkind.SignIN_AllDay: return role.Data.dailyLoginDays + 1u;
+			case EAchievementkind.SignIN: return role.Data.continueLoginDays + 1u;
+			case EAchievementkind.Heronumber: return (uint)role.Heroes.Count;
+			case EAchievementkind.WineFraction: return role.PinJiuBestCombo;
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// 17/4: the feats whose counts are reached get their complete flags, then the counts
+	/// (AchievementCondition, in its order).
+	/// </summary>
+	[Request(17, 4)]
+	static void Feats(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		foreach (AchievementData2 feat in Tables.Rows<AchievementData2>("AchievementData2"))
+		{
+			if (feat.Seitch != 0 && !GetFlag(role, feat.CompleteMark) && FeatCount(role, feat.Condition) >= feat.ConditionParamete[0] && FeatCount(role, feat.Condition) > 0)
+				SetFlag(s, feat.CompleteMark, 1);
+		}
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(new uint[4]);                 // silver and gold spent, battles lost, team power
+		reply.Add((ushort)role.Heroes.Count);
+		reply.Add(new uint[3]);                 // martial arts, treasure helped and taken
+		reply.Add(role.PinJiuBestCombo);
+		reply.Add(new uint[7]);                 // steel, guild, friends
+		reply.Add((ushort)0);                   // ranks
+		reply.Add((byte)0);
+		reply.Add((ushort)(role.Data.continueLoginDays + 1));
+		reply.Add(new uint[2]);
+		reply.Add((byte)0);
+		reply.Add(new uint[6]);
+		reply.Add(new ushort[3]);
+		s.Send(17, 4, reply);
+	}
+
+	/// <summary>
+	/// 17/2 u16 feat: its rewards, once it is complete.
+	/// </summary>
+	[Request(17, 2)]
+	static void FeatReward(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleState role = s.Role;
+		AchievementData2 feat = Array.Find(Tables.Rows<AchievementData2>("AchievementData2"), r => r.Id == id);
+		if (feat.Id == 0 || !GetFlag(role, feat.CompleteMark) || GetFlag(role, feat.AwardMark))
+		{
+			s.Send(17, 2, (byte)0);
+			return;
+		}
+		List<RewardData> rewards = feat.Reward.Where(r => r.kind != EReward.None).ToList();
+		foreach (RewardData reward in rewards)
+			Give(s, reward);
+		SetFlag(s, feat.AwardMark, 1);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, rewards);
+		s.Send(17, 2, reply);
+	}
+
+	/// <summary>
+	/// 17/3 u16 title (0 takes it off): a title taken (its award flag) is worn; 3/0 kind 9 tells the
+	/// client.
+	/// </summary>
+	[Request(17, 3)]
+	static void WearTitle(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleState role = s.Role;
+		AchievementData2 feat = Array.Find(Tables.Rows<AchievementData2>("AchievementData2"), r => r.Id == id);
+		if (id != 0 && feat.Id == 0)
+		{
+			s.Send(17, 3, (byte)249);
+			return;
+		}
+		if (id != 0 && !GetFlag(role, feat.CompleteMark))
+		{
+			s.Send(17, 3, (byte)254);
+			return;
+		}
+		if (id != 0 && !GetFlag(role, feat.AwardMark))
+		{
+			s.Send(17, 3, (byte)253);
+			return;
+		}
+		role.Title = id;
+		s.Send(3, 0, (ushort)9, id);
+		s.Send(17, 3, (byte)1);
 	}
 
 	#endregion
