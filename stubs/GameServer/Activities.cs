@@ -50,6 +50,11 @@ public partial class RoleState
 	/// The title worn (an AchievementData2 id, 0 = none).
 	/// </summary>
 	public ushort Title;
+	/// <summary>
+	/// The drums beaten (each until its time runs out, OLE dates) and the drums taken today.
+	/// </summary>
+	public List<double> Drums = new List<double>();
+	public ushort DrumsTaken;
 }
 
 public static class Activities
@@ -153,6 +158,7 @@ public static class Activities
 		role.LastLoginDay = today;
 		role.Data.dailyAwardFlag = 0;
 		role.ActivityTimes = new byte[50];
+		role.DrumsTaken = 0;
 		DealMissions(role);
 	}
 
@@ -935,6 +941,134 @@ public static class Activities
 		role.Title = id;
 		s.Send(3, 0, (ushort)9, id);
 		s.Send(17, 3, (byte)1);
+	}
+
+	#endregion
+
+	#region 天下丹(太鼓) 22/22-26
+
+	const ushort DrumItem = 33057;
+	const byte DrumsATime = 99;
+	const int DrumMinutes = 60;
+
+	/// <summary>
+	/// Takes count of an item out of the bag (5/51 for each slot changed); false when there are
+	/// fewer.
+	/// </summary>
+	public static bool TakeItem(Session s, ushort itemId, int count)
+	{
+		List<BagItem> stacks = s.Role.Bag.FindAll(i => i.Item.itemId == itemId);
+		if (stacks.Sum(i => i.Item.stackCount) < count)
+			return false;
+		foreach (BagItem item in stacks)
+		{
+			int taken = Math.Min(count, item.Item.stackCount);
+			item.Item.stackCount -= (ushort)taken;
+			count -= taken;
+			if (item.Item.stackCount == 0)
+				s.Role.Bag.Remove(item);
+			s.Send(5, 51, item.BagNo, item.Slot, item.Item);
+			if (count == 0)
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// 22/22 asks how the drums stand; the client has no reply of that number, so the answer comes
+	/// as 3/0 kinds 71 (drums that may be beaten at once), 72 (seconds left of the last drum beaten
+	/// on this server) and 73 (drums taken today).
+	/// </summary>
+	[Request(22, 22)]
+	static void DrumState(Session s, Packet p)
+	{
+		double now = DateTime.Now.ToOADate();
+		double last = Server.Inst.State.Roles.SelectMany(r => r.Drums).DefaultIfEmpty(now).Max();
+		s.Send(3, 0, (ushort)71, DrumsATime);
+		s.Send(3, 0, (ushort)72, (ushort)Math.Max(0, (last - now) * 86400));
+		s.Send(3, 0, (ushort)73, s.Role.DrumsTaken);
+	}
+
+	/// <summary>
+	/// 22/24: the drums beaten on this server whose time is still running: u16 n, n×(u32 role,
+	/// str name, u16 minutes left, u16 level, u8 icon).
+	/// </summary>
+	[Request(22, 24)]
+	static void DrumList(Session s, Packet p)
+	{
+		double now = DateTime.Now.ToOADate();
+		Packet reply = new Packet();
+		List<KeyValuePair<RoleState, double>> drums = new List<KeyValuePair<RoleState, double>>();
+		foreach (RoleState role in Server.Inst.State.Roles.Where(r => r.ServerId == s.Role.ServerId))
+		{
+			role.Drums.RemoveAll(d => d <= now);
+			drums.AddRange(role.Drums.Select(d => new KeyValuePair<RoleState, double>(role, d)));
+		}
+		reply.Add((ushort)drums.Count);
+		foreach (KeyValuePair<RoleState, double> drum in drums)
+		{
+			reply.Add(drum.Key.Id);
+			reply.Add(drum.Key.Name);
+			reply.Add((ushort)Math.Ceiling((drum.Value - now) * 1440));
+			reply.Add(drum.Key.Data.level);
+			reply.Add(drum.Key.Data.iconID);
+		}
+		s.Send(22, 24, reply);
+	}
+
+	/// <summary>
+	/// 22/23 u8 count: beats that many drums (items 33057); every player online hears it (40/1
+	/// kind 7).
+	/// </summary>
+	[Request(22, 23)]
+	static void DrumBeat(Session s, Packet p)
+	{
+		byte count = p.Get<byte>();
+		if (count == 0 || count > DrumsATime || !TakeItem(s, DrumItem, count))
+		{
+			s.Send(22, 23, (byte)2);
+			return;
+		}
+		double until = DateTime.Now.AddMinutes(DrumMinutes).ToOADate();
+		for (int i = 0; i < count; i++)
+			s.Role.Drums.Add(until);
+		s.Send(22, 23, (byte)1);
+		foreach (Session other in Server.Inst.Sessions.ToArray())
+		{
+			if (other.Role != null)
+				other.Send(40, 1, (byte)7, s.Role.Name, count);
+		}
+	}
+
+	/// <summary>
+	/// 22/25 u32 role, str thanks: takes one of that role's drums (up to 100 a day); the thanks go
+	/// to every player online (22/26).
+	/// </summary>
+	[Request(22, 25)]
+	static void DrumTake(Session s, Packet p)
+	{
+		uint roleId = p.Get<uint>();
+		string thanks = p.Get<string>();
+		RoleState giver = Server.Inst.State.FindRole(roleId);
+		double now = DateTime.Now.ToOADate();
+		if (giver == null || !giver.Drums.Any(d => d > now))
+		{
+			s.Send(22, 25, (byte)3);
+			return;
+		}
+		if (s.Role.DrumsTaken >= 100)
+		{
+			s.Send(22, 25, (byte)2);
+			return;
+		}
+		s.Role.DrumsTaken++;
+		s.Send(3, 0, (ushort)73, s.Role.DrumsTaken);
+		s.Send(22, 25, (byte)1);
+		foreach (Session other in Server.Inst.Sessions.ToArray())
+		{
+			if (other.Role != null && !string.IsNullOrEmpty(thanks))
+				other.Send(22, 26, s.Role.Name, thanks);
+		}
 	}
 
 	#endregion
