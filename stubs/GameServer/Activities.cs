@@ -1072,4 +1072,60 @@ public static class Activities
 	}
 
 	#endregion
+
+	#region 推廣活動 34/1, 34/2
+
+	/// <summary>
+	/// The promotion this server runs (no client table holds it): open for the week around today,
+	/// done once the first feat's reward is taken (flag 2631); its reward flags are 2417 on.
+	/// </summary>
+	static Spread Promotion()
+	{
+		Spread spread = new Spread();
+		spread.BeginTime = DateTime.Now.Date.AddDays(-1);
+		spread.EndTime = DateTime.Now.Date.AddDays(7);
+		spread.Str = "Claim your first feat".PadRight(20).ToCharArray();
+		spread.Kind = 1;
+		spread.parameter = new ushort[] { 2631, 0 };
+		spread.Reward = new[] { new RewardData(EReward.Money, 0, 3000), new RewardData(EReward.Cash, 0, 20) };
+		return spread;
+	}
+
+	const ushort PromotionRewardFlag = 2417;
+
+	/// <summary>
+	/// 34/1: the promotions (u8 open, u8 n, n×(u8 index, Spread)).
+	/// </summary>
+	[Request(34, 1)]
+	static void Promotions(Session s, Packet p)
+	{
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)1);
+		reply.Add((byte)1);
+		reply.Add(Promotion());
+		s.Send(34, 1, reply);
+	}
+
+	/// <summary>
+	/// 34/2 u8 index: the promotion's reward, once its flags are set.
+	/// </summary>
+	[Request(34, 2)]
+	static void PromotionReward(Session s, Packet p)
+	{
+		byte index = p.Get<byte>();
+		Spread spread = Promotion();
+		RoleState role = s.Role;
+		if (index != 1 || GetFlag(role, PromotionRewardFlag) || spread.parameter.Any(f => f != 0 && !GetFlag(role, f)))
+		{
+			s.Send(34, 2, (byte)0);
+			return;
+		}
+		foreach (RewardData reward in spread.Reward)
+			Give(s, reward);
+		SetFlag(s, PromotionRewardFlag, 1);
+		s.Send(34, 2, (byte)1);
+	}
+
+	#endregion
 }
