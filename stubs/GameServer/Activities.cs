@@ -34,6 +34,11 @@ public partial class RoleState
 	/// The last drinking game counted (22/18) and not yet rewarded (22/19): its best combo + 1.
 	/// </summary>
 	public uint PinJiuPending;
+	/// <summary>
+	/// The click game counted (22/42) and its score not yet rewarded (22/44, 22/45).
+	/// </summary>
+	public bool ClickCounted;
+	public uint ClickPending;
 	public byte[] ScrollLevels = new byte[6];
 	public byte[] ScrollActive = new byte[3];
 	/// <summary>
@@ -1125,6 +1130,66 @@ public static class Activities
 			Give(s, reward);
 		SetFlag(s, PromotionRewardFlag, 1);
 		s.Send(34, 2, (byte)1);
+	}
+
+	#endregion
+
+	#region 點擊加一 22/42-45
+
+	const uint ClickSeconds = 10;
+
+	[Request(22, 43)]
+	static void ClickOpen(Session s, Packet p)
+	{
+		s.Send(22, 43, TriesLeft(s.Role, EActivityType.ClickAddOne) ? (byte)1 : (byte)250);
+	}
+
+	/// <summary>
+	/// 22/42 u8 1: a game starts (a try counted while the day's tries last): u8 1, u32 seconds,
+	/// u32 best score.
+	/// </summary>
+	[Request(22, 42)]
+	static void ClickStart(Session s, Packet p)
+	{
+		s.Role.ClickCounted = CountTry(s, EActivityType.ClickAddOne);
+		s.Send(22, 42, (byte)1, ClickSeconds, s.Role.ActivityScores[(int)EActivityScore.ActivityClickAddOneScore]);
+	}
+
+	/// <summary>
+	/// 22/44 u32 score: the client's result; a counted game keeps its best score and has the
+	/// activity row's rewards waiting (u8 1, u32 0, u32 rewards, str challenger).
+	/// </summary>
+	[Request(22, 44)]
+	static void ClickEnd(Session s, Packet p)
+	{
+		uint score = p.Get<uint>();
+		RoleState role = s.Role;
+		int rewards = 0;
+		if (role.ClickCounted)
+		{
+			role.ClickPending = score + 1;
+			role.ActivityScores[(int)EActivityScore.ActivityClickAddOneScore] = Math.Max(role.ActivityScores[(int)EActivityScore.ActivityClickAddOneScore], score);
+			rewards = ActivityRow(EActivityType.ClickAddOne).rewards.Count(r => r.kind != EReward.None);
+		}
+		role.ClickCounted = false;
+		s.Send(22, 44, (byte)1, 0u, (uint)rewards, string.Empty);
+	}
+
+	[Request(22, 45)]
+	static void ClickReward(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		if (role.ClickPending == 0)
+		{
+			s.Send(22, 45, (byte)248);
+			return;
+		}
+		role.ClickPending = 0;
+		List<RewardData> given = ActivityRow(EActivityType.ClickAddOne).rewards.Where(r => r.kind != EReward.None && Give(s, r)).ToList();
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, given);
+		s.Send(22, 45, reply);
 	}
 
 	#endregion
