@@ -10,17 +10,9 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	// A value handed to the method, as a view sets it: an object of the view.
-	[Serializable]
-	public class Parameter
-	{
-		public UnityEngine.Object obj;
-	}
-
-	// Set from a view: the component, the name of its method and the values of its parameters.
+	// Set from a view: the component and the name of its method without parameters.
 	public MonoBehaviour target;
 	public string methodName;
-	public Parameter[] parameters;
 	public bool oneShot;
 
 	Callback m_Callback;
@@ -54,17 +46,12 @@ public class EventDelegate
 		}
 		if (target == null || string.IsNullOrEmpty(methodName))
 			return false;
-		int count = parameters != null ? parameters.Length : 0;
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			if (m != null)
 			{
-				if (m.Name != methodName || m.GetParameters().Length != count)
-					continue;
-				object[] values = new object[count];
-				for (int i = 0; i < count; i++)
-					values[i] = parameters[i].obj;
-				m.Invoke(target, values);
+				m.Invoke(target, null);
 				return true;
 			}
 		}
