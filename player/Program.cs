@@ -3,7 +3,8 @@
 // Resources/Server, and steps the engine's frame loop 30 times a second. Standard output shows
 // what the open screens show: each visible label's text by its path in the UI tree, once a second
 // and before each command, when it changed. Standard input takes one command a line:
-//   click <path>          a touch on that object (or the first of its parents with a collider)
+//   click <path>          a touch on that object (or the first of its parents with a collider);
+//                         a name shared by siblings takes #n, as the printed paths show it
 //   type <path> <text>    the text typed into the input at that path
 //   wait <n>              n frames before the next command
 //   quit                  (as does the end of the input or Ctrl+C)
@@ -127,12 +128,39 @@ public static class Program
 		}
 	}
 
+	// A name shared by several siblings gets "#n", its place among them from 1 (#1 left out), as
+	// Find reads it back.
 	static string PathOf(Transform t, Transform top)
 	{
-		string path = t.name;
-		for (Transform p = t.parent; p != null && p != top; p = p.parent)
-			path = p.name + "/" + path;
+		string path = null;
+		for (; t != null && t != top; t = t.parent)
+		{
+			int n = 1;
+			if (t.parent != null)
+				for (int i = 0; t.parent.GetChild(i) != t; i++)
+					n += t.parent.GetChild(i).name == t.name ? 1 : 0;
+			path = (n > 1 ? t.name + "#" + n : t.name) + (path == null ? "" : "/" + path);
+		}
 		return path;
+	}
+
+	static Transform Find(Transform t, string path)
+	{
+		foreach (string part in path.Split('/'))
+		{
+			int hash = part.LastIndexOf('#'), n;
+			bool numbered = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) && n > 0;
+			string name = numbered ? part.Substring(0, hash) : part;
+			n = numbered ? int.Parse(part.Substring(hash + 1)) : 1;
+			Transform next = null;
+			for (int i = 0; i < t.childCount && next == null; i++)
+				if (t.GetChild(i).name == name && --n == 0)
+					next = t.GetChild(i);
+			if (next == null)
+				return null;
+			t = next;
+		}
+		return t;
 	}
 
 	// Runs one command; returns the frames to wait before the next.
@@ -141,7 +169,7 @@ public static class Program
 		string[] parts = command.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0)
 			return 0;
-		Transform target = parts.Length > 1 ? uiCamera.Find(parts[1]) : null;
+		Transform target = parts.Length > 1 ? Find(uiCamera, parts[1]) : null;
 		switch (parts[0])
 		{
 			case "wait":

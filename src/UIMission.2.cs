@@ -136,11 +136,8 @@ public class UIMission : UIController
         m_Grid_SpecialRewardObj.enabled = true;
 
         // 從Mall拿出刷新價格
-        Mall.UIConsumerData stUIConsumer;
-        // If the key is missing, stConsumer stays default and the price label shows its default
-        // nextPrice.
-        Singleton<Mall>.Inst.uiConsumer.TryGetValue(EUISell.BuyMissionReset, out stUIConsumer);
-        m_ResetPrice = string.Format(Text.Get(550044u), stUIConsumer.nextPrice);
+        // If the key is missing, the price label shows 0.
+        m_ResetPrice = string.Format(Text.Get(550044u), Singleton<Mall>.Inst.GetUIConsumerNextPrice(EUISell.BuyMissionReset));
         // 刷新價格描述
         m_ResetCont = Text.Get(550048u);
         // 每次顯示的剩餘任務
