@@ -1761,9 +1761,7 @@ public class UIGashapon : UIController
                 packet.Add((byte)iConsumerData.consumerId);
                 packet.Add(iCurrency);
                 packet.Add(iPirce);
-                // The literal 1 is sent as an int; the packet takes whatever type Packet.Add
-                // resolves for it.
-                packet.Add(1);
+                packet.Add((byte)1);
                 ClientSocket.Send((byte)5,(byte)90,packet);
                 break;
             case ConsumptionType.Tickets:

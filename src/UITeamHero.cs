@@ -1228,9 +1228,9 @@ public class UITeamHero : UIController
 
         D.Log("------------送5_102協定--------------");
         Packet tSendPacket = new Packet();
-        tSendPacket.Add((uint)iItemID);//取得道具ID
-        tSendPacket.Add(iCount);//取得送出數量 預設為一顆
-        tSendPacket.Add((uint)iHeroId);//取得英雄ID
+        tSendPacket.Add(iItemID);//取得道具ID
+        tSendPacket.Add((ushort)iCount);//取得送出數量 預設為一顆
+        tSendPacket.Add(iHeroId);//取得英雄ID
         ClientSocket.Send(5, 102, tSendPacket);
         D.Log("物品ID {0} 物品數量 {1} 俠客ID {2}" , m_SelectItemID , 1 , (uint)iHeroId);
     }

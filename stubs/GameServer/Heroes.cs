@@ -1,15 +1,11 @@
-// Stand-in for the game server, area "team, heroes and gacha": the team (8/10), hero growth (8/5,
-// 8/9, 8/21, 8/22, 8/23, 8/24), items used on a hero and gacha coupons (5/102), and the interface
-// sales (UISellData) that the gacha draws go through (5/90, 5/98).
+// Stand-in for the game server, area "team, heroes and gacha": the team (8/10), hero growth (8/22,
+// 8/23, 8/24), the gacha draws that the mall's interface sales (5/90) and coupons (5/102) make,
+// and items used on a hero (5/102).
 using System;
 using System.Collections.Generic;
 
 public partial class RoleState
 {
-	/// <summary>
-	/// Times each interface sale (UISellData id) was bought.
-	/// </summary>
-	public Dictionary<ushort, byte> SellCounts = new Dictionary<ushort, byte>();
 	/// <summary>
 	/// When the free draw of each gacha box (VIP, hero, silver) comes back, as an OLE date.
 	/// </summary>
@@ -75,22 +71,6 @@ public static class Heroes
 		}
 	}
 
-	static UISellData? SellRow(ushort id)
-	{
-		foreach (UISellData row in Tables.Rows<UISellData>("UISellData"))
-		{
-			if (row.Id == id && row.available)
-				return row;
-		}
-		return null;
-	}
-
-	static byte SellCount(RoleState role, ushort id)
-	{
-		byte count;
-		return role.SellCounts.TryGetValue(id, out count) ? count : (byte)0;
-	}
-
 	static uint Formula(ushort id, int param)
 	{
 		foreach (FormulaData row in Tables.Rows<FormulaData>("FormulaData"))
@@ -107,79 +87,6 @@ public static class Heroes
 	}
 
 	/// <summary>
-	/// The price of the next times purchases: the row's price, or its formula by purchase number.
-	/// </summary>
-	static uint SellPrice(RoleState role, UISellData row, int times)
-	{
-		if (row.formulaId == 0)
-			return (uint)(row.price * times);
-		uint total = 0;
-		for (int i = SellCount(role, row.Id) + 1; i <= SellCount(role, row.Id) + times; i++)
-			total += Formula(row.formulaId, i);
-		return total;
-	}
-
-	/// <summary>
-	/// 5/98: u8 n, n x (u8 id, u32 param). Answer: u8 n, n x (u8 1, u16 id, u8 currency, i32 next
-	/// price, i32 cool-down seconds, u8 bought), or u8 0 for an id the table doesn't sell.
-	/// </summary>
-	[Request(5, 98)]
-	static void SellQuery(Session s, Packet p)
-	{
-		byte n = p.Get<byte>();
-		Packet reply = new Packet();
-		reply.Add(n);
-		for (int i = 0; i < n; i++)
-		{
-			byte id = p.Get<byte>();
-			p.Get<uint>();
-			UISellData? row = SellRow(id);
-			if (row == null)
-			{
-				reply.Add((byte)0);
-				continue;
-			}
-			reply.Add((byte)1);
-			reply.Add((ushort)id);
-			reply.Add((byte)row.Value.currency);
-			reply.Add((int)SellPrice(Role(s), row.Value, 1));
-			reply.Add(0);
-			reply.Add(SellCount(Role(s), id));
-		}
-		s.Send(5, 98, reply);
-	}
-
-	static bool IsCash(ECurrency currency)
-	{
-		return currency == ECurrency.Cash || currency == ECurrency.VCash || (byte)currency == (byte)EMoneyType.AllCash;
-	}
-
-	/// <summary>
-	/// Takes the price from the role's silver or cash (gift cash first) and tells the client.
-	/// </summary>
-	public static bool Pay(Session s, ECurrency currency, uint price)
-	{
-		RoleData data = Role(s).Data;
-		if (IsCash(currency))
-		{
-			if (data.DepositCash + data.HandselCash < price)
-				return false;
-			uint gift = Math.Min(price, data.HandselCash);
-			data.HandselCash -= gift;
-			data.DepositCash -= price - gift;
-			Role(s).Data = data;
-			s.Send(3, 0, (ushort)7, data.DepositCash, data.HandselCash);
-			return true;
-		}
-		if (data.money < price)
-			return false;
-		data.money -= price;
-		Role(s).Data = data;
-		s.Send(3, 0, (ushort)5, data.money);
-		return true;
-	}
-
-	/// <summary>
 	/// The gacha box of an interface sale (ids 31-39, three a box), or None.
 	/// </summary>
 	static EGashaponKind GashaponKind(EUISell id)
@@ -190,59 +97,75 @@ public static class Heroes
 	}
 
 	/// <summary>
-	/// 5/90: u8 id, u8 currency, u32 price, u8 times, then two u32 parameters a time. Answer: u8
-	/// result (1, then u16 id, u32 price; 2 cash or 3 silver too low; 7 bag full; 9 another price).
-	/// A gacha sale then draws (5/103).
+	/// A single draw of a box whose free flag is set costs nothing (the mall's 5/90 takes price 0).
 	/// </summary>
-	[Request(5, 90)]
-	static void UIConsume(Session s, Packet p)
+	public static bool IsFreeDraw(RoleState role, EUISell id)
 	{
-		byte id = p.Get<byte>();
-		p.Get<byte>();
-		uint price = p.Get<uint>();
-		byte times = p.Get<byte>();
-		UISellData? found = SellRow(id);
-		if (found == null || times == 0)
-		{
-			s.Send(5, 90, (byte)4);
-			return;
-		}
-		UISellData row = found.Value;
-		EGashaponKind box = GashaponKind((EUISell)id);
-		bool ten = (EUISell)id == EUISell.GashaponVip10 || (EUISell)id == EUISell.GashaponHero10 || (EUISell)id == EUISell.GashaponTael10;
-		ushort freeFlag = box != EGashaponKind.None && !ten ? (ushort)Consts.FREEBOX_FLAGS[(byte)box - 1] : (ushort)0;
 		uint flag;
-		bool free = freeFlag != 0 && Role(s).Flags.TryGetValue(freeFlag, out flag) && flag != 0;
-		uint cost = free ? 0 : SellPrice(Role(s), row, times);
-		if (price != cost)
+		EGashaponKind box = GashaponKind(id);
+		return box != EGashaponKind.None && id == GashaponVip(box) && role.Flags.TryGetValue((ushort)Consts.FREEBOX_FLAGS[(byte)box - 1], out flag) && flag != 0;
+	}
+
+	static EUISell GashaponVip(EGashaponKind box)
+	{
+		return (EUISell)((byte)EUISell.GashaponVip + ((byte)box - 1) * 3);
+	}
+
+	[UIConsume(EUISell.GashaponVip)]
+	static byte DrawVip(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Gacha(s, EUISell.GashaponVip, 1);
+	}
+
+	[UIConsume(EUISell.GashaponVip10)]
+	static byte DrawVip10(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Gacha(s, EUISell.GashaponVip10, TenDraws);
+	}
+
+	[UIConsume(EUISell.GashaponHero)]
+	static byte DrawHero(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Gacha(s, EUISell.GashaponHero, 1);
+	}
+
+	[UIConsume(EUISell.GashaponHero10)]
+	static byte DrawHero10(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Gacha(s, EUISell.GashaponHero10, TenDraws);
+	}
+
+	[UIConsume(EUISell.GashaponTael)]
+	static byte DrawTael(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Gacha(s, EUISell.GashaponTael, 1);
+	}
+
+	[UIConsume(EUISell.GashaponTael10)]
+	static byte DrawTael10(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Gacha(s, EUISell.GashaponTael10, TenDraws);
+	}
+
+	/// <summary>
+	/// A paid or free gacha sale: 7 when the bag lacks room for the draws, else the draws (a free
+	/// one clears its box's flag until tomorrow: 2/3 sub 51, 3/0 types 76-78).
+	/// </summary>
+	static byte Gacha(Session s, EUISell id, byte count)
+	{
+		EGashaponKind box = GashaponKind(id);
+		if (Role(s).Bag.Count + count > Role(s).BagLimit)
+			return 7;
+		if (IsFreeDraw(Role(s), id))
 		{
-			s.Send(5, 90, (byte)9);
-			return;
-		}
-		if (box != EGashaponKind.None && Role(s).Bag.Count + (ten ? TenDraws : 1) > Role(s).BagLimit)
-		{
-			s.Send(5, 90, (byte)7);
-			return;
-		}
-		if (!free && !Pay(s, row.currency, cost))
-		{
-			s.Send(5, 90, IsCash(row.currency) ? (byte)2 : (byte)3);
-			return;
-		}
-		if (free)
-		{
-			Role(s).Flags[freeFlag] = 0;
+			ushort flag = (ushort)Consts.FREEBOX_FLAGS[(byte)box - 1];
+			Role(s).Flags[flag] = 0;
 			Role(s).FreeBoxTime[(byte)box - 1] = DateTime.Now.AddDays(1).ToOADate();
-			s.Send(2, 3, (byte)51, freeFlag, 0u);
+			s.Send(2, 3, (byte)51, flag, 0u);
 			s.Send(3, 0, (ushort)(75 + (byte)box), Role(s).FreeBoxTime[(byte)box - 1]);
 		}
-		else
-		{
-			Role(s).SellCounts[id] = (byte)Math.Min(255, SellCount(Role(s), id) + times);
-		}
-		s.Send(5, 90, (byte)1, (ushort)id, cost);
-		if (box != EGashaponKind.None)
-			Draw(s, (EUISell)id, box, ten ? TenDraws : (byte)1);
+		Draw(s, id, box, count);
+		return 1;
 	}
 
 	/// <summary>
@@ -280,7 +203,7 @@ public static class Heroes
 					item = (ushort)(HeroShard + heroId);
 					n = (ushort)Consts.Hero_Upgrade_Require_Shards[Math.Max(0, (int)LowestRank(heroId) - 1)];
 				}
-				AddItem(s, item, n);
+				Items.AddItem(s, item, n);
 			}
 			reply.Add(item);
 			reply.Add(n);
@@ -342,100 +265,42 @@ public static class Heroes
 		return hero;
 	}
 
-	static int ItemCount(RoleState role, ushort item)
-	{
-		int n = 0;
-		foreach (BagItem bagItem in role.Bag)
-		{
-			if (bagItem.Item.itemId == item)
-				n += bagItem.Item.stackCount;
-		}
-		return n;
-	}
-
-	static void SendSlot(Session s, BagItem bagItem)
-	{
-		s.Send(5, 51, bagItem.BagNo, bagItem.Slot, bagItem.Item);
-	}
-
 	/// <summary>
-	/// Adds n of an item to the first stack of it, else to the first free slot of bag 1 (5/50).
+	/// 5/102 for this area's items, after the item and count (u16, u16) that the mall's handler
+	/// reads: a gacha coupon (33036, 33037) draws once from its box; a hero tonic (WarriorTonic,
+	/// effect 0's value in exp) goes to the hero that follows (u16), told by 3/0 type 64. Answer:
+	/// u8 1, u8 0 rewards; u8 2 when the bag lacks the items or the hero is not the role's. False
+	/// for other items.
 	/// </summary>
-	public static void AddItem(Session s, ushort item, int n)
+	public static bool UseItem(Session s, ushort item, int count, Packet p)
 	{
-		BagItem stack = Role(s).Bag.Find(b => b.Item.itemId == item);
-		if (stack != null)
-		{
-			stack.Item.stackCount = (ushort)Math.Min(ushort.MaxValue, stack.Item.stackCount + n);
-			SendSlot(s, stack);
-			return;
-		}
-		byte slot = 0;
-		while (Role(s).Bag.Exists(b => b.BagNo == 1 && b.Slot == slot))
-			slot++;
-		BagItem added = new BagItem();
-		added.Slot = slot;
-		added.Item = new ItemSaveData(item, (ushort)n);
-		Role(s).Bag.Add(added);
-		s.Send(5, 50, added.BagNo, added.Slot, added.Item);
-	}
-
-	/// <summary>
-	/// Takes n of an item from the bag (5/51 for each stack it changes); false when there are fewer.
-	/// </summary>
-	public static bool TakeItem(Session s, ushort item, int n)
-	{
-		if (ItemCount(Role(s), item) < n)
-			return false;
-		foreach (BagItem bagItem in Role(s).Bag.FindAll(b => b.Item.itemId == item))
-		{
-			int taken = Math.Min(n, bagItem.Item.stackCount);
-			bagItem.Item.stackCount -= (ushort)taken;
-			n -= taken;
-			if (bagItem.Item.stackCount == 0)
-			{
-				Role(s).Bag.Remove(bagItem);
-				s.Send(5, 51, bagItem.BagNo, bagItem.Slot, new ItemSaveData());
-			}
-			else
-			{
-				SendSlot(s, bagItem);
-			}
-			if (n == 0)
-				break;
-		}
-		return true;
-	}
-
-	/// <summary>
-	/// 5/102: u16 item, u16 count, u16 hero. A gacha coupon (33036, 33037) draws once from its box;
-	/// another item is used on the hero. Answer: u8 1, u8 0 rewards; u8 2 when the bag lacks it.
-	/// </summary>
-	[Request(5, 102)]
-	static void UseItem(Session s, Packet p)
-	{
-		ushort item = p.Get<ushort>();
-		ushort count = p.Get<ushort>();
-		ushort heroId = p.Get<ushort>();
 		int coupon = Array.IndexOf(UIGashapon.COUPON_ITEM_ID, (uint)item);
-		HeroState hero = Role(s).FindHero(heroId);
-		if (count == 0 || (coupon < 0 && hero == null) || !TakeItem(s, item, count))
+		ItemData data = Array.Find(Tables.Rows<ItemData>("ItemData"), r => r.Id == item);
+		if ((coupon < 0 || item == 0) && data.kind != EItem.WarriorTonic)
+			return false;
+		HeroState hero = p.Length >= 2 ? Role(s).FindHero(p.Get<ushort>()) : null;
+		if (count <= 0 || (coupon < 0 && hero == null) || !Items.RemoveItem(s, item, count))
 		{
 			s.Send(5, 102, (byte)2);
-			return;
+			return true;
 		}
 		s.Send(5, 102, (byte)1, (byte)0);
 		if (coupon >= 0)
 		{
 			EGashaponKind box = (EGashaponKind)(coupon + 1);
-			Draw(s, box == EGashaponKind.VipBox ? EUISell.GashaponVip : EUISell.GashaponHero, box, 1);
-			return;
+			Draw(s, GashaponVip(box), box, 1);
+			return true;
 		}
-		if (hero.Data.PillsUsed == null)
-			hero.Data.PillsUsed = new byte[15];
-		int pill = item % hero.Data.PillsUsed.Length;
-		hero.Data.PillsUsed[pill] = (byte)Math.Min(255, hero.Data.PillsUsed[pill] + count);
+		hero.Data.exp += (uint)(data.effects != null ? data.effects[0].value : 0) * (uint)count;
+		LVData next;
+		while ((next = Array.Find(Tables.Rows<LVData>("LVData"), r => r.m_Level == hero.Data.level + 1)) != null
+			&& hero.Data.exp >= next.m_KnightExp && hero.Data.level < Role(s).Data.level)
+		{
+			hero.Data.exp -= next.m_KnightExp;
+			hero.Data.level++;
+		}
 		s.Send(3, 0, (ushort)64, hero.Data);
+		return true;
 	}
 
 	/// <summary>
@@ -454,7 +319,7 @@ public static class Heroes
 		}
 		int shards = Consts.Hero_Upgrade_Require_Shards[hero.Data.star];
 		uint money = Formula((ushort)EHeroUpgradeType.Upgrade, hero.Data.star);
-		if (ItemCount(Role(s), (ushort)(HeroShard + heroId)) < shards)
+		if (Items.Count(Role(s), (ushort)(HeroShard + heroId)) < shards)
 		{
 			s.Send(8, 22, (byte)3);
 			return;
@@ -464,8 +329,8 @@ public static class Heroes
 			s.Send(8, 22, (byte)4);
 			return;
 		}
-		Pay(s, ECurrency.Money, money);
-		TakeItem(s, (ushort)(HeroShard + heroId), shards);
+		Items.PayMoney(s, money);
+		Items.RemoveItem(s, (ushort)(HeroShard + heroId), shards);
 		hero.Data.star++;
 		s.Send(3, 0, (ushort)64, hero.Data);
 		s.Send(8, 22, (byte)1, heroId, hero.Data.star);
@@ -487,17 +352,17 @@ public static class Heroes
 		}
 		int shards = Consts.Hero_Upgrade_Require_Shards[(byte)row.LowestRank - 1];
 		uint money = Formula((ushort)EHeroUpgradeType.Invite, (byte)row.LowestRank);
-		if (ItemCount(Role(s), (ushort)(HeroShard + heroId)) < shards)
+		if (Items.Count(Role(s), (ushort)(HeroShard + heroId)) < shards)
 		{
 			s.Send(8, 23, (byte)3);
 			return;
 		}
-		if (!Pay(s, ECurrency.Money, money))
+		if (!Items.PayMoney(s, money))
 		{
 			s.Send(8, 23, (byte)4);
 			return;
 		}
-		TakeItem(s, (ushort)(HeroShard + heroId), shards);
+		Items.RemoveItem(s, (ushort)(HeroShard + heroId), shards);
 		AddHero(s, heroId);
 		s.Send(8, 23, (byte)1, heroId);
 	}
@@ -521,12 +386,12 @@ public static class Heroes
 			s.Send(8, 24, (byte)3);
 			return;
 		}
-		if (!TakeItem(s, UniversalShard, n))
+		if (!Items.RemoveItem(s, UniversalShard, n))
 		{
 			s.Send(8, 24, (byte)6);
 			return;
 		}
-		AddItem(s, (ushort)(HeroShard + heroId), n);
+		Items.AddItem(s, (ushort)(HeroShard + heroId), n);
 		s.Send(8, 24, (byte)1);
 	}
 

@@ -237,6 +237,8 @@ public static class Items
 		bool wide = p.Length >= 12;
 		ushort id = wide ? (ushort)p.Get<uint>() : p.Get<ushort>();
 		int n = wide ? p.Get<int>() : p.Get<ushort>();
+		if (Heroes.UseItem(s, id, n, p))
+			return;
 		ItemData data = Find(id);
 		List<RewardData> rewards = new List<RewardData>();
 		if (data.kind == EItem.LuckyBag)

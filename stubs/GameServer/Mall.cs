@@ -273,7 +273,7 @@ public static class Shop
 		byte count = Count(s.Role, id);
 		int limit = Limit(s.Role, (EUISell)id, row);
 		uint expected = 0;
-		for (int i = 1; i <= times; i++)
+		for (int i = 1; i <= times && !Heroes.IsFreeDraw(s.Role, (EUISell)id); i++)
 			expected += (uint)NextPrice(s.Role, row, count + i);
 		byte result = expected != price ? (byte)9
 			: limit > 0 && count + times > limit ? (byte)10
