@@ -203,8 +203,7 @@ public class MOverviewData : MonoBehaviour
                 }
 
             #region 設定角色資料
-            // An empty slot (hero 0) has no row and shows no name; heroes that are not open show
-            // "???".
+            // An empty slot (hero 0, which has no row) and heroes that are not open show "???".
             if (Singleton<Warrior>.Inst.warriors.ContainsKey(m_HeroID[i]))
             {
                 m_HeroFrame[i].transform.parent.GetComponent<UILabel>("Label_Name").text = Singleton<Data>.Inst.m_HeroData[(byte)m_HeroID[i]].IsOpen ? Function.GetHeroName(m_HeroID[i], true, true) + "[-]" : "???";
@@ -215,7 +214,7 @@ public class MOverviewData : MonoBehaviour
             }
             else
             {
-                m_HeroFrame[i].transform.parent.GetComponent<UILabel>("Label_Name").text = m_HeroID[i] == 0 ? string.Empty : Singleton<Data>.Inst.m_HeroData[(byte)m_HeroID[i]].IsOpen ? Function.GetHeroName(m_HeroID[i], true, false) + "[-]" : "???";
+                m_HeroFrame[i].transform.parent.GetComponent<UILabel>("Label_Name").text = m_HeroID[i] == 0 ? "???" : Singleton<Data>.Inst.m_HeroData[(byte)m_HeroID[i]].IsOpen ? Function.GetHeroName(m_HeroID[i], true, false) + "[-]" : "???";
                 m_HeroFrame[i].GetComponent<UIHeroFrame>().m_LVObj.SetActive(false);
                 m_HeroFrame[i].GetComponent<UIHeroFrame>().m_LVLabel.text = string.Empty;
             }

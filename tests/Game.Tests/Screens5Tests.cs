@@ -287,8 +287,8 @@ public class Screens5Tests : IDisposable
 		// Two entries were sent, the merged one last.
 		Command sent = LastSent();
 		Assert.Equal(new byte[] { 5, 102 }, new[] { sent.mainKind, sent.subKind });
-		Assert.Equal(33003u, sent.packet.Get<uint>());
-		Assert.Equal(5, sent.packet.Get<int>());
-		Assert.Equal(5u, sent.packet.Get<uint>());
+		Assert.Equal((ushort)33003, sent.packet.Get<ushort>());
+		Assert.Equal((ushort)5, sent.packet.Get<ushort>());
+		Assert.Equal((ushort)5, sent.packet.Get<ushort>());
 	}
 }
