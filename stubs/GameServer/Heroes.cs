@@ -123,7 +123,6 @@ public static class Heroes
 	/// 5/98: u8 n, n x (u8 id, u32 param). Answer: u8 n, n x (u8 1, u16 id, u8 currency, i32 next
 	/// price, i32 cool-down seconds, u8 bought), or u8 0 for an id the table doesn't sell.
 	/// </summary>
-	[Request(5, 98)]
 	static void SellQuery(Session s, Packet p)
 	{
 		byte n = p.Get<byte>();
@@ -182,7 +181,7 @@ public static class Heroes
 	/// <summary>
 	/// The gacha box of an interface sale (ids 31-39, three a box), or None.
 	/// </summary>
-	static EGashaponKind GashaponKind(EUISell id)
+	internal static EGashaponKind GashaponKind(EUISell id)
 	{
 		if (id < EUISell.GashaponVip || id > EUISell.GashaponTaelAdjunct)
 			return EGashaponKind.None;
@@ -194,8 +193,7 @@ public static class Heroes
 	/// result (1, then u16 id, u32 price; 2 cash or 3 silver too low; 7 bag full; 9 another price).
 	/// A gacha sale then draws (5/103).
 	/// </summary>
-	[Request(5, 90)]
-	static void UIConsume(Session s, Packet p)
+	internal static void UIConsume(Session s, Packet p)
 	{
 		byte id = p.Get<byte>();
 		p.Get<byte>();
@@ -411,8 +409,7 @@ public static class Heroes
 	/// 5/102: u16 item, u16 count, u16 hero. A gacha coupon (33036, 33037) draws once from its box;
 	/// another item is used on the hero. Answer: u8 1, u8 0 rewards; u8 2 when the bag lacks it.
 	/// </summary>
-	[Request(5, 102)]
-	static void UseItem(Session s, Packet p)
+	internal static void UseItem(Session s, Packet p)
 	{
 		ushort item = p.Get<ushort>();
 		ushort count = p.Get<ushort>();

@@ -234,6 +234,14 @@ public static class Items
 	[Request(5, 102)]
 	static void Use(Session s, Packet p)
 	{
+		// A pill for a hero or a gacha coupon: the heroes' area.
+		Packet copy = new Packet();
+		copy.Add(p.GetData(), p.ReadIndex, p.Length);
+		if (Find(copy.Get<ushort>()).kind != EItem.LuckyBag)
+		{
+			Heroes.UseItem(s, p);
+			return;
+		}
 		bool wide = p.Length >= 12;
 		ushort id = wide ? (ushort)p.Get<uint>() : p.Get<ushort>();
 		int n = wide ? p.Get<int>() : p.Get<ushort>();

@@ -255,6 +255,12 @@ public static class Shop
 	[Request(5, 90)]
 	static void Consume(Session s, Packet p)
 	{
+		// A gacha draw: the heroes' area.
+		if (Heroes.GashaponKind((EUISell)p.GetData()[p.ReadIndex]) != EGashaponKind.None)
+		{
+			Heroes.UIConsume(s, p);
+			return;
+		}
 		byte id = p.Get<byte>();
 		p.Get<byte>();
 		uint price = p.Get<uint>();

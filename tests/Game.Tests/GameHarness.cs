@@ -136,6 +136,8 @@ public sealed class GameHarness : IDisposable
 		{
 			PointAtServer();
 			EngineLoop.Step(1f / 30f);
+			// The sockets and downloads answer on other threads, in real time.
+			System.Threading.Thread.Sleep(1);
 		}
 		return done();
 	}
