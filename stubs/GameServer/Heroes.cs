@@ -89,7 +89,7 @@ public static class Heroes
 	/// <summary>
 	/// The gacha box of an interface sale (ids 31-39, three a box), or None.
 	/// </summary>
-	static EGashaponKind GashaponKind(EUISell id)
+	internal static EGashaponKind GashaponKind(EUISell id)
 	{
 		if (id < EUISell.GashaponVip || id > EUISell.GashaponTaelAdjunct)
 			return EGashaponKind.None;
@@ -97,9 +97,9 @@ public static class Heroes
 	}
 
 	/// <summary>
-	/// A single draw of a box whose free flag is set costs nothing (the mall's 5/90 takes price 0).
+	/// A single draw of a box whose free flag is set costs nothing.
 	/// </summary>
-	public static bool IsFreeDraw(RoleState role, EUISell id)
+	static bool IsFreeDraw(RoleState role, EUISell id)
 	{
 		uint flag;
 		EGashaponKind box = GashaponKind(id);
@@ -111,52 +111,38 @@ public static class Heroes
 		return (EUISell)((byte)EUISell.GashaponVip + ((byte)box - 1) * 3);
 	}
 
-	[UIConsume(EUISell.GashaponVip)]
-	static byte DrawVip(Session s, byte times, List<UIConsumerParams> parameters)
-	{
-		return Gacha(s, EUISell.GashaponVip, 1);
-	}
-
-	[UIConsume(EUISell.GashaponVip10)]
-	static byte DrawVip10(Session s, byte times, List<UIConsumerParams> parameters)
-	{
-		return Gacha(s, EUISell.GashaponVip10, TenDraws);
-	}
-
-	[UIConsume(EUISell.GashaponHero)]
-	static byte DrawHero(Session s, byte times, List<UIConsumerParams> parameters)
-	{
-		return Gacha(s, EUISell.GashaponHero, 1);
-	}
-
-	[UIConsume(EUISell.GashaponHero10)]
-	static byte DrawHero10(Session s, byte times, List<UIConsumerParams> parameters)
-	{
-		return Gacha(s, EUISell.GashaponHero10, TenDraws);
-	}
-
-	[UIConsume(EUISell.GashaponTael)]
-	static byte DrawTael(Session s, byte times, List<UIConsumerParams> parameters)
-	{
-		return Gacha(s, EUISell.GashaponTael, 1);
-	}
-
-	[UIConsume(EUISell.GashaponTael10)]
-	static byte DrawTael10(Session s, byte times, List<UIConsumerParams> parameters)
-	{
-		return Gacha(s, EUISell.GashaponTael10, TenDraws);
-	}
-
 	/// <summary>
-	/// A paid or free gacha sale: 7 when the bag lacks room for the draws, else the draws (a free
-	/// one clears its box's flag until tomorrow: 2/3 sub 51, 3/0 types 76-78).
+	/// 5/90 of a gacha sale, handed on by the mall: u8 id, u8 currency, u32 price, u8 times. Answer:
+	/// u8 result (1, then u16 id, u32 price; 2 cash or 3 silver too low; 4 no such sale; 7 bag
+	/// full; 9 another price), then the draws (5/103). A free single draw clears its box's flag
+	/// until tomorrow (2/3 sub 51, 3/0 types 76-78).
 	/// </summary>
-	static byte Gacha(Session s, EUISell id, byte count)
+	internal static void UIConsume(Session s, Packet p)
 	{
+		EUISell id = (EUISell)p.Get<byte>();
+		p.Get<byte>();
+		uint price = p.Get<uint>();
+		p.Get<byte>();
+		UISellData? found = Array.Find(Tables.Rows<UISellData>("UISellData"), r => r.Id == (ushort)id && r.available);
 		EGashaponKind box = GashaponKind(id);
-		if (Role(s).Bag.Count + count > Role(s).BagLimit)
-			return 7;
-		if (IsFreeDraw(Role(s), id))
+		bool ten = id == EUISell.GashaponVip10 || id == EUISell.GashaponHero10 || id == EUISell.GashaponTael10;
+		if (found == null || found.Value.Id == 0 || (id != GashaponVip(box) && !ten))
+		{
+			s.Send(5, 90, (byte)4, (ushort)id);
+			return;
+		}
+		UISellData row = found.Value;
+		bool free = IsFreeDraw(Role(s), id);
+		byte result = price != (free ? 0 : (uint)row.price) ? (byte)9
+			: Role(s).Bag.Count + (ten ? TenDraws : 1) > Role(s).BagLimit ? (byte)7
+			: free || Items.Pay(s, (byte)row.currency, price) ? (byte)1
+			: row.currency == ECurrency.Money ? (byte)3 : (byte)2;
+		if (result != 1)
+		{
+			s.Send(5, 90, result, (ushort)id);
+			return;
+		}
+		if (free)
 		{
 			ushort flag = (ushort)Consts.FREEBOX_FLAGS[(byte)box - 1];
 			Role(s).Flags[flag] = 0;
@@ -164,8 +150,8 @@ public static class Heroes
 			s.Send(2, 3, (byte)51, flag, 0u);
 			s.Send(3, 0, (ushort)(75 + (byte)box), Role(s).FreeBoxTime[(byte)box - 1]);
 		}
-		Draw(s, id, box, count);
-		return 1;
+		s.Send(5, 90, (byte)1, (ushort)id, price);
+		Draw(s, id, box, ten ? TenDraws : (byte)1);
 	}
 
 	/// <summary>
@@ -266,32 +252,36 @@ public static class Heroes
 	}
 
 	/// <summary>
-	/// 5/102 for this area's items, after the item and count (u16, u16) that the mall's handler
-	/// reads: a gacha coupon (33036, 33037) draws once from its box; a hero tonic (WarriorTonic,
-	/// effect 0's value in exp) goes to the hero that follows (u16), told by 3/0 type 64. Answer:
-	/// u8 1, u8 0 rewards; u8 2 when the bag lacks the items or the hero is not the role's. False
-	/// for other items.
+	/// 5/102 of an item other than a lucky bag, handed on by the bag: u16 item, u16 count, u16 hero.
+	/// A gacha coupon (33036, 33037) draws once from its box; a hero tonic (WarriorTonic, effect
+	/// 0's value in exp) goes to the hero, told by 3/0 type 64. Answer: u8 1, u8 0 rewards; u8 2
+	/// when the bag lacks the items or the hero is not the role's; u8 4 for another item.
 	/// </summary>
-	public static bool UseItem(Session s, ushort item, int count, Packet p)
+	internal static void UseItem(Session s, Packet p)
 	{
+		ushort item = p.Get<ushort>();
+		ushort count = p.Get<ushort>();
+		HeroState hero = Role(s).FindHero(p.Get<ushort>());
 		int coupon = Array.IndexOf(UIGashapon.COUPON_ITEM_ID, (uint)item);
 		ItemData data = Array.Find(Tables.Rows<ItemData>("ItemData"), r => r.Id == item);
 		if ((coupon < 0 || item == 0) && data.kind != EItem.WarriorTonic)
-			return false;
-		HeroState hero = p.Length >= 2 ? Role(s).FindHero(p.Get<ushort>()) : null;
-		if (count <= 0 || (coupon < 0 && hero == null) || !Items.RemoveItem(s, item, count))
+		{
+			s.Send(5, 102, (byte)4);
+			return;
+		}
+		if (count == 0 || (coupon < 0 && hero == null) || !Items.RemoveItem(s, item, count))
 		{
 			s.Send(5, 102, (byte)2);
-			return true;
+			return;
 		}
 		s.Send(5, 102, (byte)1, (byte)0);
 		if (coupon >= 0)
 		{
 			EGashaponKind box = (EGashaponKind)(coupon + 1);
 			Draw(s, GashaponVip(box), box, 1);
-			return true;
+			return;
 		}
-		hero.Data.exp += (uint)(data.effects != null ? data.effects[0].value : 0) * (uint)count;
+		hero.Data.exp += (uint)(data.effects != null ? data.effects[0].value : 0) * count;
 		LVData next;
 		while ((next = Array.Find(Tables.Rows<LVData>("LVData"), r => r.m_Level == hero.Data.level + 1)) != null
 			&& hero.Data.exp >= next.m_KnightExp && hero.Data.level < Role(s).Data.level)
@@ -300,7 +290,6 @@ public static class Heroes
 			hero.Data.level++;
 		}
 		s.Send(3, 0, (ushort)64, hero.Data);
-		return true;
 	}
 
 	/// <summary>

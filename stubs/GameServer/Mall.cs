@@ -255,6 +255,12 @@ public static class Shop
 	[Request(5, 90)]
 	static void Consume(Session s, Packet p)
 	{
+		// A gacha draw: the heroes' area.
+		if (Heroes.GashaponKind((EUISell)p.GetData()[p.ReadIndex]) != EGashaponKind.None)
+		{
+			Heroes.UIConsume(s, p);
+			return;
+		}
 		byte id = p.Get<byte>();
 		p.Get<byte>();
 		uint price = p.Get<uint>();
@@ -273,7 +279,7 @@ public static class Shop
 		byte count = Count(s.Role, id);
 		int limit = Limit(s.Role, (EUISell)id, row);
 		uint expected = 0;
-		for (int i = 1; i <= times && !Heroes.IsFreeDraw(s.Role, (EUISell)id); i++)
+		for (int i = 1; i <= times; i++)
 			expected += (uint)NextPrice(s.Role, row, count + i);
 		byte result = expected != price ? (byte)9
 			: limit > 0 && count + times > limit ? (byte)10
