@@ -81,7 +81,8 @@ public static class Program
 		return 0;
 	}
 
-	// The first scene: Main, and the UI root with UIs, its camera and its light. The resource
+	// The first scene: Main, the holder of the combined models (CombineManager), and the UI root
+	// with UIs, its camera and its light. The resource
 	// server is the Server folder beside the views and tables.
 	public static Transform BuildScene()
 	{
@@ -100,6 +101,7 @@ public static class Program
 		light.AddComponent<UILightController>();
 		root.AddComponent<UIs>().m_Camera = camera.GetComponent<Camera>();
 
+		new GameObject("CombineManager").AddComponent<CombineManager>();
 		new GameObject("Main").AddComponent<Main>();
 		return camera.transform;
 	}

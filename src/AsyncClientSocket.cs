@@ -392,9 +392,11 @@ public class AsyncClientSocket
 
 	private void ReceiveCallback(IAsyncResult ar)
 	{
+		// A read of a socket that a later Connect has replaced no longer concerns the connection.
+		if (ar.AsyncState != socket)
+			return;
 		try
 		{
-			socket = (Socket)ar.AsyncState;
 			int receieveSize = socket.EndReceive(ar);
 
 			// A zero-byte read means the server closed the connection: no new receive is posted.

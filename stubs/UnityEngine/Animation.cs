@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): legacy Animation and Mecanim's Animator. Nothing
-// moves; they keep their clips, states and parameters, and a clip plays for its length.
+// moves; they keep their clips, states and parameters, and a clip plays for its length. An
+// Animator's controller may name, for a trigger, the state it enters; that state's clip then plays
+// on the frame loop and its events call their functions on the Animator's object as their times
+// pass.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,14 +13,27 @@ namespace UnityEngine
 		PingPong = 4,
 	}
 
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+	}
+
 	public class AnimationClip : Object
 	{
 		[SerializeField]
 		float m_Length;
+		[SerializeField]
+		AnimationEvent[] m_Events = new AnimationEvent[0];
 
 		public float length
 		{
 			get { return m_Length; }
+		}
+
+		public AnimationEvent[] events
+		{
+			get { return m_Events; }
 		}
 	}
 
@@ -120,8 +136,21 @@ namespace UnityEngine
 		}
 	}
 
+	// A state of a controller: its name, the trigger that enters it and its clip.
+	public class AnimatorControllerState
+	{
+		public string name;
+		public string trigger;
+		public AnimationClip clip;
+	}
+
+	// A .controller file is JSON, as a view's object fields are written:
+	// { "m_States": [ { "name": "Create", "trigger": "Create", "clip": { "name": "Create", "m_Length": 2,
+	//   "m_Events": [ { "time": 2, "functionName": "CreatePlayer" } ] } } ] } (an empty file has none).
 	public class RuntimeAnimatorController : Object
 	{
+		[SerializeField]
+		internal AnimatorControllerState[] m_States = new AnimatorControllerState[0];
 	}
 
 	public struct AnimatorStateInfo
@@ -169,8 +198,56 @@ namespace UnityEngine
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
 		// A trigger is a bool that stays set until reset (no state machine consumes it here).
-		public void SetTrigger(string name) { SetBool(name, true); }
-		public void SetTrigger(int id) { SetBool(id, true); }
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+
+		public void SetTrigger(int id)
+		{
+			SetBool(id, true);
+			if (runtimeAnimatorController == null)
+				return;
+			foreach (AnimatorControllerState state in runtimeAnimatorController.m_States)
+			{
+				if (state.trigger != null && StringToHash(state.trigger) == id)
+				{
+					m_State = state.name;
+					m_Clip = state.clip;
+					m_ClipTime = 0f;
+					m_NextEvent = 0;
+					if (!s_Playing.Contains(this))
+						s_Playing.Add(this);
+					return;
+				}
+			}
+		}
+
+		internal static readonly List<Animator> s_Playing = new List<Animator>();
+		AnimationClip m_Clip;
+		float m_ClipTime;
+		int m_NextEvent;
+
+		// One frame of the playing clips: the events whose times have passed call their functions.
+		internal static void FireEvents()
+		{
+			foreach (Animator animator in s_Playing.ToArray())
+			{
+				if (animator == null || animator.m_Clip == null)
+				{
+					s_Playing.Remove(animator);
+					continue;
+				}
+				if (!animator.isActiveAndEnabled)
+					continue;
+				animator.m_ClipTime += Time.deltaTime * animator.speed;
+				AnimationEvent[] events = animator.m_Clip.events;
+				while (animator.m_NextEvent < events.Length && events[animator.m_NextEvent].time <= animator.m_ClipTime)
+					animator.gameObject.SendMessage(events[animator.m_NextEvent++].functionName);
+				if (animator.m_NextEvent >= events.Length && animator.m_ClipTime >= animator.m_Clip.length)
+				{
+					animator.m_Clip = null;
+					s_Playing.Remove(animator);
+				}
+			}
+		}
 		public void ResetTrigger(string name) { SetBool(name, false); }
 		public void ResetTrigger(int id) { SetBool(id, false); }
 
@@ -182,6 +259,7 @@ namespace UnityEngine
 		public void CrossFade(int stateNameHash, float transitionDuration)
 		{
 			m_State = null;
+			m_Clip = null;
 			m_StateHash = stateNameHash;
 		}
 

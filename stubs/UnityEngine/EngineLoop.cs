@@ -71,6 +71,7 @@ namespace UnityEngine
 			Time.deltaTime = frameDelta;
 
 			SendToAll("Update", true);
+			Animator.FireEvents();
 			ResumeCoroutines(IsReadyInUpdate);
 			RunInvokes();
 			SendToAll("LateUpdate", true);
@@ -106,6 +107,7 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
 			s_Destroys.Clear();
+			Animator.s_Playing.Clear();
 			s_FixedTime = 0f;
 			QuitRequested = false;
 			Time.Reset();

@@ -50,6 +50,13 @@ namespace UnityEngine
 			}
 		}
 
+		// An asset that a file writes as JSON, the way a view writes an object field.
+		internal static T LoadObject<T>(byte[] json)
+		{
+			using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+				return (T)Convert(doc.RootElement, typeof(T), null);
+		}
+
 		static GameObject Build(JsonElement e, Transform parent, List<KeyValuePair<Component, JsonElement>> fields)
 		{
 			JsonElement v;

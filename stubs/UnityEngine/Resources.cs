@@ -7,7 +7,7 @@
 //   .png .jpg .jpeg        a Texture2D (the size is read from a PNG header)
 //   .wav .ogg .mp3         an AudioClip (the length is read from a WAV header)
 //   .ttf .otf              a Font
-//   .controller            a RuntimeAnimatorController
+//   .controller            a RuntimeAnimatorController (its states as JSON, see Animation.cs)
 // Paths match without regard to case, as in Unity. A loaded asset is kept and given again.
 using System;
 using System.Collections.Generic;
@@ -179,7 +179,7 @@ namespace UnityEngine
 					asset = new Font();
 					break;
 				case ".controller":
-					asset = new RuntimeAnimatorController();
+					asset = data.Length > 0 ? PrefabLoader.LoadObject<RuntimeAnimatorController>(data) : new RuntimeAnimatorController();
 					break;
 			}
 			if (asset != null && !(asset is GameObject))

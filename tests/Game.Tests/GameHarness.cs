@@ -129,13 +129,15 @@ public sealed class GameHarness : IDisposable
 	}
 
 	// Steps the frame loop until done (at most about 100 s of game time); points the client at this
-	// server as soon as the tables are in.
+	// server as soon as the tables are in. Each frame lets a millisecond pass, so that the server's
+	// replies come within the game's own waits (seconds of game time).
 	public bool RunUntil(Func<bool> done, int frames = 3000)
 	{
 		for (int i = 0; i < frames && !done(); i++)
 		{
 			PointAtServer();
 			EngineLoop.Step(1f / 30f);
+			System.Threading.Thread.Sleep(1);
 		}
 		return done();
 	}
@@ -191,6 +193,15 @@ public sealed class GameHarness : IDisposable
 		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
 			throw new InvalidOperationException("the lobby did not open for " + account);
 		return role;
+	}
+
+	// Whether a shown label reads that text (a centre message is shown in one of several slots).
+	public bool Shows(string text)
+	{
+		foreach (UILabel label in Ui.GetComponentsInChildren<UILabel>(false))
+			if (label.text == text)
+				return true;
+		return false;
 	}
 
 	public bool Visible(string path)

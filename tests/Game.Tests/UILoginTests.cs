@@ -40,15 +40,15 @@ public class UILoginTests : IDisposable
 		}
 		ToAccountLogin();
 		LogIn("abcd", "wrong12");
-		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == Text.Get(2004), 300));
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(2004))));
 
 		LogIn("abcd", "secret1");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible(ServerItem + "Label_RoleName"), 300));
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible(ServerItem + "Label_RoleName")));
 		Assert.Equal("Hero_abcd", m_Game.Label(ServerItem + "Label_RoleName"));
 		Assert.Equal("LV.7", m_Game.Label(ServerItem + "Label_Level"));
 
 		m_Game.Click(ServerItem + "Sprite_BG");
-		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.level == 7, 300));
+		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.level == 7));
 		Assert.Equal("Hero_abcd", Role.Inst.appearanceData.name);
 		Assert.Equal(EGender.Boy, Role.Inst.appearanceData.gender);
 	}
@@ -58,7 +58,7 @@ public class UILoginTests : IDisposable
 	{
 		ToAccountLogin();
 		LogIn("NewOne", "secret2");
-		Assert.True(m_Game.RunUntil(() => Setting.Inst.accounts.Count == 1, 300));
+		Assert.True(m_Game.RunUntil(() => Setting.Inst.accounts.Count == 1));
 		Assert.Equal("newone", Setting.Inst.accounts[0].account);
 		Assert.Equal("secret2", m_Game.Server.State.FindAccount("newone").Password);
 
@@ -66,7 +66,7 @@ public class UILoginTests : IDisposable
 		m_Game.StartClient();
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Login2 + "Btn_Quick")));
 		m_Game.Click(Login2 + "Btn_Quick");
-		Assert.True(m_Game.RunUntil(() => Setting.Inst.accounts.Count == 2, 300));
+		Assert.True(m_Game.RunUntil(() => Setting.Inst.accounts.Count == 2));
 		AccountState guest = m_Game.Server.State.FindAccount(Setting.Inst.accounts[1].account);
 		Assert.True(guest.Guest);
 		Assert.Equal(guest.Password, Setting.Inst.accounts[1].password);

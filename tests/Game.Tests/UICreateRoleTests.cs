@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+// Role creation (UICreateRole, 2/4 then 2/2) against the server's stand-in, reached as a player
+// who has played the first stage: the account's novice key is in the saved settings.
+public class UICreateRoleTests : IDisposable
+{
+	const string Basic = "UICreateRole/Bottom/Basic/";
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	[Fact]
+	public void EmptyAndTakenNamesRefused_ARandomNameCreatesTheRole_AndTheModelsClipLeadsIntoTheLobby()
+	{
+		lock (m_Game.Server.Sync)
+		{
+			m_Game.Server.State.Accounts.Add(new AccountState { Account = "abcd", Password = "secret1" });
+			m_Game.Server.State.Accounts.Add(new AccountState { Account = "other", Password = "secret1" });
+			Login.NewRole("other", "Taken_1", 0);
+		}
+		Setting.Inst.accounts.Add(new AccountData { account = "abcd", password = "secret1", m_IsNoviceLevel = new Dictionary<ushort, bool> { { 1000, true } } });
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIContract/Btn_Yes")));
+		m_Game.Click("UIContract/Btn_Check");
+		m_Game.Click("UIContract/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UILogin/Login/Login2/Btn_Login")));
+		m_Game.Click("UILogin/Login/Login2/Btn_Login");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UICreateRole>() && UIs.GetUI<UICreateRole>().m_GenderStatus != EGender.Max));
+
+		m_Game.Click(Basic + "Btn_Create");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(2022))));
+		m_Game.Type(Basic + "Inp_Name", "Taken_1");
+		m_Game.Click(Basic + "Btn_Create");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(2019))));
+
+		m_Game.Click("UICreateRole/Bottom/Collider/Women");
+		Assert.True(m_Game.RunUntil(() => UIs.GetUI<UICreateRole>().m_GenderStatus == EGender.Girl));
+		m_Game.Click(Basic + "Btn_RandomName");
+		string name = UIs.GetUI<UICreateRole>().input_Name.value;
+		Assert.NotEmpty(name);
+		m_Game.Click(Basic + "Btn_Create");
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby));
+		RoleState role = m_Game.Server.State.FindRole("abcd", m_Game.Server.ServerId);
+		Assert.Equal(name, role.Name);
+		Assert.Equal((byte)EGender.Girl, role.Gender);
+		Assert.Equal(name, Role.Inst.appearanceData.name);
+		Assert.Equal(1, Role.Inst.roleData.level);
+	}
+}
