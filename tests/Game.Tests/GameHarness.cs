@@ -129,8 +129,7 @@ public sealed class GameHarness : IDisposable
 	}
 
 	// Steps the frame loop until done (at most about 100 s of game time); points the client at this
-	// server as soon as the tables are in. Each frame lets a millisecond pass, so that the server's
-	// replies come within the game's own waits (seconds of game time).
+	// server as soon as the tables are in.
 	public bool RunUntil(Func<bool> done, int frames = 3000)
 	{
 		for (int i = 0; i < frames && !done(); i++)
