@@ -99,6 +99,13 @@ public static class Shop
 			s.Send(2, 3, (byte)64, role.SaleState, (byte)(end.Year - 2000), (byte)end.Month, (byte)end.Day, (byte)end.Hour, (byte)end.Minute, (byte)end.Second);
 	}
 
+	/// <summary>44/1: the mall rows newer than the client's table: none (flag 1), the table is the mall.</summary>
+	[Request(44, 1)]
+	static void MallUpdate(Session s, Packet p)
+	{
+		s.Send(44, 1, (byte)1);
+	}
+
 	/// <summary>5/82: the secret store's goods (MallData rows of store 3), 12 ids.</summary>
 	[Request(5, 82)]
 	static void SecretGoods(Session s, Packet p)
