@@ -49,7 +49,7 @@ public class UIMall : UIController
     private EMallType m_NowBtnType; // 現在按鈕狀態
     private float m_CountTime; // 倒數時間
 
-    private List<MallData> m_NowShowMallDataList; // 現正列出的商品列表   
+    private List<MallData> m_NowShowMallDataList = new List<MallData>(); // 現正列出的商品列表   
     public GameObject m_BannerObj;
     public GameObject m_CountTimeObj;
     public GameObject m_PVPCountTimeObj;

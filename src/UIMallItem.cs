@@ -42,7 +42,7 @@ public class UIMallItem : MonoBehaviour
 		m_ItemFrame.SetMallItemIcon(iMallData);
 		ItemData item;
 		m_ItemNameLabel.text = Singleton<Data>.Inst.itemData.TryGetValue((ushort)iMallData.itemId, out item) ? Text.Get(item.name) : string.Empty;
-		m_PriceLabel.text = iMallData.discountPrice.ToString();
+		m_PriceLabel.text = (iMallData.IsInDiscountTime() ? iMallData.discountPrice : iMallData.originPrice).ToString();
 		UpdateAction();
 	}
 
