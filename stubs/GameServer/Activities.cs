@@ -1,0 +1,1196 @@
+// Stand-in for the game server, area "activities, welfare, missions and the side games": the daily
+// login award (2/31, 2/32), the daily missions (2/3 block 4, 11/51-53), the feats (17/2-4), the
+// activity screens' counts and rankings, the welfare pages and the side games. Rewards are the
+// client's table rows; what a role has claimed is kept per role below.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// What a role keeps of this area.
+/// </summary>
+public partial class RoleState
+{
+	/// <summary>
+	/// The day (OLE date, whole days) of the last entry into the game: a new day clears the daily
+	/// award flags and counts the login days.
+	/// </summary>
+	public int LastLoginDay;
+	public DailyMission[] Missions;
+	public SpecialMission SpecialMission;
+	public byte MissionRefreshCount;
+	public byte MissionCompleteCount;
+	public ushort MissionScore;
+	/// <summary>
+	/// The day's tries of each activity (ActivityData.SaveIndex - 1), as 20/3 sends them.
+	/// </summary>
+	public byte[] ActivityTimes = new byte[50];
+	/// <summary>
+	/// Best scores of the score games, by EActivityScore (login block 68).
+	/// </summary>
+	public uint[] ActivityScores = new uint[8];
+	public uint PinJiuBestCombo;
+	/// <summary>
+	/// The last drinking game counted (22/18) and not yet rewarded (22/19): its best combo + 1.
+	/// </summary>
+	public uint PinJiuPending;
+	/// <summary>
+	/// The click game counted (22/42) and its score not yet rewarded (22/44, 22/45).
+	/// </summary>
+	public bool ClickCounted;
+	public uint ClickPending;
+	public byte[] ScrollLevels = new byte[6];
+	public byte[] ScrollActive = new byte[3];
+	/// <summary>
+	/// The expedition: the stage reached (from 0), the difficulty (0 = not chosen), resets left.
+	/// </summary>
+	public byte ExpeditionIndex;
+	public byte ExpeditionDifficulty;
+	public byte ExpeditionResets = 1;
+	/// <summary>
+	/// The star boxes taken in each town (bits 1-3), as 10/56 sends them.
+	/// </summary>
+	public Dictionary<byte, byte> TownBoxes = new Dictionary<byte, byte>();
+	/// <summary>
+	/// The title worn (an AchievementData2 id, 0 = none).
+	/// </summary>
+	public ushort Title;
+	/// <summary>
+	/// The drums beaten (each until its time runs out, OLE dates) and the drums taken today.
+	/// </summary>
+	public List<double> Drums = new List<double>();
+	public ushort DrumsTaken;
+}
+
+public static class Activities
+{
+	static RoleState Role(Session s)
+	{
+		return s.Role;
+	}
+
+	/// <summary>
+	/// Gives a reward to the role and tells the client: 3/0 for the role's values, 5/50 for an item
+	/// put into the bag. False when the bag has no room for the item.
+	/// </summary>
+	public static bool Give(Session s, RewardData reward)
+	{
+		RoleData data = s.Role.Data;
+		uint count = reward.parameters != null ? reward.parameters[1] : 0;
+		switch (reward.kind)
+		{
+			case EReward.Exp:
+				data.exp += count;
+				s.Send(3, 0, (ushort)3, data.exp);
+				return true;
+			case EReward.Money:
+				data.money += count;
+				s.Send(3, 0, (ushort)5, data.money);
+				return true;
+			case EReward.Cash:
+				data.HandselCash += count;
+				s.Send(3, 0, (ushort)7, data.DepositCash, data.HandselCash);
+				return true;
+			case EReward.Physical:
+				data.physical = (ushort)Math.Min(ushort.MaxValue, data.physical + count);
+				s.Send(3, 0, (ushort)12, data.physical);
+				return true;
+			case EReward.Item:
+			case EReward.ClientItem:
+				return GiveItem(s, (ushort)reward.parameters[0], (ushort)count);
+		}
+		Server.Log(s, "reward kind " + reward.kind + " not kept");
+		return true;
+	}
+
+	public static bool GiveItem(Session s, ushort itemId, ushort count)
+	{
+		RoleState role = s.Role;
+		BagItem item = role.Bag.Find(i => i.BagNo == 1 && i.Item.itemId == itemId && i.Item.stackCount + count <= ushort.MaxValue);
+		if (item == null)
+		{
+			byte slot = 0;
+			while (slot < role.BagLimit && role.Bag.Exists(i => i.BagNo == 1 && i.Slot == slot))
+				slot++;
+			if (slot >= role.BagLimit || slot == byte.MaxValue)
+				return false;
+			item = new BagItem { BagNo = 1, Slot = slot, Item = new ItemSaveData(itemId, 0) };
+			role.Bag.Add(item);
+		}
+		item.Item.stackCount += count;
+		s.Send(5, 50, item.BagNo, item.Slot, item.Item);
+		return true;
+	}
+
+	/// <summary>
+	/// Sets one flag of the role and pushes it (2/3 block 51).
+	/// </summary>
+	public static void SetFlag(Session s, ushort key, uint value)
+	{
+		s.Role.Flags[key] = value;
+		s.Send(2, 3, (byte)51, key, value);
+	}
+
+	public static bool GetFlag(RoleState role, ushort key)
+	{
+		uint value;
+		return role.Flags.TryGetValue(key, out value) && value != 0;
+	}
+
+	static void AddRewards(Packet packet, IList<RewardData> rewards)
+	{
+		packet.Add((byte)rewards.Count);
+		foreach (RewardData reward in rewards)
+			packet.Add(reward);
+	}
+
+	/// <summary>
+	/// A new day: the daily award flags are cleared, the login days counted, the daily missions
+	/// dealt again. Runs before the role's own blocks so that RoleData goes out with it.
+	/// </summary>
+	[LoginBlocks(-1)]
+	static void NewDay(Session s)
+	{
+		RoleState role = s.Role;
+		int today = (int)DateTime.Now.Date.ToOADate();
+		if (role.LastLoginDay == today && role.Missions != null)
+			return;
+		if (role.LastLoginDay != 0)
+		{
+			role.Data.dailyLoginDays++;
+			role.Data.continueLoginDays = role.LastLoginDay == today - 1 ? (byte)(role.Data.continueLoginDays + 1) : (byte)0;
+		}
+		role.LastLoginDay = today;
+		role.Data.dailyAwardFlag = 0;
+		role.ActivityTimes = new byte[50];
+		role.DrumsTaken = 0;
+		DealMissions(role);
+	}
+
+	#region 每日登入 2/31, 2/32
+
+	/// <summary>
+	/// The daily rows of the role's 30-day cycle, as LoginAward.CollactionAward picks them.
+	/// </summary>
+	static List<LoginRewareData> DailyRows(RoleState role)
+	{
+		int month = 0;
+		for (int i = role.Data.dailyLoginDays + 1; i / 31 > 0; i -= 30)
+			month++;
+		return Tables.Rows<LoginRewareData>("LoginRewareData")
+			.Where(r => r.kind == ELoginreward.DailyLogin && r.days > month * 30 && r.days <= month * 30 + 30)
+			.OrderBy(r => r.Id).ToList();
+	}
+
+	[Request(2, 31)]
+	static void DailyLogin(Session s, Packet p)
+	{
+		RoleData data = s.Role.Data;
+		List<LoginRewareData> rows = DailyRows(s.Role);
+		int index = data.dailyLoginDays % 30;
+		if (index >= rows.Count)
+		{
+			s.Send(2, 31, (byte)4);
+			return;
+		}
+		LoginRewareData row = rows[index];
+		bool daily = !data.dailyAwardFlag.GetFlag(1);
+		bool vip = !daily && row.vipLevel != 0 && data.vip >= row.vipLevel && !data.dailyAwardFlag.GetFlag(2);
+		if (!daily && !vip)
+		{
+			s.Send(2, 31, (byte)2);
+			return;
+		}
+		if (!Give(s, row.rewardData))
+		{
+			s.Send(2, 31, (byte)255);
+			return;
+		}
+		data.dailyAwardFlag = data.dailyAwardFlag.SetFlag(daily ? 1 : 2, true);
+		s.Send(2, 31, (byte)1, data.dailyAwardFlag, (byte)EAwardType.Optional, (byte)1, row.rewardData);
+	}
+
+	[Request(2, 32)]
+	static void ContinueLogin(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleData data = s.Role.Data;
+		LoginRewareData row = Array.Find(Tables.Rows<LoginRewareData>("LoginRewareData"), r => r.Id == id && r.kind == ELoginreward.ContinueLogin);
+		if (row == null || row.days != data.continueLoginDays + 1)
+		{
+			s.Send(2, 32, (byte)2);
+			return;
+		}
+		if (data.dailyAwardFlag.GetFlag(3))
+		{
+			s.Send(2, 32, (byte)3);
+			return;
+		}
+		if (!Give(s, row.rewardData))
+		{
+			s.Send(2, 32, (byte)255);
+			return;
+		}
+		data.dailyAwardFlag = data.dailyAwardFlag.SetFlag(3, true);
+		s.Send(2, 32, (byte)1, data.dailyAwardFlag, (byte)1, row.rewardData);
+	}
+
+	#endregion
+
+	#region 每日任務 2/3#4, 11/51-53
+
+	static MissionData[] MissionRows()
+	{
+		return Tables.Rows<MissionData>("MissionData");
+	}
+
+	/// <summary>
+	/// The day's missions: the first row of each daily kind (Type2) in its slot, in table order;
+	/// the special mission is the first Special row.
+	/// </summary>
+	static void DealMissions(RoleState role)
+	{
+		role.Missions = new DailyMission[30];
+		role.MissionRefreshCount = 1;
+		role.MissionCompleteCount = 0;
+		role.MissionScore = 0;
+		int slot = 0;
+		HashSet<byte> kinds = new HashSet<byte>();
+		foreach (MissionData row in MissionRows())
+		{
+			if (row.Sort == EMissionSort.Mission && row.Type2 != 0 && kinds.Add(row.Type2) && slot < role.Missions.Length)
+				role.Missions[slot++].Id = row.Id;
+			if (row.Sort != EMissionSort.Special && row.FlagId != 0)
+				role.Flags.Remove(row.FlagId);
+		}
+		role.SpecialMission = new SpecialMission { _Data = new SpecialMission.RSMission[3] };
+		foreach (MissionData row in MissionRows())
+		{
+			if (row.Sort == EMissionSort.Special)
+			{
+				role.SpecialMission.Id = row.Id;
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// A mission's count: what the kept state tells (the role's experience); kinds the stand-in
+	/// doesn't follow stay at 0.
+	/// </summary>
+	static uint MissionNumber(RoleState role, MissionData row)
+	{
+		return row.Condition == EMissionType.Experience ? role.Data.exp : 0u;
+	}
+
+	/// <summary>
+	/// Reached: the count of an experience mission against its goal (Parametric[0], as
+	/// Mission.GetConditionNumber reads it).
+	/// </summary>
+	static bool MissionDone(RoleState role, MissionData row)
+	{
+		return row.Condition == EMissionType.Experience && MissionNumber(role, row) >= row.Parametric[0];
+	}
+
+	static void SendMissions(Session s)
+	{
+		RoleState role = s.Role;
+		Packet packet = new Packet();
+		packet.Add((byte)4);
+		packet.Add(role.SpecialMission);
+		MissionData[] rows = MissionRows();
+		for (int i = 0; i < role.Missions.Length; i++)
+		{
+			MissionData row = Array.Find(rows, r => r.Id == role.Missions[i].Id);
+			if (role.Missions[i].Id != 0)
+				role.Missions[i].Number = MissionNumber(role, row);
+			packet.Add(role.Missions[i]);
+		}
+		packet.Add(role.MissionRefreshCount);
+		packet.Add(role.MissionCompleteCount);
+		packet.Add(role.MissionScore);
+		s.Send(2, 3, packet);
+	}
+
+	[LoginBlocks(10)]
+	static void MissionBlock(Session s)
+	{
+		if (s.Role.Missions == null)
+			DealMissions(s.Role);
+		SendMissions(s);
+	}
+
+	/// <summary>
+	/// 11/51 u8 slot (from 1): the mission's reward, once its count is reached.
+	/// </summary>
+	[Request(11, 51)]
+	static void MissionReward(Session s, Packet p)
+	{
+		int index = p.Get<byte>() - 1;
+		RoleState role = s.Role;
+		MissionData row = index >= 0 && index < role.Missions.Length ? Array.Find(MissionRows(), r => r.Id == role.Missions[index].Id) : default(MissionData);
+		if (row.Id == 0 || GetFlag(role, row.FlagId) || role.Data.level < row.Level || !MissionDone(role, row))
+		{
+			s.Send(11, 51, (byte)0);
+			return;
+		}
+		if (row.Reward.kind != EReward.None && !Give(s, row.Reward))
+		{
+			s.Send(11, 51, (byte)0);
+			return;
+		}
+		SetFlag(s, row.FlagId, 1);
+		role.MissionScore += row.Fraction;
+		role.MissionCompleteCount++;
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, row.Reward.kind != EReward.None ? new[] { row.Reward } : new RewardData[0]);
+		s.Send(11, 51, reply);
+		SendMissions(s);
+	}
+
+	/// <summary>
+	/// 11/52 u8 slot: the slot's mission goes to the next row of its kind (Id + 1), using the day's
+	/// free refresh (after it, the client pays through the mall).
+	/// </summary>
+	[Request(11, 52)]
+	static void MissionRefresh(Session s, Packet p)
+	{
+		int index = p.Get<byte>() - 1;
+		RoleState role = s.Role;
+		MissionData[] rows = MissionRows();
+		MissionData row = index >= 0 && index < role.Missions.Length ? Array.Find(rows, r => r.Id == role.Missions[index].Id) : default(MissionData);
+		MissionData next = Array.Find(rows, r => r.Id == row.Id + 1);
+		if (row.Id == 0 || next.Id == 0 || next.Type2 != row.Type2 || role.MissionRefreshCount == 0 || role.Data.level < next.Level)
+		{
+			s.Send(11, 52, (byte)0);
+			return;
+		}
+		role.MissionRefreshCount--;
+		role.Missions[index].Id = next.Id;
+		s.Send(11, 52, (byte)1);
+		SendMissions(s);
+	}
+
+	/// <summary>
+	/// 11/53: every score reward that the day's score reaches and that isn't taken yet.
+	/// </summary>
+	[Request(11, 53)]
+	static void MissionScoreReward(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		List<RewardData> given = new List<RewardData>();
+		foreach (MissionData row in MissionRows())
+		{
+			if (row.Sort != EMissionSort.Reward || row.Fraction > role.MissionScore || GetFlag(role, row.FlagId))
+				continue;
+			if (!Give(s, row.Reward))
+				break;
+			SetFlag(s, row.FlagId, 1);
+			given.Add(row.Reward);
+		}
+		Packet reply = new Packet();
+		reply.Add(given.Count > 0 ? (byte)1 : (byte)0);
+		AddRewards(reply, given);
+		s.Send(11, 53, reply);
+	}
+
+	#endregion
+
+	#region 名人榜 19/3
+
+	/// <summary>
+	/// 19/3 u8 kind (1-3): the players of this server by level, highest first (type 1 entries), and
+	/// the role's own place.
+	/// </summary>
+	[Request(19, 3)]
+	static void Ranking(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		List<RoleState> roles = Server.Inst.State.Roles.FindAll(r => r.ServerId == s.Role.ServerId)
+			.OrderByDescending(r => r.Data.level).ThenBy(r => r.Id).Take(50).ToList();
+		ushort place = (ushort)(roles.IndexOf(s.Role) + 1);
+		Packet reply = new Packet();
+		reply.Add(kind);
+		reply.Add(place);
+		reply.Add(place);
+		reply.Add((byte)roles.Count);
+		foreach (RoleState role in roles)
+		{
+			reply.Add((byte)1);
+			reply.Add(role.Id);
+			reply.Add(role.Name);
+			reply.Add((uint)role.Data.level);
+			reply.Add(0u);
+			reply.Add(role.Data.level);
+			reply.Add(role.Gender);
+			reply.Add(role.Data.iconID);
+			reply.Add(role.Data.frameID);
+			reply.Add((byte)0);
+		}
+		s.Send(19, 3, reply);
+	}
+
+	#endregion
+
+	#region 活動次數 20/3, 20/59; 活動排行 2/3#68
+
+	static ActivityData ActivityRow(EActivityType kind)
+	{
+		return Array.Find(Tables.Rows<ActivityData>("ActivityData"), r => r.Id == (byte)kind);
+	}
+
+	/// <summary>
+	/// Counts one try of the activity and tells the client (20/59 kind, tries). False when the day's
+	/// tries are used up.
+	/// </summary>
+	static bool CountTry(Session s, EActivityType kind)
+	{
+		ActivityData row = ActivityRow(kind);
+		if (row == null || row.SaveIndex == 0)
+			return false;
+		byte[] times = s.Role.ActivityTimes;
+		if (row.timesLimit != 0 && times[row.SaveIndex - 1] >= row.timesLimit)
+			return false;
+		times[row.SaveIndex - 1]++;
+		s.Send(20, 59, (byte)kind, times[row.SaveIndex - 1]);
+		return true;
+	}
+
+	static bool TriesLeft(RoleState role, EActivityType kind)
+	{
+		ActivityData row = ActivityRow(kind);
+		return row != null && row.SaveIndex != 0 && (row.timesLimit == 0 || role.ActivityTimes[row.SaveIndex - 1] < row.timesLimit);
+	}
+
+	/// <summary>
+	/// The day's tries (20/3), the title worn (3/0 kind 9) and the score games' ranking (2/3 block
+	/// 68: the role's own scores; the stand-in keeps no friends' scores of its own).
+	/// </summary>
+	[LoginBlocks(11)]
+	static void ActivityBlocks(Session s)
+	{
+		s.Send(20, 3, s.Role.ActivityTimes);
+		if (s.Role.Title != 0)
+			s.Send(3, 0, (ushort)9, s.Role.Title);
+		Packet ranking = new Packet();
+		ranking.Add((byte)68);
+		ranking.Add(s.Role.Id);
+		foreach (uint score in s.Role.ActivityScores)
+			ranking.Add(score);
+		ranking.Add((byte)0);
+		s.Send(2, 3, ranking);
+	}
+
+	#endregion
+
+	#region 拼酒 22/15-19
+
+	/// <summary>
+	/// 22/17: may the drinking game open; 250 when the day's tries are used (it opens to practise).
+	/// </summary>
+	[Request(22, 17)]
+	static void PinJiuOpen(Session s, Packet p)
+	{
+		s.Send(22, 17, TriesLeft(s.Role, EActivityType.PinJiu) ? (byte)1 : (byte)250);
+	}
+
+	[Request(22, 15)]
+	static void PinJiuStart(Session s, Packet p)
+	{
+		s.Send(22, 15, (byte)1);
+	}
+
+	/// <summary>
+	/// 22/18 u32 score, u32 best combo: the client's result; a counted try keeps the best score.
+	/// </summary>
+	[Request(22, 18)]
+	static void PinJiuEnd(Session s, Packet p)
+	{
+		uint score = p.Get<uint>();
+		uint combo = p.Get<uint>();
+		RoleState role = s.Role;
+		role.PinJiuPending = 0;
+		if (CountTry(s, EActivityType.PinJiu))
+		{
+			role.PinJiuPending = combo + 1;
+			role.ActivityScores[(int)EActivityScore.ActivityPinJiuScore] = Math.Max(role.ActivityScores[(int)EActivityScore.ActivityPinJiuScore], score);
+			role.PinJiuBestCombo = Math.Max(role.PinJiuBestCombo, combo);
+		}
+		s.Send(22, 18, (byte)1, 0u);
+	}
+
+	/// <summary>
+	/// 22/19: the counted game's rewards (the activity row's), and the titles its combo reached
+	/// (AchievementData2 WineFraction rows: their complete flags); 248 for a game not counted.
+	/// </summary>
+	[Request(22, 19)]
+	static void PinJiuReward(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		if (role.PinJiuPending == 0)
+		{
+			s.Send(22, 19, (byte)248);
+			return;
+		}
+		uint combo = role.PinJiuPending - 1;
+		role.PinJiuPending = 0;
+		foreach (AchievementData2 title in Tables.Rows<AchievementData2>("AchievementData2"))
+		{
+			if (title.Condition == EAchievementkind.WineFraction && combo >= title.ConditionParamete[0] && !GetFlag(role, title.CompleteMark))
+				SetFlag(s, title.CompleteMark, 1);
+		}
+		List<RewardData> given = new List<RewardData>();
+		foreach (RewardData reward in ActivityRow(EActivityType.PinJiu).rewards)
+		{
+			if (reward.kind != EReward.None && Give(s, reward))
+				given.Add(reward);
+		}
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, given);
+		s.Send(22, 19, reply);
+	}
+
+	/// <summary>
+	/// 22/16 u16 activity: the best score and combo of the drinking game.
+	/// </summary>
+	[Request(22, 16)]
+	static void PinJiuRecord(Session s, Packet p)
+	{
+		s.Send(22, 16, (byte)1, s.Role.ActivityScores[(int)EActivityScore.ActivityPinJiuScore], s.Role.PinJiuBestCombo);
+	}
+
+	#endregion
+
+	#region 玄天秘卷 2/3#45, 8/6-8/8
+
+	/// <summary>
+	/// The mystery scroll (2/3 block 45): six skill levels, the points spent and left (a role has
+	/// one point a level), the three skills set.
+	/// </summary>
+	static void SendScroll(Session s)
+	{
+		RoleState role = s.Role;
+		int spent = role.ScrollLevels.Sum(l => l);
+		Packet packet = new Packet();
+		packet.Add((byte)45);
+		packet.Add(role.ScrollLevels);
+		packet.Add((byte)spent);
+		packet.Add((byte)Math.Max(0, role.Data.level - spent));
+		packet.Add(role.ScrollActive);
+		s.Send(2, 3, packet);
+	}
+
+	[LoginBlocks(12)]
+	static void ScrollBlock(Session s)
+	{
+		SendScroll(s);
+	}
+
+	/// <summary>
+	/// 8/6: every point back (free under level 45; from 45 the client pays through the mall).
+	/// </summary>
+	[Request(8, 6)]
+	static void ScrollReset(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		if (role.ScrollLevels.All(l => l == 0) || role.Data.level >= Consts.MysteryScroll_FreeForResetLv)
+		{
+			s.Send(8, 6, (byte)0);
+			return;
+		}
+		role.ScrollLevels = new byte[6];
+		role.ScrollActive = new byte[3];
+		SendScroll(s);
+		s.Send(8, 6, (byte)1);
+	}
+
+	/// <summary>
+	/// 8/7 u8 series (1-6): one level more for a point, up to 4, when the role's level reaches the
+	/// next level's SkillData row.
+	/// </summary>
+	[Request(8, 7)]
+	static void ScrollUpgrade(Session s, Packet p)
+	{
+		int series = p.Get<byte>() - 1;
+		RoleState role = s.Role;
+		if (series < 0 || series >= 6 || role.ScrollLevels[series] >= 4 || role.ScrollLevels.Sum(l => l) >= role.Data.level)
+		{
+			s.Send(8, 7, (byte)0);
+			return;
+		}
+		Dictionary<ushort, SkillData> skills = Tables.Read("SkillData", DataReader.ReadSkillDataArray).ToDictionary(r => r.Id);
+		ushort id = Consts.MysteryScroll_Series_Final[series];
+		for (int level = 4; level > role.ScrollLevels[series] + 1 && skills.ContainsKey(id); level--)
+			id = skills[id].UpgradeCond.PreSkillID;
+		SkillData next;
+		if (!skills.TryGetValue(id, out next) || role.Data.level < next.learnLv)
+		{
+			s.Send(8, 7, (byte)0);
+			return;
+		}
+		role.ScrollLevels[series]++;
+		SendScroll(s);
+		s.Send(8, 7, (byte)1);
+	}
+
+	/// <summary>
+	/// 8/8 3×u8: the skills set in the three slots (a series learnt, or 0).
+	/// </summary>
+	[Request(8, 8)]
+	static void ScrollActive(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		byte[] active = new byte[3];
+		for (int i = 0; i < 3; i++)
+		{
+			active[i] = p.Get<byte>();
+			if (active[i] > 6 || (active[i] != 0 && role.ScrollLevels[active[i] - 1] == 0))
+			{
+				s.Send(8, 8, (byte)0);
+				return;
+			}
+		}
+		role.ScrollActive = active;
+		SendScroll(s);
+		s.Send(8, 8, (byte)1);
+	}
+
+	#endregion
+
+	#region 武林長征 2/3#67, 10/70-75
+
+	static void SendExpedition(Session s)
+	{
+		RoleState role = s.Role;
+		s.Send(2, 3, (byte)67, role.ExpeditionIndex, role.ExpeditionDifficulty, role.ExpeditionResets);
+	}
+
+	[LoginBlocks(13)]
+	static void ExpeditionBlock(Session s)
+	{
+		SendExpedition(s);
+	}
+
+	/// <summary>
+	/// 10/70 i32 difficulty: a new expedition at its first stage (a reset once one is under way);
+	/// the stages' award flags are cleared.
+	/// </summary>
+	[Request(10, 70)]
+	static void ExpeditionReset(Session s, Packet p)
+	{
+		int difficulty = p.Get<int>();
+		RoleState role = s.Role;
+		if (difficulty < 1 || difficulty > 2 || (role.ExpeditionDifficulty != 0 && role.ExpeditionResets == 0))
+		{
+			s.Send(10, 70, (byte)7);
+			return;
+		}
+		if (role.ExpeditionDifficulty != 0)
+			role.ExpeditionResets--;
+		role.ExpeditionIndex = 0;
+		role.ExpeditionDifficulty = (byte)difficulty;
+		foreach (ushort flag in Consts.Expedition_AwardFlagsAy)
+		{
+			if (GetFlag(role, flag))
+				SetFlag(s, flag, 0);
+		}
+		SendExpedition(s);
+		s.Send(10, 70, (byte)1, (byte)0);
+	}
+
+	/// <summary>
+	/// The role's heroes' health in the expedition: every hero whole (u8 n, n×(u16 id, u32 hp)).
+	/// </summary>
+	static void AddHeroHp(Packet packet, RoleState role)
+	{
+		packet.Add((byte)role.Heroes.Count);
+		foreach (HeroState hero in role.Heroes)
+		{
+			packet.Add(hero.Data.npcId);
+			packet.Add(uint.MaxValue);
+		}
+	}
+
+	[Request(10, 75)]
+	static void ExpeditionHeroHp(Session s, Packet p)
+	{
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddHeroHp(reply, s.Role);
+		s.Send(10, 75, reply);
+	}
+
+	/// <summary>
+	/// The stage's rewards: the expedition activity row's, more for the later stages and the hard
+	/// difficulty.
+	/// </summary>
+	static List<RewardData> ExpeditionRewards(RoleState role, int stage)
+	{
+		List<RewardData> rewards = new List<RewardData>();
+		foreach (RewardData reward in ActivityRow(EActivityType.Expedition).rewards)
+		{
+			if (reward.kind != EReward.None)
+				rewards.Add(new RewardData(reward.kind, reward.parameters[0], reward.parameters[1] * (uint)stage * role.ExpeditionDifficulty));
+		}
+		return rewards;
+	}
+
+	/// <summary>
+	/// 10/73 i32 stage (from 1): the stage's foe (another role of this server, else a name of the
+	/// the bandit chief) with heroes of the HeroData table at the role's level, and its rewards.
+	/// </summary>
+	[Request(10, 73)]
+	static void ExpeditionStage(Session s, Packet p)
+	{
+		int stage = p.Get<int>();
+		RoleState role = s.Role;
+		if (role.ExpeditionDifficulty == 0 || stage < 1 || stage > 8 || stage > role.ExpeditionIndex + 1)
+		{
+			s.Send(10, 73, (byte)0);
+			return;
+		}
+		HeroData[] heroes = Tables.Read("HeroData", DataReader.ReadHeroDataArray);
+		RoleState foe = Server.Inst.State.Roles.Find(r => r != role && r.ServerId == role.ServerId);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddHeroHp(reply, role);
+		reply.Add((byte)stage);
+		reply.Add(foe != null ? foe.Name : "Bandit chief");
+		int count = Math.Min(3, heroes.Length);
+		reply.Add((byte)count);
+		for (int i = 0; i < count; i++)
+		{
+			uint hp = (uint)(role.Data.level * 100 * stage * role.ExpeditionDifficulty);
+			reply.Add((ushort)heroes[(stage + i) % heroes.Length].ID);
+			reply.Add(role.Data.level);
+			reply.Add((byte)1);
+			reply.Add(hp);
+			reply.Add(hp);
+		}
+		List<RewardData> rewards = ExpeditionRewards(role, stage);
+		for (int i = 0; i < 6; i++)
+			reply.Add(i < rewards.Count ? rewards[i] : new RewardData(EReward.None, 0, 0));
+		s.Send(10, 73, reply);
+	}
+
+	/// <summary>
+	/// 10/74 i32 stage (from 1): the rewards of a stage won and not yet taken (its award flag).
+	/// </summary>
+	[Request(10, 74)]
+	static void ExpeditionReward(Session s, Packet p)
+	{
+		int stage = p.Get<int>();
+		RoleState role = s.Role;
+		if (stage < 1 || stage > role.ExpeditionIndex || GetFlag(role, Consts.Expedition_AwardFlagsAy[stage - 1]))
+		{
+			s.Send(10, 74, (byte)0);
+			return;
+		}
+		List<RewardData> rewards = ExpeditionRewards(role, stage);
+		foreach (RewardData reward in rewards)
+			Give(s, reward);
+		SetFlag(s, Consts.Expedition_AwardFlagsAy[stage - 1], 1);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, rewards);
+		s.Send(10, 74, reply);
+	}
+
+	#endregion
+
+	#region 江湖路星數寶箱 10/56
+
+	/// <summary>
+	/// A lucky bag's rewards: all of them, or one drawn for a DrawOne bag.
+	/// </summary>
+	public static List<RewardData> OpenBag(ushort id)
+	{
+		LuckyBagData bag = Array.Find(Tables.Rows<LuckyBagData>("LuckyBagData"), r => r.Id == id);
+		List<RewardData> rewards = bag.Id == 0 ? new List<RewardData>() : bag.rewards.Where(r => r.kind != EReward.None).ToList();
+		if (bag.kind == ELuckyBag.DrawOne && rewards.Count > 1)
+			rewards = new List<RewardData> { rewards[new Random().Next(rewards.Count)] };
+		return rewards;
+	}
+
+	/// <summary>
+	/// 10/56 u8 town, u8 box (1-3): the box's lucky bag (TownPuzzleRewardData), once; the client
+	/// counts the stars that open it.
+	/// </summary>
+	[Request(10, 56)]
+	static void TownBox(Session s, Packet p)
+	{
+		byte town = p.Get<byte>();
+		byte box = p.Get<byte>();
+		RoleState role = s.Role;
+		TownPuzzleRewardData row = Array.Find(Tables.Rows<TownPuzzleRewardData>("TownPuzzleRewardData"), r => r.Id == town);
+		byte taken;
+		role.TownBoxes.TryGetValue(town, out taken);
+		if (row.Id == 0 || box < 1 || box > row.reward.Length || taken.GetFlag(box))
+		{
+			s.Send(10, 56, (byte)0);
+			return;
+		}
+		List<RewardData> rewards = OpenBag(row.reward[box - 1].reward);
+		foreach (RewardData reward in rewards)
+			Give(s, reward);
+		role.TownBoxes[town] = taken.SetFlag(box, true);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(town);
+		reply.Add(role.TownBoxes[town]);
+		AddRewards(reply, rewards);
+		s.Send(10, 56, reply);
+	}
+
+	#endregion
+
+	#region 成就 17/2-4
+
+	/// <summary>
+	/// What the kept state counts for a feat's condition; kinds the stand-in doesn't follow count 0.
+	/// </summary>
+	static uint FeatCount(RoleState role, EAchievementkind kind)
+	{
+		switch (kind)
+		{
+			case EAchievementkind.Leve: return role.Data.level;
+			case EAchievementkind.SignIN_AllDay: return role.Data.dailyLoginDays + 1u;
+			case EAchievementkind.SignIN: return role.Data.continueLoginDays + 1u;
+			case EAchievementkind.Heronumber: return (uint)role.Heroes.Count;
+			case EAchievementkind.WineFraction: return role.PinJiuBestCombo;
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// 17/4: the feats whose counts are reached get their complete flags, then the counts
+	/// (AchievementCondition, in its order).
+	/// </summary>
+	[Request(17, 4)]
+	static void Feats(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		foreach (AchievementData2 feat in Tables.Rows<AchievementData2>("AchievementData2"))
+		{
+			if (feat.Seitch != 0 && !GetFlag(role, feat.CompleteMark) && FeatCount(role, feat.Condition) >= feat.ConditionParamete[0] && FeatCount(role, feat.Condition) > 0)
+				SetFlag(s, feat.CompleteMark, 1);
+		}
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(new uint[4]);                 // silver and gold spent, battles lost, team power
+		reply.Add((ushort)role.Heroes.Count);
+		reply.Add(new uint[3]);                 // martial arts, treasure helped and taken
+		reply.Add(role.PinJiuBestCombo);
+		reply.Add(new uint[7]);                 // steel, guild, friends
+		reply.Add((ushort)0);                   // ranks
+		reply.Add((byte)0);
+		reply.Add((ushort)(role.Data.continueLoginDays + 1));
+		reply.Add(new uint[2]);
+		reply.Add((byte)0);
+		reply.Add(new uint[6]);
+		reply.Add(new ushort[3]);
+		s.Send(17, 4, reply);
+	}
+
+	/// <summary>
+	/// 17/2 u16 feat: its rewards, once it is complete.
+	/// </summary>
+	[Request(17, 2)]
+	static void FeatReward(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleState role = s.Role;
+		AchievementData2 feat = Array.Find(Tables.Rows<AchievementData2>("AchievementData2"), r => r.Id == id);
+		if (feat.Id == 0 || !GetFlag(role, feat.CompleteMark) || GetFlag(role, feat.AwardMark))
+		{
+			s.Send(17, 2, (byte)0);
+			return;
+		}
+		List<RewardData> rewards = feat.Reward.Where(r => r.kind != EReward.None).ToList();
+		foreach (RewardData reward in rewards)
+			Give(s, reward);
+		SetFlag(s, feat.AwardMark, 1);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, rewards);
+		s.Send(17, 2, reply);
+	}
+
+	/// <summary>
+	/// 17/3 u16 title (0 takes it off): a title taken (its award flag) is worn; 3/0 kind 9 tells the
+	/// client.
+	/// </summary>
+	[Request(17, 3)]
+	static void WearTitle(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleState role = s.Role;
+		AchievementData2 feat = Array.Find(Tables.Rows<AchievementData2>("AchievementData2"), r => r.Id == id);
+		if (id != 0 && feat.Id == 0)
+		{
+			s.Send(17, 3, (byte)249);
+			return;
+		}
+		if (id != 0 && !GetFlag(role, feat.CompleteMark))
+		{
+			s.Send(17, 3, (byte)254);
+			return;
+		}
+		if (id != 0 && !GetFlag(role, feat.AwardMark))
+		{
+			s.Send(17, 3, (byte)253);
+			return;
+		}
+		role.Title = id;
+		s.Send(3, 0, (ushort)9, id);
+		s.Send(17, 3, (byte)1);
+	}
+
+	#endregion
+
+	#region 天下丹(太鼓) 22/22-26
+
+	const ushort DrumItem = 33057;
+	const byte DrumsATime = 99;
+	const int DrumMinutes = 60;
+
+	/// <summary>
+	/// Takes count of an item out of the bag (5/51 for each slot changed); false when there are
+	/// fewer.
+	/// </summary>
+	public static bool TakeItem(Session s, ushort itemId, int count)
+	{
+		List<BagItem> stacks = s.Role.Bag.FindAll(i => i.Item.itemId == itemId);
+		if (stacks.Sum(i => i.Item.stackCount) < count)
+			return false;
+		foreach (BagItem item in stacks)
+		{
+			int taken = Math.Min(count, item.Item.stackCount);
+			item.Item.stackCount -= (ushort)taken;
+			count -= taken;
+			if (item.Item.stackCount == 0)
+				s.Role.Bag.Remove(item);
+			s.Send(5, 51, item.BagNo, item.Slot, item.Item);
+			if (count == 0)
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// 22/22 asks how the drums stand; the client has no reply of that number, so the answer comes
+	/// as 3/0 kinds 71 (drums that may be beaten at once), 72 (seconds left of the last drum beaten
+	/// on this server) and 73 (drums taken today).
+	/// </summary>
+	[Request(22, 22)]
+	static void DrumState(Session s, Packet p)
+	{
+		double now = DateTime.Now.ToOADate();
+		double last = Server.Inst.State.Roles.SelectMany(r => r.Drums).DefaultIfEmpty(now).Max();
+		s.Send(3, 0, (ushort)71, DrumsATime);
+		s.Send(3, 0, (ushort)72, (ushort)Math.Max(0, (last - now) * 86400));
+		s.Send(3, 0, (ushort)73, s.Role.DrumsTaken);
+	}
+
+	/// <summary>
+	/// 22/24: the drums beaten on this server whose time is still running: u16 n, n×(u32 role,
+	/// str name, u16 minutes left, u16 level, u8 icon).
+	/// </summary>
+	[Request(22, 24)]
+	static void DrumList(Session s, Packet p)
+	{
+		double now = DateTime.Now.ToOADate();
+		Packet reply = new Packet();
+		List<KeyValuePair<RoleState, double>> drums = new List<KeyValuePair<RoleState, double>>();
+		foreach (RoleState role in Server.Inst.State.Roles.Where(r => r.ServerId == s.Role.ServerId))
+		{
+			role.Drums.RemoveAll(d => d <= now);
+			drums.AddRange(role.Drums.Select(d => new KeyValuePair<RoleState, double>(role, d)));
+		}
+		reply.Add((ushort)drums.Count);
+		foreach (KeyValuePair<RoleState, double> drum in drums)
+		{
+			reply.Add(drum.Key.Id);
+			reply.Add(drum.Key.Name);
+			reply.Add((ushort)Math.Ceiling((drum.Value - now) * 1440));
+			reply.Add(drum.Key.Data.level);
+			reply.Add(drum.Key.Data.iconID);
+		}
+		s.Send(22, 24, reply);
+	}
+
+	/// <summary>
+	/// 22/23 u8 count: beats that many drums (items 33057); every player online hears it (40/1
+	/// kind 7).
+	/// </summary>
+	[Request(22, 23)]
+	static void DrumBeat(Session s, Packet p)
+	{
+		byte count = p.Get<byte>();
+		if (count == 0 || count > DrumsATime || !TakeItem(s, DrumItem, count))
+		{
+			s.Send(22, 23, (byte)2);
+			return;
+		}
+		double until = DateTime.Now.AddMinutes(DrumMinutes).ToOADate();
+		for (int i = 0; i < count; i++)
+			s.Role.Drums.Add(until);
+		s.Send(22, 23, (byte)1);
+		foreach (Session other in Server.Inst.Sessions.ToArray())
+		{
+			if (other.Role != null)
+				other.Send(40, 1, (byte)7, s.Role.Name, count);
+		}
+	}
+
+	/// <summary>
+	/// 22/25 u32 role, str thanks: takes one of that role's drums (up to 100 a day); the thanks go
+	/// to every player online (22/26).
+	/// </summary>
+	[Request(22, 25)]
+	static void DrumTake(Session s, Packet p)
+	{
+		uint roleId = p.Get<uint>();
+		string thanks = p.Get<string>();
+		RoleState giver = Server.Inst.State.FindRole(roleId);
+		double now = DateTime.Now.ToOADate();
+		if (giver == null || !giver.Drums.Any(d => d > now))
+		{
+			s.Send(22, 25, (byte)3);
+			return;
+		}
+		if (s.Role.DrumsTaken >= 100)
+		{
+			s.Send(22, 25, (byte)2);
+			return;
+		}
+		s.Role.DrumsTaken++;
+		s.Send(3, 0, (ushort)73, s.Role.DrumsTaken);
+		s.Send(22, 25, (byte)1);
+		foreach (Session other in Server.Inst.Sessions.ToArray())
+		{
+			if (other.Role != null && !string.IsNullOrEmpty(thanks))
+				other.Send(22, 26, s.Role.Name, thanks);
+		}
+	}
+
+	#endregion
+
+	#region 推廣活動 34/1, 34/2
+
+	/// <summary>
+	/// The promotion this server runs (no client table holds it): open for the week around today,
+	/// done once the first feat's reward is taken (flag 2631); its reward flags are 2417 on.
+	/// </summary>
+	static Spread Promotion()
+	{
+		Spread spread = new Spread();
+		spread.BeginTime = DateTime.Now.Date.AddDays(-1);
+		spread.EndTime = DateTime.Now.Date.AddDays(7);
+		spread.Str = "Claim your first feat".PadRight(20).ToCharArray();
+		spread.Kind = 1;
+		spread.parameter = new ushort[] { 2631, 0 };
+		spread.Reward = new[] { new RewardData(EReward.Money, 0, 3000), new RewardData(EReward.Cash, 0, 20) };
+		return spread;
+	}
+
+	const ushort PromotionRewardFlag = 2417;
+
+	/// <summary>
+	/// 34/1: the promotions (u8 open, u8 n, n×(u8 index, Spread)).
+	/// </summary>
+	[Request(34, 1)]
+	static void Promotions(Session s, Packet p)
+	{
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)1);
+		reply.Add((byte)1);
+		reply.Add(Promotion());
+		s.Send(34, 1, reply);
+	}
+
+	/// <summary>
+	/// 34/2 u8 index: the promotion's reward, once its flags are set.
+	/// </summary>
+	[Request(34, 2)]
+	static void PromotionReward(Session s, Packet p)
+	{
+		byte index = p.Get<byte>();
+		Spread spread = Promotion();
+		RoleState role = s.Role;
+		if (index != 1 || GetFlag(role, PromotionRewardFlag) || spread.parameter.Any(f => f != 0 && !GetFlag(role, f)))
+		{
+			s.Send(34, 2, (byte)0);
+			return;
+		}
+		foreach (RewardData reward in spread.Reward)
+			Give(s, reward);
+		SetFlag(s, PromotionRewardFlag, 1);
+		s.Send(34, 2, (byte)1);
+	}
+
+	#endregion
+
+	#region 點擊加一 22/42-45
+
+	const uint ClickSeconds = 10;
+
+	[Request(22, 43)]
+	static void ClickOpen(Session s, Packet p)
+	{
+		s.Send(22, 43, TriesLeft(s.Role, EActivityType.ClickAddOne) ? (byte)1 : (byte)250);
+	}
+
+	/// <summary>
+	/// 22/42 u8 1: a game starts (a try counted while the day's tries last): u8 1, u32 seconds,
+	/// u32 best score.
+	/// </summary>
+	[Request(22, 42)]
+	static void ClickStart(Session s, Packet p)
+	{
+		s.Role.ClickCounted = CountTry(s, EActivityType.ClickAddOne);
+		s.Send(22, 42, (byte)1, ClickSeconds, s.Role.ActivityScores[(int)EActivityScore.ActivityClickAddOneScore]);
+	}
+
+	/// <summary>
+	/// 22/44 u32 score: the client's result; a counted game keeps its best score and has the
+	/// activity row's rewards waiting (u8 1, u32 0, u32 rewards, str challenger).
+	/// </summary>
+	[Request(22, 44)]
+	static void ClickEnd(Session s, Packet p)
+	{
+		uint score = p.Get<uint>();
+		RoleState role = s.Role;
+		int rewards = 0;
+		if (role.ClickCounted)
+		{
+			role.ClickPending = score + 1;
+			role.ActivityScores[(int)EActivityScore.ActivityClickAddOneScore] = Math.Max(role.ActivityScores[(int)EActivityScore.ActivityClickAddOneScore], score);
+			rewards = ActivityRow(EActivityType.ClickAddOne).rewards.Count(r => r.kind != EReward.None);
+		}
+		role.ClickCounted = false;
+		s.Send(22, 44, (byte)1, 0u, (uint)rewards, string.Empty);
+	}
+
+	[Request(22, 45)]
+	static void ClickReward(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		if (role.ClickPending == 0)
+		{
+			s.Send(22, 45, (byte)248);
+			return;
+		}
+		role.ClickPending = 0;
+		List<RewardData> given = ActivityRow(EActivityType.ClickAddOne).rewards.Where(r => r.kind != EReward.None && Give(s, r)).ToList();
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, given);
+		s.Send(22, 45, reply);
+	}
+
+	#endregion
+}
