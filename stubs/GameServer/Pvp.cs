@@ -270,8 +270,9 @@ public static class Pvp
 	}
 
 	/// <summary>
-	/// A challenge: 2 while the arena's cooldown (its row's parameter 0, in seconds) runs, 4 for a
-	/// wrong arena or slot; else the seeds, the arena and the opponent's team for the client's battle.
+	/// A challenge: 2 while the arena's cooldown (its row's parameter 0, in seconds) runs, 3 when the
+	/// day's challenges (the VIP row's PVPExtraCount) are used, 4 for a wrong arena or slot; else the
+	/// try is counted (20/59) and the seeds, the arena and the opponent's team go to the client's battle.
 	/// </summary>
 	[Request(31, 1)]
 	static void ArenaChallenge(Session s, Packet p)
@@ -290,6 +291,15 @@ public static class Pvp
 			s.Send(31, 1, (byte)2);
 			return;
 		}
+		VipData vip = Tables.Rows<VipData>("VipData").FirstOrDefault(v => v.Id == s.Role.Data.vip);
+		byte[] tries = s.Role.ActivityTimes;
+		if (row.SaveIndex == 0 || tries[row.SaveIndex - 1] >= vip.PVPExtraCount)
+		{
+			s.Send(31, 1, (byte)3);
+			return;
+		}
+		tries[row.SaveIndex - 1]++;
+		s.Send(20, 59, row.Id, tries[row.SaveIndex - 1]);
 		arena.LastChallenge = DateTime.Now;
 		arena.Fighting = slot;
 		ArenaFoe foe = arena.Foes[slot];
@@ -332,7 +342,7 @@ public static class Pvp
 	/// <summary>
 	/// The client's result: a win over a better rank takes that rank (the loser takes the old one),
 	/// both sides' histories get the battle, and a win pays the reward of the new rank's
-	/// ArenaRewardData row and shows the arena row's item rewards in the boxes.
+	/// ArenaRewardData row and shows the arena row's item rewards in the boxes, giving the first.
 	/// </summary>
 	[Request(31, 2)]
 	static void ArenaResult(Session s, Packet p)
@@ -396,7 +406,11 @@ public static class Pvp
 		}
 		reply.Add(holder != null ? holder.Id : 0u);
 		if (win)
+		{
 			PayRankReward(s, index, arena.NowRank);
+			if (items.Count > 0)
+				Activities.Give(s, items[0]);
+		}
 		s.Send(31, 2, reply);
 	}
 
@@ -1111,39 +1125,69 @@ public static class Pvp
 	#endregion
 
 	/// <summary>
-	/// What a paid UI consumption (5/90, the mall's) does here, for the mall's handler to call once
-	/// it has taken the price: new arena opponents (31/3 kind 3), the challenge cooldown cleared
-	/// (kind 2), the challenges refilled (kind 1), the Octagon's entry cooldown cleared (33/7).
-	/// param1 is the consumption's first parameter (the arena index where the screen passes one).
+	/// What the arena's and the Octagon's paid consumptions (the mall's 5/90, once it has taken the
+	/// price) do: new opponents (31/3 kind 3) and the challenge cooldown cleared (kind 2) for the
+	/// arena the screen passes (its first parameter), the challenges refilled (kind 1), the Octagon's
+	/// entry cooldown cleared (33/7).
 	/// </summary>
-	public static void Consumed(Session s, EUISell id, uint param1)
+	[UIConsume(EUISell.ArenaSilverReset)]
+	static byte NewArenaFoes(Session s, byte times, List<UIConsumerParams> parameters)
 	{
-		ArenaState arena = param1 >= 1 && param1 <= 3 ? s.Role.Arena((int)param1) : null;
-		switch (id)
-		{
-			case EUISell.ArenaSilverReset:
-				if (arena != null)
-				{
-					arena.LastReset = DateTime.Now;
-					arena.Foes.Clear();
-				}
-				s.Send(31, 3, (byte)3, (byte)(arena != null ? 1 : 2));
-				break;
-			case EUISell.ArenaResetCDTime:
-				if (arena != null)
-					arena.LastChallenge = default(DateTime);
-				s.Send(31, 3, (byte)2, (byte)(arena != null ? 1 : 2));
-				break;
-			case EUISell.ArenaKind3ResetTimes:
-			case EUISell.ArenaKind6ResetTimes:
-			case EUISell.ArenaKind9ResetTimes:
-				s.Send(31, 3, (byte)1, (byte)0, (byte)1);
-				break;
-			case EUISell.BloodyOctagon_ClearFightCD:
-				s.Role.OctagonNextFight = DateTime.Now;
-				s.Send(33, 7, (byte)1);
-				break;
-		}
+		ArenaState arena = ArenaOf(s, parameters);
+		if (arena == null)
+			return 4;
+		arena.LastReset = DateTime.Now;
+		arena.Foes.Clear();
+		s.Send(31, 3, (byte)3, (byte)1);
+		return 1;
+	}
+
+	[UIConsume(EUISell.ArenaResetCDTime)]
+	static byte ClearArenaCooldown(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		ArenaState arena = ArenaOf(s, parameters);
+		if (arena == null)
+			return 4;
+		arena.LastChallenge = default(DateTime);
+		s.Send(31, 3, (byte)2, (byte)1);
+		return 1;
+	}
+
+	[UIConsume(EUISell.ArenaKind3ResetTimes)]
+	static byte RefillArena3(Session s, byte times, List<UIConsumerParams> parameters) { return RefillArena(s, EActivityType.Arena3); }
+	[UIConsume(EUISell.ArenaKind6ResetTimes)]
+	static byte RefillArena6(Session s, byte times, List<UIConsumerParams> parameters) { return RefillArena(s, EActivityType.Arena6); }
+	[UIConsume(EUISell.ArenaKind9ResetTimes)]
+	static byte RefillArena9(Session s, byte times, List<UIConsumerParams> parameters) { return RefillArena(s, EActivityType.Arena9); }
+
+	static byte RefillArena(Session s, EActivityType kind)
+	{
+		ActivityData row = Tables.Rows<ActivityData>("ActivityData").FirstOrDefault(r => r.Id == (byte)kind);
+		if (row == null || row.SaveIndex == 0)
+			return 4;
+		s.Role.ActivityTimes[row.SaveIndex - 1] = 0;
+		s.Send(31, 3, (byte)1, (byte)0, (byte)1);
+		return 1;
+	}
+
+	[UIConsume(EUISell.BloodyOctagon_ClearFightCD)]
+	static byte ClearOctagonCooldown(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		s.Role.OctagonNextFight = DateTime.Now;
+		s.Send(33, 7, (byte)1);
+		return 1;
+	}
+
+	/// <summary>A paid Octagon attack: the client sends its 33/2 once this is paid.</summary>
+	[UIConsume(EUISell.BloodyOctagon_SilverAttack)]
+	static byte SilverOctagonAttack(Session s, byte times, List<UIConsumerParams> parameters) { return 1; }
+	[UIConsume(EUISell.BloodyOctagon_GoldenAttack)]
+	static byte GoldenOctagonAttack(Session s, byte times, List<UIConsumerParams> parameters) { return 1; }
+
+	static ArenaState ArenaOf(Session s, List<UIConsumerParams> parameters)
+	{
+		uint index = parameters.Count > 0 ? parameters[0].params1 : 0;
+		return index >= 1 && index <= 3 ? s.Role.Arena((int)index) : null;
 	}
 
 	/// <summary>The world boss is open (flag 40) for the roles that reach the day's boss level.</summary>
