@@ -1089,7 +1089,7 @@ public static class Activities
 		Spread spread = new Spread();
 		spread.BeginTime = DateTime.Now.Date.AddDays(-1);
 		spread.EndTime = DateTime.Now.Date.AddDays(7);
-		spread.Str = "Claim your first feat".PadRight(20).ToCharArray();
+		spread.Str = "Win your first feat!".ToCharArray();
 		spread.Kind = 1;
 		spread.parameter = new ushort[] { 2631, 0 };
 		spread.Reward = new[] { new RewardData(EReward.Money, 0, 3000), new RewardData(EReward.Cash, 0, 20) };
