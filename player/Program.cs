@@ -2,9 +2,9 @@
 // with UIs and its camera and light), points the resource server at the folder that ships under
 // Resources/Server, and steps the engine's frame loop 30 times a second. Standard output shows
 // what the open screens show: each visible label's text by its path in the UI tree, once a second
-// and before each command, when it changed. Standard input takes one command a line:
-//   click <path>          a touch on that object (or the first of its parents with a collider);
-//                         a name shared by siblings takes #n, as the printed paths show it
+// and before each command, when it changed (a list's copies of one row are "Row", "Row#2", ...).
+// Standard input takes one command a line:
+//   click <path>          a touch on that object (or the first of its parents with a collider)
 //   type <path> <text>    the text typed into the input at that path
 //   wait <n>              n frames before the next command
 //   quit                  (as does the end of the input or Ctrl+C)
@@ -128,34 +128,51 @@ public static class Program
 		}
 	}
 
-	// A name shared by several siblings gets "#n", its place among them from 1 (#1 left out), as
-	// Find reads it back.
 	static string PathOf(Transform t, Transform top)
 	{
-		string path = null;
-		for (; t != null && t != top; t = t.parent)
-		{
-			int n = 1;
-			if (t.parent != null)
-				for (int i = 0; t.parent.GetChild(i) != t; i++)
-					n += t.parent.GetChild(i).name == t.name ? 1 : 0;
-			path = (n > 1 ? t.name + "#" + n : t.name) + (path == null ? "" : "/" + path);
-		}
+		string path = NameOf(t);
+		for (Transform p = t.parent; p != null && p != top; p = p.parent)
+			path = NameOf(p) + "/" + path;
 		return path;
 	}
 
+	// A name, with "#n" for the n-th (from 2) active one among active siblings of that name: the
+	// copies a list makes of its row.
+	static string NameOf(Transform t)
+	{
+		int n = 0;
+		if (t.parent != null && t.gameObject.activeSelf)
+		{
+			foreach (Transform sibling in t.parent)
+			{
+				if (sibling.name == t.name && sibling.gameObject.activeSelf)
+					n++;
+				if (sibling == t)
+					break;
+			}
+		}
+		return n > 1 ? t.name + "#" + n : t.name;
+	}
+
+	// The object at a path as PathOf writes it: a part "name" is the first child of that name,
+	// active ones first, and "name#n" the n-th active one.
 	static Transform Find(Transform t, string path)
 	{
 		foreach (string part in path.Split('/'))
 		{
-			int hash = part.LastIndexOf('#'), n;
-			bool numbered = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) && n > 0;
-			string name = numbered ? part.Substring(0, hash) : part;
-			n = numbered ? int.Parse(part.Substring(hash + 1)) : 1;
+			string[] name = part.Split('#');
+			int n = name.Length > 1 ? int.Parse(name[1]) : 1;
 			Transform next = null;
-			for (int i = 0; i < t.childCount && next == null; i++)
-				if (t.GetChild(i).name == name && --n == 0)
-					next = t.GetChild(i);
+			foreach (Transform child in t)
+			{
+				if (child.name == name[0] && child.gameObject.activeSelf && --n == 0)
+				{
+					next = child;
+					break;
+				}
+			}
+			if (next == null)
+				next = name.Length == 1 ? t.Find(part) : null;
 			if (next == null)
 				return null;
 			t = next;
