@@ -1193,4 +1193,74 @@ public static class Activities
 	}
 
 	#endregion
+
+	#region 開服福利 9/56, 9/60
+
+	/// <summary>
+	/// The new server's welfare (9/60 kind 6) is on while its 22 days from the server's start
+	/// (the start day the login reply gives) last.
+	/// </summary>
+	[LoginBlocks(14)]
+	static void WelfareBlock(Session s)
+	{
+		s.Send(9, 60, (byte)6, (byte)1);
+	}
+
+	/// <summary>
+	/// Whether a welfare row's goal is reached, as far as the kept state tells: the day, the level,
+	/// the best hero's power, a stage's flag, the top-ups or spending kept under its event flag.
+	/// </summary>
+	static bool WelfareReached(RoleState role, MallEventData row)
+	{
+		switch (row.TargetKind)
+		{
+			case 0: return true;
+			case 2: return role.Data.level >= row.TargetNum;
+			case 3: return role.Heroes.Any(h => h.Data.Fighting >= row.TargetNum);
+			case 4:
+				StageData stage;
+				stage = Array.Find(Tables.Rows<StageData>("StageData"), r => r.m_ID == row.TargetNum);
+				return stage != null && stage.m_StageSign != 0 && GetFlag(role, stage.m_StageSign);
+			case 6:
+			case 7:
+				uint done;
+				return role.Flags.TryGetValue(row.TagKind, out done) && done >= row.TargetNum;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// 9/56 u16 welfare row: its items, once its goal is reached and its day has come (5 before).
+	/// </summary>
+	[Request(9, 56)]
+	static void WelfareReward(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleState role = s.Role;
+		MallEventData row = Array.Find(Tables.Rows<MallEventData>("MallEventData"), r => r.Id == id && r.MainKind == 6);
+		if (row == null || GetFlag(role, row.TagID) || !WelfareReached(role, row))
+		{
+			s.Send(9, 56, (byte)0);
+			return;
+		}
+		// The login reply gives today as the server's start: a later day's row is not yet.
+		if (row.Days > 1)
+		{
+			s.Send(9, 56, (byte)5);
+			return;
+		}
+		foreach (WelfareData item in row.welfaredata)
+		{
+			if (item.Item_ID == 65401)
+				Give(s, new RewardData(EReward.Money, 0, item.Item_Count));
+			else if (item.Item_ID == 65402)
+				Give(s, new RewardData(EReward.Cash, 0, item.Item_Count));
+			else if (item.Item_ID != 0)
+				GiveItem(s, item.Item_ID, item.Item_Count);
+		}
+		SetFlag(s, row.TagID, 1);
+		s.Send(9, 56, (byte)1);
+	}
+
+	#endregion
 }
