@@ -1263,4 +1263,17 @@ public static class Activities
 	}
 
 	#endregion
+
+	#region 七日狂歡 44/3
+
+	/// <summary>
+	/// 44/3: no seven-day event runs on this server (u8 1, the event stopped).
+	/// </summary>
+	[Request(44, 3)]
+	static void SevenDays(Session s, Packet p)
+	{
+		s.Send(44, 3, (byte)1);
+	}
+
+	#endregion
 }
