@@ -1,7 +1,10 @@
 // Stand-in for the game server, area "activities, welfare, missions and the side games": the daily
-// login award (2/31, 2/32), the daily missions (2/3 block 4, 11/51-53), the feats (17/2-4), the
-// activity screens' counts and rankings, the welfare pages and the side games. Rewards are the
-// client's table rows; what a role has claimed is kept per role below.
+// login award (2/31, 2/32), the new server's welfare (9/56, 9/60), the daily missions (2/3 block 4,
+// 11/51-53), the feats (17/2-4), the activities' tries and ranking (20/3, 20/59, 19/3, block 68),
+// the drinking and click games (22/15-19, 22/42-45), the mystery scroll (block 45, 8/6-8), the
+// expedition (block 67, 10/70-75), the town boxes (10/56), the drum (22/22-26) and the promotion
+// (34/1-2). Rewards are the client's table rows, given through the items' area; what a role has
+// claimed is kept per role below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,61 +67,16 @@ public partial class RoleState
 
 public static class Activities
 {
-	static RoleState Role(Session s)
-	{
-		return s.Role;
-	}
-
 	/// <summary>
-	/// Gives a reward to the role and tells the client: 3/0 for the role's values, 5/50 for an item
-	/// put into the bag. False when the bag has no room for the item.
+	/// Gives the rewards (Items.Give) when the bag has room for them all; false when it hasn't.
 	/// </summary>
-	public static bool Give(Session s, RewardData reward)
+	static bool Give(Session s, IEnumerable<RewardData> rewards)
 	{
-		RoleData data = s.Role.Data;
-		uint count = reward.parameters != null ? reward.parameters[1] : 0;
-		switch (reward.kind)
-		{
-			case EReward.Exp:
-				data.exp += count;
-				s.Send(3, 0, (ushort)3, data.exp);
-				return true;
-			case EReward.Money:
-				data.money += count;
-				s.Send(3, 0, (ushort)5, data.money);
-				return true;
-			case EReward.Cash:
-				data.HandselCash += count;
-				s.Send(3, 0, (ushort)7, data.DepositCash, data.HandselCash);
-				return true;
-			case EReward.Physical:
-				data.physical = (ushort)Math.Min(ushort.MaxValue, data.physical + count);
-				s.Send(3, 0, (ushort)12, data.physical);
-				return true;
-			case EReward.Item:
-			case EReward.ClientItem:
-				return GiveItem(s, (ushort)reward.parameters[0], (ushort)count);
-		}
-		Server.Log(s, "reward kind " + reward.kind + " not kept");
-		return true;
-	}
-
-	public static bool GiveItem(Session s, ushort itemId, ushort count)
-	{
-		RoleState role = s.Role;
-		BagItem item = role.Bag.Find(i => i.BagNo == 1 && i.Item.itemId == itemId && i.Item.stackCount + count <= ushort.MaxValue);
-		if (item == null)
-		{
-			byte slot = 0;
-			while (slot < role.BagLimit && role.Bag.Exists(i => i.BagNo == 1 && i.Slot == slot))
-				slot++;
-			if (slot >= role.BagLimit || slot == byte.MaxValue)
-				return false;
-			item = new BagItem { BagNo = 1, Slot = slot, Item = new ItemSaveData(itemId, 0) };
-			role.Bag.Add(item);
-		}
-		item.Item.stackCount += count;
-		s.Send(5, 50, item.BagNo, item.Slot, item.Item);
+		List<RewardData> given = rewards.Where(r => r.kind != EReward.None).ToList();
+		if (!Items.HasRoom(s.Role, given))
+			return false;
+		foreach (RewardData reward in given)
+			Items.Give(s, reward);
 		return true;
 	}
 
@@ -201,7 +159,7 @@ public static class Activities
 			s.Send(2, 31, (byte)2);
 			return;
 		}
-		if (!Give(s, row.rewardData))
+		if (!Give(s, new[] { row.rewardData }))
 		{
 			s.Send(2, 31, (byte)255);
 			return;
@@ -226,7 +184,7 @@ public static class Activities
 			s.Send(2, 32, (byte)3);
 			return;
 		}
-		if (!Give(s, row.rewardData))
+		if (!Give(s, new[] { row.rewardData }))
 		{
 			s.Send(2, 32, (byte)255);
 			return;
@@ -334,7 +292,7 @@ public static class Activities
 			s.Send(11, 51, (byte)0);
 			return;
 		}
-		if (row.Reward.kind != EReward.None && !Give(s, row.Reward))
+		if (!Give(s, new[] { row.Reward }))
 		{
 			s.Send(11, 51, (byte)0);
 			return;
@@ -384,7 +342,7 @@ public static class Activities
 		{
 			if (row.Sort != EMissionSort.Reward || row.Fraction > role.MissionScore || GetFlag(role, row.FlagId))
 				continue;
-			if (!Give(s, row.Reward))
+			if (!Give(s, new[] { row.Reward }))
 				break;
 			SetFlag(s, row.FlagId, 1);
 			given.Add(row.Reward);
@@ -541,11 +499,8 @@ public static class Activities
 				SetFlag(s, title.CompleteMark, 1);
 		}
 		List<RewardData> given = new List<RewardData>();
-		foreach (RewardData reward in ActivityRow(EActivityType.PinJiu).rewards)
-		{
-			if (reward.kind != EReward.None && Give(s, reward))
-				given.Add(reward);
-		}
+		if (Give(s, ActivityRow(EActivityType.PinJiu).rewards))
+			given.AddRange(ActivityRow(EActivityType.PinJiu).rewards.Where(r => r.kind != EReward.None));
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		AddRewards(reply, given);
@@ -789,8 +744,11 @@ public static class Activities
 			return;
 		}
 		List<RewardData> rewards = ExpeditionRewards(role, stage);
-		foreach (RewardData reward in rewards)
-			Give(s, reward);
+		if (!Give(s, rewards))
+		{
+			s.Send(10, 74, (byte)0);
+			return;
+		}
 		SetFlag(s, Consts.Expedition_AwardFlagsAy[stage - 1], 1);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
@@ -801,18 +759,6 @@ public static class Activities
 	#endregion
 
 	#region 江湖路星數寶箱 10/56
-
-	/// <summary>
-	/// A lucky bag's rewards: all of them, or one drawn for a DrawOne bag.
-	/// </summary>
-	public static List<RewardData> OpenBag(ushort id)
-	{
-		LuckyBagData bag = Array.Find(Tables.Rows<LuckyBagData>("LuckyBagData"), r => r.Id == id);
-		List<RewardData> rewards = bag.Id == 0 ? new List<RewardData>() : bag.rewards.Where(r => r.kind != EReward.None).ToList();
-		if (bag.kind == ELuckyBag.DrawOne && rewards.Count > 1)
-			rewards = new List<RewardData> { rewards[new Random().Next(rewards.Count)] };
-		return rewards;
-	}
 
 	/// <summary>
 	/// 10/56 u8 town, u8 box (1-3): the box's lucky bag (TownPuzzleRewardData), once; the client
@@ -832,9 +778,12 @@ public static class Activities
 			s.Send(10, 56, (byte)0);
 			return;
 		}
-		List<RewardData> rewards = OpenBag(row.reward[box - 1].reward);
-		foreach (RewardData reward in rewards)
-			Give(s, reward);
+		List<RewardData> rewards = Items.Open(row.reward[box - 1].reward);
+		if (!Give(s, rewards))
+		{
+			s.Send(10, 56, (byte)0);
+			return;
+		}
 		role.TownBoxes[town] = taken.SetFlag(box, true);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
@@ -909,8 +858,11 @@ public static class Activities
 			return;
 		}
 		List<RewardData> rewards = feat.Reward.Where(r => r.kind != EReward.None).ToList();
-		foreach (RewardData reward in rewards)
-			Give(s, reward);
+		if (!Give(s, rewards))
+		{
+			s.Send(17, 2, (byte)0);
+			return;
+		}
 		SetFlag(s, feat.AwardMark, 1);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
@@ -955,29 +907,6 @@ public static class Activities
 	const ushort DrumItem = 33057;
 	const byte DrumsATime = 99;
 	const int DrumMinutes = 60;
-
-	/// <summary>
-	/// Takes count of an item out of the bag (5/51 for each slot changed); false when there are
-	/// fewer.
-	/// </summary>
-	public static bool TakeItem(Session s, ushort itemId, int count)
-	{
-		List<BagItem> stacks = s.Role.Bag.FindAll(i => i.Item.itemId == itemId);
-		if (stacks.Sum(i => i.Item.stackCount) < count)
-			return false;
-		foreach (BagItem item in stacks)
-		{
-			int taken = Math.Min(count, item.Item.stackCount);
-			item.Item.stackCount -= (ushort)taken;
-			count -= taken;
-			if (item.Item.stackCount == 0)
-				s.Role.Bag.Remove(item);
-			s.Send(5, 51, item.BagNo, item.Slot, item.Item);
-			if (count == 0)
-				break;
-		}
-		return true;
-	}
 
 	/// <summary>
 	/// 22/22 asks how the drums stand; the client has no reply of that number, so the answer comes
@@ -1029,7 +958,7 @@ public static class Activities
 	static void DrumBeat(Session s, Packet p)
 	{
 		byte count = p.Get<byte>();
-		if (count == 0 || count > DrumsATime || !TakeItem(s, DrumItem, count))
+		if (count == 0 || count > DrumsATime || !Items.RemoveItem(s, DrumItem, count))
 		{
 			s.Send(22, 23, (byte)2);
 			return;
@@ -1126,8 +1055,11 @@ public static class Activities
 			s.Send(34, 2, (byte)0);
 			return;
 		}
-		foreach (RewardData reward in spread.Reward)
-			Give(s, reward);
+		if (!Give(s, spread.Reward))
+		{
+			s.Send(34, 2, (byte)0);
+			return;
+		}
 		SetFlag(s, PromotionRewardFlag, 1);
 		s.Send(34, 2, (byte)1);
 	}
@@ -1185,7 +1117,9 @@ public static class Activities
 			return;
 		}
 		role.ClickPending = 0;
-		List<RewardData> given = ActivityRow(EActivityType.ClickAddOne).rewards.Where(r => r.kind != EReward.None && Give(s, r)).ToList();
+		List<RewardData> given = ActivityRow(EActivityType.ClickAddOne).rewards.Where(r => r.kind != EReward.None).ToList();
+		if (!Give(s, given))
+			given.Clear();
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		AddRewards(reply, given);
@@ -1252,11 +1186,11 @@ public static class Activities
 		foreach (WelfareData item in row.welfaredata)
 		{
 			if (item.Item_ID == 65401)
-				Give(s, new RewardData(EReward.Money, 0, item.Item_Count));
+				Items.Give(s, new RewardData(EReward.Money, 0, item.Item_Count));
 			else if (item.Item_ID == 65402)
-				Give(s, new RewardData(EReward.Cash, 0, item.Item_Count));
+				Items.Give(s, new RewardData(EReward.Cash, 0, item.Item_Count));
 			else if (item.Item_ID != 0)
-				GiveItem(s, item.Item_ID, item.Item_Count);
+				Items.AddItem(s, item.Item_ID, item.Item_Count);
 		}
 		SetFlag(s, row.TagID, 1);
 		s.Send(9, 56, (byte)1);
