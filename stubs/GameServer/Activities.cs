@@ -63,6 +63,27 @@ public partial class RoleState
 	/// </summary>
 	public List<double> Drums = new List<double>();
 	public ushort DrumsTaken;
+	/// <summary>
+	/// The treasure hunt: the map shards held (2/3 block 38), the day's combines left and the
+	/// hunts and finds the role took part in (6/50).
+	/// </summary>
+	public SortedDictionary<ushort, ushort> Shards = new SortedDictionary<ushort, ushort>();
+	public byte CombinesLeft = 5;
+	public ushort IndianaShard;
+	public List<IndianaLog> IndianaLogs = new List<IndianaLog>();
+}
+
+/// <summary>
+/// One line of the treasure hunt's history: who, a hunt or a find, won, a shard got.
+/// </summary>
+public class IndianaLog
+{
+	public bool Self;
+	public EIndianaType Type;
+	public bool Success;
+	public bool GotShard;
+	public string Player;
+	public ushort Shard;
 }
 
 public static class Activities
@@ -122,6 +143,7 @@ public static class Activities
 		role.Data.dailyAwardFlag = 0;
 		role.ActivityTimes = new byte[50];
 		role.DrumsTaken = 0;
+		role.CombinesLeft = 5;
 		DealMissions(role);
 	}
 
@@ -1208,6 +1230,194 @@ public static class Activities
 	{
 		s.Send(44, 3, (byte)1);
 	}
+
+	#endregion
+
+	#region 奪寶 2/3#38, 6/50, 6/52, 6/55-57
+
+	static void SendShard(Session s, ushort shard)
+	{
+		ushort count;
+		s.Role.Shards.TryGetValue(shard, out count);
+		s.Send(5, 72, shard, count);
+	}
+
+	/// <summary>
+	/// The shards held (2/3 block 38: u16 n, n×(u16 shard, u16 count)).
+	/// </summary>
+	[LoginBlocks(15)]
+	static void ShardBlock(Session s)
+	{
+		Packet packet = new Packet();
+		packet.Add((byte)38);
+		packet.Add((ushort)s.Role.Shards.Count);
+		foreach (KeyValuePair<ushort, ushort> shard in s.Role.Shards)
+		{
+			packet.Add(shard.Key);
+			packet.Add(shard.Value);
+		}
+		s.Send(2, 3, packet);
+	}
+
+	/// <summary>
+	/// 6/52: u8 1, u32 seconds protected (none), u8 combines left, u8 history, u8 unread.
+	/// </summary>
+	[Request(6, 52)]
+	static void IndianaPage(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		s.Send(6, 52, (byte)1, 0u, role.CombinesLeft, (byte)(role.IndianaLogs.Count > 0 ? 1 : 0), (byte)0);
+	}
+
+	/// <summary>
+	/// 6/50: the history lines (u8 n, n×(u8 self, i32 type, u8 won, u8 shard got, str player,
+	/// u16 shard)), the last first.
+	/// </summary>
+	[Request(6, 50)]
+	static void IndianaHistory(Session s, Packet p)
+	{
+		List<IndianaLog> logs = s.Role.IndianaLogs;
+		Packet reply = new Packet();
+		reply.Add((byte)logs.Count);
+		for (int i = logs.Count - 1; i >= 0; i--)
+		{
+			reply.Add((byte)(logs[i].Self ? 1 : 0));
+			reply.Add((int)logs[i].Type);
+			reply.Add((byte)(logs[i].Success ? 1 : 0));
+			reply.Add((byte)(logs[i].GotShard ? 1 : 0));
+			reply.Add(logs[i].Player);
+			reply.Add(logs[i].Shard);
+		}
+		s.Send(6, 50, reply);
+	}
+
+	/// <summary>
+	/// 6/55 u16 merge row, u8 times: the row's shards (IndianaMergeData) become its item, while the
+	/// day's combines last (6/49 tells how many are left): u8 1, u8 quality, u16 item, u8 times.
+	/// </summary>
+	[Request(6, 55)]
+	static void IndianaCombine(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		byte times = p.Get<byte>();
+		RoleState role = s.Role;
+		IndianaMergeData row = Array.Find(Tables.Rows<IndianaMergeData>("IndianaMergeData"), r => r.ID == id);
+		ushort held;
+		if (row.ID == 0 || times == 0 || times > role.CombinesLeft
+			|| row.materialData.Any(m => m.materialID != 0 && (!role.Shards.TryGetValue(m.materialID, out held) || held < m.num * times))
+			|| !Items.HasRoom(role, new[] { new RewardData(EReward.Item, row.ItemID, times) }))
+		{
+			s.Send(6, 55, (byte)0);
+			return;
+		}
+		foreach (MaterialData material in row.materialData.Where(m => m.materialID != 0))
+		{
+			role.Shards[material.materialID] -= (ushort)(material.num * times);
+			SendShard(s, material.materialID);
+		}
+		role.CombinesLeft -= times;
+		s.Send(6, 49, role.CombinesLeft);
+		Items.AddItem(s, row.ItemID, times);
+		s.Send(6, 55, (byte)1, (byte)Items.Find(row.ItemID).color, row.ItemID, times);
+	}
+
+	/// <summary>
+	/// 6/56 u16 shard: who may help to find it (the shard is kept for 6/57): the server's other roles, then nameless helpers
+	/// (u8 1, u8 n, n×(u8 kind, u32 role, str name, u32 power, u8 gender, 3×(u16 hero, u16 level,
+	/// u8 rank))).
+	/// </summary>
+	[Request(6, 56)]
+	static void IndianaHelpers(Session s, Packet p)
+	{
+		s.Role.IndianaShard = p.Get<ushort>();
+		List<RoleState> others = Server.Inst.State.Roles.FindAll(r => r != s.Role && r.ServerId == s.Role.ServerId).Take(3).ToList();
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)(others.Count + 2));
+		foreach (RoleState other in others)
+			AddHelper(reply, EFriendOrFoePlayerType.RealPlayer, other.Id, other.Name, other.Gender, other.Heroes, other.Data.level);
+		for (uint i = 1; i <= 2; i++)
+			AddHelper(reply, EFriendOrFoePlayerType.NPC, i, string.Empty, 0, s.Role.Heroes, s.Role.Data.level);
+		s.Send(6, 56, reply);
+	}
+
+	static void AddHelper(Packet packet, EFriendOrFoePlayerType kind, uint id, string name, byte gender, List<HeroState> heroes, ushort level)
+	{
+		packet.Add((byte)kind);
+		packet.Add(id);
+		packet.Add(name);
+		packet.Add((uint)heroes.Sum(h => h.Data.Fighting));
+		packet.Add(gender);
+		for (int i = 0; i < 3; i++)
+		{
+			packet.Add(i < heroes.Count ? heroes[i].Data.npcId : (ushort)0);
+			packet.Add(i < heroes.Count ? heroes[i].Data.level : (ushort)0);
+			packet.Add((byte)1);
+		}
+	}
+
+	/// <summary>
+	/// 6/57 u8 helper, u32 role, u8 mode (1 once, 2 up to ten times): each find gives the treasure
+	/// hunt row's rewards and, by the shard's chance with that helper (its ItemData effects' find
+	/// entry: kind for a nameless helper, value for a player, out of 20), the shard asked for in
+	/// 6/56. Once: u8 1, u8 1, u8 1, u8 shard got, u16 shard, u8 1, the rewards; ten times (until
+	/// the shard comes): u8 1, u8 2, u8 n, n×the run's rewards.
+	/// </summary>
+	[Request(6, 57)]
+	static void IndianaFind(Session s, Packet p)
+	{
+		p.Get<byte>();
+		RoleState helper = Server.Inst.State.FindRole(p.Get<uint>());
+		byte mode = p.Get<byte>();
+		RoleState role = s.Role;
+		ushort shard = role.IndianaShard;
+		ItemData shardRow = Items.Find(shard);
+		List<RewardData> rewards = ActivityRow(EActivityType.Indiana).rewards.Where(r => r.kind != EReward.None).ToList();
+		if (shardRow.Id == 0 || (mode != 1 && mode != 2) || !Items.HasRoom(role, rewards))
+		{
+			s.Send(6, 57, (byte)0);
+			return;
+		}
+		ItemEffectData chance = shardRow.effects != null && shardRow.effects.Length > 3 ? shardRow.effects[3] : new ItemEffectData();
+		int odds = helper != null && helper != role ? chance.value : chance.kind;
+		List<List<RewardData>> runs = new List<List<RewardData>>();
+		bool got = false;
+		while (runs.Count < (mode == 1 ? 1 : 10) && !got && Give(s, rewards))
+		{
+			got = s_Random.Next(20) < odds;
+			List<RewardData> run = new List<RewardData>(rewards);
+			if (got)
+			{
+				ushort held;
+				role.Shards.TryGetValue(shard, out held);
+				role.Shards[shard] = (ushort)(held + 1);
+				SendShard(s, shard);
+				run.Add(new RewardData(EReward.Item, shard, 1));
+			}
+			runs.Add(run);
+			role.IndianaLogs.Add(new IndianaLog { Self = true, Type = EIndianaType.Find, Success = true, GotShard = got, Player = helper != null ? helper.Name : string.Empty, Shard = shard });
+		}
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(mode);
+		if (mode == 1)
+		{
+			reply.Add((byte)1);
+			reply.Add((byte)(got ? 1 : 0));
+			reply.Add(shard);
+			reply.Add((byte)1);
+			AddRewards(reply, rewards);
+		}
+		else
+		{
+			reply.Add((byte)runs.Count);
+			foreach (List<RewardData> run in runs)
+				AddRewards(reply, run);
+		}
+		s.Send(6, 57, reply);
+	}
+
+	static readonly Random s_Random = new Random();
 
 	#endregion
 }
