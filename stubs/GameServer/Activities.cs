@@ -1329,8 +1329,32 @@ public static class Activities
 	[Request(6, 56)]
 	static void IndianaHelpers(Session s, Packet p)
 	{
+		IndianaPlayers(s, p, 56, r => true);
+	}
+
+	/// <summary>
+	/// 6/53 u16 shard: whom to snatch it from: the roles holding it, then nameless rivals (as 6/56).
+	/// </summary>
+	[Request(6, 53)]
+	static void IndianaRivals(Session s, Packet p)
+	{
+		IndianaPlayers(s, p, 53, r => r.Shards.ContainsKey(s.Role.IndianaShard) && r.Shards[s.Role.IndianaShard] > 0);
+	}
+
+	/// <summary>
+	/// 6/51: a snatch is a fight, which the stand-in can't stage: refused (the client goes back to
+	/// the hunt's page).
+	/// </summary>
+	[Request(6, 51)]
+	static void IndianaSnatch(Session s, Packet p)
+	{
+		s.Send(6, 51, (byte)0);
+	}
+
+	static void IndianaPlayers(Session s, Packet p, byte sub, Func<RoleState, bool> which)
+	{
 		s.Role.IndianaShard = p.Get<ushort>();
-		List<RoleState> others = Server.Inst.State.Roles.FindAll(r => r != s.Role && r.ServerId == s.Role.ServerId).Take(3).ToList();
+		List<RoleState> others = Server.Inst.State.Roles.FindAll(r => r != s.Role && r.ServerId == s.Role.ServerId && which(r)).Take(3).ToList();
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		reply.Add((byte)(others.Count + 2));
@@ -1338,7 +1362,7 @@ public static class Activities
 			AddHelper(reply, EFriendOrFoePlayerType.RealPlayer, other.Id, other.Name, other.Gender, other.Heroes, other.Data.level);
 		for (uint i = 1; i <= 2; i++)
 			AddHelper(reply, EFriendOrFoePlayerType.NPC, i, string.Empty, 0, s.Role.Heroes, s.Role.Data.level);
-		s.Send(6, 56, reply);
+		s.Send(6, sub, reply);
 	}
 
 	static void AddHelper(Packet packet, EFriendOrFoePlayerType kind, uint id, string name, byte gender, List<HeroState> heroes, ushort level)
