@@ -1322,9 +1322,9 @@ public static class Activities
 	}
 
 	/// <summary>
-	/// 6/56 u16 shard: who may help to find it (the shard is kept for 6/57): the server's other roles, then nameless helpers
-	/// (u8 1, u8 n, n×(u8 kind, u32 role, str name, u32 power, u8 gender, 3×(u16 hero, u16 level,
-	/// u8 rank))).
+	/// 6/56 u16 shard: who may help to find it (the shard is kept for 6/57): the server's other
+	/// roles, then nameless helpers (u8 1, u8 n, n×(u8 kind, u32 role, str name, u32 power,
+	/// u8 gender, 3×(u16 hero, u16 level, u8 rank))).
 	/// </summary>
 	[Request(6, 56)]
 	static void IndianaHelpers(Session s, Packet p)
