@@ -254,7 +254,7 @@ public static class Heroes
 	/// <summary>
 	/// 5/102 of an item other than a lucky bag, handed on by the bag: u16 item, u16 count, u16 hero.
 	/// A gacha coupon (33036, 33037) draws once from its box; a hero tonic (WarriorTonic, effect
-	/// 0's value in exp) goes to the hero, told by 3/0 type 64. Answer: u8 1, u8 0 rewards; u8 2
+	/// 1's value in exp) goes to the hero, told by 3/0 type 64. Answer: u8 1, u8 0 rewards; u8 2
 	/// when the bag lacks the items or the hero is not the role's; u8 4 for another item.
 	/// </summary>
 	internal static void UseItem(Session s, Packet p)
@@ -281,7 +281,7 @@ public static class Heroes
 			Draw(s, GashaponVip(box), box, 1);
 			return;
 		}
-		hero.Data.exp += (uint)(data.effects != null ? data.effects[0].value : 0) * count;
+		hero.Data.exp += (uint)(data.effects != null ? data.effects[1].value : 0) * count;
 		LVData next;
 		while ((next = Array.Find(Tables.Rows<LVData>("LVData"), r => r.m_Level == hero.Data.level + 1)) != null
 			&& hero.Data.exp >= next.m_KnightExp && hero.Data.level < Role(s).Data.level)
