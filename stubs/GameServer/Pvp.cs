@@ -409,7 +409,7 @@ public static class Pvp
 		{
 			PayRankReward(s, index, arena.NowRank);
 			if (items.Count > 0)
-				Activities.Give(s, items[0]);
+				Items.Give(s, items[0]);
 		}
 		s.Send(31, 2, reply);
 	}
