@@ -10,6 +10,12 @@ public partial class RoleState
 	/// When the free draw of each gacha box (VIP, hero, silver) comes back, as an OLE date.
 	/// </summary>
 	public double[] FreeBoxTime = new double[3];
+	/// <summary>
+	/// A training not yet kept or dropped: its hero, times and the eight values it would add.
+	/// </summary>
+	public ushort TrainingHero;
+	public byte TrainingTimes;
+	public uint[] Training;
 }
 
 public static class Heroes
@@ -290,6 +296,72 @@ public static class Heroes
 			hero.Data.level++;
 		}
 		s.Send(3, 0, (ushort)64, hero.Data);
+	}
+
+	/// <summary>
+	/// 8/21, training. u8 1, u8 pay (1 silver, 2 gold), u16 hero, u8 times: pays formula 237 or 238
+	/// a time and rolls eight values (0 to 3 a time) kept aside: u8 1, u8 1, u32 x8, u8 8, u8 x8
+	/// (1 where a value rose); u8 1, then 2 or 3 when the silver or gold is short, 5 for another
+	/// hero. u8 2, u8 1 keeps them (the hero's values and times grow), u8 2, u8 2 drops them: u8 2,
+	/// u8 1, u16 hero, its WarriorSaveData.
+	/// </summary>
+	[Request(8, 21)]
+	static void Train(Session s, Packet p)
+	{
+		byte function = p.Get<byte>();
+		if (function == 1)
+		{
+			byte pay = p.Get<byte>();
+			HeroState hero = Role(s).FindHero(p.Get<ushort>());
+			byte times = p.Get<byte>();
+			if (hero == null || times == 0)
+			{
+				s.Send(8, 21, (byte)1, (byte)5);
+				return;
+			}
+			uint cost = 0;
+			for (int i = 1; i <= times; i++)
+				cost += Formula((ushort)(pay == 1 ? 237 : 238), hero.Data.trainningTimes + i);
+			if (!Items.Pay(s, (byte)(pay == 1 ? ECurrency.Money : ECurrency.Cash), cost))
+			{
+				s.Send(8, 21, (byte)1, pay == 1 ? (byte)2 : (byte)3);
+				return;
+			}
+			Packet reply = new Packet();
+			reply.Add((byte)1);
+			reply.Add((byte)1);
+			Role(s).Training = new uint[8];
+			Role(s).TrainingHero = hero.Data.npcId;
+			Role(s).TrainingTimes = times;
+			byte[] rose = new byte[8];
+			for (int i = 0; i < 8; i++)
+			{
+				Role(s).Training[i] = (uint)s_Random.Next(times * 3 + 1);
+				rose[i] = Role(s).Training[i] > 0 ? (byte)1 : (byte)0;
+				reply.Add(Role(s).Training[i]);
+			}
+			reply.Add((byte)8);
+			reply.Add(rose);
+			s.Send(8, 21, reply);
+			return;
+		}
+		byte keep = p.Get<byte>();
+		HeroState trained = Role(s).FindHero(Role(s).TrainingHero);
+		if (trained == null)
+		{
+			s.Send(8, 21, function, (byte)0);
+			return;
+		}
+		if (keep == 1 && Role(s).Training != null)
+		{
+			if (trained.Data.trainningValue == null)
+				trained.Data.trainningValue = new uint[8];
+			for (int i = 0; i < 8; i++)
+				trained.Data.trainningValue[i] += Role(s).Training[i];
+			trained.Data.trainningTimes += Role(s).TrainingTimes;
+		}
+		Role(s).Training = null;
+		s.Send(8, 21, (byte)2, (byte)1, trained.Data.npcId, trained.Data);
 	}
 
 	/// <summary>
