@@ -65,7 +65,8 @@ public static class Heroes
 	#region interface sales and gacha
 
 	/// <summary>
-	/// The free draws that are due again are flagged before the role's flags go out.
+	/// The free draws that are due again are flagged before the role's flags go out; the others'
+	/// times go out as 3/0 types 76-78 for the boxes' countdowns.
 	/// </summary>
 	[LoginBlocks(-1)]
 	static void FreeDraws(Session s)
@@ -74,6 +75,8 @@ public static class Heroes
 		{
 			if (DateTime.Now.ToOADate() >= Role(s).FreeBoxTime[i])
 				Role(s).Flags[(ushort)Consts.FREEBOX_FLAGS[i]] = 1;
+			else
+				s.Send(3, 0, (ushort)(76 + i), Role(s).FreeBoxTime[i]);
 		}
 	}
 
