@@ -100,6 +100,26 @@ public static class Program
 		light.AddComponent<Light>();
 		light.AddComponent<UILightController>();
 		root.AddComponent<UIs>().m_Camera = camera.GetComponent<Camera>();
+		// The mask that UIMain switches on to hold off touches, and the voice recorder that
+		// chat records and plays through (it hides itself until chat opens).
+		GameObject mask = new GameObject("UI_Mask");
+		mask.transform.parent = root.transform;
+		GameObject collider = new GameObject("Collider");
+		collider.transform.parent = mask.transform;
+		collider.AddComponent<BoxCollider>();
+		collider.SetActive(false);
+		GameObject voice = new GameObject("VoiceRecording");
+		voice.transform.parent = camera.transform;
+		voice.AddComponent<DaikonForge.VoIP.MicrophoneInputDevice>();
+		MVoiceRecordingMgr recorder = voice.AddComponent<MVoiceRecordingMgr>();
+		recorder.m_NewRecord = voice.AddComponent<AudioSource>();
+		recorder.m_OldRecord = voice.AddComponent<AudioSource>();
+		recorder.m_RecordingObj = new GameObject("Recording");
+		recorder.m_RecordingObj.transform.parent = voice.transform;
+		recorder.m_RecordingTimeBar = recorder.m_RecordingObj.AddComponent<UISprite>();
+		recorder.m_RecordingContent = new GameObject("Label").AddComponent<UILabel>();
+		recorder.m_RecordingContent.transform.parent = recorder.m_RecordingObj.transform;
+		recorder.m_RecordingObj.SetActive(false);
 
 		new GameObject("Main").AddComponent<Main>();
 		return camera.transform;

@@ -154,8 +154,9 @@ public partial class ProtocolController {
     /// 001_009	Ping值回覆
     /// </summary>
     public void Protocol_001_009(Packet packet) {
-        // The ping is answered by sending the received packet straight back on 1/9.
-        ClientSocket.Send(1, 9, packet);
+        // The ping is answered by sending the received packet straight back on 1/9; nothing
+        // answers the echo, so it does not wait.
+        ClientSocket.Send(1, 9, packet, false);
     }
 
     /// <summary>

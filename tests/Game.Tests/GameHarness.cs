@@ -180,16 +180,20 @@ public sealed class GameHarness : IDisposable
 			Click("UIContract/Btn_Yes");
 			RunUntil(() => Visible(login + "Login1") || Visible(login + "Login2"));
 		}
+		// The login screen shows a few frames before the game is in its login state, when the
+		// role's 2/3 takes it to the lobby; a player is never that quick.
+		RunUntil(() => Main.state == EScene.Login);
 		if (Visible(login + "Login1"))
 			Click(login + "Login1/Btn_ChangeAccount");
 		Type(login + "Login2/Inp_Account", account);
 		Type(login + "Login2/Inp_Password", password);
 		Click(login + "Login2/Btn_Login");
-		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/Sprite_BG";
-		if (!RunUntil(() => Visible(server) || UIs.Visible<UIMain>(), 600))
+		// The list's row shows before the reply; it is the role's once it shows the role's name.
+		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/";
+		if (!RunUntil(() => Label(server + "Label_RoleName") == role.Name || UIs.Visible<UIMain>(), 600))
 			throw new InvalidOperationException("no server list after logging in as " + account);
-		if (Visible(server))
-			Click(server);
+		if (Visible(server + "Sprite_BG"))
+			Click(server + "Sprite_BG");
 		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
 			throw new InvalidOperationException("the lobby did not open for " + account);
 		return role;

@@ -1,0 +1,129 @@
+// Stand-in for the game server, area "lobby": the server time (1/2) and the ping (1/9) a role gets
+// once it is in the game, entering the city from the lobby (4/0), and the answers to what the client
+// asks for on entering the game (2/3 sub 0), each on its own pair so the waiting screen closes.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+public static class Lobby
+{
+	/// <summary>
+	/// How often a role in the game is pinged (1/9) and told the server time (1/2).
+	/// </summary>
+	public static int PingMilliseconds = 10000;
+	/// <summary>
+	/// When the last ping came back, and how long it took.
+	/// </summary>
+	public static DateTime LastEcho;
+	public static TimeSpan LastRoundTrip;
+
+	private static readonly Dictionary<Session, Timer> s_Pings = new Dictionary<Session, Timer>();
+
+	/// <summary>
+	/// The server time as the role enters the game, then the ping and the time again while its
+	/// connection lasts.
+	/// </summary>
+	[LoginBlocks(90)]
+	static void ServerTime(Session s)
+	{
+		s.Send(1, 2, DateTime.Now.ToOADate());
+		lock (s_Pings)
+		{
+			if (s_Pings.ContainsKey(s))
+				return;
+			s_Pings[s] = new Timer(state => Ping(s), null, PingMilliseconds, PingMilliseconds);
+		}
+	}
+
+	static void Ping(Session s)
+	{
+		if (!s.Connected)
+		{
+			lock (s_Pings)
+			{
+				Timer timer;
+				if (s_Pings.TryGetValue(s, out timer))
+					timer.Dispose();
+				s_Pings.Remove(s);
+			}
+			return;
+		}
+		s.Send(1, 9, DateTime.Now.ToOADate());
+		s.Send(1, 2, DateTime.Now.ToOADate());
+	}
+
+	/// <summary>
+	/// 1/9: the client sends the ping back as it came.
+	/// </summary>
+	[Request(1, 9)]
+	static void PingEcho(Session s, Packet p)
+	{
+		LastEcho = DateTime.Now;
+		LastRoundTrip = LastEcho - DateTime.FromOADate(p.Get<double>());
+		Server.Log(s, "ping " + (int)LastRoundTrip.TotalMilliseconds + " ms");
+	}
+
+	/// <summary>
+	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens; nothing more to send.
+	/// </summary>
+	[Request(4, 0)]
+	static void EnterCity(Session s, Packet p)
+	{
+		p.Get<ushort>();
+		p.Get<ushort>();
+		s.Send(4, 0, (byte)1);
+	}
+
+	// The entering-the-game answers: what 2/3 sub 0 makes the client ask for, answered with the
+	// plainest reply its handler reads for a role that has none of it yet. The area that handles a
+	// pair for real takes it into its own file.
+
+	/// <summary>44/2, 44/3: no new texts or seven-day data (flag 1).</summary>
+	[Request(44, 2)]
+	static void Texts(Session s, Packet p)
+	{
+		s.Send(44, 2, (byte)1);
+	}
+
+	[Request(44, 3)]
+	static void SevenDays(Session s, Packet p)
+	{
+		s.Send(44, 3, (byte)1);
+	}
+
+	/// <summary>
+	/// 20/60: u8 activity; its counts, none played: the two stage activities' counts, levels and
+	/// sweep end, the steel's plays, best score and resets.
+	/// </summary>
+	[Request(20, 60)]
+	static void ActivityCounts(Session s, Packet p)
+	{
+		byte type = p.Get<byte>();
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(type);
+		if (type == (byte)EActivityType.AtkCity || type == (byte)EActivityType.BattleWL)
+			reply.Add(new byte[10]);
+		else if (type == (byte)EActivityType.Steel)
+		{
+			reply.Add((byte)0);
+			reply.Add(0u);
+			reply.Add((byte)0);
+		}
+		s.Send(20, 60, reply);
+	}
+
+	/// <summary>2/100: the client's platform, taken.</summary>
+	[Request(2, 100)]
+	static void Platform(Session s, Packet p)
+	{
+		s.Send(2, 100, (byte)1);
+	}
+
+	/// <summary>22/50: the gacha's server-set items, none (0: not valid).</summary>
+	[Request(22, 50)]
+	static void GashaponItems(Session s, Packet p)
+	{
+		s.Send(22, 50, (byte)0);
+	}
+}

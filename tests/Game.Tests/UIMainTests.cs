@@ -1,0 +1,85 @@
+using System;
+using Xunit;
+
+// The lobby (Main.ToLobby: UIMain, UIMain_interface, UIFunctionColumns and the rest) against the
+// server's stand-in: what it shows of the role, its buttons, the answers to what entering the game
+// asks for, the ping and the server time.
+public class UIMainTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	void EnterLobby()
+	{
+		m_Game.EnterLobby("abcd", "secret1", role =>
+		{
+			role.Data.level = 7;
+			role.Data.money = 1234;
+			role.Data.DepositCash = 56;
+		});
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIFunctionColumns>()));
+	}
+
+	[Fact]
+	public void TheLobby_ShowsTheRolesLevelAndMoney_ItsColumnsAndToolbar_OnceEveryAnswerIsIn()
+	{
+		EnterLobby();
+
+		Assert.False(UIs.Visible<UIWaiting>());
+		Assert.Equal("7", m_Game.Label("UIMain/UI/Left/HeroFrameObj/HeroFrame(Clone)/LV/Label_LV"));
+		Assert.Equal("1,234", m_Game.Label("UIMain_interface/Top/Silver/Label_MeLing"));
+		Assert.Equal("56", m_Game.Label("UIMain_interface/Top/Aurea/Label_MeLing"));
+		for (int i = 0; i < Consts.Lobby_Horizontal.Length; i++)
+			Assert.True(m_Game.Visible("UIFunctionColumns/Horizontal/Btn_" + (i + 1) + "/" + Consts.Lobby_Horizontal[i]));
+		for (int i = 0; i < Consts.Lobby_Vertical.Length; i++)
+			Assert.True(m_Game.Visible("UIFunctionColumns/Vertical/Btn_" + (i + 8) + "/" + Consts.Lobby_Vertical[i]));
+		foreach (byte function in Consts.Lobby_Toolbar)
+			Assert.True(function == 0 || m_Game.Find("UIMain/UI/Left/" + function) != null);
+		// Chat's recorder waits, hidden, in the first scene.
+		Assert.False(MVoiceRecordingMgr.Self.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheButtons_OpenTheMapAndTheToolbarsScreen_AndMissionsWaitForLevelNine()
+	{
+		EnterLobby();
+
+		m_Game.Click("UIFunctionColumns/Horizontal/Btn_2/" + (byte)EFunctionColumns.Mission);
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == string.Format(Text.Get(2073), 9), 100));
+		Assert.False(UIs.Visible<UIMission>());
+
+		m_Game.Click("UIFunctionColumns/Vertical/Btn_10/" + (byte)EFunctionColumns.MAP);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMAP>(), 100));
+		m_Game.Click("UIMAP/UI/Btn_Close");
+		Assert.False(UIs.Visible<UIMAP>());
+
+		m_Game.Click("UIMain/UI/Left/" + (byte)EFunctionColumns.DailyLoginAward);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible("UILoginAward"), 300));
+	}
+
+	[Fact]
+	public void ThePing_IsSentBackWithoutAWait_AndTheServerTimeIsKept()
+	{
+		int every = Lobby.PingMilliseconds;
+		Lobby.PingMilliseconds = 100;
+		try
+		{
+			EnterLobby();
+			// A clock gone wrong is set right by the next server time.
+			Role.Inst.serverTimeSpan = TimeSpan.FromHours(5);
+			DateTime start = DateTime.Now;
+			Assert.True(m_Game.RunUntil(() => Lobby.LastEcho > start));
+			m_Game.Run(5);
+			Assert.False(UIs.Visible<UIWaiting>());
+			Assert.True(Math.Abs(Role.Inst.serverTimeSpan.TotalSeconds) < 5);
+		}
+		finally
+		{
+			Lobby.PingMilliseconds = every;
+		}
+	}
+}
