@@ -82,7 +82,8 @@ public static class Program
 		return 0;
 	}
 
-	// The first scene: Main, and the UI root with UIs, its camera and its light. The resource
+	// The first scene: Main, the holder of the combined models (CombineManager), and the UI root
+	// with UIs, its camera and its light. The resource
 	// server is the Server folder beside the views and tables.
 	public static Transform BuildScene()
 	{
@@ -121,6 +122,7 @@ public static class Program
 		recorder.m_RecordingContent.transform.parent = recorder.m_RecordingObj.transform;
 		recorder.m_RecordingObj.SetActive(false);
 
+		new GameObject("CombineManager").AddComponent<CombineManager>();
 		new GameObject("Main").AddComponent<Main>();
 		return camera.transform;
 	}

@@ -78,39 +78,11 @@ public static class Lobby
 	// plainest reply its handler reads for a role that has none of it yet. The area that handles a
 	// pair for real takes it into its own file.
 
-	/// <summary>44/2, 44/3: no new texts or seven-day data (flag 1).</summary>
+	/// <summary>44/2: no new texts (flag 1).</summary>
 	[Request(44, 2)]
 	static void Texts(Session s, Packet p)
 	{
 		s.Send(44, 2, (byte)1);
-	}
-
-	[Request(44, 3)]
-	static void SevenDays(Session s, Packet p)
-	{
-		s.Send(44, 3, (byte)1);
-	}
-
-	/// <summary>
-	/// 20/60: u8 activity; its counts, none played: the two stage activities' counts, levels and
-	/// sweep end, the steel's plays, best score and resets.
-	/// </summary>
-	[Request(20, 60)]
-	static void ActivityCounts(Session s, Packet p)
-	{
-		byte type = p.Get<byte>();
-		Packet reply = new Packet();
-		reply.Add((byte)1);
-		reply.Add(type);
-		if (type == (byte)EActivityType.AtkCity || type == (byte)EActivityType.BattleWL)
-			reply.Add(new byte[10]);
-		else if (type == (byte)EActivityType.Steel)
-		{
-			reply.Add((byte)0);
-			reply.Add(0u);
-			reply.Add((byte)0);
-		}
-		s.Send(20, 60, reply);
 	}
 
 	/// <summary>2/100: the client's platform, taken.</summary>
