@@ -1,7 +1,10 @@
 // Stand-in for the game server, area "activities, welfare, missions and the side games": the daily
-// login award (2/31, 2/32), the daily missions (2/3 block 4, 11/51-53), the feats (17/2-4), the
-// activity screens' counts and rankings, the welfare pages and the side games. Rewards are the
-// client's table rows; what a role has claimed is kept per role below.
+// login award (2/31, 2/32), the new server's welfare (9/56, 9/60), the daily missions (2/3 block 4,
+// 11/51-53), the feats (17/2-4), the activities' tries and ranking (20/3, 20/59, 19/3, block 68),
+// the drinking and click games (22/15-19, 22/42-45), the mystery scroll (block 45, 8/6-8), the
+// expedition (block 67, 10/70-75), the town boxes (10/56), the drum (22/22-26) and the promotion
+// (34/1-2). Rewards are the client's table rows, given through the items' area; what a role has
+// claimed is kept per role below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,65 +63,41 @@ public partial class RoleState
 	/// </summary>
 	public List<double> Drums = new List<double>();
 	public ushort DrumsTaken;
+	/// <summary>
+	/// The treasure hunt: the map shards held (2/3 block 38), the day's combines left and the
+	/// hunts and finds the role took part in (6/50).
+	/// </summary>
+	public SortedDictionary<ushort, ushort> Shards = new SortedDictionary<ushort, ushort>();
+	public byte CombinesLeft = 5;
+	public ushort IndianaShard;
+	public List<IndianaLog> IndianaLogs = new List<IndianaLog>();
+}
+
+/// <summary>
+/// One line of the treasure hunt's history: who, a hunt or a find, won, a shard got.
+/// </summary>
+public class IndianaLog
+{
+	public bool Self;
+	public EIndianaType Type;
+	public bool Success;
+	public bool GotShard;
+	public string Player;
+	public ushort Shard;
 }
 
 public static class Activities
 {
-	static RoleState Role(Session s)
-	{
-		return s.Role;
-	}
-
 	/// <summary>
-	/// Gives a reward to the role and tells the client: 3/0 for the role's values, 5/50 for an item
-	/// put into the bag. False when the bag has no room for the item.
+	/// Gives the rewards (Items.Give) when the bag has room for them all; false when it hasn't.
 	/// </summary>
-	public static bool Give(Session s, RewardData reward)
+	static bool Give(Session s, IEnumerable<RewardData> rewards)
 	{
-		RoleData data = s.Role.Data;
-		uint count = reward.parameters != null ? reward.parameters[1] : 0;
-		switch (reward.kind)
-		{
-			case EReward.Exp:
-				data.exp += count;
-				s.Send(3, 0, (ushort)3, data.exp);
-				return true;
-			case EReward.Money:
-				data.money += count;
-				s.Send(3, 0, (ushort)5, data.money);
-				return true;
-			case EReward.Cash:
-				data.HandselCash += count;
-				s.Send(3, 0, (ushort)7, data.DepositCash, data.HandselCash);
-				return true;
-			case EReward.Physical:
-				data.physical = (ushort)Math.Min(ushort.MaxValue, data.physical + count);
-				s.Send(3, 0, (ushort)12, data.physical);
-				return true;
-			case EReward.Item:
-			case EReward.ClientItem:
-				return GiveItem(s, (ushort)reward.parameters[0], (ushort)count);
-		}
-		Server.Log(s, "reward kind " + reward.kind + " not kept");
-		return true;
-	}
-
-	public static bool GiveItem(Session s, ushort itemId, ushort count)
-	{
-		RoleState role = s.Role;
-		BagItem item = role.Bag.Find(i => i.BagNo == 1 && i.Item.itemId == itemId && i.Item.stackCount + count <= ushort.MaxValue);
-		if (item == null)
-		{
-			byte slot = 0;
-			while (slot < role.BagLimit && role.Bag.Exists(i => i.BagNo == 1 && i.Slot == slot))
-				slot++;
-			if (slot >= role.BagLimit || slot == byte.MaxValue)
-				return false;
-			item = new BagItem { BagNo = 1, Slot = slot, Item = new ItemSaveData(itemId, 0) };
-			role.Bag.Add(item);
-		}
-		item.Item.stackCount += count;
-		s.Send(5, 50, item.BagNo, item.Slot, item.Item);
+		List<RewardData> given = rewards.Where(r => r.kind != EReward.None).ToList();
+		if (!Items.HasRoom(s.Role, given))
+			return false;
+		foreach (RewardData reward in given)
+			Items.Give(s, reward);
 		return true;
 	}
 
@@ -164,6 +143,7 @@ public static class Activities
 		role.Data.dailyAwardFlag = 0;
 		role.ActivityTimes = new byte[50];
 		role.DrumsTaken = 0;
+		role.CombinesLeft = 5;
 		DealMissions(role);
 	}
 
@@ -201,7 +181,7 @@ public static class Activities
 			s.Send(2, 31, (byte)2);
 			return;
 		}
-		if (!Give(s, row.rewardData))
+		if (!Give(s, new[] { row.rewardData }))
 		{
 			s.Send(2, 31, (byte)255);
 			return;
@@ -226,7 +206,7 @@ public static class Activities
 			s.Send(2, 32, (byte)3);
 			return;
 		}
-		if (!Give(s, row.rewardData))
+		if (!Give(s, new[] { row.rewardData }))
 		{
 			s.Send(2, 32, (byte)255);
 			return;
@@ -334,7 +314,7 @@ public static class Activities
 			s.Send(11, 51, (byte)0);
 			return;
 		}
-		if (row.Reward.kind != EReward.None && !Give(s, row.Reward))
+		if (!Give(s, new[] { row.Reward }))
 		{
 			s.Send(11, 51, (byte)0);
 			return;
@@ -384,7 +364,7 @@ public static class Activities
 		{
 			if (row.Sort != EMissionSort.Reward || row.Fraction > role.MissionScore || GetFlag(role, row.FlagId))
 				continue;
-			if (!Give(s, row.Reward))
+			if (!Give(s, new[] { row.Reward }))
 				break;
 			SetFlag(s, row.FlagId, 1);
 			given.Add(row.Reward);
@@ -541,11 +521,8 @@ public static class Activities
 				SetFlag(s, title.CompleteMark, 1);
 		}
 		List<RewardData> given = new List<RewardData>();
-		foreach (RewardData reward in ActivityRow(EActivityType.PinJiu).rewards)
-		{
-			if (reward.kind != EReward.None && Give(s, reward))
-				given.Add(reward);
-		}
+		if (Give(s, ActivityRow(EActivityType.PinJiu).rewards))
+			given.AddRange(ActivityRow(EActivityType.PinJiu).rewards.Where(r => r.kind != EReward.None));
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		AddRewards(reply, given);
@@ -789,8 +766,11 @@ public static class Activities
 			return;
 		}
 		List<RewardData> rewards = ExpeditionRewards(role, stage);
-		foreach (RewardData reward in rewards)
-			Give(s, reward);
+		if (!Give(s, rewards))
+		{
+			s.Send(10, 74, (byte)0);
+			return;
+		}
 		SetFlag(s, Consts.Expedition_AwardFlagsAy[stage - 1], 1);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
@@ -801,18 +781,6 @@ public static class Activities
 	#endregion
 
 	#region 江湖路星數寶箱 10/56
-
-	/// <summary>
-	/// A lucky bag's rewards: all of them, or one drawn for a DrawOne bag.
-	/// </summary>
-	public static List<RewardData> OpenBag(ushort id)
-	{
-		LuckyBagData bag = Array.Find(Tables.Rows<LuckyBagData>("LuckyBagData"), r => r.Id == id);
-		List<RewardData> rewards = bag.Id == 0 ? new List<RewardData>() : bag.rewards.Where(r => r.kind != EReward.None).ToList();
-		if (bag.kind == ELuckyBag.DrawOne && rewards.Count > 1)
-			rewards = new List<RewardData> { rewards[new Random().Next(rewards.Count)] };
-		return rewards;
-	}
 
 	/// <summary>
 	/// 10/56 u8 town, u8 box (1-3): the box's lucky bag (TownPuzzleRewardData), once; the client
@@ -832,9 +800,12 @@ public static class Activities
 			s.Send(10, 56, (byte)0);
 			return;
 		}
-		List<RewardData> rewards = OpenBag(row.reward[box - 1].reward);
-		foreach (RewardData reward in rewards)
-			Give(s, reward);
+		List<RewardData> rewards = Items.Open(row.reward[box - 1].reward);
+		if (!Give(s, rewards))
+		{
+			s.Send(10, 56, (byte)0);
+			return;
+		}
 		role.TownBoxes[town] = taken.SetFlag(box, true);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
@@ -909,8 +880,11 @@ public static class Activities
 			return;
 		}
 		List<RewardData> rewards = feat.Reward.Where(r => r.kind != EReward.None).ToList();
-		foreach (RewardData reward in rewards)
-			Give(s, reward);
+		if (!Give(s, rewards))
+		{
+			s.Send(17, 2, (byte)0);
+			return;
+		}
 		SetFlag(s, feat.AwardMark, 1);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
@@ -955,29 +929,6 @@ public static class Activities
 	const ushort DrumItem = 33057;
 	const byte DrumsATime = 99;
 	const int DrumMinutes = 60;
-
-	/// <summary>
-	/// Takes count of an item out of the bag (5/51 for each slot changed); false when there are
-	/// fewer.
-	/// </summary>
-	public static bool TakeItem(Session s, ushort itemId, int count)
-	{
-		List<BagItem> stacks = s.Role.Bag.FindAll(i => i.Item.itemId == itemId);
-		if (stacks.Sum(i => i.Item.stackCount) < count)
-			return false;
-		foreach (BagItem item in stacks)
-		{
-			int taken = Math.Min(count, item.Item.stackCount);
-			item.Item.stackCount -= (ushort)taken;
-			count -= taken;
-			if (item.Item.stackCount == 0)
-				s.Role.Bag.Remove(item);
-			s.Send(5, 51, item.BagNo, item.Slot, item.Item);
-			if (count == 0)
-				break;
-		}
-		return true;
-	}
 
 	/// <summary>
 	/// 22/22 asks how the drums stand; the client has no reply of that number, so the answer comes
@@ -1029,7 +980,7 @@ public static class Activities
 	static void DrumBeat(Session s, Packet p)
 	{
 		byte count = p.Get<byte>();
-		if (count == 0 || count > DrumsATime || !TakeItem(s, DrumItem, count))
+		if (count == 0 || count > DrumsATime || !Items.RemoveItem(s, DrumItem, count))
 		{
 			s.Send(22, 23, (byte)2);
 			return;
@@ -1089,7 +1040,7 @@ public static class Activities
 		Spread spread = new Spread();
 		spread.BeginTime = DateTime.Now.Date.AddDays(-1);
 		spread.EndTime = DateTime.Now.Date.AddDays(7);
-		spread.Str = "Claim your first feat".PadRight(20).ToCharArray();
+		spread.Str = "Win your first feat!".ToCharArray();
 		spread.Kind = 1;
 		spread.parameter = new ushort[] { 2631, 0 };
 		spread.Reward = new[] { new RewardData(EReward.Money, 0, 3000), new RewardData(EReward.Cash, 0, 20) };
@@ -1126,8 +1077,11 @@ public static class Activities
 			s.Send(34, 2, (byte)0);
 			return;
 		}
-		foreach (RewardData reward in spread.Reward)
-			Give(s, reward);
+		if (!Give(s, spread.Reward))
+		{
+			s.Send(34, 2, (byte)0);
+			return;
+		}
 		SetFlag(s, PromotionRewardFlag, 1);
 		s.Send(34, 2, (byte)1);
 	}
@@ -1185,12 +1139,309 @@ public static class Activities
 			return;
 		}
 		role.ClickPending = 0;
-		List<RewardData> given = ActivityRow(EActivityType.ClickAddOne).rewards.Where(r => r.kind != EReward.None && Give(s, r)).ToList();
+		List<RewardData> given = ActivityRow(EActivityType.ClickAddOne).rewards.Where(r => r.kind != EReward.None).ToList();
+		if (!Give(s, given))
+			given.Clear();
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		AddRewards(reply, given);
 		s.Send(22, 45, reply);
 	}
+
+	#endregion
+
+	#region 開服福利 9/56, 9/60
+
+	/// <summary>
+	/// The new server's welfare (9/60 kind 6) is on while its 22 days from the server's start
+	/// (the start day the login reply gives) last.
+	/// </summary>
+	[LoginBlocks(14)]
+	static void WelfareBlock(Session s)
+	{
+		s.Send(9, 60, (byte)6, (byte)1);
+	}
+
+	/// <summary>
+	/// Whether a welfare row's goal is reached, as far as the kept state tells: the day, the level,
+	/// the best hero's power, a stage's flag, the top-ups or spending kept under its event flag.
+	/// </summary>
+	static bool WelfareReached(RoleState role, MallEventData row)
+	{
+		switch (row.TargetKind)
+		{
+			case 0: return true;
+			case 2: return role.Data.level >= row.TargetNum;
+			case 3: return role.Heroes.Any(h => h.Data.Fighting >= row.TargetNum);
+			case 4:
+				StageData stage;
+				stage = Array.Find(Tables.Rows<StageData>("StageData"), r => r.m_ID == row.TargetNum);
+				return stage != null && stage.m_StageSign != 0 && GetFlag(role, stage.m_StageSign);
+			case 6:
+			case 7:
+				uint done;
+				return role.Flags.TryGetValue(row.TagKind, out done) && done >= row.TargetNum;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// 9/56 u16 welfare row: its items, once its goal is reached and its day has come (5 before).
+	/// </summary>
+	[Request(9, 56)]
+	static void WelfareReward(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		RoleState role = s.Role;
+		MallEventData row = Array.Find(Tables.Rows<MallEventData>("MallEventData"), r => r.Id == id && r.MainKind == 6);
+		if (row == null || GetFlag(role, row.TagID) || !WelfareReached(role, row))
+		{
+			s.Send(9, 56, (byte)0);
+			return;
+		}
+		// The login reply gives today as the server's start: a later day's row is not yet.
+		if (row.Days > 1)
+		{
+			s.Send(9, 56, (byte)5);
+			return;
+		}
+		foreach (WelfareData item in row.welfaredata)
+		{
+			if (item.Item_ID == 65401)
+				Items.Give(s, new RewardData(EReward.Money, 0, item.Item_Count));
+			else if (item.Item_ID == 65402)
+				Items.Give(s, new RewardData(EReward.Cash, 0, item.Item_Count));
+			else if (item.Item_ID != 0)
+				Items.AddItem(s, item.Item_ID, item.Item_Count);
+		}
+		SetFlag(s, row.TagID, 1);
+		s.Send(9, 56, (byte)1);
+	}
+
+	#endregion
+
+	#region 七日狂歡 44/3
+
+	/// <summary>
+	/// 44/3: no seven-day event runs on this server (u8 1, the event stopped).
+	/// </summary>
+	[Request(44, 3)]
+	static void SevenDays(Session s, Packet p)
+	{
+		s.Send(44, 3, (byte)1);
+	}
+
+	#endregion
+
+	#region 奪寶 2/3#38, 6/50, 6/52, 6/55-57
+
+	static void SendShard(Session s, ushort shard)
+	{
+		ushort count;
+		s.Role.Shards.TryGetValue(shard, out count);
+		s.Send(5, 72, shard, count);
+	}
+
+	/// <summary>
+	/// The shards held (2/3 block 38: u16 n, n×(u16 shard, u16 count)).
+	/// </summary>
+	[LoginBlocks(15)]
+	static void ShardBlock(Session s)
+	{
+		Packet packet = new Packet();
+		packet.Add((byte)38);
+		packet.Add((ushort)s.Role.Shards.Count);
+		foreach (KeyValuePair<ushort, ushort> shard in s.Role.Shards)
+		{
+			packet.Add(shard.Key);
+			packet.Add(shard.Value);
+		}
+		s.Send(2, 3, packet);
+	}
+
+	/// <summary>
+	/// 6/52: u8 1, u32 seconds protected (none), u8 combines left, u8 history, u8 unread.
+	/// </summary>
+	[Request(6, 52)]
+	static void IndianaPage(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		s.Send(6, 52, (byte)1, 0u, role.CombinesLeft, (byte)(role.IndianaLogs.Count > 0 ? 1 : 0), (byte)0);
+	}
+
+	/// <summary>
+	/// 6/50: the history lines (u8 n, n×(u8 self, i32 type, u8 won, u8 shard got, str player,
+	/// u16 shard)), the last first.
+	/// </summary>
+	[Request(6, 50)]
+	static void IndianaHistory(Session s, Packet p)
+	{
+		List<IndianaLog> logs = s.Role.IndianaLogs;
+		Packet reply = new Packet();
+		reply.Add((byte)logs.Count);
+		for (int i = logs.Count - 1; i >= 0; i--)
+		{
+			reply.Add((byte)(logs[i].Self ? 1 : 0));
+			reply.Add((int)logs[i].Type);
+			reply.Add((byte)(logs[i].Success ? 1 : 0));
+			reply.Add((byte)(logs[i].GotShard ? 1 : 0));
+			reply.Add(logs[i].Player);
+			reply.Add(logs[i].Shard);
+		}
+		s.Send(6, 50, reply);
+	}
+
+	/// <summary>
+	/// 6/55 u16 merge row, u8 times: the row's shards (IndianaMergeData) become its item, while the
+	/// day's combines last (6/49 tells how many are left): u8 1, u8 quality, u16 item, u8 times.
+	/// </summary>
+	[Request(6, 55)]
+	static void IndianaCombine(Session s, Packet p)
+	{
+		ushort id = p.Get<ushort>();
+		byte times = p.Get<byte>();
+		RoleState role = s.Role;
+		IndianaMergeData row = Array.Find(Tables.Rows<IndianaMergeData>("IndianaMergeData"), r => r.ID == id);
+		ushort held;
+		if (row.ID == 0 || times == 0 || times > role.CombinesLeft
+			|| row.materialData.Any(m => m.materialID != 0 && (!role.Shards.TryGetValue(m.materialID, out held) || held < m.num * times))
+			|| !Items.HasRoom(role, new[] { new RewardData(EReward.Item, row.ItemID, times) }))
+		{
+			s.Send(6, 55, (byte)0);
+			return;
+		}
+		foreach (MaterialData material in row.materialData.Where(m => m.materialID != 0))
+		{
+			role.Shards[material.materialID] -= (ushort)(material.num * times);
+			SendShard(s, material.materialID);
+		}
+		role.CombinesLeft -= times;
+		s.Send(6, 49, role.CombinesLeft);
+		Items.AddItem(s, row.ItemID, times);
+		s.Send(6, 55, (byte)1, (byte)Items.Find(row.ItemID).color, row.ItemID, times);
+	}
+
+	/// <summary>
+	/// 6/56 u16 shard: who may help to find it (the shard is kept for 6/57): the server's other
+	/// roles, then nameless helpers (u8 1, u8 n, n×(u8 kind, u32 role, str name, u32 power,
+	/// u8 gender, 3×(u16 hero, u16 level, u8 rank))).
+	/// </summary>
+	[Request(6, 56)]
+	static void IndianaHelpers(Session s, Packet p)
+	{
+		IndianaPlayers(s, p, 56, r => true);
+	}
+
+	/// <summary>
+	/// 6/53 u16 shard: whom to snatch it from: the roles holding it, then nameless rivals (as 6/56).
+	/// </summary>
+	[Request(6, 53)]
+	static void IndianaRivals(Session s, Packet p)
+	{
+		IndianaPlayers(s, p, 53, r => r.Shards.ContainsKey(s.Role.IndianaShard) && r.Shards[s.Role.IndianaShard] > 0);
+	}
+
+	/// <summary>
+	/// 6/51: a snatch is a fight, which the stand-in can't stage: refused (the client goes back to
+	/// the hunt's page).
+	/// </summary>
+	[Request(6, 51)]
+	static void IndianaSnatch(Session s, Packet p)
+	{
+		s.Send(6, 51, (byte)0);
+	}
+
+	static void IndianaPlayers(Session s, Packet p, byte sub, Func<RoleState, bool> which)
+	{
+		s.Role.IndianaShard = p.Get<ushort>();
+		List<RoleState> others = Server.Inst.State.Roles.FindAll(r => r != s.Role && r.ServerId == s.Role.ServerId && which(r)).Take(3).ToList();
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)(others.Count + 2));
+		foreach (RoleState other in others)
+			AddHelper(reply, EFriendOrFoePlayerType.RealPlayer, other.Id, other.Name, other.Gender, other.Heroes, other.Data.level);
+		for (uint i = 1; i <= 2; i++)
+			AddHelper(reply, EFriendOrFoePlayerType.NPC, i, string.Empty, 0, s.Role.Heroes, s.Role.Data.level);
+		s.Send(6, sub, reply);
+	}
+
+	static void AddHelper(Packet packet, EFriendOrFoePlayerType kind, uint id, string name, byte gender, List<HeroState> heroes, ushort level)
+	{
+		packet.Add((byte)kind);
+		packet.Add(id);
+		packet.Add(name);
+		packet.Add((uint)heroes.Sum(h => h.Data.Fighting));
+		packet.Add(gender);
+		for (int i = 0; i < 3; i++)
+		{
+			packet.Add(i < heroes.Count ? heroes[i].Data.npcId : (ushort)0);
+			packet.Add(i < heroes.Count ? heroes[i].Data.level : (ushort)0);
+			packet.Add((byte)1);
+		}
+	}
+
+	/// <summary>
+	/// 6/57 u8 helper, u32 role, u8 mode (1 once, 2 up to ten times): each find gives the treasure
+	/// hunt row's rewards and, by the shard's chance with that helper (its ItemData effects' find
+	/// entry: kind for a nameless helper, value for a player, out of 20), the shard asked for in
+	/// 6/56. Once: u8 1, u8 1, u8 1, u8 shard got, u16 shard, u8 1, the rewards; ten times (until
+	/// the shard comes): u8 1, u8 2, u8 n, n×the run's rewards.
+	/// </summary>
+	[Request(6, 57)]
+	static void IndianaFind(Session s, Packet p)
+	{
+		p.Get<byte>();
+		RoleState helper = Server.Inst.State.FindRole(p.Get<uint>());
+		byte mode = p.Get<byte>();
+		RoleState role = s.Role;
+		ushort shard = role.IndianaShard;
+		ItemData shardRow = Items.Find(shard);
+		List<RewardData> rewards = ActivityRow(EActivityType.Indiana).rewards.Where(r => r.kind != EReward.None).ToList();
+		if (shardRow.Id == 0 || (mode != 1 && mode != 2) || !Items.HasRoom(role, rewards))
+		{
+			s.Send(6, 57, (byte)0);
+			return;
+		}
+		ItemEffectData chance = shardRow.effects != null && shardRow.effects.Length > 3 ? shardRow.effects[3] : new ItemEffectData();
+		int odds = helper != null && helper != role ? chance.value : chance.kind;
+		List<List<RewardData>> runs = new List<List<RewardData>>();
+		bool got = false;
+		while (runs.Count < (mode == 1 ? 1 : 10) && !got && Give(s, rewards))
+		{
+			got = s_Random.Next(20) < odds;
+			List<RewardData> run = new List<RewardData>(rewards);
+			if (got)
+			{
+				ushort held;
+				role.Shards.TryGetValue(shard, out held);
+				role.Shards[shard] = (ushort)(held + 1);
+				SendShard(s, shard);
+				run.Add(new RewardData(EReward.Item, shard, 1));
+			}
+			runs.Add(run);
+			role.IndianaLogs.Add(new IndianaLog { Self = true, Type = EIndianaType.Find, Success = true, GotShard = got, Player = helper != null ? helper.Name : string.Empty, Shard = shard });
+		}
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(mode);
+		if (mode == 1)
+		{
+			reply.Add((byte)1);
+			reply.Add((byte)(got ? 1 : 0));
+			reply.Add(shard);
+			reply.Add((byte)1);
+			AddRewards(reply, rewards);
+		}
+		else
+		{
+			reply.Add((byte)runs.Count);
+			foreach (List<RewardData> run in runs)
+				AddRewards(reply, run);
+		}
+		s.Send(6, 57, reply);
+	}
+
+	static readonly Random s_Random = new Random();
 
 	#endregion
 }

@@ -136,7 +136,6 @@ public sealed class GameHarness : IDisposable
 		{
 			PointAtServer();
 			EngineLoop.Step(1f / 30f);
-			// The sockets and downloads answer on other threads, in real time.
 			System.Threading.Thread.Sleep(1);
 		}
 		return done();
@@ -193,6 +192,15 @@ public sealed class GameHarness : IDisposable
 		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
 			throw new InvalidOperationException("the lobby did not open for " + account);
 		return role;
+	}
+
+	// Whether a shown label reads that text (a centre message is shown in one of several slots).
+	public bool Shows(string text)
+	{
+		foreach (UILabel label in Ui.GetComponentsInChildren<UILabel>(false))
+			if (label.text == text)
+				return true;
+		return false;
 	}
 
 	public bool Visible(string path)
