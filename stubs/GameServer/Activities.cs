@@ -42,6 +42,13 @@ public partial class RoleState
 	/// </summary>
 	public bool ClickCounted;
 	public uint ClickPending;
+	/// <summary>
+	/// Steel: a game counted (22/31 kind 5) and its score not yet rewarded (kinds 4, 2); the day's
+	/// best score.
+	/// </summary>
+	public bool SteelCounted;
+	public uint SteelPending;
+	public uint SteelTodayBest;
 	public byte[] ScrollLevels = new byte[6];
 	public byte[] ScrollActive = new byte[3];
 	/// <summary>
@@ -144,6 +151,7 @@ public static class Activities
 		role.ActivityTimes = new byte[50];
 		role.DrumsTaken = 0;
 		role.CombinesLeft = 5;
+		role.SteelTodayBest = 0;
 		DealMissions(role);
 	}
 
@@ -1442,6 +1450,87 @@ public static class Activities
 	}
 
 	static readonly Random s_Random = new Random();
+
+	#endregion
+
+	#region 百戰(合煉) 22/31, 活動資訊 20/60
+
+	/// <summary>
+	/// 22/31 u8 kind: 5 (u8, u8 first opens) counts a try (u8 5, u8 1; 2 when the tries are used:
+	/// practice); 1 opens the game (u8 1, u8 1); 4 (u32 score, u32 largest cube) ends it (u8 4,
+	/// u32 0, u32 rewards, str challenger); 2 gives a counted game's rewards, the activity row's
+	/// (u8 2, u8 1, u8 n, n×reward; u8 2, u8 2 for none).
+	/// </summary>
+	[Request(22, 31)]
+	static void Steel(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		byte kind = p.Get<byte>();
+		switch (kind)
+		{
+			case 5:
+				role.SteelCounted = CountTry(s, EActivityType.Steel);
+				s.Send(22, 31, kind, role.SteelCounted ? (byte)1 : (byte)2);
+				break;
+			case 1:
+				s.Send(22, 31, kind, (byte)1);
+				break;
+			case 4:
+				uint score = p.Get<uint>();
+				int rewards = 0;
+				if (role.SteelCounted)
+				{
+					role.SteelPending = score + 1;
+					role.SteelTodayBest = Math.Max(role.SteelTodayBest, score);
+					role.ActivityScores[(int)EActivityScore.ActivitySteelScore] = Math.Max(role.ActivityScores[(int)EActivityScore.ActivitySteelScore], score);
+					rewards = ActivityRow(EActivityType.Steel).rewards.Count(r => r.kind != EReward.None);
+				}
+				role.SteelCounted = false;
+				s.Send(22, 31, kind, 0u, (uint)rewards, string.Empty);
+				break;
+			case 2:
+				List<RewardData> given = ActivityRow(EActivityType.Steel).rewards.Where(r => r.kind != EReward.None).ToList();
+				if (role.SteelPending == 0 || !Give(s, given))
+				{
+					s.Send(22, 31, kind, (byte)2);
+					break;
+				}
+				role.SteelPending = 0;
+				Packet reply = new Packet();
+				reply.Add(kind);
+				reply.Add((byte)1);
+				AddRewards(reply, given);
+				s.Send(22, 31, reply);
+				break;
+		}
+	}
+
+	/// <summary>
+	/// 20/60 u8 activity: its state. Steel (11): u8 1, u8 11, u8 tries, u32 the day's best, u8
+	/// resets; the city and battle activities (1, 2): u8 1, u8 kind, u8 tries, u8 resets, u8 stage
+	/// reached, u8 stage now, 6×u8 sweep end (none); others: u8 0.
+	/// </summary>
+	[Request(20, 60)]
+	static void ActivityState(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		RoleState role = s.Role;
+		ActivityData row = ActivityRow((EActivityType)kind);
+		byte tries = row != null && row.SaveIndex != 0 ? role.ActivityTimes[row.SaveIndex - 1] : (byte)0;
+		switch ((EActivityType)kind)
+		{
+			case EActivityType.Steel:
+				s.Send(20, 60, (byte)1, kind, tries, role.SteelTodayBest, (byte)0);
+				break;
+			case EActivityType.AtkCity:
+			case EActivityType.BattleWL:
+				s.Send(20, 60, (byte)1, kind, tries, (byte)0, (byte)0, (byte)0, new byte[6]);
+				break;
+			default:
+				s.Send(20, 60, (byte)0);
+				break;
+		}
+	}
 
 	#endregion
 }
