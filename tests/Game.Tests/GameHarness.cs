@@ -33,6 +33,7 @@ public sealed class GameHarness : IDisposable
 	{
 		Server = new Server(ServerData);
 		Server.Start(0);
+		PointAtServer();
 	}
 
 	public void StopServer()
@@ -172,26 +173,35 @@ public sealed class GameHarness : IDisposable
 			Server.State.Save();
 		}
 		const string login = "UILogin/Login/";
-		RunUntil(() => Visible("UIContract/Btn_Yes") || Visible(login + "Login1") || Visible(login + "Login2"));
-		if (Visible("UIContract/Btn_Yes"))
-		{
-			Click("UIContract/Btn_Check");
-			Click("UIContract/Btn_Yes");
-			RunUntil(() => Visible(login + "Login1") || Visible(login + "Login2"));
-		}
+		ToLogin();
 		if (Visible(login + "Login1"))
 			Click(login + "Login1/Btn_ChangeAccount");
 		Type(login + "Login2/Inp_Account", account);
 		Type(login + "Login2/Inp_Password", password);
 		Click(login + "Login2/Btn_Login");
-		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/Sprite_BG";
-		if (!RunUntil(() => Visible(server) || UIs.Visible<UIMain>(), 600))
+		// The list of the account's servers (the row with its role), unless the account is saved.
+		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/";
+		if (!RunUntil(() => Label(server + "Label_RoleName") == role.Name || UIs.Visible<UIMain>()))
 			throw new InvalidOperationException("no server list after logging in as " + account);
-		if (Visible(server))
-			Click(server);
+		if (!UIs.Visible<UIMain>())
+			Click(server + "Sprite_BG");
 		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
 			throw new InvalidOperationException("the lobby did not open for " + account);
 		return role;
+	}
+
+	// Through the terms (if they show) to the login screen, until the login scene is in (Main's
+	// state Login): a login answered before that would not lead into the lobby.
+	public void ToLogin()
+	{
+		RunUntil(() => Visible("UIContract/Btn_Yes") || Main.state == EScene.Login);
+		if (Visible("UIContract/Btn_Yes"))
+		{
+			Click("UIContract/Btn_Check");
+			Click("UIContract/Btn_Yes");
+		}
+		if (!RunUntil(() => Main.state == EScene.Login && UIs.Visible<UILogin>()))
+			throw new InvalidOperationException("the login screen did not open");
 	}
 
 	// Whether a shown label reads that text (a centre message is shown in one of several slots).

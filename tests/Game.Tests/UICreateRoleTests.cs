@@ -24,10 +24,7 @@ public class UICreateRoleTests : IDisposable
 			Login.NewRole("other", "Taken_1", 0);
 		}
 		Setting.Inst.accounts.Add(new AccountData { account = "abcd", password = "secret1", m_IsNoviceLevel = new Dictionary<ushort, bool> { { 1000, true } } });
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIContract/Btn_Yes")));
-		m_Game.Click("UIContract/Btn_Check");
-		m_Game.Click("UIContract/Btn_Yes");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UILogin/Login/Login2/Btn_Login")));
+		m_Game.ToLogin();
 		m_Game.Click("UILogin/Login/Login2/Btn_Login");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UICreateRole>() && UIs.GetUI<UICreateRole>().m_GenderStatus != EGender.Max));
 

@@ -16,10 +16,7 @@ public class UILoginTests : IDisposable
 
 	void ToAccountLogin()
 	{
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIContract/Btn_Yes")));
-		m_Game.Click("UIContract/Btn_Check");
-		m_Game.Click("UIContract/Btn_Yes");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UILogin/Login/Login1")));
+		m_Game.ToLogin();
 		m_Game.Click("UILogin/Login/Login1/Btn_ChangeAccount");
 	}
 
@@ -43,8 +40,7 @@ public class UILoginTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(2004))));
 
 		LogIn("abcd", "secret1");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible(ServerItem + "Label_RoleName")));
-		Assert.Equal("Hero_abcd", m_Game.Label(ServerItem + "Label_RoleName"));
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(ServerItem + "Label_RoleName") == "Hero_abcd"));
 		Assert.Equal("LV.7", m_Game.Label(ServerItem + "Label_Level"));
 
 		m_Game.Click(ServerItem + "Sprite_BG");
@@ -64,7 +60,7 @@ public class UILoginTests : IDisposable
 
 		// A second start shows the saved account; its guest button registers a guest at once.
 		m_Game.StartClient();
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Login2 + "Btn_Quick")));
+		m_Game.ToLogin();
 		m_Game.Click(Login2 + "Btn_Quick");
 		Assert.True(m_Game.RunUntil(() => Setting.Inst.accounts.Count == 2));
 		AccountState guest = m_Game.Server.State.FindAccount(Setting.Inst.accounts[1].account);
