@@ -80,4 +80,15 @@ public class UIMallTests : IDisposable
 		m_Game.Run(30);
 		Assert.Equal(60u, Role.Inst.roleData.cash);
 	}
+
+	[Fact]
+	public void AnItemsDetails_NameTheStoreThatSellsIt_WhichOpensOnThatStore()
+	{
+		UIBagTests.InGame(m_Game, null);
+		UIs.OpenUI<UIItemDetail>((ushort)33001);
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIItemDetail/ScrollView/Source/SourceBak(Clone)/Label") == "Silver shop"));
+		m_Game.Click("UIItemDetail/ScrollView/Source/SourceBak(Clone)");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMall/ScrollView/ItemBak(Clone)/Lab_Name") == "Jade shard"));
+		Assert.False(UIs.Visible<UIItemDetail>());
+	}
 }
