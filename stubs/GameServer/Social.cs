@@ -805,11 +805,6 @@ public static class SocialArea
 				d.money -= price;
 				s.Send(3, 0, (ushort)5, d.money);
 				return true;
-			case ECurrency.RealCash:
-				if (d.DepositCash < price)
-					return false;
-				d.DepositCash -= price;
-				break;
 			default:
 				if (d.cash < price)
 					return false;
