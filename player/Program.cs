@@ -5,6 +5,7 @@
 // and before each command, when it changed (a list's copies of one row are "Row", "Row#2", ...).
 // Standard input takes one command a line:
 //   click <path>          a touch on that object (or the first of its parents with a collider)
+//   press <path>          a touch held down on that object (release <path> lets it go)
 //   type <path> <text>    the text typed into the input at that path
 //   wait <n>              n frames before the next command
 //   quit                  (as does the end of the input or Ctrl+C)
@@ -196,10 +197,17 @@ public static class Program
 				Application.Quit();
 				return 0;
 			case "click":
+			case "press":
+			case "release":
 				while (target != null && target.GetComponent<Collider>() == null)
 					target = target.parent;
 				if (target == null || !target.gameObject.activeInHierarchy)
 					break;
+				if (parts[0] != "click")
+				{
+					UICamera.Notify(target.gameObject, "OnPress", parts[0] == "press");
+					return 0;
+				}
 				UICamera.Notify(target.gameObject, "OnPress", true);
 				UICamera.Notify(target.gameObject, "OnPress", false);
 				UICamera.Notify(target.gameObject, "OnClick", null);
