@@ -154,8 +154,9 @@ public partial class ProtocolController {
     /// 001_009	Ping值回覆
     /// </summary>
     public void Protocol_001_009(Packet packet) {
-        // The ping is answered by sending the received packet straight back on 1/9.
-        ClientSocket.Send(1, 9, packet);
+        // The ping is answered by sending the received packet straight back on 1/9; nothing
+        // answers the echo, so it does not wait.
+        ClientSocket.Send(1, 9, packet, false);
     }
 
     /// <summary>
@@ -1073,7 +1074,7 @@ public partial class ProtocolController {
                 break;
             case 67:
                 // 遠征
-                Singleton<MExpedition_Manager>.Inst.ReceiveServerSocket(2, 3, packet, new byte[] { 0x43 });
+                Singleton<MExpedition_Manager>.Inst.ReceiveServerSocket(2, (byte)ELogin.Update, packet, new byte[] { 0x43 });
                 break;
             case 68:
                 Singleton<ScoreRank>.Inst.ProtocolBack_002_003_68(packet);
