@@ -173,7 +173,7 @@ public static class SocialArea
 		RoleState from = s.Role;
 		RoleState to = c.Channel == EChannel.Whisper ? Role(c.To) : null;
 		if (c.Channel == EChannel.Guild && from.Data.m_GuildId == 0
-			|| c.Channel == EChannel.World && c.Type == (byte)EChatTypr.VoiceType && !Items_Take(s, ChatHorn, 1)
+			|| c.Channel == EChannel.World && c.Type == (byte)EChatTypr.VoiceType && !Items.RemoveItem(s, ChatHorn, 1)
 			|| c.Channel == EChannel.Whisper && to == null
 			|| c.Channel != EChannel.World && c.Channel != EChannel.Whisper && c.Channel != EChannel.Guild)
 		{
@@ -597,10 +597,18 @@ public static class SocialArea
 		int id = p.Get<int>();
 		EMailState state = p.Get<EMailState>();
 		MailData mail = s.Role.Mails.Find(m => m.Id == id);
-		if (mail == null || state == EMailState.ReadGain && (mail.State == EMailState.ReadGain || !Give(s, mail.RewardDataAry)))
+		if (mail == null || state == EMailState.ReadGain && (mail.State == EMailState.ReadGain || !Items.HasRoom(s.Role, mail.RewardDataAry)))
 		{
 			s.Send(30, 2, (byte)0, id);
 			return;
+		}
+		if (state == EMailState.ReadGain)
+		{
+			foreach (RewardData reward in mail.RewardDataAry)
+			{
+				if (reward.kind != EReward.None)
+					Items.Give(s, reward);
+			}
 		}
 		mail.State = state;
 		s.Send(30, 2, (byte)1, id, (byte)state);
@@ -773,7 +781,7 @@ public static class SocialArea
 		byte result = d.m_GuildId != 0 ? (byte)2
 			: d.level < 15 ? (byte)3
 			: Server.Inst.State.Guilds.Exists(g => g.Name == name) ? (byte)5
-			: !Pay(s, price.currency, (uint)price.price) ? (byte)4 : (byte)1;
+			: !Items.Pay(s, (byte)price.currency, (uint)price.price) ? (byte)4 : (byte)1;
 		if (result == 1)
 		{
 			GuildState g = new GuildState();
@@ -791,30 +799,6 @@ public static class SocialArea
 				other.Send(21, 31, entry);
 		}
 		s.Send(21, 1, result);
-	}
-
-	/// <summary>Pays a price in a currency (3/0 tells the client); false if there is not enough.</summary>
-	static bool Pay(Session s, ECurrency currency, uint price)
-	{
-		RoleData d = s.Role.Data;
-		switch (currency)
-		{
-			case ECurrency.Money:
-				if (d.money < price)
-					return false;
-				d.money -= price;
-				s.Send(3, 0, (ushort)5, d.money);
-				return true;
-			default:
-				if (d.cash < price)
-					return false;
-				uint fromHandsel = Math.Min(price, d.HandselCash);
-				d.HandselCash -= fromHandsel;
-				d.DepositCash -= price - fromHandsel;
-				break;
-		}
-		s.Send(3, 0, (ushort)7, d.DepositCash, d.HandselCash);
-		return true;
 	}
 
 	/// <summary>Applies to a guild: 1 sent (its boss and vices get 21/30), 2 already in a guild, 3 already applied.</summary>
@@ -1183,86 +1167,6 @@ public static class SocialArea
 			Put(reply, (ushort)(i + 1), guilds[i].Name, Server.Inst.ServerId, BossName(guilds[i]), (byte)guilds[i].Level, guilds[i].Reputation, power);
 		}
 		s.Send(19, 4, reply);
-	}
-
-	#endregion
-
-	#region Bag
-
-	/// <summary>Takes count of an item from the bag (5/51 per changed slot); false if there are not enough.</summary>
-	static bool Items_Take(Session s, ushort itemId, int count)
-	{
-		List<BagItem> stacks = s.Role.Bag.FindAll(b => b.Item.itemId == itemId);
-		int have = 0;
-		foreach (BagItem b in stacks)
-			have += b.Item.stackCount;
-		if (have < count)
-			return false;
-		foreach (BagItem b in stacks)
-		{
-			int take = Math.Min(count, b.Item.stackCount);
-			b.Item.stackCount -= (ushort)take;
-			count -= take;
-			if (b.Item.stackCount == 0)
-			{
-				s.Role.Bag.Remove(b);
-				b.Item.itemId = 0;
-			}
-			s.Send(5, 51, b.BagNo, b.Slot, b.Item);
-			if (count == 0)
-				break;
-		}
-		return true;
-	}
-
-
-	/// <summary>Puts count of an item into the bag: onto its stack, else into the first free slot (5/50).</summary>
-	static void Items_Give(Session s, ushort itemId, int count)
-	{
-		BagItem stack = s.Role.Bag.Find(b => b.Item.itemId == itemId);
-		if (stack == null)
-		{
-			stack = new BagItem();
-			while (s.Role.Bag.Exists(b => b.BagNo == stack.BagNo && b.Slot == stack.Slot))
-				stack.Slot++;
-			stack.Item = new ItemSaveData(itemId, 0);
-			s.Role.Bag.Add(stack);
-		}
-		stack.Item.stackCount = (ushort)Math.Min(ushort.MaxValue, stack.Item.stackCount + count);
-		s.Send(5, 50, stack.BagNo, stack.Slot, stack.Item);
-	}
-
-	/// <summary>Gives rewards (items, money, cash); false, giving nothing, when the bag has no room for a new item.</summary>
-	static bool Give(Session s, RewardData[] rewards)
-	{
-		int newSlots = 0;
-		foreach (RewardData r in rewards)
-		{
-			if ((r.kind == EReward.Item || r.kind == EReward.ClientItem) && !s.Role.Bag.Exists(b => b.Item.itemId == r.itemId))
-				newSlots++;
-		}
-		if (s.Role.Bag.Count + newSlots > s.Role.BagLimit)
-			return false;
-		RoleData d = s.Role.Data;
-		foreach (RewardData r in rewards)
-		{
-			switch (r.kind)
-			{
-				case EReward.Item:
-				case EReward.ClientItem:
-					Items_Give(s, r.itemId, (int)r.stackCount);
-					break;
-				case EReward.Money:
-					d.money += r.stackCount;
-					s.Send(3, 0, (ushort)5, d.money);
-					break;
-				case EReward.Cash:
-					d.HandselCash += r.stackCount;
-					s.Send(3, 0, (ushort)7, d.DepositCash, d.HandselCash);
-					break;
-			}
-		}
-		return true;
 	}
 
 	#endregion
