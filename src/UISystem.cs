@@ -1035,6 +1035,7 @@ public class UISystem : UIController
 		// Notification times are set before the logout request is sent.
 		Notifications.SetNotificationsTime();
 		ClientSocket.Send(1, 12, true, true);
+		Main.DisconnectCheckCallback(UICheckBox.ECheckResult.True);
 	}
 	/// <summary>
 	/// 關閉系統介面

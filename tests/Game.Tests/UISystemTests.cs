@@ -1,0 +1,52 @@
+using System;
+using Xunit;
+
+// The settings screen (UISystem, from the lobby's hero frame) against the server's stand-in: the
+// role it shows, the head icon (2/51), the password (2/11) and logging out (1/12).
+public class UISystemTests : IDisposable
+{
+	const string Hero = "UIMain/UI/Left/HeroFrameObj/HeroFrame(Clone)";
+	const string Info = "UISystem/Main/Info/";
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	RoleState Open()
+	{
+		RoleState role = m_Game.EnterLobby("settler", "secret1", r => { r.Data.level = 12; r.Gender = (byte)EGender.Boy; });
+		m_Game.Click(Hero);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UISystem>(), 300));
+		return role;
+	}
+
+	[Fact]
+	public void TheHeroFrame_OpensTheSettings_WithTheRole_AndAChosenHeadIconIsKept()
+	{
+		RoleState role = Open();
+		Assert.Equal("settler", m_Game.Label(Info + "Lab_Name"));
+		Assert.Equal("Lv. 12", m_Game.Label(Info + "Lab_LV"));
+
+		m_Game.Click(Info + "Head/Btn_EditIcon");
+		// A boy's list: the icon for both (12), his own (13), another for both (14), a locked one (15).
+		MIconComponent[] icons = m_Game.Find("UISystem/IconBox/IconList").GetComponentsInChildren<MIconComponent>(false);
+		Assert.Equal(new byte[] { 12, 13, 14, 15 }, Array.ConvertAll(icons, i => i.RecordID));
+		// The locked one is not taken: the first of the list is sent.
+		icons[3].name = "Locked";
+		icons[1].name = "Chosen";
+		m_Game.Click("UISystem/IconBox/IconList/Locked");
+		m_Game.Click("UISystem/IconBox/G01/Animation/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.iconID != 0, 100));
+		Assert.Equal((byte)12, Role.Inst.roleData.iconID);
+
+		m_Game.Click(Info + "Head/Btn_EditIcon");
+		m_Game.Click("UISystem/IconBox/IconList/Chosen");
+		m_Game.Click("UISystem/IconBox/G01/Animation/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows("Head icon changed.") && Role.Inst.roleData.iconID == 13, 100));
+		Assert.Equal("104", m_Game.Find(Hero + "/Sprite_Icon").GetComponent<UISprite>().spriteName);
+		lock (m_Game.Server.Sync)
+			Assert.Equal((byte)13, role.Data.iconID);
+	}
+}
