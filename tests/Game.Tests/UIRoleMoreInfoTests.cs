@@ -1,0 +1,73 @@
+using System;
+using Xunit;
+
+// Heroes: UIMyRoles from the lobby's heroes button, a hero's details (UIRoleMoreInfo): captain
+// (8/10), star up (8/22), universal tokens (8/24 through UIBagMergeInfo) and training (8/21).
+public class UIRoleMoreInfoTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	// Hero 2 (Mei Lan, star 2) with 70 of its tokens, and 5 universal tokens.
+	static void Tokens(RoleState role)
+	{
+		UITeamTests.ThreeHeroes(role);
+		role.Data.money = 15000;
+		role.Bag.Add(new BagItem { Slot = 1, Item = new ItemSaveData(42002, 70) });
+		role.Bag.Add(new BagItem { Slot = 2, Item = new ItemSaveData(33073, 5) });
+	}
+
+	void OpenHero(string account, int index)
+	{
+		m_Game.EnterLobby(account, "secret1", Tokens);
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMyRoles>()));
+		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/" + index + "/Role/Object");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRoleMoreInfo>()));
+	}
+
+	[Fact]
+	public void AHeroBecomesCaptain_ThenRisesAStarForTokensAndSilver_ThenTakesUniversalTokens()
+	{
+		OpenHero("starer", 2);
+		ushort hero = (ushort)UIs.GetUI<UIRoleMoreInfo>().m_RoleID;
+		Assert.Equal(2, hero);
+
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Additional/Btn_Captain");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIRoleMoreInfo/MoreInfo/Additional/Btn_Captain/Label") == Text.Get(380), 300));
+		Assert.Equal(2u, Warrior.Inst.m_DeploySaveData.teamInfo[0].HeroIDAy[0]);
+
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Button/Btn_1");
+		Assert.Equal("[FCFAD1]70/60", m_Game.Label("UIRoleMoreInfo/UpgradeInfo/EvolutionRequire"));
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/UpgradeInfo/Btn_Evolution");
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(hero).star == 3, 300));
+		Assert.Equal(12000u, Role.Inst.roleData.money);
+		Assert.Equal(10, Bag.Inst.GetItemCount(42002));
+
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/UpgradeInfo/Btn_Universal");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBagMergeInfo>()));
+		UITeamTests.Click(m_Game, "UIBagMergeInfo/TypeNum/Btn_Add");
+		UITeamTests.Click(m_Game, "UIBagMergeInfo/Btn_Confirm");
+		Assert.True(m_Game.RunUntil(() => Bag.Inst.GetItemCount(42002) == 12, 300));
+		Assert.Equal(3, Bag.Inst.GetItemCount(33073));
+	}
+
+	[Fact]
+	public void ATrainingRollIsKept_AndPaidInSilver()
+	{
+		OpenHero("trainer", 0);
+		ushort hero = (ushort)UIs.GetUI<UIRoleMoreInfo>().m_RoleID;
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Button/Btn_4");
+		Assert.Equal("300", m_Game.Label("UIRoleMoreInfo/AlchemyInfo/Prices/Price_1/Label_2"));
+
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/AlchemyInfo/Button1/Btn_Silver");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIRoleMoreInfo/AlchemyInfo/Button2"), 300));
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/AlchemyInfo/Button2/Btn_Keep");
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(hero).trainningTimes == 1, 300));
+		Assert.Equal(14700u, Role.Inst.roleData.money);
+	}
+}
