@@ -1,6 +1,6 @@
-// Stand-in for the game server, area "team, heroes and gacha": the team (8/10), hero growth (8/22,
-// 8/23, 8/24), the gacha draws that the mall's interface sales (5/90) and coupons (5/102) make,
-// and items used on a hero (5/102).
+// Stand-in for the game server, area "team, heroes and gacha": the team (8/10), hero growth (8/5,
+// 8/21, 8/22, 8/23, 8/24), the gacha draws that the mall's interface sales (5/90) and coupons
+// (5/102) make, and items used on a hero (5/102).
 using System;
 using System.Collections.Generic;
 
@@ -299,6 +299,41 @@ public static class Heroes
 			hero.Data.level++;
 		}
 		s.Send(3, 0, (ushort)64, hero.Data);
+	}
+
+	/// <summary>
+	/// 8/5: u16 hero, u8 skill (1-7: the special skill, then SkillIDs). Raises it a level for its
+	/// formula's silver (3/0 type 64 first, the screen reads the hero): u8 1; 250 when it would
+	/// pass the hero's level, 243 when the silver is short, 254 for another hero or skill.
+	/// </summary>
+	[Request(8, 5)]
+	static void SkillUp(Session s, Packet p)
+	{
+		HeroState hero = Role(s).FindHero(p.Get<ushort>());
+		byte index = p.Get<byte>();
+		HeroData row = hero != null ? HeroRow(hero.Data.npcId) : null;
+		if (row == null || index < 1 || index > 7 || hero.Data.skillLv == null)
+		{
+			s.Send(8, 5, (byte)254);
+			return;
+		}
+		ushort skillId = index == 1 ? row.SpecialSkillID : row.SkillIDs[index - 2];
+		SkillData skill = Array.Find(Tables.Read("SkillData", DataReader.ReadSkillDataArray), r => r.Id == skillId);
+		ushort level = hero.Data.skillLv[index - 1];
+		if (level >= hero.Data.level)
+		{
+			s.Send(8, 5, (byte)250);
+			return;
+		}
+		uint money = skill != null && skill.UpgradeCond != null ? Formula(skill.UpgradeCond.CostMoneyFormula, level) : 0;
+		if (!Items.PayMoney(s, money))
+		{
+			s.Send(8, 5, (byte)243);
+			return;
+		}
+		hero.Data.skillLv[index - 1]++;
+		s.Send(3, 0, (ushort)64, hero.Data);
+		s.Send(8, 5, (byte)1);
 	}
 
 	/// <summary>
