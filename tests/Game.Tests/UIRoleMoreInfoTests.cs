@@ -2,7 +2,8 @@ using System;
 using Xunit;
 
 // Heroes: UIMyRoles from the lobby's heroes button, a hero's details (UIRoleMoreInfo): captain
-// (8/10), star up (8/22), universal tokens (8/24 through UIBagMergeInfo) and training (8/21).
+// (8/10), star up (8/22), universal tokens (8/24 through UIBagMergeInfo), training (8/21) and
+// skills (8/5).
 public class UIRoleMoreInfoTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -69,5 +70,25 @@ public class UIRoleMoreInfoTests : IDisposable
 		UITeamTests.Click(m_Game, "UIRoleMoreInfo/AlchemyInfo/Button2/Btn_Keep");
 		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(hero).trainningTimes == 1, 300));
 		Assert.Equal(14700u, Role.Inst.roleData.money);
+	}
+
+	[Fact]
+	public void ASkillRisesForSilver_ButNotPastItsHerosLevel()
+	{
+		// The list's second hero is hero 3, at level 2 here.
+		m_Game.EnterLobby("skiller", "secret1", role => { Tokens(role); role.Heroes[2].Data.level = 2; });
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
+		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/1/Role/Object");
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Button/Btn_3");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIRoleMoreInfo/SkillInfo/Upgrade/Btn_Upgrade")));
+
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/SkillInfo/Upgrade/Btn_Upgrade");
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(3).skillLv[1] == 2, 300));
+		Assert.Equal(14800u, Role.Inst.roleData.money);
+
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/SkillInfo/Upgrade/Btn_Upgrade");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == Text.Get(2195), 300));
+		lock (m_Game.Server.Sync)
+			Assert.Equal(2, m_Game.Server.State.FindRoleByName("skiller").FindHero(3).Data.skillLv[1]);
 	}
 }
