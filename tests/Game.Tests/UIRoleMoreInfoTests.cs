@@ -1,9 +1,10 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // Heroes: UIMyRoles from the lobby's heroes button, a hero's details (UIRoleMoreInfo): captain
-// (8/10), star up (8/22), universal tokens (8/24 through UIBagMergeInfo), training (8/21) and
-// skills (8/5).
+// (8/10), star up (8/22), universal tokens (8/24 through UIBagMergeInfo), training (8/21), skills
+// (8/5), and inviting a hero from the overview (8/23 with 8/1, UIGetHero).
 public class UIRoleMoreInfoTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -90,5 +91,25 @@ public class UIRoleMoreInfoTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == Text.Get(2195), 300));
 		lock (m_Game.Server.Sync)
 			Assert.Equal(2, m_Game.Server.State.FindRoleByName("skiller").FindHero(3).Data.skillLv[1]);
+	}
+
+	[Fact]
+	public void AHeroWithEnoughTokens_IsInvitedFromTheOverview()
+	{
+		// Hero 4 (Hua Ying, the first sect's second hero) isn't the role's; 30 tokens invite it.
+		m_Game.EnterLobby("inviter", "secret1", role => { Tokens(role); role.Bag.Add(new BagItem { Slot = 3, Item = new ItemSaveData(42004, 30) }); });
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
+		UITeamTests.Click(m_Game, "UIMyRoles/Btn_Overview");
+		Transform slot = null;
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRoleMoreInfo>() && (slot = Array.Find(m_Game.Find("UIRoleMoreInfo/OverviewInfo/DragUI").GetComponentsInChildren<Transform>(false), t => t.name.StartsWith("4_"))) != null));
+		Assert.Equal("30/30", slot.parent.GetComponent<UILabel>("Label").text);
+
+		UICamera.Notify(slot.gameObject, "OnClick", null);
+		UITeamTests.Click(m_Game, "UICheckBox/Btn_Yes");
+
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIGetHero>(), 300));
+		Assert.Equal(1, Warrior.Inst.GetWarriorByID(4).level);
+		Assert.Equal(0, Bag.Inst.GetItemCount(42004));
+		Assert.Equal(13500u, Role.Inst.roleData.money);
 	}
 }
