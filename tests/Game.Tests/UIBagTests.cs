@@ -14,37 +14,19 @@ public class UIBagTests : IDisposable
 		m_Game.Dispose();
 	}
 
-	// A role in the game with these bag slots (item, count), as the login screen takes a player
-	// there; the screens of these tests open the way the lobby's buttons open them.
+	// A role in the lobby with these bag slots (item, count), the way a player reaches it.
 	public static RoleState InGame(GameHarness game, Action<RoleState> setup, params ushort[] bag)
 	{
-		RoleState role;
-		lock (game.Server.Sync)
+		RoleState role = game.EnterLobby("tester", "secret1", r =>
 		{
-			game.Server.State.Accounts.Add(new AccountState { Account = "tester", Password = "secret1" });
-			role = Login.NewRole("tester", "Tester", 1);
-			role.Data.level = 30;
+			r.Data.level = 30;
 			for (int i = 0; i < bag.Length; i += 2)
-				role.Bag.Add(new BagItem { Slot = (byte)(i / 2), Item = new ItemSaveData { itemId = bag[i], stackCount = bag[i + 1] } });
+				r.Bag.Add(new BagItem { Slot = (byte)(i / 2), Item = new ItemSaveData { itemId = bag[i], stackCount = bag[i + 1] } });
 			if (setup != null)
-				setup(role);
-		}
-		Assert.True(game.RunUntil(() => game.Visible("UIContract/Btn_Yes")));
-		game.Click("UIContract/Btn_Check");
-		game.Click("UIContract/Btn_Yes");
-		Assert.True(game.RunUntil(() => game.Visible("UILogin/Login/Login1")));
-		game.Click("UILogin/Login/Login1/Btn_ChangeAccount");
-		game.Type("UILogin/Login/Login2/Inp_Account", "tester");
-		game.Type("UILogin/Login/Login2/Inp_Password", "secret1");
-		game.Click("UILogin/Login/Login2/Btn_Login");
-		Assert.True(game.RunUntil(() => game.Visible("UILogin/ServerList/ScrollView_Server/Grid/Item/Label_RoleName"), 300));
-		// The list's connection closes before the chosen server is entered.
-		game.RunUntil(() => MonoSingleton<ClientSocket>.Inst.asyncState == ENetStatus.Disconnected && MonoSingleton<ClientSocket>.Inst.status == ENetStatus.Disconnected, 300);
-		game.Click("UILogin/ServerList/ScrollView_Server/Grid/Item/Sprite_BG");
-		Func<bool> entered = () => Role.Inst.roleData.level == 30 && Bag.Inst.bags.Count == bag.Length / 2 && Mall.Inst.buyRecords != null;
-		game.RunUntil(entered, 600);
-		Assert.True(entered());
-		game.Run(30);
+				setup(r);
+		});
+		// The function columns fill a few frames after the lobby shows.
+		Assert.True(game.RunUntil(() => Mall.Inst.buyRecords != null && game.Find("UIFunctionColumns/Horizontal/Btn_7/6") != null));
 		return role;
 	}
 
@@ -64,7 +46,7 @@ public class UIBagTests : IDisposable
 	public void SellJunk_UseALuckyBagFromItsHint_MergeShards()
 	{
 		RoleState role = InGame(m_Game, r => r.Data.money = 1000, 31001, 3, 31002, 5, 34001, 2, 33001, 7);
-		UIs.OpenUI<UIBag>();
+		m_Game.Click("UIFunctionColumns/Horizontal/Btn_5/4");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIBag/Lab_Count") == "4/100"));
 
 		m_Game.Click("UIBag/Btn_SellJunk");
@@ -105,7 +87,7 @@ public class UIBagTests : IDisposable
 		Assert.False(m_Game.Visible("UIPropsFudai/HintRoot/Btn_Use"));
 		m_Game.Click("UIPropsFudai/Btn_Close");
 
-		UIs.OpenUI<UIBag>();
+		m_Game.Click("UIFunctionColumns/Horizontal/Btn_5/4");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBag>()));
 		m_Game.Click(Frame(31002));
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPropsItem>()));

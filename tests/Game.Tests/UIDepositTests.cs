@@ -16,7 +16,7 @@ public class UIDepositTests : IDisposable
 	public void PacksAreListed_TheStorePackIsNotPaid_AChannelPackShowsItsChannels()
 	{
 		RoleState role = UIBagTests.InGame(m_Game, null);
-		UIs.OpenUI<UIDeposit>();
+		m_Game.Click("UIMain_interface/Top/Aurea");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIDeposit/ScrollView/2/Lab_Title") == "320 gold leaf"));
 		Assert.Equal("Month card", m_Game.Label("UIDeposit/ScrollView/0/Lab_Title"));
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIDeposit/Bar/Lab_Exp") == "0 / 60"));

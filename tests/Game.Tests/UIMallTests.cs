@@ -13,6 +13,12 @@ public class UIMallTests : IDisposable
 		m_Game.Dispose();
 	}
 
+	// The next centre message shows once the one before it has gone.
+	void AfterMessages()
+	{
+		Assert.True(m_Game.RunUntil(() => !m_Game.Visible("UIMessage/CenterMsg")));
+	}
+
 	int Count(RoleState role, ushort item)
 	{
 		lock (m_Game.Server.Sync)
@@ -22,9 +28,24 @@ public class UIMallTests : IDisposable
 	[Fact]
 	public void BuyWithGoldLeaf_ADailyGoodSellsOut_TooMuchSilverOpensTheSilverPurchase()
 	{
-		RoleState role = UIBagTests.InGame(m_Game, r => { r.Data.HandselCash = 100; r.Data.money = 1200; });
-		UIs.OpenUI<UIMall>();
+		RoleState role = UIBagTests.InGame(m_Game, r =>
+		{
+			r.Data.HandselCash = 100;
+			r.Data.money = 1200;
+			r.Heroes.Add(new HeroState { Data = new WarriorSaveData { npcId = 1, level = 1, star = 2, trainningValue = new uint[8], skillLv = new ushort[7], PillsUsed = new byte[15] },
+				Bag = new WarriorSaveBagData { WarriorBagData = new WarriorBagData[6] } });
+		});
+		// A hero's upgrade tab: the universal-token button without tokens opens the mall.
+		m_Game.Click("UIFunctionColumns/Horizontal/Btn_7/6");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIMyRoles/DragUI/0/Role/Object")));
+		m_Game.Click("UIMyRoles/DragUI/0/Role/Object");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIRoleMoreInfo/MoreInfo/Button/Btn_1")));
+		m_Game.Click("UIRoleMoreInfo/MoreInfo/Button/Btn_1");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIRoleMoreInfo/UpgradeInfo/Btn_Universal")));
+		m_Game.Click("UIRoleMoreInfo/UpgradeInfo/Btn_Universal");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMall/ScrollView/ItemBak(Clone)/Lab_Name") == "Small lucky bag"));
+		Assert.Equal("Not enough universal tokens", m_Game.Label("UIMessage/CenterMsg/Label"));
+		AfterMessages();
 		Assert.Equal("30", m_Game.Label("UIMall/ScrollView/ItemBak(Clone)/Lab_Price"));
 
 		m_Game.Click("UIMall/ScrollView/ItemBak(Clone)");
@@ -36,7 +57,7 @@ public class UIMallTests : IDisposable
 		Assert.Equal(70u, Role.Inst.roleData.cash);
 
 		// One a day: the second click is refused by the client with the game's message.
-		m_Game.Run(60);
+		AfterMessages();
 		m_Game.Click("UIMall/ScrollView/ItemBak(Clone)");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == "Sold out for today"));
 		Assert.False(UIs.Visible<UIBuyFrame>());
@@ -66,7 +87,7 @@ public class UIMallTests : IDisposable
 	public void Stamina_IsBoughtAsOftenAsTheVipRowAllows()
 	{
 		UIBagTests.InGame(m_Game, r => { r.Data.HandselCash = 100; r.Data.physical = 10; });
-		UIs.OpenUI<UIBuy_interface>(EUISell.BuyPhysical);
+		m_Game.Click("UIMain_interface/Top/Physical");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIBuy_interface/Lab_Times") == "2/2"));
 		Assert.Equal("20", m_Game.Label("UIBuy_interface/Lab_Price"));
 		m_Game.Click("UIBuy_interface/Btn_Buy");

@@ -18,7 +18,7 @@ public class UISaleTests : IDisposable
 	{
 		UIBagTests.InGame(m_Game, null);
 		Assert.Equal(SaleManager.eSale.Normal, SaleManager.Inst.m_SaleState);
-		UIs.OpenUI<UISale>();
+		m_Game.Click("UIMain/UI/Left/20");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UISale/Lab_Price") == "Deposit 350 gold leaf to claim"));
 		Assert.Equal("Worth 6000 gold leaf", m_Game.Label("UISale/Lab_Worth"));
 
@@ -33,7 +33,7 @@ public class UISaleTests : IDisposable
 	public void WithTheGoalMet_BuyGivesThePack_AFullBagIsRefused()
 	{
 		RoleState role = UIBagTests.InGame(m_Game, r => { r.Flags[739] = 1; r.BagLimit = 2; }, 31001, 1, 31002, 1);
-		UIs.OpenUI<UISale>();
+		m_Game.Click("UIMain/UI/Left/20");
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISale/Btn_Buy/RedSpot")));
 		m_Game.Click("UISale/Btn_Buy");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UICheckBox/Lab_Title") == Text.Get(586)));
