@@ -29,6 +29,8 @@ public class UIController : MonoBehaviour
 
 	private bool m_IsDownload = false;
 
+	private bool m_IsClosing = false;
+
 	/// <summary>
 	/// Screens recorded here were left for a popup and are opened again, with the parameters
 	/// they had, when this screen comes back from the back-stack.
@@ -83,9 +85,21 @@ public class UIController : MonoBehaviour
 				Popup_Reopen();
 			}
 		}
-		else if (OnCloseUI(paramList))
+		else if (!m_IsClosing)
 		{
-			gameObject.SetActive(false);
+			// A screen that closes itself (or its callers) while closing is already on its way out.
+			m_IsClosing = true;
+			try
+			{
+				if (OnCloseUI(paramList))
+				{
+					gameObject.SetActive(false);
+				}
+			}
+			finally
+			{
+				m_IsClosing = false;
+			}
 		}
 	}
 

@@ -1066,6 +1066,17 @@ public static class SocialArea
 
 	#endregion
 
+	#region Guild activity
+
+	/// <summary>The guild's requests for heroes (support): 1, when one may ask again (now), and none asked.</summary>
+	[Request(21, 71)]
+	static void SupportRequests(Session s, Packet p)
+	{
+		s.Send(21, 71, (byte)1, DateTime.Now.ToOADate(), 0u);
+	}
+
+	#endregion
+
 	#region Guild challenge
 
 	/// <summary>The guilds by level, then reputation, then age, as the guild list ranks them.</summary>
