@@ -914,11 +914,18 @@ public static class Pvp
 	static ushort s_Morale;
 	static readonly HashSet<Session> s_OctagonLive = new HashSet<Session>();
 
-	/// <summary>The event is on (41/1 type 1), as the role enters the game.</summary>
+	/// <summary>
+	/// The event is on (41/1 type 1), broadcast once the role has entered the game: the entry (2/3
+	/// sub 0) goes out under the server's lock, which the broadcast waits for.
+	/// </summary>
 	[LoginBlocks(71)]
 	static void OctagonOn(Session s)
 	{
-		s.Send(41, 1, (byte)1, (byte)1, (byte)1);
+		System.Threading.ThreadPool.QueueUserWorkItem(delegate
+		{
+			lock (Server.Inst.Sync)
+				s.Send(41, 1, (byte)1, (byte)1, (byte)1);
+		});
 	}
 
 	/// <summary>The day's boss (WorldData) troops' health, from their stages' StageData rows.</summary>
