@@ -33,6 +33,7 @@ public sealed class GameHarness : IDisposable
 	{
 		Server = new Server(ServerData);
 		Server.Start(0);
+		PointAtServer();
 	}
 
 	public void StopServer()
@@ -172,16 +173,7 @@ public sealed class GameHarness : IDisposable
 			Server.State.Save();
 		}
 		const string login = "UILogin/Login/";
-		RunUntil(() => Visible("UIContract/Btn_Yes") || Visible(login + "Login1") || Visible(login + "Login2"));
-		if (Visible("UIContract/Btn_Yes"))
-		{
-			Click("UIContract/Btn_Check");
-			Click("UIContract/Btn_Yes");
-			RunUntil(() => Visible(login + "Login1") || Visible(login + "Login2"));
-		}
-		// The login screen shows a few frames before the game is in its login state, when the
-		// role's 2/3 takes it to the lobby; a player is never that quick.
-		RunUntil(() => Main.state == EScene.Login);
+		ToLogin();
 		if (Visible(login + "Login1"))
 			Click(login + "Login1/Btn_ChangeAccount");
 		Type(login + "Login2/Inp_Account", account);
@@ -196,6 +188,20 @@ public sealed class GameHarness : IDisposable
 		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
 			throw new InvalidOperationException("the lobby did not open for " + account);
 		return role;
+	}
+
+	// Through the terms (if they show) to the login screen, until the login scene is in (Main's
+	// state Login): a login answered before that would not lead into the lobby.
+	public void ToLogin()
+	{
+		RunUntil(() => Visible("UIContract/Btn_Yes") || Main.state == EScene.Login);
+		if (Visible("UIContract/Btn_Yes"))
+		{
+			Click("UIContract/Btn_Check");
+			Click("UIContract/Btn_Yes");
+		}
+		if (!RunUntil(() => Main.state == EScene.Login && UIs.Visible<UILogin>()))
+			throw new InvalidOperationException("the login screen did not open");
 	}
 
 	// Whether a shown label reads that text (a centre message is shown in one of several slots).
