@@ -77,6 +77,24 @@ public class UITeamTests : IDisposable
 	}
 
 	[Fact]
+	public void ATeamWithoutItsLeader_IsNotSaved()
+	{
+		m_Game.EnterLobby("leaderless", "secret1", ThreeHeroes);
+		Click(m_Game, "UIFunctionColumns/Horizontal/Btn_6/18");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UITeam>()));
+
+		// The leader's place chosen, then chosen again: it empties.
+		Click(m_Game, "UITeam/Left/Models/Btn_1");
+		Click(m_Game, "UITeam/Left/Models/Btn_1");
+		Click(m_Game, "UITeam/Left/Btn_OK");
+
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == Text.Get(2237), 300));
+		Assert.True(UIs.Visible<UITeam>());
+		lock (m_Game.Server.Sync)
+			Assert.Equal(new uint[] { 1, 0, 0 }, m_Game.Server.State.FindRoleByName("leaderless").Team.teamInfo[0].HeroIDAy);
+	}
+
+	[Fact]
 	public void APillFedToAHero_IsSentOnClose_AndTheHeroGetsItsExp()
 	{
 		m_Game.EnterLobby("piller", "secret1", ThreeHeroes);
