@@ -463,11 +463,14 @@ public class Stage : Singleton<Stage>
         if (showQueue.Count > 0)
         {
             var showData = showQueue.Peek();
-            // The show at the head stays queued while the waiting UI is visible. A StageStartShow
-            // under Normal start closes that UI so the next frame can play it.
-            if ((showData.kind != EStageShow.None) && UIs.Visible<UIWaiting>())
+            // The show at the head stays queued while the waiting UI is visible. The stage's start
+            // show (StageStartShow, or NewHandStageStart in stage 102) under Normal start closes that
+            // UI so the next frame can play it; under Movie start the movie plays and
+            // SequencerCallback closes it.
+            if ((showData.kind != EStageShow.None) && UIs.Visible<UIWaiting>()
+                && !(showData.kind == EStageShow.Sequeencer && m_StageStartDelayWaiting == StageStartType.Movie))
             {
-                if (showData.kind == EStageShow.StageStartShow && m_StageStartDelayWaiting == StageStartType.Normal)
+                if ((showData.kind == EStageShow.StageStartShow || showData.kind == EStageShow.NewHandStageStart) && m_StageStartDelayWaiting == StageStartType.Normal)
                 {
                     UIs.CloseUI<UIWaiting>(UIWaiting.EWaiting.Stage);
                 }

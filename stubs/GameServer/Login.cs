@@ -87,7 +87,7 @@ public static class Login
 
 		Packet ok = new Packet();
 		ok.Add((byte)1);
-		ok.Add(s.Role != null ? s.Role.Id : 0u);
+		ok.Add(s.Role != null ? s.Role.Id : Server.Inst.State.NextRoleId);   // a new account: the id its role will get (the first stage needs one)
 		ok.Add((ushort)1);                  // version
 		ok.Add((ushort)1);                  // group
 		ok.Add(Server.Inst.ServerId);

@@ -12,7 +12,9 @@ using Newtonsoft.Json.Serialization;
 
 public partial class ServerState
 {
-	public uint NextRoleId = 1;
+	// Role ids stay clear of the ids a battle gives its own units (1 to 3 the team, 4 the friend, from
+	// 5 the NPCs, 1001 and up the PvP sides).
+	public uint NextRoleId = 10001;
 	public uint NextGuestNo = 1;
 	public List<AccountState> Accounts = new List<AccountState>();
 	public List<RoleState> Roles = new List<RoleState>();
