@@ -12,4 +12,7 @@ public class WhisperData
 
 	/// <summary>未讀數量</summary>
 	public byte RoleMsgCount;
+
+	/// <summary>頭像 (HeadIconData ID); 名單列的頭像框顯示它, 點開私訊時再讀回</summary>
+	public byte RoleIcon;
 }

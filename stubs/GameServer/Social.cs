@@ -286,6 +286,7 @@ public static class SocialArea
 			reply.Add(Role(peer).Name);
 			reply.Add(Online(peer) != null ? (byte)1 : (byte)2);
 			reply.Add((byte)0);
+			reply.Add(Role(peer).Data.iconID);
 		}
 		s.Send(9, 13, reply);
 	}
