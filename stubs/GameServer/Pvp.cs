@@ -988,7 +988,10 @@ public static class Pvp
 		s.Send(33, 3, reply);
 	}
 
-	/// <summary>The world-boss teams: the knock-out skill (none) and each team's heroes.</summary>
+	/// <summary>
+	/// The world-boss teams: the knock-out skill (none), then each team's places (three, as a
+	/// real-time team) with their heroes, 0 for an empty place.
+	/// </summary>
 	[Request(33, 9)]
 	static void OctagonTeamInfo(Session s, Packet p)
 	{
@@ -996,10 +999,9 @@ public static class Pvp
 		reply.Add(ushort.MaxValue);
 		foreach (ushort[] team in s.Role.OctagonTeams)
 		{
-			ushort[] ids = (team ?? new ushort[0]).Where(id => id != 0).ToArray();
-			reply.Add((byte)ids.Length);
-			foreach (ushort id in ids)
-				reply.Add((uint)id);
+			reply.Add((byte)3);
+			for (int i = 0; i < 3; i++)
+				reply.Add((uint)(team != null && i < team.Length ? team[i] : 0));
 		}
 		s.Send(33, 9, reply);
 	}

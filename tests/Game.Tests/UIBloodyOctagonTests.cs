@@ -1,0 +1,84 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The Bloody Octagon, opened the way the lobby scene's NPC opens it (UIMain.OnClickOpenUI), the
+// scene having none here: the event on (41/1), the bosses (33/3), a team (UITeam, 8/32), the fight
+// (33/1, UIExploits) and its attacks (33/2) that take the boss troop's health down.
+public class UIBloodyOctagonTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	// A click on the first active object of each name on the path (a list's template stays hidden).
+	void Click(string path)
+	{
+		Transform t = m_Game.Ui;
+		foreach (string name in path.Split('/'))
+		{
+			Transform found = null;
+			for (int i = 0; t != null && i < t.childCount; i++)
+				if (t.GetChild(i).name == name && (found == null || !found.gameObject.activeSelf))
+					found = t.GetChild(i);
+			t = found;
+		}
+		while (t.GetComponent<Collider>() == null)
+			t = t.parent;
+		UICamera.Notify(t.gameObject, "OnPress", true);
+		UICamera.Notify(t.gameObject, "OnPress", false);
+		UICamera.Notify(t.gameObject, "OnClick", null);
+	}
+
+	[Fact]
+	public void AFightOfThreeCharges_TakesTheTroopsHealthDown_AndAFourthWantsSilverTheRoleLacks()
+	{
+		m_Game.EnterLobby("abcd", "secret1", role =>
+		{
+			role.Data.level = 10;
+			for (ushort id = 1; id <= 3; id++)
+			{
+				HeroState hero = new HeroState();
+				hero.Data.npcId = id;
+				hero.Data.level = 5;
+				hero.Data.star = 1;
+				hero.Data.Fighting = 1000u * id;
+				role.Heroes.Add(hero);
+			}
+		});
+		Assert.True(m_Game.RunUntil(() => BloodyOctagonSetting.Inst.IsEventActivated, 100));
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.BloodyOctagon);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattleMessage>(), 100));
+		Assert.Equal("Iron Wolves", m_Game.Label("UIBloody_Octagon/EnemyInfo/Root/Enemy0/Name"));
+
+		m_Game.Click("UIBloody_Octagon/EnemyInfo/Root/Btn_Battle");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UITeam>(), 100));
+		Click("UITeam/Right/Panel/Grid/Row/1");
+		Click("UITeam/Right/Panel/Grid/Row/2");
+		Click("UITeam/Right/Panel/Grid/Row/3");
+		m_Game.Click("UITeam/Left/Btn_OK");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIExploits>(), 300));
+		Assert.Equal("3", m_Game.Label("UIExploits/ChargeCount"));
+
+		for (int i = 0; i < 3; i++)
+		{
+			m_Game.Click("UIExploits/Btn_Attack");
+			Assert.True(m_Game.RunUntil(() => m_Game.Label("UIExploits/ChargeCount") == (2 - i).ToString(), 100));
+		}
+		Assert.Equal("6000", m_Game.Label("UIExploits/Damage"));
+		lock (m_Game.Server.Sync)
+			Assert.Equal(18000u, m_Game.Server.State.FindRoleByName("abcd").OctagonScore);
+		Assert.Equal(60000u - 18000u, BloodyOctagonSetting.Inst.m_BossLeftHealth[0]);
+
+		m_Game.Click("UIExploits/Btn_Attack");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == Text.Get(640078), 100));
+		Assert.Equal("0", m_Game.Label("UIExploits/ChargeCount"));
+
+		// Back in the Octagon, the live feed (33/4) tells of the attacks.
+		m_Game.Click("UIExploits/Btn_Close");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows("abcd") && m_Game.Shows("6000"), 300));
+	}
+}
