@@ -33,6 +33,8 @@ public partial class RoleState
 	/// </summary>
 	public uint[] ActivityScores = new uint[8];
 	public uint PinJiuBestCombo;
+	/// <summary>The treasure hunt's searches, ever (the SnatchTreasure feats).</summary>
+	public uint IndianaSearches;
 	/// <summary>
 	/// The last drinking game counted (22/18) and not yet rewarded (22/19): its best combo + 1.
 	/// </summary>
@@ -263,21 +265,31 @@ public static class Activities
 	}
 
 	/// <summary>
-	/// A mission's count: what the kept state tells (the role's experience); kinds the stand-in
-	/// doesn't follow stay at 0.
+	/// A mission's count: what the kept state tells (the role's experience; the day's counted
+	/// activity tries); kinds the stand-in doesn't follow stay at 0.
 	/// </summary>
 	static uint MissionNumber(RoleState role, MissionData row)
 	{
-		return row.Condition == EMissionType.Experience ? role.Data.exp : 0u;
+		switch (row.Condition)
+		{
+			case EMissionType.Experience:
+				return role.Data.exp;
+			case EMissionType.Activity:
+				return (uint)role.ActivityTimes.Sum(t => t);
+			default:
+				return 0u;
+		}
 	}
 
 	/// <summary>
-	/// Reached: the count of an experience mission against its goal (Parametric[0], as
-	/// Mission.GetConditionNumber reads it).
+	/// Reached: the count against its goal where Mission.GetConditionNumber reads it (Parametric[0]
+	/// for experience, [1] for activities).
 	/// </summary>
 	static bool MissionDone(RoleState role, MissionData row)
 	{
-		return row.Condition == EMissionType.Experience && MissionNumber(role, row) >= row.Parametric[0];
+		uint goal = row.Condition == EMissionType.Experience ? row.Parametric[0]
+			: row.Condition == EMissionType.Activity ? row.Parametric[1] : 0u;
+		return goal != 0 && MissionNumber(role, row) >= goal;
 	}
 
 	static void SendMissions(Session s)
@@ -442,6 +454,8 @@ public static class Activities
 			return false;
 		times[row.SaveIndex - 1]++;
 		s.Send(20, 59, (byte)kind, times[row.SaveIndex - 1]);
+		// The activity missions' counts follow.
+		SendMissions(s);
 		return true;
 	}
 
@@ -839,6 +853,7 @@ public static class Activities
 			case EAchievementkind.SignIN: return role.Data.continueLoginDays + 1u;
 			case EAchievementkind.Heronumber: return (uint)role.Heroes.Count;
 			case EAchievementkind.WineFraction: return role.PinJiuBestCombo;
+			case EAchievementkind.SnatchTreasure: return role.IndianaSearches;
 		}
 		return 0;
 	}
@@ -860,7 +875,8 @@ public static class Activities
 		reply.Add((byte)1);
 		reply.Add(new uint[4]);                 // silver and gold spent, battles lost, team power
 		reply.Add((ushort)role.Heroes.Count);
-		reply.Add(new uint[3]);                 // martial arts, treasure helped and taken
+		reply.Add(new uint[2]);                 // martial arts, treasure helped
+		reply.Add(role.IndianaSearches);        // treasure searched
 		reply.Add(role.PinJiuBestCombo);
 		reply.Add(new uint[7]);                 // steel, guild, friends
 		reply.Add((ushort)0);                   // ranks
@@ -1427,6 +1443,7 @@ public static class Activities
 				run.Add(new RewardData(EReward.Item, shard, 1));
 			}
 			runs.Add(run);
+			role.IndianaSearches++;
 			role.IndianaLogs.Add(new IndianaLog { Self = true, Type = EIndianaType.Find, Success = true, GotShard = got, Player = helper != null ? helper.Name : string.Empty, Shard = shard });
 		}
 		Packet reply = new Packet();
