@@ -95,7 +95,8 @@ public class Notifications {
         Debug.Log("mNotificationsList Count = " + mNotificationsList.Count);
         RMSGlobal.SaveFile(
             StringUtil.ToBytes(Newtonsoft.Json.JsonConvert.SerializeObject(mNotificationsList, Newtonsoft.Json.Formatting.Indented)),
-            mFileName
+            mFileName,
+            false
         );
     }
 
