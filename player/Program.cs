@@ -5,6 +5,7 @@
 // and before each command, when it changed (a list's copies of one row are "Row", "Row#2", ...).
 // Standard input takes one command a line:
 //   click <path>          a touch on that object (or the first of its parents with a collider)
+//   press <path>          a touch held down on that object (release <path> lets it go)
 //   type <path> <text>    the text typed into the input at that path
 //   wait <n>              n frames before the next command
 //   quit                  (as does the end of the input or Ctrl+C)
@@ -82,7 +83,8 @@ public static class Program
 		return 0;
 	}
 
-	// The first scene: Main, and the UI root with UIs, its camera and its light. The resource
+	// The first scene: Main, the holder of the combined models (CombineManager), and the UI root
+	// with UIs, its camera and its light. The resource
 	// server is the Server folder beside the views and tables.
 	public static Transform BuildScene()
 	{
@@ -100,7 +102,28 @@ public static class Program
 		light.AddComponent<Light>();
 		light.AddComponent<UILightController>();
 		root.AddComponent<UIs>().m_Camera = camera.GetComponent<Camera>();
+		// The mask that UIMain switches on to hold off touches, and the voice recorder that
+		// chat records and plays through (it hides itself until chat opens).
+		GameObject mask = new GameObject("UI_Mask");
+		mask.transform.parent = root.transform;
+		GameObject collider = new GameObject("Collider");
+		collider.transform.parent = mask.transform;
+		collider.AddComponent<BoxCollider>();
+		collider.SetActive(false);
+		GameObject voice = new GameObject("VoiceRecording");
+		voice.transform.parent = camera.transform;
+		voice.AddComponent<DaikonForge.VoIP.MicrophoneInputDevice>();
+		MVoiceRecordingMgr recorder = voice.AddComponent<MVoiceRecordingMgr>();
+		recorder.m_NewRecord = voice.AddComponent<AudioSource>();
+		recorder.m_OldRecord = voice.AddComponent<AudioSource>();
+		recorder.m_RecordingObj = new GameObject("Recording");
+		recorder.m_RecordingObj.transform.parent = voice.transform;
+		recorder.m_RecordingTimeBar = recorder.m_RecordingObj.AddComponent<UISprite>();
+		recorder.m_RecordingContent = new GameObject("Label").AddComponent<UILabel>();
+		recorder.m_RecordingContent.transform.parent = recorder.m_RecordingObj.transform;
+		recorder.m_RecordingObj.SetActive(false);
 
+		new GameObject("CombineManager").AddComponent<CombineManager>();
 		new GameObject("Main").AddComponent<Main>();
 		return camera.transform;
 	}
@@ -196,10 +219,17 @@ public static class Program
 				Application.Quit();
 				return 0;
 			case "click":
+			case "press":
+			case "release":
 				while (target != null && target.GetComponent<Collider>() == null)
 					target = target.parent;
 				if (target == null || !target.gameObject.activeInHierarchy)
 					break;
+				if (parts[0] != "click")
+				{
+					UICamera.Notify(target.gameObject, "OnPress", parts[0] == "press");
+					return 0;
+				}
 				UICamera.Notify(target.gameObject, "OnPress", true);
 				UICamera.Notify(target.gameObject, "OnPress", false);
 				UICamera.Notify(target.gameObject, "OnClick", null);
