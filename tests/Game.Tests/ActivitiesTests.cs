@@ -1,0 +1,313 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Activities, welfare, missions and the side games against the server's stand-in: each opened
+// from the lobby by its button (the function column's, the toolbar's), the activity screens by a
+// mission's or a feat's Go or the way the lobby scene's activity NPCs open them
+// (UIMain.OnClickOpenUI; the scene has none here).
+public class ActivitiesTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+	RoleState m_Role;
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	void Enter(Action<RoleState> setup = null)
+	{
+		m_Role = m_Game.EnterLobby("tester", "secret1", role =>
+		{
+			role.Data.level = 12;
+			role.Data.exp = 50;
+			role.Data.money = 1000;
+			if (setup != null)
+				setup(role);
+		});
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIFunctionColumns>()));
+	}
+
+	void Open(EInterFaceKind kind, int frames = 60)
+	{
+		UIs.GetUI<UIMain>().OnClickOpenUI(kind);
+		m_Game.Run(frames);
+	}
+
+	// A lobby button (a column's path, or the toolbar's function number), then the screen's answer.
+	void Press(string path, int frames = 60)
+	{
+		m_Game.Click(path);
+		m_Game.Run(frames);
+	}
+
+	static string Toolbar(EFunctionColumns function)
+	{
+		return "UIMain/UI/Left/" + (byte)function;
+	}
+
+	bool Wait(Func<bool> done, int frames = 600)
+	{
+		return m_Game.RunUntil(done, frames);
+	}
+
+	// The n-th copy (from 1) of a list's row that the screen shows.
+	Transform Row(string list, int n)
+	{
+		Transform parent = m_Game.Find(list);
+		foreach (Transform row in parent)
+			if (row.gameObject.activeSelf && --n == 0)
+				return row;
+		return null;
+	}
+
+	// A center message with that text among those the screen shows.
+	bool Message(string text)
+	{
+		Transform messages = m_Game.Find("UIMessage");
+		if (messages == null)
+			return false;
+		foreach (UILabel label in messages.GetComponentsInChildren<UILabel>())
+			if (label.gameObject.activeInHierarchy && label.text == text)
+				return true;
+		return false;
+	}
+
+	void Click(Transform button)
+	{
+		UICamera.Notify(button.gameObject, "OnClick", null);
+	}
+
+	[Fact]
+	public void LoginAward_TakesTheDaysAndTheStreaksRewardsOnce()
+	{
+		Enter();
+		Press(Toolbar(EFunctionColumns.DailyLoginAward));
+		Assert.True(Wait(() => Singleton<Bag>.Inst.GetItemCount(33057) == 3));
+		Assert.Equal(5, m_Role.Data.dailyAwardFlag & 5);
+		Assert.Equal(2000u, m_Role.Data.money);
+		Assert.Equal("Day 1 reward", m_Game.Label("UILoginAward/Lab_DailyLogin"));
+
+		m_Game.Click("UILoginAward/Btn_Receive");
+		Assert.True(Wait(() => Message(Text.Get(550036u))));
+		Assert.Equal(2000u, m_Role.Data.money);
+	}
+
+	[Fact]
+	public void Missions_ADoneMissionAndTheScoreRewardAreTakenOnce()
+	{
+		Enter();
+		Press("UIFunctionColumns/Horizontal/Btn_2/" + (byte)EFunctionColumns.Mission);
+		Assert.Equal("50/10", m_Game.Label("UIMission/Missions/Grid/Bin_0/Lab_Count"));
+		Assert.Equal("[ffb996]Lv 30[-]", m_Game.Label("UIMission/Missions/Grid/Bin_2/Lab_Level"));
+
+		m_Game.Click("UIMission/Missions/Grid/Bin_0/Btn_LinkOrReward");
+		Assert.True(Wait(() => m_Game.Label("UIMission/Lab_TotalFraction") == "20"));
+		Assert.Equal(1500u, m_Role.Data.money);
+		m_Game.Click("UIMission/Missions/Grid/Bin_0/Btn_LinkOrReward");
+		m_Game.Click("UIMission/Btn_Receive");
+		Assert.True(Wait(() => m_Role.Data.money == 2500u));
+		m_Game.Run(60);
+		Assert.Equal(2500u, m_Role.Data.money);
+	}
+
+	// The feats' child tab with that label (other areas add tabs of their own).
+	void FeatsTab(string label)
+	{
+		foreach (Transform tab in m_Game.Find("UIFeats/ChildTabs"))
+			if (tab.gameObject.activeSelf && tab.Find("Label").GetComponent<UILabel>().text == label)
+			{
+				Click(tab);
+				m_Game.Run(30);
+				return;
+			}
+		throw new InvalidOperationException("no feats tab " + label);
+	}
+
+	[Fact]
+	public void Feats_AFeatsRewardAndATitleWorn()
+	{
+		Enter();
+		Press("UIFunctionColumns/Horizontal/Btn_3/" + (byte)EFunctionColumns.Achievement, 120);
+		FeatsTab("Growth");
+		Assert.Equal("First steps", m_Game.Label("UIFeats/List/Row1/Lab_Name"));
+		Assert.Equal("12/30", m_Game.Label("UIFeats/List/Row3/Lab_Progress"));
+		m_Game.Click("UIFeats/List/Row1/Btn");
+		Assert.True(Wait(() => m_Role.Data.money == 1500u));
+
+		FeatsTab("Titles");
+		Assert.Equal("Newcomer", m_Game.Label("UIFeats/List/Row1/Lab_Name"));
+		m_Game.Click("UIFeats/List/Row1/Btn");
+		Assert.True(Wait(() => m_Game.Label("UIFeats/List/Row1/Btn/Label").Contains(Text.Get(550064))));
+		m_Game.Click("UIFeats/List/Row1/Btn");
+		Assert.True(Wait(() => Role.Inst.appearanceData.achievementId == 4));
+		Assert.Equal(4, m_Role.Title);
+		Assert.Equal("Newcomer", m_Game.Label("UIFeats/Using/Label"));
+	}
+
+	[Fact]
+	public void Feats_TheTreasureHuntersGoOpensTheTreasureHunt()
+	{
+		Enter();
+		Press("UIFunctionColumns/Horizontal/Btn_3/" + (byte)EFunctionColumns.Achievement, 120);
+		FeatsTab("Growth");
+		Assert.Equal("Treasure hunter", m_Game.Label("UIFeats/List/Row5/Lab_Name"));
+		Assert.Equal("0/5", m_Game.Label("UIFeats/List/Row5/Lab_Progress"));
+		m_Game.Click("UIFeats/List/Row5/Btn");
+		Assert.True(Wait(() => UIs.Visible<UIIndiana>()));
+		m_Game.Click("UIIndiana/Main/Btn_Combine");
+		Assert.True(Wait(() => Message("Gather all the shards first")));
+	}
+
+	[Fact]
+	public void Missions_AnActivityMissionsGoOpensTheActivities_ACountedTryDoesIt()
+	{
+		Enter();
+		Press("UIFunctionColumns/Horizontal/Btn_2/" + (byte)EFunctionColumns.Mission);
+		Assert.Equal("0/3", m_Game.Label("UIMission/Missions/Grid/Bin_4/Lab_Count"));
+		m_Game.Click("UIMission/Missions/Grid/Bin_3/Btn_LinkOrReward");
+		Assert.True(Wait(() => UIs.Visible<UIActivity>()));
+		m_Game.Run(120);
+		Assert.Equal("Drinking contest", Row("UIActivity/Contents/Slide/Grid", 1).Find("Lab_Name").GetComponent<UILabel>().text);
+		Click(Row("UIActivity/Contents/Slide/Grid", 1).Find("Btn_Start"));
+		Assert.True(Wait(() => UIs.Visible<UIActivity_Pinjiu>()));
+		// The game counts as it ends (22/18).
+		Assert.True(Wait(() => UIs.Visible<UIScores_Activities>(), 900));
+		Assert.True(Wait(() => m_Game.Label("UIMission/Missions/Grid/Bin_3/Lab_Count") == "1/1"));
+		Assert.True(Message(Text.Get(550059u)));
+		m_Game.Click("UIScores_Activities/ScorePage/Btn_GetReward");
+		Assert.True(Wait(() => m_Role.Data.money == 3000u));
+		m_Game.Click("UIMission/Missions/Grid/Bin_3/Btn_LinkOrReward");
+		Assert.True(Wait(() => m_Role.Data.money == 3600u));
+	}
+
+	[Fact]
+	public void Activities_TheHamburgerFeastWaitsForLevelThirty()
+	{
+		Enter();
+		Press("UIFunctionColumns/Horizontal/Btn_2/" + (byte)EFunctionColumns.Mission);
+		m_Game.Click("UIMission/Missions/Grid/Bin_4/Btn_LinkOrReward");
+		Assert.True(Wait(() => UIs.Visible<UIActivity>()));
+		m_Game.Run(120);
+		Click(Row("UIActivity/Contents/Slide/Grid", 3).Find("Btn_Start"));
+		Assert.True(Wait(() => Message(string.Format(Text.Get(2073), 30))));
+	}
+
+	[Fact]
+	public void Leaderboard_ListsTheServersPlayersByLevel()
+	{
+		Enter(role => Login.NewRole("other", "Other", 1).Data.level = 20);
+		Press("UIFunctionColumns/Vertical/Btn_9/" + (byte)EFunctionColumns.Ranking);
+		Assert.Equal("2", m_Game.Label("UILeaderboard/Lab_MyRank"));
+		Assert.Equal("Other", Row("UILeaderboard/ScrollView/Grid", 1).Find("Label_Name").GetComponent<UILabel>().text);
+		Assert.Equal("12", Row("UILeaderboard/ScrollView/Grid", 2).Find("Label_Level").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void DrinkingGame_ACountedGameGivesTheRowsRewardsAndTheComboTitle()
+	{
+		Enter();
+		Open(EInterFaceKind.UIActivity_Limit, 120);
+		Transform row = Row("UIActivity/Contents/Slide/Grid", 1);
+		Assert.Equal("Drinking contest", row.Find("Lab_Name").GetComponent<UILabel>().text);
+		Click(row.Find("Btn_Start"));
+		Assert.True(Wait(() => UIs.Visible<UIActivity_Pinjiu>()));
+		m_Game.Run(120);
+		for (int i = 0; i < 4; i++)
+		{
+			m_Game.Click("UIActivity_Pinjiu/Btn_Drink");
+			m_Game.Run(3);
+		}
+		Assert.Equal("4", m_Game.Label("UIActivity_Pinjiu/Lab_Combo"));
+		Assert.True(Wait(() => UIs.Visible<UIScores_Activities>(), 900));
+		Assert.Equal("100", m_Game.Label("UIScores_Activities/ScorePage/Lab_Score"));
+
+		m_Game.Click("UIScores_Activities/ScorePage/Btn_GetReward");
+		Assert.True(Wait(() => m_Game.Label("UIScores_Activities/RewardPage/Object/GetTitle/Label") == "Tipsy"));
+		Assert.Equal(3000u, m_Role.Data.money);
+		Assert.Equal(5u, m_Role.Data.HandselCash);
+		Assert.Equal(1, m_Role.ActivityTimes[2]);
+	}
+
+	[Fact]
+	public void MysteryScroll_APointLearnsASkillsFirstLevel()
+	{
+		Enter();
+		Press("UIFunctionColumns/Horizontal/Btn_4/" + (byte)EFunctionColumns.MysteryScroll);
+		Assert.Equal("Talent points left: 12", m_Game.Label("UIMysteryScroll/Talent/Lab_Points"));
+		m_Game.Click("UIMysteryScroll/Talent/Choose/Skill2");
+		m_Game.Click("UIMysteryScroll/Talent/Info/Btn_Upgrade");
+		Assert.True(Wait(() => m_Game.Label("UIMysteryScroll/Talent/Lab_Points") == "Talent points left: 11"));
+		Assert.Equal(1, m_Role.ScrollLevels[1]);
+		Assert.Equal("Swift wind I", m_Game.Label("UIMysteryScroll/Talent/Info/Lab_Name"));
+	}
+
+	[Fact]
+	public void Expedition_ItsProgressFromTheLoginBlockSkipsThePicker()
+	{
+		Enter(role => role.ExpeditionDifficulty = 1);
+		Assert.Equal(MExpedition_Manager.EDifficultylndex.Easy, Singleton<MExpedition_Manager>.Inst.m_Schedule.Difficultylndex);
+		Open(EInterFaceKind.UIActivity_Limit, 120);
+		Click(Row("UIActivity/Contents/Slide/Grid", 3).Find("Btn_Start"));
+		Assert.True(Wait(() => UIs.Visible<UIExpedition>()));
+		Assert.False(m_Game.Visible("UIExpedition/Select"));
+		m_Game.Click("UIExpedition/Checkpoints/Point1/Btn");
+		Assert.True(Wait(() => m_Game.Visible("UIExpedition/Information/Panel")));
+		Assert.Equal("1/8", m_Game.Label("UIExpedition/Information/Panel/Lab_Location"));
+	}
+
+	[Fact]
+	public void Drum_BeatsTheDrumsTheRoleHasAndListsThem()
+	{
+		Enter(role => role.Bag.Add(new BagItem { Slot = 0, Item = new ItemSaveData(33057, 2) }));
+		// The toolbar's drum asks (UICheckBox) to walk to the city's drum, whose strike opens
+		// UITenshaDan; there is no drum in the scene here, so the screen opens as the strike ends.
+		UIs.OpenUI<UITenshaDan>();
+		m_Game.Run(60);
+		m_Game.Click("UITenshaDan/Pages/Tensha/Btn_Add");
+		m_Game.Click("UITenshaDan/Pages/Tensha/Btn_Add");
+		m_Game.Click("UITenshaDan/Pages/Tensha/Btn_Add");
+		Assert.Equal("2", m_Game.Label("UITenshaDan/Pages/Tensha/Lab_UseCount"));
+		m_Game.Click("UITenshaDan/Pages/Tensha/Btn_Use");
+		Assert.True(Wait(() => Message("tester beat the drum 2 times!")));
+		Assert.Empty(m_Role.Bag);
+		m_Game.Click("UITenshaDan/Tabs/1");
+		Assert.True(Wait(() => m_Game.Label("UITenshaDan/Pages/HelpPower/List/0/Label_Count") == "2"));
+		m_Game.Click("UITenshaDan/Tabs/0");
+		m_Game.Click("UITenshaDan/Pages/Tensha/Btn_Use");
+		Assert.True(Wait(() => Message("Not enough drums")));
+	}
+
+	[Fact]
+	public void ClickGame_ACountedGameKeepsItsBestScoreAndGivesTheRowsReward()
+	{
+		Enter();
+		Open(EInterFaceKind.UIActivity_Game, 120);
+		Click(Row("UIActivity/Contents/Slide/Grid", 2).Find("Btn_Start"));
+		Assert.True(Wait(() => UIs.Visible<UIClickAddOne>()));
+		m_Game.Click("UIClickAddOne/Btn_Start");
+		Assert.True(Wait(() => m_Game.Label("UIClickAddOne/Lab_Time") == "10"));
+		for (int i = 0; i < 7; i++)
+			m_Game.Click("UIClickAddOne/Btn_Target");
+		Assert.True(Wait(() => UIs.Visible<UIScores_Activities>(), 900));
+		m_Game.Click("UIScores_Activities/ScorePage/Btn_GetReward");
+		Assert.True(Wait(() => m_Role.Data.money == 2500u));
+		Assert.Equal(7u, m_Role.ActivityScores[(int)EActivityScore.ActivityClickAddOneScore]);
+	}
+
+	[Fact]
+	public void Welfare_TheFirstDaysRowIsTakenOnce()
+	{
+		Enter();
+		Assert.True(Wait(() => m_Game.Visible(Toolbar(EFunctionColumns.Welfare))));
+		Press(Toolbar(EFunctionColumns.Welfare));
+		Assert.True(Wait(() => UIs.Visible<UIWelfare>()));
+		m_Game.Click("UIWelfare/ScrollView/Btn_1/Animation/Btn");
+		Assert.True(Wait(() => Role.Inst.roleData.money == 3000u));
+		Assert.Equal(3000u, m_Role.Data.money);
+		m_Game.Click("UIWelfare/ScrollView/Btn_1/Animation/Btn");
+		m_Game.Run(60);
+		Assert.Equal(3000u, m_Role.Data.money);
+	}
+}
