@@ -179,7 +179,7 @@ public static class Program
 
 	// The object at a path as PathOf writes it: a part "name" is the first child of that name,
 	// active ones first, and "name#n" the n-th active one.
-	static Transform Find(Transform t, string path)
+	public static Transform Find(Transform t, string path)
 	{
 		foreach (string part in path.Split('/'))
 		{

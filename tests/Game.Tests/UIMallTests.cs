@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // The mall (UIMall, UIBuyFrame, 5/80) and the stamina, energy and silver purchases
@@ -107,8 +108,15 @@ public class UIMallTests : IDisposable
 	{
 		UIBagTests.InGame(m_Game, null);
 		UIs.OpenUI<UIItemDetail>((ushort)33001);
-		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIItemDetail/ScrollView/Source/SourceBak(Clone)/Label") == "Silver shop"));
-		m_Game.Click("UIItemDetail/ScrollView/Source/SourceBak(Clone)");
+		Transform shop = null;
+		Assert.True(m_Game.RunUntil(() =>
+		{
+			foreach (Transform source in m_Game.Find("UIItemDetail/ScrollView/Source") ?? new GameObject().transform)
+				if (source.Find("Label") != null && source.Find("Label").GetComponent<UILabel>().text == "Silver shop")
+					shop = source;
+			return shop != null;
+		}));
+		m_Game.Click(shop);
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMall/ScrollView/ItemBak(Clone)/Lab_Name") == "Jade shard"));
 		Assert.False(UIs.Visible<UIItemDetail>());
 	}
