@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using Xunit;
+
+// Real-time PvP: the game (its real-time screen, opened as the lobby scene's NPC opens it) and a
+// second player, a plain socket speaking the client's framing, queue together (16/1); the stand-in
+// matches them (16/100), relays the second player's hits (16/103) with the health it keeps, and tells
+// the deaths (16/202) and the end (16/201).
+public class UIRealTimePVPTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	static void Heroes(RoleState role)
+	{
+		role.Data.level = 10;
+		for (ushort id = 1; id <= 3; id++)
+		{
+			HeroState hero = new HeroState();
+			hero.Data.npcId = id;
+			hero.Data.level = 5;
+			hero.Data.star = 1;
+			hero.Data.trainningValue = new uint[8];
+			hero.Data.skillLv = new ushort[] { 1, 1, 1, 0, 1, 1, 0 };
+			hero.Data.PillsUsed = new byte[15];
+			hero.Bag.WarriorBagData = new WarriorBagData[6];
+			role.Heroes.Add(hero);
+		}
+	}
+
+	// The second player: frames of 7B 7D, u16 length, main, sub and content, every byte XOR A8.
+	sealed class Player : IDisposable
+	{
+		readonly TcpClient m_Client = new TcpClient();
+		readonly NetworkStream m_Stream;
+
+		public Player(int port, string account, string password)
+		{
+			m_Client.Connect("127.0.0.1", port);
+			m_Stream = m_Client.GetStream();
+			Packet login = new Packet();
+			login.Add(10102u);
+			login.Add((byte)0);
+			login.Add(0u);
+			login.Add((byte)2);
+			login.Add((byte)0);
+			login.Add(account);
+			login.Add(password);
+			Send(1, 1, login);
+		}
+
+		public void Send(byte main, byte sub, Packet content)
+		{
+			byte[] frame = new byte[6 + content.Length];
+			frame[0] = 0x7B;
+			frame[1] = 0x7D;
+			frame[2] = (byte)frame.Length;
+			frame[3] = (byte)(frame.Length >> 8);
+			frame[4] = main;
+			frame[5] = sub;
+			Buffer.BlockCopy(content.GetData(), content.ReadIndex, frame, 6, content.Length);
+			for (int i = 0; i < frame.Length; i++)
+				frame[i] ^= 0xA8;
+			m_Stream.Write(frame, 0, frame.Length);
+		}
+
+		public void Dispose()
+		{
+			m_Client.Close();
+		}
+	}
+
+	[Fact]
+	public void TwoQueuedPlayersAreMatched_TheirHitsAreRelayed_AndTheLastTeamStandingWins()
+	{
+		RoleState second = null;
+		m_Game.EnterLobby("abcd", "secret1", role =>
+		{
+			Heroes(role);
+			second = Login.NewRole("efgh", "Efgh", 0);
+			Heroes(second);
+			m_Game.Server.State.Accounts.Add(new AccountState { Account = "efgh", Password = "secret1" });
+		});
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIRealTimePVP);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP>(), 100));
+
+		m_Game.Click("UIRealTimePVP/Modes/Btn_Solo");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIRealTimePVP/Loading"), 100));
+		using (Player player = new Player(m_Game.Server.Port, "efgh", "secret1"))
+		{
+			Assert.True(m_Game.RunUntil(() => m_Game.Server.Online(second.Id) != null, 100));
+			Packet queue = new Packet();
+			queue.Add(1);
+			player.Send(16, 1, queue);
+			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP_TeamInfo>(), 100));
+			Assert.Equal("Efgh", m_Game.Label("UIRealTimePVP_TeamInfo/Self/Info1/Team/Name"));
+
+			// The game's team is the first queued: its heroes are units 1 to 3. A hit on a unit of
+			// the game's team, reported by the second player, past the unit's health.
+			for (uint unit = 1; unit <= 3; unit++)
+			{
+				BeAttackParas hit = new BeAttackParas();
+				hit.AttackerRoleID = 4;
+				hit.SkillID = 1;
+				hit.HitValue = -1000000;
+				hit.BeAttackOrigin = EAttackOrigin.Active;
+				Packet packet = new Packet();
+				packet.Add(unit, hit);
+				player.Send(16, 103, packet);
+			}
+			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP_End>(), 600));
+		}
+		Assert.Equal(2, MRealPVPManage.Inst.PlayerInjuryData.Find(p => p.Name == "abcd").Ranking);
+		lock (m_Game.Server.Sync)
+		{
+			Assert.Equal(1, second.PvpRecord.RecordData[0].TotalWinTime);
+			Assert.Equal(0, m_Game.Server.State.FindRoleByName("abcd").PvpRecord.RecordData[0].TotalWinTime);
+			Assert.Equal(1, m_Game.Server.State.FindRoleByName("abcd").PvpRecord.RecordData[0].TotalFightTime);
+		}
+	}
+}
