@@ -1,0 +1,95 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The arena, opened as the lobby scene's NPC opens it (UIMain.OnClickOpenUI): the hall's ranks
+// (31/6), an arena's opponents, the other roles and the NPCs (31/4), the arena team (UITeam, 8/31)
+// and a challenge.
+public class UIArenaTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	static void Heroes(RoleState role, int count)
+	{
+		for (ushort id = 1; id <= count; id++)
+		{
+			HeroState hero = new HeroState();
+			hero.Data.npcId = id;
+			hero.Data.level = 5;
+			hero.Data.star = 1;
+			hero.Data.Fighting = 100u * id;
+			hero.Data.trainningValue = new uint[8];
+			hero.Data.skillLv = new ushort[] { 1, 1, 1, 0, 1, 1, 0 };
+			hero.Data.PillsUsed = new byte[15];
+			hero.Bag.WarriorBagData = new WarriorBagData[6];
+			role.Heroes.Add(hero);
+		}
+	}
+
+	// A click on the first active object of each name on the path (a list's template stays hidden).
+	void Click(string path)
+	{
+		Transform t = null;
+		Assert.True(m_Game.RunUntil(() =>
+		{
+			t = m_Game.Ui;
+			foreach (string name in path.Split('/'))
+			{
+				Transform found = null;
+				for (int i = 0; t != null && i < t.childCount; i++)
+					if (t.GetChild(i).name == name && (found == null || !found.gameObject.activeSelf))
+						found = t.GetChild(i);
+				t = found;
+			}
+			return t != null && t.gameObject.activeInHierarchy;
+		}, 300), "no " + path);
+		while (t.GetComponent<Collider>() == null)
+			t = t.parent;
+		UICamera.Notify(t.gameObject, "OnPress", true);
+		UICamera.Notify(t.gameObject, "OnPress", false);
+		UICamera.Notify(t.gameObject, "OnClick", null);
+	}
+
+	[Fact]
+	public void TheOpponentsAreRolesAndNpcsAboveTheRolesRank_AChallengeAsksForTheTeamFirst()
+	{
+		m_Game.EnterLobby("abcd", "secret1", role =>
+		{
+			role.Data.level = 10;
+			Heroes(role, 4);
+			RoleState rival = Login.NewRole("efgh", "Efgh", 0);
+			rival.Data.level = 12;
+			Heroes(rival, 3);
+			rival.Arena(1).NowRank = rival.Arena(1).LastRank = 9;
+		});
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIArena_Hall);
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows("6 vs 6"), 200));
+		// Four heroes: the three-hero arena is open, the six-hero one locked.
+		Assert.True(m_Game.Shows(Text.Get(80052)));
+		Click("UIArena_Hall/Entries/Entry");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena>() && m_Game.Shows("Efgh"), 200));
+		Assert.Equal("11", m_Game.Label("UIArena/PlayerRank"));
+		Transform enemies = m_Game.Find("UIArena/Enemies");
+		Assert.Equal("8", enemies.GetChild(1).Find("Rank").GetComponent<UILabel>().text);
+		Assert.Equal("Efgh", enemies.GetChild(2).Find("Name").GetComponent<UILabel>().text);
+		Assert.Equal("600", enemies.GetChild(2).Find("Fire").GetComponent<UILabel>().text);
+
+		// No arena team yet: the challenge asks for one, and the team goes to the stand-in.
+		Click("UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(80004)), 100));
+		m_Game.Click("UICheckBox/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UITeam>(), 100));
+		Click("UITeam/Right/Panel/Grid/Row/1");
+		Click("UITeam/Right/Panel/Grid/Row/2");
+		Click("UITeam/Right/Panel/Grid/Row/3");
+		m_Game.Click("UITeam/Left/Btn_OK");
+		Assert.True(m_Game.RunUntil(() => !UIs.Visible<UITeam>(), 300));
+		lock (m_Game.Server.Sync)
+			Assert.Equal(new ushort[] { 1, 2, 3 }, m_Game.Server.State.FindRoleByName("abcd").Arena(1).Team[..3]);
+	}
+}
