@@ -495,7 +495,7 @@ public class UISociety : UIController
                 UIMain ruimain = UIs.GetUI<UIMain>();
                 UIs.GetUI<UIMain>().UpdataUI(true, true);
                 UIs.OpenUI<UIMain_interface>();
-                UIs.OpenUI<UIFunctionColumns>();
+                UIs.OpenUI<UIFunctionColumns>(Consts.Lobby_Horizontal, Consts.Lobby_Vertical);
                 break;
             case EWhereToGuild.Feats:
                 UIs.OpenUI<UIFeats>();
