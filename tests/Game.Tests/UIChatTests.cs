@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Chat (UIChat) against the server's stand-in: world messages (9/10, 9/11) and the cooldown, voice
+// messages recorded, sent for a horn and played back (9/14), the whisper list (9/13) and its
+// history (9/12) with dirty words masked.
+public class UIChatTests : IDisposable
+{
+	const string Tabs = "UIChat/BackplaneObject1/Slide/Object01/GUI/";
+	const string Row0 = "UIChat/ChatObj/DragChat/ChatScroll/Chat0/Animation/Background1/";
+	const ushort Horn = 33001;
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	void OpenChat(string tab)
+	{
+		m_Game.Click("UIChat/ChatInMain/Btn_Chat");
+		m_Game.Click(Tabs + tab);
+	}
+
+	void Send(string text)
+	{
+		m_Game.Type("UIChat/ChatObj/Inp_Message", text);
+		m_Game.Click("UIChat/ChatObj/Btn_Send");
+	}
+
+	[Fact]
+	public void WorldMessage_ComesBackToItsSender_AndOneTooSoonAfterIsRefused()
+	{
+		m_Game.EnterLobby("chatter", "secret1");
+		OpenChat("Btn_Tab2");
+		Send("hello all");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Row0 + "Lab_Title2") == "hello all"));
+		Assert.Equal("chatter", m_Game.Label(Row0 + "Lab_Title1"));
+
+		Send("again");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(197))));
+		Assert.Single(m_Game.Server.State.Chat);
+	}
+
+	[Fact]
+	public void VoiceMessage_OnTheWorldChannel_TakesAHorn_AndPlaysBack()
+	{
+		RoleState me = m_Game.EnterLobby("speaker", "secret1", r => r.Bag.Add(new BagItem { Item = new ItemSaveData(Horn, 2) }));
+		OpenChat("Btn_Tab2");
+		GameObject voice = m_Game.Find("UIChat/ChatObj/Btn_Voice").gameObject;
+		UICamera.Notify(voice, "OnPress", true);
+		m_Game.Run(45);
+		UICamera.Notify(voice, "OnPress", false);
+		m_Game.Click("UICheckBox/Btn_Yes");      // send the recording
+		m_Game.Click("UICheckBox/Btn_Yes");      // on the world channel, for a horn
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Row0 + "Lab_VoiceSec")));
+		Assert.Equal(1, me.Bag[0].Item.stackCount);
+		Assert.Equal(1, Bag.Inst.GetItemCount(Horn));
+
+		m_Game.Run(100);                          // the playing cooldown of the send
+		m_Game.Click("UIChat/ChatObj/DragChat/ChatScroll/Chat0");
+		Assert.True(m_Game.RunUntil(() => Chat.Inst.m_IsVoicePlaying));
+	}
+
+	[Fact]
+	public void WhisperList_OpensAPeersHistory_WithDirtyWordsMasked()
+	{
+		RoleState me = m_Game.EnterLobby("listener", "secret1");
+		lock (m_Game.Server.Sync)
+		{
+			RoleState peer = Login.NewRole("talker", "talker", 1);
+			peer.Data.iconID = 12;
+			m_Game.Server.State.Chat.Add(new ChatEntry { Id = 1, Channel = EChannel.Whisper, Time = DateTime.Now, From = peer.Id, To = me.Id, Type = 1, Text = "damn cold here" });
+		}
+		OpenChat("Btn_Tab1");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIChat/Contents2/Drag/0/Animation/Lab_Name") == "talker"));
+		m_Game.Click("UIChat/Contents2/Drag/0");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Row0 + "Lab_Title2") == "**** cold here"));
+	}
+}
