@@ -1080,6 +1080,25 @@ public static class SocialArea
 
 	#region Guild challenge
 
+	/// <summary>
+	/// On entering the game, 41/1 says whether the guild challenge (2) and its special period (3)
+	/// are on: their ActivityData rows' day of the week and hours.
+	/// </summary>
+	[LoginBlocks(60)]
+	static void ChallengeSwitches(Session s)
+	{
+		DateTime now = DateTime.Now;
+		Packet p = P((byte)2);
+		foreach (EActivityType kind in new[] { EActivityType.GuildChallenge, EActivityType.GuildChallengePro })
+		{
+			ActivityData row = Array.Find(Tables.Rows<ActivityData>("ActivityData"), r => r.Id == (byte)kind);
+			bool on = row != null && row.available != 0 && row.weekFlag.flag.GetFlag((int)now.DayOfWeek + 1)
+				&& now.Hour >= row.startHour && now.Hour < Math.Max(row.endHour, (byte)(row.startHour + 1));
+			Put(p, kind == EActivityType.GuildChallenge ? (byte)2 : (byte)3, (byte)(on ? 1 : 0));
+		}
+		s.Send(41, 1, p);
+	}
+
 	/// <summary>The guilds by level, then reputation, then age, as the guild list ranks them.</summary>
 	static List<GuildState> Ranked()
 	{
