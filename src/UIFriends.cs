@@ -39,7 +39,10 @@ public class UIFriends : UIController
         switch (iTab)
         {
             case EFriendTab.Friend: UpdateFriends(true); break;
-            case EFriendTab.Recommend: UpdataRecommend(); break;
+            case EFriendTab.Recommend:
+                ClientSocket.Send((byte)EPacketProtocolFunction.Friend, (byte)9);
+                UpdataRecommend();
+                break;
             case EFriendTab.Apply: UpdateApply(); break;
             case EFriendTab.Black: UpdateBlack(); break;
             case EFriendTab.SearchResult:

@@ -154,6 +154,9 @@ public static class Login
 		role.Gender = gender;
 		role.Data.level = 1;
 		role.Data.createOADate = DateTime.Now.ToOADate();
+		// The gender's default head icon, as the settings screen picks it (MIconComponent.CheckGenderiCON).
+		byte iconType = gender == (byte)EGender.Boy ? (byte)2 : (byte)3;
+		role.Data.iconID = Array.Find(Tables.Read("HeadIconData", DataReader.ReadHeadIconDataTypeArray), r => r.Type == iconType).ID;
 		LVData first = Array.Find(Tables.Rows<LVData>("LVData"), r => r.m_Level == 1);
 		if (first != null)
 		{

@@ -432,6 +432,25 @@ public static class SocialArea
 		s.Send(15, 7, reply);
 	}
 
+	/// <summary>Recommended players (up to 10, online first): others not yet friends, applying, applied to or black-listed; 2 when none is left.</summary>
+	[Request(15, 9)]
+	static void Recommend(Session s, Packet p)
+	{
+		RoleState me = s.Role;
+		List<RoleState> found = Server.Inst.State.Roles.FindAll(r => r != me && !me.FriendSlots.Contains(r.Id)
+			&& !me.BlackList.Contains(r.Id) && !me.FriendApplies.Contains(r.Id) && !r.FriendApplies.Contains(me.Id) && !r.BlackList.Contains(me.Id));
+		found.Sort((a, b) => (Online(b.Id) != null).CompareTo(Online(a.Id) != null));
+		if (found.Count == 0)
+		{
+			s.Send(15, 9, (byte)2);
+			return;
+		}
+		Packet reply = P((byte)1, (byte)Math.Min(found.Count, 10));
+		for (int i = 0; i < found.Count && i < 10; i++)
+			AddPlayer(reply, found[i]);
+		s.Send(15, 9, reply);
+	}
+
 	/// <summary>Asks to be friends: 0 already friends, else 1 and the other gets the apply (15/22).</summary>
 	[Request(15, 2)]
 	static void ApplyFriend(Session s, Packet p)

@@ -69,8 +69,8 @@ public class UIChatTests : IDisposable
 		RoleState me = m_Game.EnterLobby("listener", "secret1");
 		lock (m_Game.Server.Sync)
 		{
+			// A new role has its gender's default head icon, which the list's row needs to open.
 			RoleState peer = Login.NewRole("talker", "talker", 1);
-			peer.Data.iconID = 12;
 			m_Game.Server.State.Chat.Add(new ChatEntry { Id = 1, Channel = EChannel.Whisper, Time = DateTime.Now, From = peer.Id, To = me.Id, Type = 1, Text = "damn cold here" });
 		}
 		OpenChat("Btn_Tab1");

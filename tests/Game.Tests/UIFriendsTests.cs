@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Friends (UIFriends, UIPaging) against the server's stand-in: search by name (15/7), applying
+// Friends (UIFriends, UIPaging) against the server's stand-in: the recommendations (15/9), search by name (15/7), applying
 // (15/2), accepting an apply (15/3 and the pushes 15/21, 15/22 to both players), a player's card
 // (15/33) and the black list from it (15/16, 15/23), which ends the friendship (15/21 closes the card).
 public class UIFriendsTests : IDisposable
@@ -31,6 +31,9 @@ public class UIFriendsTests : IDisposable
 		m_Game.Click("UIFriends/Btn_Search");
 		m_Game.Run(10);
 		Assert.False(m_Game.Visible(Row + "Lab_Name"));
+		m_Game.Click("UIFriends/Tabs/1");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Row + "Lab_Name") == "bobby"));
+		Assert.Single(Friends.Inst.m_RecommendList);
 		m_Game.Type("UIFriends/Inp_Search", "bobby");
 		m_Game.Click("UIFriends/Btn_Search");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label(Row + "Lab_Name") == "bobby"));
