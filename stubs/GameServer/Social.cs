@@ -16,6 +16,17 @@ public partial class RoleState
 	public int NextMailId = 1;
 	/// <summary>When the role last entered the game: its offline date for others.</summary>
 	public DateTime LastOnline;
+	/// <summary>The day of the guild activities' daily counts below (and of their flags).</summary>
+	public DateTime GuildDay;
+	/// <summary>The heroes offered for donations (GuildActivityRewardData ids), which of them got one, until when.</summary>
+	public List<byte> DonateIds = new List<byte>();
+	public List<byte> Donated = new List<byte>();
+	public DateTime DonateEnd;
+	public byte Donations;
+	/// <summary>Today: became the guild's master (1), worshipped the master (1).</summary>
+	public byte MasterBought, Worshipped;
+	/// <summary>When the role may ask the guild for a hero token again.</summary>
+	public DateTime NextSupport;
 }
 
 public partial class ServerState
@@ -44,6 +55,13 @@ public class GuildState
 	public List<GuildMember> Members = new List<GuildMember>();
 	public List<uint> Applies = new List<uint>();
 	public List<GuildMessageBoardData> Board = new List<GuildMessageBoardData>();
+	/// <summary>The master (guild activity): who, until when.</summary>
+	public uint MasterId;
+	public DateTime MasterEnd;
+	/// <summary>The gathering: who signed in on SignDay.</summary>
+	public DateTime SignDay;
+	public List<uint> Signed = new List<uint>();
+	public List<SupportRequest> Supports = new List<SupportRequest>();
 
 	public GuildMember Find(uint roleId)
 	{
@@ -56,6 +74,15 @@ public class GuildMember
 	public uint RoleId;
 	public byte Index;
 	public EGuildCareer Post = EGuildCareer.Normal;
+}
+
+/// <summary>A member's request for a hero token (support), and how many were given.</summary>
+public class SupportRequest
+{
+	public uint RoleId;
+	public ushort Brand;
+	public DateTime End;
+	public byte Count;
 }
 
 public class ChatEntry
@@ -768,10 +795,16 @@ public static class SocialArea
 			s.Send(21, 0, (byte)2);
 			return;
 		}
-		Packet reply = P((byte)1, g.Id, g.Name, g.Level, g.Reputation, g.Notice, g.Intro);
-		AddMembers(reply, g);
-		reply.Add((byte)0);
-		s.Send(21, 0, reply);
+		s.Send(21, 0, GuildData((byte)1, g));
+	}
+
+	/// <summary>A guild's data as 21/0 and the 2/3 block 31 give it, after their first byte: members, no builds.</summary>
+	static Packet GuildData(byte first, GuildState g)
+	{
+		Packet p = P(first, g.Id, g.Name, g.Level, g.Reputation, g.Notice, g.Intro);
+		AddMembers(p, g);
+		p.Add((byte)0);
+		return p;
 	}
 
 	[Request(21, 21)]
@@ -1088,11 +1121,432 @@ public static class SocialArea
 
 	#region Guild activity
 
-	/// <summary>The guild's requests for heroes (support): 1, when one may ask again (now), and none asked.</summary>
+	const int DonateHours = 2, MasterHours = 1, SupportHours = 8;
+	/// <summary>Tokens one request takes (the client shows "given / 2").</summary>
+	const byte TokensPerRequest = 2;
+	/// <summary>GuildActivityRewardData rows: the master, the salary's first level bracket, the gathering's lucky bags, a support given.</summary>
+	const int MasterRow = 0, SalaryRow = 21, LuckyBagRow = 30, SupportRow = 43;
+	const ushort SalaryFlag = 2403, SignFlag = (ushort)RDBFlagsLD.ResetDaily_GetGuildGatherGroundOfPeopleSignCount, BagFlag = (ushort)RDBStringFlagsS.GetGuildGatherGroundOfPeopleSignCount;
+
+	static GuildActivityRewardData[] ActivityRows
+	{
+		get { return Tables.Rows<GuildActivityRewardData>("GuildActivityRewardData"); }
+	}
+
+	/// <summary>
+	/// A reward of the guild activities: guild coins (3/0 65), reputation for the role (3/0 66) and
+	/// its guild (21/32 type 3 to the members), else what Items.Give gives.
+	/// </summary>
+	static void GiveActivityReward(Session s, RewardData reward)
+	{
+		RoleData d = s.Role.Data;
+		uint n = reward.parameters[1];
+		switch (reward.kind)
+		{
+			case EReward.None:
+				break;
+			case EReward.GuildMoney:
+				d.m_GuildMoney += n;
+				s.Send(3, 0, (ushort)65, d.m_GuildMoney);
+				break;
+			case EReward.GuildDevelop:
+				d.m_GuildReputation += n;
+				s.Send(3, 0, (ushort)66, d.m_GuildReputation);
+				GuildState g = Guild(d.m_GuildId);
+				if (g != null)
+				{
+					g.Reputation += n;
+					ToMembers(g, 21, 32, P((byte)3, g.Reputation));
+				}
+				break;
+			default:
+				Items.Give(s, reward);
+				break;
+		}
+	}
+
+	static void GiveActivityRewards(Session s, IEnumerable<RewardData> rewards)
+	{
+		foreach (RewardData reward in rewards)
+			GiveActivityReward(s, reward);
+	}
+
+	/// <summary>A new day: the day's donations, master, worship, salary, sign-in, lucky bag and supports start again.</summary>
+	[LoginBlocks(-1)]
+	static void GuildActivityDay(Session s)
+	{
+		RoleState r = s.Role;
+		if (r.GuildDay == DateTime.Today)
+			return;
+		r.GuildDay = DateTime.Today;
+		r.Donations = r.MasterBought = r.Worshipped = 0;
+		foreach (ushort flag in new[] { SalaryFlag, SignFlag, BagFlag, (ushort)EActionFlag.GuildPraiseCource, (ushort)EActionFlag.hp })
+			r.Flags.Remove(flag);
+	}
+
+	/// <summary>Entering the game in a guild: its data (31), the donations (43) and the master (44).</summary>
+	[LoginBlocks(61)]
+	static void GuildBlocks(Session s)
+	{
+		GuildState g = Guild(s.Role.Data.m_GuildId);
+		if (g == null)
+			return;
+		s.Send(2, 3, GuildData((byte)31, g));
+		RoleState r = s.Role;
+		Packet donations = P((byte)43, (byte)r.DonateIds.Count);
+		for (int i = 0; i < r.DonateIds.Count; i++)
+			Put(donations, r.DonateIds[i], r.Donated[i]);
+		donations.Add(r.Donations);
+		AddDate(donations, r.DonateEnd);
+		s.Send(2, 3, donations);
+		s.Send(2, 3, MasterData((byte)44, s.Role, g));
+	}
+
+	/// <summary>A time as 6 bytes, or zeros for none (the client then takes a past time).</summary>
+	static void AddDate(Packet p, DateTime t)
+	{
+		if (t == default(DateTime))
+			p.Add(new byte[6]);
+		else
+			AddTime(p, t);
+	}
+
+	/// <summary>The gathering (21/52): 1 signs in, 2 claims the lucky bags of the members signed today, 0 and 3 ask how many signed.</summary>
+	[Request(21, 52)]
+	static void Gathering(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		RoleState r = s.Role;
+		GuildState g = Guild(r.Data.m_GuildId);
+		if (g == null)
+			return;
+		if (g.SignDay != DateTime.Today)
+		{
+			g.SignDay = DateTime.Today;
+			g.Signed.Clear();
+		}
+		bool done = false;
+		switch (kind)
+		{
+			case 1:
+				if (done = !g.Signed.Contains(r.Id))
+				{
+					g.Signed.Add(r.Id);
+					Activities.SetFlag(s, SignFlag, 1);
+				}
+				s.Send(21, 52, kind, (byte)(done ? 1 : 0));
+				return;
+			case 2:
+				// The last band of rows 30-33 that holds the count, as the client finds it.
+				GuildActivityRewardData[] rows = ActivityRows;
+				int band = -1;
+				for (int i = LuckyBagRow; i < LuckyBagRow + 4; i++)
+				{
+					if (rows[i].condition[0] <= g.Signed.Count && g.Signed.Count <= rows[i].condition[1])
+						band = i;
+				}
+				List<RewardData> rewards = band < 0 ? null : new List<RewardData>(Array.FindAll(rows[band].rewardData, x => x.kind != EReward.None));
+				if (done = rewards != null && !Activities.GetFlag(r, BagFlag) && Items.HasRoom(r, rewards))
+				{
+					GiveActivityRewards(s, rewards);
+					Activities.SetFlag(s, BagFlag, 1);
+				}
+				s.Send(21, 52, kind, (byte)(done ? 1 : 0));
+				return;
+		}
+		s.Send(21, 52, (byte)3, (byte)g.Signed.Count);
+	}
+
+	/// <summary>A new list of heroes to donate to: up to five of the rows whose condition is a donation's price.</summary>
+	static void NewDonations(RoleState r)
+	{
+		List<byte> ids = new List<byte>();
+		foreach (GuildActivityRewardData row in ActivityRows)
+		{
+			if (row.conditionKind == EGuildRewardConditionKind.UiSell)
+				ids.Add((byte)row.Id);
+		}
+		Random random = new Random();
+		r.DonateIds.Clear();
+		while (ids.Count > 0 && r.DonateIds.Count < 5)
+		{
+			int i = random.Next(ids.Count);
+			r.DonateIds.Add(ids[i]);
+			ids.RemoveAt(i);
+		}
+		r.Donated = new List<byte>(new byte[r.DonateIds.Count]);
+		r.DonateEnd = DateTime.Now.AddHours(DonateHours);
+	}
+
+	/// <summary>21/57 type 2: the heroes still waiting for a donation, and when the list ends.</summary>
+	static void SendDonations(Session s)
+	{
+		RoleState r = s.Role;
+		List<byte> open = r.DonateIds.FindAll(id => r.Donated[r.DonateIds.IndexOf(id)] == 0);
+		Packet reply = P((byte)2, (byte)1, (byte)open.Count);
+		foreach (byte id in open)
+			reply.Add(id);
+		AddDate(reply, r.DonateEnd);
+		s.Send(21, 57, reply);
+	}
+
+	/// <summary>The donations' list (21/57: 1 when its time is up, 2 on a new day): a new one once it has ended.</summary>
+	[Request(21, 57)]
+	static void Donations(Session s, Packet p)
+	{
+		if (Guild(s.Role.Data.m_GuildId) == null)
+			return;
+		if (s.Role.DonateEnd <= DateTime.Now)
+			NewDonations(s.Role);
+		SendDonations(s);
+	}
+
+	[UIConsume(EUISell.GiveOtherMoneyHeroFresh)]
+	static byte RefreshDonations(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		if (Guild(s.Role.Data.m_GuildId) == null)
+			return 4;
+		NewDonations(s.Role);
+		SendDonations(s);
+		return 1;
+	}
+
+	[UIConsume(EUISell.GiveOtherMoneyMartialMaster)]
+	static byte DonateToMaster(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Donate(s, parameters);
+	}
+
+	[UIConsume(EUISell.GiveOtherMoneyMartialTeacher)]
+	static byte DonateToTeacher(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Donate(s, parameters);
+	}
+
+	[UIConsume(EUISell.GiveOtherMoneyMartialOldBrother)]
+	static byte DonateToOldBrother(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Donate(s, parameters);
+	}
+
+	[UIConsume(EUISell.GiveOtherMoneyMartialYoungBrother)]
+	static byte DonateToYoungBrother(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Donate(s, parameters);
+	}
+
+	/// <summary>
+	/// A donation to a hero of the list (its id the first parameter): the row's rewards, 21/57
+	/// (1, 1, id, donations today); (1, 4) when it got one already or the day's donations are done.
+	/// </summary>
+	static byte Donate(Session s, List<UIConsumerParams> parameters)
+	{
+		RoleState r = s.Role;
+		GuildState g = Guild(r.Data.m_GuildId);
+		int i = parameters.Count > 0 ? r.DonateIds.IndexOf((byte)parameters[0].params1) : -1;
+		if (g == null || i < 0 || r.Donated[i] != 0 || r.Donations >= Organize(g.Level).buschMaxNum)
+		{
+			s.Send(21, 57, (byte)1, (byte)4);
+			return 4;
+		}
+		r.Donated[i] = 1;
+		r.Donations++;
+		GiveActivityRewards(s, ActivityRows[r.DonateIds[i] - 1].rewardData);
+		s.Send(21, 57, (byte)1, (byte)1, r.DonateIds[i], r.Donations);
+		return 1;
+	}
+
+	/// <summary>The master as 21/62 and the 2/3 block 44 give it: id, name, head icon, frame, until when, and whether the role became or worshipped it today.</summary>
+	static Packet MasterData(byte first, RoleState r, GuildState g)
+	{
+		RoleState master = g.MasterEnd > DateTime.Now ? Role(g.MasterId) : null;
+		Packet p = new Packet();
+		if (first != 0)
+			p.Add(first);
+		Put(p, master != null ? master.Id : 0u, master != null ? master.Name : string.Empty,
+			master != null ? master.Data.iconID : (byte)0, master != null ? master.Data.frameID : (byte)0);
+		AddDate(p, master != null ? g.MasterEnd : default(DateTime));
+		Put(p, r.MasterBought, r.Worshipped);
+		return p;
+	}
+
+	[Request(21, 62)]
+	static void Master(Session s, Packet p)
+	{
+		GuildState g = Guild(s.Role.Data.m_GuildId);
+		if (g != null)
+			s.Send(21, 62, MasterData(0, s.Role, g));
+	}
+
+	/// <summary>The master's row's rewards from..from+1 and a lucky bag's.</summary>
+	static List<RewardData> MasterRewards(int from, ushort bag)
+	{
+		List<RewardData> rewards = new List<RewardData>();
+		for (int i = from; i < from + 2; i++)
+		{
+			if (ActivityRows[MasterRow].rewardData[i].kind != EReward.None)
+				rewards.Add(ActivityRows[MasterRow].rewardData[i]);
+		}
+		rewards.AddRange(Items.Open(bag));
+		return rewards;
+	}
+
+	/// <summary>Becomes the guild's master for an hour: 21/58 (1, 1) and the master to every member (21/62); (1, 7) when the guild has one.</summary>
+	[UIConsume(EUISell.BuyMasterTeachMe)]
+	static byte BecomeMaster(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		RoleState r = s.Role;
+		GuildState g = Guild(r.Data.m_GuildId);
+		List<RewardData> rewards = MasterRewards(0, 639);
+		if (g == null || r.MasterBought != 0)
+			return 4;
+		if (g.MasterEnd > DateTime.Now)
+		{
+			s.Send(21, 58, (byte)1, (byte)7);
+			return 4;
+		}
+		if (!Items.HasRoom(r, rewards))
+			return 7;
+		GiveActivityRewards(s, rewards);
+		r.MasterBought = 1;
+		g.MasterId = r.Id;
+		g.MasterEnd = DateTime.Now.AddHours(MasterHours);
+		s.Send(21, 58, (byte)1, (byte)1);
+		foreach (GuildMember m in g.Members)
+		{
+			Session other = Online(m.RoleId);
+			if (other != null)
+				other.Send(21, 62, MasterData(0, other.Role, g));
+		}
+		return 1;
+	}
+
+	/// <summary>Worships the master (21/61): its rewards and 21/58 (2, 1); (2, 0) without a master, for the master itself, a second time or a full bag.</summary>
+	[Request(21, 61)]
+	static void Worship(Session s, Packet p)
+	{
+		RoleState r = s.Role;
+		GuildState g = Guild(r.Data.m_GuildId);
+		List<RewardData> rewards = MasterRewards(2, 640);
+		bool done = g != null && g.MasterEnd > DateTime.Now && g.MasterId != r.Id && r.Worshipped == 0 && Items.HasRoom(r, rewards);
+		if (done)
+		{
+			GiveActivityRewards(s, rewards);
+			r.Worshipped = 1;
+		}
+		s.Send(21, 58, (byte)2, (byte)(done ? 1 : 0));
+	}
+
+	/// <summary>
+	/// The day's salary (21/63): the guild coins of the role's level bracket (rows 21-29) and the
+	/// VIP's addition, as the client counts them; 2 taken today, 3 under 200 reputation, 4 under
+	/// the first bracket's level, 5 no guild.
+	/// </summary>
+	[Request(21, 63)]
+	static void Salary(Session s, Packet p)
+	{
+		RoleData d = s.Role.Data;
+		GuildActivityRewardData[] rows = ActivityRows;
+		int bracket = Array.FindIndex(rows, SalaryRow, 9, row => row.conditionKind == EGuildRewardConditionKind.Level
+			&& row.condition[0] <= d.level && d.level <= row.condition[1]);
+		byte result = Guild(d.m_GuildId) == null ? (byte)5
+			: d.level < rows[SalaryRow].condition[0] || bracket < 0 ? (byte)4
+			: d.m_GuildReputation < 200 ? (byte)3
+			: Activities.GetFlag(s.Role, SalaryFlag) ? (byte)2 : (byte)1;
+		if (result == 1)
+		{
+			RewardData pay = rows[bracket].rewardData[0];
+			VipData vip = Array.Find(Tables.Rows<VipData>("VipData"), v => v.Id == d.vip);
+			float addition = pay.parameters[1] * (vip.GuildActivitySalaryAddtion / 100f);
+			GiveActivityReward(s, new RewardData(pay.kind, pay.parameters[0], (uint)addition + pay.parameters[1]));
+			Activities.SetFlag(s, SalaryFlag, 1);
+		}
+		s.Send(21, 63, result);
+	}
+
+	/// <summary>21/71: 1, when the role may ask again, and the guild's open requests (the asker's member index, end, token, tokens given).</summary>
+	static void SendSupports(Session s)
+	{
+		GuildState g = Guild(s.Role.Data.m_GuildId);
+		List<SupportRequest> open = g != null ? g.Supports.FindAll(x => x.End > DateTime.Now) : new List<SupportRequest>();
+		Packet reply = P((byte)1, s.Role.NextSupport.ToOADate(), (uint)open.Count);
+		foreach (SupportRequest x in open)
+		{
+			SupHeroData data = new SupHeroData();
+			data.m_Index = g.Find(x.RoleId) != null ? g.Find(x.RoleId).Index : (byte)0;
+			data.m_EndTime = x.End;
+			data.m_HeroBrandId = x.Brand;
+			data.m_SupCount = x.Count;
+			reply.Add(data);
+		}
+		s.Send(21, 71, reply);
+	}
+
 	[Request(21, 71)]
 	static void SupportRequests(Session s, Packet p)
 	{
-		s.Send(21, 71, (byte)1, DateTime.Now.ToOADate(), 0u);
+		SendSupports(s);
+	}
+
+	/// <summary>Asks the guild for a hero token (21/70): 1, and the other members' lists (21/71); 0 before the role may ask again.</summary>
+	[Request(21, 70)]
+	static void AskSupport(Session s, Packet p)
+	{
+		ushort brand = (ushort)p.Get<uint>();
+		RoleState r = s.Role;
+		GuildState g = Guild(r.Data.m_GuildId);
+		if (g == null || r.NextSupport > DateTime.Now || Items.Find(brand).Id != brand)
+		{
+			s.Send(21, 70, (byte)0);
+			return;
+		}
+		g.Supports.RemoveAll(x => x.RoleId == r.Id || x.End <= DateTime.Now);
+		g.Supports.Add(new SupportRequest { RoleId = r.Id, Brand = brand, End = DateTime.Now.AddHours(SupportHours) });
+		r.NextSupport = DateTime.Now.AddHours(SupportHours);
+		s.Send(21, 70, (byte)1);
+		foreach (GuildMember m in g.Members)
+		{
+			Session other = Online(m.RoleId);
+			if (other != null && other != s)
+				SendSupports(other);
+		}
+	}
+
+	/// <summary>
+	/// Gives a member the asked token (21/72: role, token): one from the bag goes to the asker by
+	/// mail, the giver gets row 43's (a white token) or 44's rewards and its day's counts rise
+	/// (the supports, and the token hero's points: 1 a normal, 2 a good one); 1, else 4 no such
+	/// request or token, 6 the request is full, 10 the day's supports or points are used up.
+	/// </summary>
+	[Request(21, 72)]
+	static void GiveSupport(Session s, Packet p)
+	{
+		uint to = p.Get<uint>();
+		ushort brand = p.Get<ushort>();
+		RoleState r = s.Role;
+		GuildState g = Guild(r.Data.m_GuildId);
+		SupportRequest x = g != null ? g.Supports.Find(q => q.RoleId == to && q.Brand == brand && q.End > DateTime.Now) : null;
+		HeroData hero = Array.Find(Tables.Read("HeroData", DataReader.ReadHeroDataArray), h => h.ID == brand - 42000);
+		uint points = hero == null ? 0u : hero.LowestRank == EHeroRank.Normal ? 1u : hero.LowestRank == EHeroRank.Good ? 2u : 0u;
+		uint given, used;
+		r.Flags.TryGetValue((ushort)EActionFlag.GuildPraiseCource, out given);
+		r.Flags.TryGetValue((ushort)EActionFlag.hp, out used);
+		byte result = x == null || to == r.Id || Items.Count(r, brand) == 0 ? (byte)4
+			: x.Count >= TokensPerRequest ? (byte)6
+			: given >= UIGuildActivity.MAX_SUP_COUNT || used + points > (uint)MaxRankCount.hp ? (byte)10 : (byte)1;
+		if (result == 1)
+		{
+			Items.RemoveItem(s, brand, 1);
+			x.Count++;
+			Activities.SetFlag(s, (ushort)EActionFlag.GuildPraiseCource, given + 1);
+			Activities.SetFlag(s, (ushort)EActionFlag.hp, used + points);
+			SendMail(Role(to), r.Name, string.Empty, string.Empty, new RewardData(EReward.Item, brand, 1)).TitleID = Items.Find(brand).name;
+			GiveActivityRewards(s, ActivityRows[Items.Find(brand).color == EItemColor.White ? SupportRow : SupportRow + 1].rewardData);
+			Session asker = Online(to);
+			if (asker != null)
+				SendSupports(asker);
+		}
+		s.Send(21, 72, result);
 	}
 
 	#endregion
