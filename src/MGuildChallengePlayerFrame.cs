@@ -65,4 +65,10 @@ public class MGuildChallengePlayerFrame : MonoBehaviour
 	{
 		ShowState(m_DeadObj);
 	}
+
+	/// <summary>A touch on the frame (NGUI's OnClick) offers to buy the player's resurrection (the list checks whether it may).</summary>
+	public void OnClick()
+	{
+		UIs.GetUI<UIGuildChallengePlayerList>().CheckBox_Resurrection(m_PlayerData);
+	}
 }

@@ -1553,23 +1553,27 @@ public static class SocialArea
 
 	#region Guild challenge
 
+	/// <summary>Whether the guild challenge (GuildChallenge) or its special period (GuildChallengePro) is on: its ActivityData row's day of the week and hours.</summary>
+	static bool ChallengeOn(EActivityType kind)
+	{
+		DateTime now = DateTime.Now;
+		ActivityData row = Array.Find(Tables.Rows<ActivityData>("ActivityData"), r => r.Id == (byte)kind);
+		return row != null && row.available != 0 && row.weekFlag.flag.GetFlag((int)now.DayOfWeek + 1)
+			&& now.Hour >= row.startHour && now.Hour < Math.Max(row.endHour, (byte)(row.startHour + 1));
+	}
+
 	/// <summary>
 	/// On entering the game, 41/1 says whether the guild challenge (2) and its special period (3)
-	/// are on: their ActivityData rows' day of the week and hours.
+	/// are on; 200/101 then gives each one's state for its main screen (kind 1, 2): 0 while it is
+	/// on in its usual rotation, 1 while it is off (diff type; state type 0, the rotation's).
 	/// </summary>
 	[LoginBlocks(60)]
 	static void ChallengeSwitches(Session s)
 	{
-		DateTime now = DateTime.Now;
-		Packet p = P((byte)2);
-		foreach (EActivityType kind in new[] { EActivityType.GuildChallenge, EActivityType.GuildChallengePro })
-		{
-			ActivityData row = Array.Find(Tables.Rows<ActivityData>("ActivityData"), r => r.Id == (byte)kind);
-			bool on = row != null && row.available != 0 && row.weekFlag.flag.GetFlag((int)now.DayOfWeek + 1)
-				&& now.Hour >= row.startHour && now.Hour < Math.Max(row.endHour, (byte)(row.startHour + 1));
-			Put(p, kind == EActivityType.GuildChallenge ? (byte)2 : (byte)3, (byte)(on ? 1 : 0));
-		}
-		s.Send(41, 1, p);
+		bool on = ChallengeOn(EActivityType.GuildChallenge), pro = ChallengeOn(EActivityType.GuildChallengePro);
+		s.Send(41, 1, (byte)2, (byte)2, (byte)(on ? 1 : 0), (byte)3, (byte)(pro ? 1 : 0));
+		s.Send(200, 101, (byte)(on ? 0 : 1), (byte)0, (byte)1);
+		s.Send(200, 101, (byte)(pro ? 0 : 1), (byte)0, (byte)2);
 	}
 
 	/// <summary>The guilds by level, then reputation, then age, as the guild list ranks them.</summary>
@@ -1596,8 +1600,9 @@ public static class SocialArea
 	}
 
 	/// <summary>
-	/// The challenge's state: 1, one's guild as side 1 with its members as fighters (their power),
-	/// no fight going on and no other side yet; 0 without a guild.
+	/// The challenge's state: 1, one's guild as side 1 with its members as fighters (their power;
+	/// the first six engaged, the others ready, by their 1-based place), whether the challenge is
+	/// on, no fight going on and no other side yet; 0 without a guild.
 	/// </summary>
 	[Request(200, 102)]
 	static void ChallengeState(Session s, Packet p)
@@ -1615,6 +1620,8 @@ public static class SocialArea
 		mine.GuildID = g.Id;
 		mine.GuildLevel = g.Level;
 		mine.GuildName = g.Name;
+		mine.EngageGroup = new byte[6];
+		mine.ReadyGroup = new byte[mine.PlayerData.Length];
 		for (int i = 0; i < g.Members.Count && i < mine.PlayerData.Length; i++)
 		{
 			RoleState r = Role(g.Members[i].RoleId);
@@ -1625,9 +1632,14 @@ public static class SocialArea
 			mine.PlayerData[i].LeaderRank = leader != null ? leader.Data.star : (byte)0;
 			mine.PlayerData[i].OriginCombat = mine.PlayerData[i].CurrentCombat = Power(r);
 			mine.PlayerData[i].PlayerVIP = r.Data.vip;
+			if (i < mine.EngageGroup.Length)
+				mine.EngageGroup[i] = (byte)(i + 1);
+			else
+				mine.ReadyGroup[i - mine.EngageGroup.Length] = (byte)(i + 1);
 		}
 		total.TeamArray[0] = mine;
-		Packet reply = P((byte)1, (byte)1, false, false, false, (ushort)0, 0u, 0u);
+		bool on = ChallengeOn(EActivityType.GuildChallenge) || ChallengeOn(EActivityType.GuildChallengePro);
+		Packet reply = P((byte)1, (byte)1, on, false, false, (ushort)0, 0u, 0u);
 		reply.Add(total);
 		s.Send(200, 102, reply);
 	}

@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using Xunit;
+
+// The guild challenge's player list (UIGuildChallengePlayerList), from the guild's War tab and the
+// challenge's main screen, against the server's stand-in (200/102): the guild's members as fighters
+// with their power; a member's frame offers a resurrection, which needs chances.
+public class UIGuildChallengePlayerListTests : IDisposable
+{
+	const string Panel = "UIGuildChallengePlayerList/MainList/Panel/";
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	[Fact]
+	public void TheList_ShowsTheGuildsFighters_AndAFrameWantsResurrectionChances()
+	{
+		m_Game.EnterLobby("fighter", "secret1", r =>
+		{
+			RoleState mate = Login.NewRole("mate", "mate", 1);
+			GuildState g = new GuildState { Id = 5, Index = 5, Name = "Tigers", Created = DateTime.Now };
+			foreach (RoleState member in new[] { r, mate })
+			{
+				member.Data.level = 20;
+				member.Data.m_GuildId = g.Id;
+				member.Heroes.Add(new HeroState { Data = new WarriorSaveData { npcId = 1, level = 20, star = 2, Fighting = member == r ? 1500u : 900u } });
+				g.Members.Add(new GuildMember { RoleId = member.Id, Index = (byte)g.Members.Count, Post = member == r ? EGuildCareer.Boss : EGuildCareer.Normal });
+			}
+			m_Game.Server.State.Guilds.Add(g);
+		});
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIFunctionColumns/Horizontal/Btn_1/2")));
+		m_Game.Click("UIFunctionColumns/Horizontal/Btn_1/2");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISociety/TabMenu/Btn_War")));
+		m_Game.Click("UISociety/TabMenu/Btn_War");
+		MActivityGUI row = null;
+		Assert.True(m_Game.RunUntil(() => (row = m_Game.Ui.GetComponentsInChildren<MActivityGUI>(false)
+			.FirstOrDefault(a => a.m_GetActivityIndex == (byte)EActivityType.GuildChallenge)) != null));
+		m_Game.Click(row.transform.Find("Btn_Start"));
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIGuildChallengeMain/Btn_PlayerList")));
+		m_Game.Click("UIGuildChallengeMain/Btn_PlayerList");
+
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Panel + "Player(Clone)#2/Lab_Name") == "mate"));
+		Assert.Equal("fighter", m_Game.Label(Panel + "Player(Clone)/Lab_Name"));
+		Assert.Equal("1500/1500", m_Game.Label(Panel + "Player(Clone)/Lab_Combat"));
+		m_Game.Click(Panel + "Player(Clone)#2");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(518077))));
+	}
+}
