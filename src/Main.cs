@@ -542,6 +542,10 @@ public class Main : MonoBehaviourEx
                 }
 
                 Singleton<Role>.Inst.SendToEnterCity(0);
+                if (iCallBack != null)
+                {
+                    iCallBack();
+                }
                 yield break;
             }
 

@@ -1512,6 +1512,9 @@ public class Stage : Singleton<Stage>
     {
         if (Singleton<Stage>.Inst.m_IsTownSize == EStaticScene.Lobby)
         {
+            // The lobby changes no scene, so the stage left is forgotten here; entering it again
+            // then loads it again.
+            ResetStage();
             CoroutineMgr.StartCoroutineEx(Main.ToLobby(iCallBack));
             yield return null;
         }

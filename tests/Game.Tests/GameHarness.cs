@@ -114,7 +114,7 @@ public sealed class GameHarness : IDisposable
 			return value;
 		if (value is Array array)
 			return array.Clone();
-		if (value is ICollection && value.GetType().IsGenericType)
+		if (value is IEnumerable && value.GetType().IsGenericType)
 		{
 			ConstructorInfo copy = value.GetType().GetConstructor(new[] { value.GetType() });
 			if (copy == null)

@@ -52,3 +52,115 @@ public class StageTests : IDisposable
 		Assert.True(won);
 	}
 }
+
+// The puzzle road from the lobby: chapter 1's stages (StageData 1011, 1021, 1031), a team of three
+// heroes.
+public class StagePuzzleTests : IDisposable
+{
+	const string Anchor = "UIPuzzle/Contents/ScrollView/Anchor/";
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	static Action<RoleState> Team(ushort level, params ushort[] flags)
+	{
+		return role =>
+		{
+			role.Data.level = level;
+			role.Data.physical = 60;
+			foreach (ushort flag in flags)
+				role.Flags[flag] = 1;
+			role.Team = new DeploySaveData { teamInfo = new HeroNormalTeamData[4] };
+			for (int i = 0; i < role.Team.teamInfo.Length; i++)
+				role.Team.teamInfo[i].HeroIDAy = new uint[3];
+			for (ushort id = 1; id <= 3; id++)
+			{
+				role.Team.teamInfo[0].HeroIDAy[id - 1] = id;
+				role.Heroes.Add(new HeroState
+				{
+					Data = new WarriorSaveData { npcId = id, level = 5, star = 2, trainningValue = new uint[8], skillLv = new ushort[] { 1, 1, 1, 0, 1, 1, 0 }, PillsUsed = new byte[15] },
+					Bag = new WarriorSaveBagData { WarriorBagData = new WarriorBagData[6] },
+				});
+			}
+		};
+	}
+
+	void OpenPuzzle(RoleState role)
+	{
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_8/9");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
+	}
+
+	// Lobby button 9 opens the map of chapter 1; a stage whose earlier stage isn't passed is
+	// refused; a passed one opens its info and is swept once for its energy and a token.
+	[Fact]
+	public void TheMapRefusesALockedStage_ThePassedStageShowsItsInfo_AndIsSwept()
+	{
+		RoleState role = m_Game.EnterLobby("sweeper", "secret1", r =>
+		{
+			Team(9, 1, 2)(r);
+			r.Bag.Add(new BagItem { Slot = 0, Item = new ItemSaveData(33002, 3) });
+		});
+		OpenPuzzle(role);
+		Assert.Equal(Text.Get(301000), m_Game.Label("UIPuzzle/BackplaneObject2/Label_Chapters"));
+		Assert.Equal(Text.Get(301021), m_Game.Label(Anchor + "2/Label_Name"));
+		Assert.False(m_Game.Visible(Anchor + "1/Lock"));
+		Assert.True(m_Game.Visible(Anchor + "3/Lock"));
+
+		m_Game.Click(Anchor + "3");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(700063))));
+		Assert.False(UIs.Visible<UIStageInfo>());
+
+		m_Game.Click(Anchor + "1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		Assert.Equal(Text.Get(301011), m_Game.Label("UIStageInfo/Title/Label_Title"));
+		Assert.Equal("-6", m_Game.Label("UIStageInfo/Normal/Cost/Label_Energy"));
+
+		m_Game.Click("UIStageInfo/Normal/Btn_Quick");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIObtain>()));
+		Assert.Equal(54, role.Data.physical);
+		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.money == 300));
+	}
+
+	// A new team's first stage: the challenge (8/10, 10/51) loads the battle, auto battle wins it,
+	// the result (10/59) gives its exp and money, the level rises, the stage is passed; back in
+	// the lobby the same stage enters again.
+	[Fact]
+	public void AStageIsWonByAutoBattle_ItsAwardsRaiseTheLevel_AndItEntersAgain()
+	{
+		RoleState role = m_Game.EnterLobby("fighter", "secret1", Team(1, 1));
+		OpenPuzzle(role);
+		m_Game.Click(Anchor + "1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		Assert.Equal(3, Singleton<Stage>.Inst.roles.Values.Count(r => r.force == (byte)EForce.Self));
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+		Assert.Equal(EBattle_Auto.AtkAndSkill, Setting.Inst.AutoBattle);
+
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIStageAward/Success/Normal/Label_Exp") && m_Game.Label("UIStageAward/Success/Normal/Label_Exp") == "+120"));
+		Assert.Equal("+300", m_Game.Label("UIStageAward/Success/Normal/Label_Money"));
+		Assert.True(role.Flags.ContainsKey(2));
+		Assert.True(m_Game.RunUntil(() =>
+		{
+			foreach (string close in new[] { "UIBonusBox/Btn_Close", "UILevelUp/Btn_Close", "UIObtain/Btn_Close" })
+				if (m_Game.Visible(close))
+					m_Game.Click(close);
+			return m_Game.Visible("UIStageAward/Btn_Yes");
+		}));
+		m_Game.Click("UIStageAward/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>() && UIs.Visible<UIMain>() && !UIs.Visible<UIStageAward>()));
+		Assert.Equal(2, Role.Inst.roleData.level);
+		Assert.Equal(800u, Role.Inst.roleData.money);
+		Assert.Equal(54, role.Data.physical);
+
+		m_Game.Click(Anchor + "1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+	}
+}

@@ -1,0 +1,266 @@
+// Stand-in for the game server, area "stages and battle": entering a puzzle stage (10/51), its
+// result (10/59) and the sweep of a passed stage (10/58). The battle itself is the client's own; the
+// stand-in takes its result and gives what the stage's row (StageData) gives.
+using System;
+using System.Collections.Generic;
+
+public partial class RoleState
+{
+	/// <summary>
+	/// The stage the role entered and has not left yet (0: none).
+	/// </summary>
+	public ushort StageEntered;
+}
+
+public static class StageArea
+{
+	/// <summary>
+	/// The first stage (102) is played before a role exists, and nothing is sent for it; every role
+	/// has passed it, so its sign is set.
+	/// </summary>
+	[LoginBlocks(-1)]
+	static void FirstStagePassed(Session s)
+	{
+		StageData first = Stage(102);
+		if (first != null && first.m_StageSign > 0)
+			s.Role.Flags[first.m_StageSign] = 1;
+	}
+
+	/// <summary>
+	/// 2/3 block 15: for each puzzle chapter (WorldData of type 1, from 1), the chest flags of its
+	/// star rewards the role has opened (10/56 keeps them).
+	/// </summary>
+	[LoginBlocks(1)]
+	static void ChapterChests(Session s)
+	{
+		WorldData[] worlds = Tables.Read("WorldData", DataReader.ReadWorldDataArray);
+		byte chapters = (byte)Array.FindAll(worlds, w => w.Type == (byte)EWorldStageType.Stage).Length;
+		Packet block = new Packet();
+		block.Add((byte)15);
+		block.Add(chapters);
+		for (byte i = 1; i <= chapters; i++)
+		{
+			byte taken;
+			s.Role.TownBoxes.TryGetValue(i, out taken);
+			block.Add(taken);
+		}
+		s.Send(2, 3, block);
+	}
+
+	public static StageData Stage(ushort id)
+	{
+		return Array.Find(Tables.Rows<StageData>("StageData"), r => r.m_ID == id);
+	}
+
+	/// <summary>
+	/// What the client checks before it asks (UIStageInfo.SendChallenge, CheckPhysical), checked
+	/// again: the stage's entry level, its earlier stages and the energy it costs.
+	/// </summary>
+	static bool CanEnter(RoleState role, StageData stage)
+	{
+		return stage != null && role.Data.level >= stage.m_LevelOfEnter
+			&& (stage.m_PreposStageSignOne == 0 || Activities.GetFlag(role, stage.m_PreposStageSignOne))
+			&& (stage.m_PreposStageSignTwo == 0 || Activities.GetFlag(role, stage.m_PreposStageSignTwo))
+			&& role.Data.physical >= stage.m_Energy;
+	}
+
+	static void TakeEnergy(Session s, StageData stage, int times)
+	{
+		s.Role.Data.physical -= (ushort)(stage.m_Energy * times);
+		s.Send(3, 0, (ushort)12, s.Role.Data.physical);
+	}
+
+	/// <summary>
+	/// 10/51: ushort stage, byte helper index, uint helper role, byte helper hero. Answers byte 1,
+	/// byte treasures, ushort battle and damage random indexes (the client rolls from RandomData
+	/// there), then the helper's hero when one was chosen; byte 0 when the stage can't be entered.
+	/// </summary>
+	[Request(10, 51)]
+	static void EnterPuzzle(Session s, Packet p)
+	{
+		ushort stageId = p.Get<ushort>();
+		p.Get<byte>();
+		uint helperId = p.Get<uint>();
+		byte helperHero = p.Get<byte>();
+		StageData stage = Stage(stageId);
+		if (!CanEnter(s.Role, stage))
+		{
+			s.Send(10, 51, (byte)0);
+			return;
+		}
+		TakeEnergy(s, stage, 1);
+		s.Role.StageEntered = stageId;
+
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)Math.Min(TreasureKinds(stage), 2));
+		reply.Add((ushort)s_Random.Next(1, 65536));
+		reply.Add((ushort)s_Random.Next(1, 65536));
+		RoleState helper = helperId != 0 ? Server.Inst.State.FindRole(helperId) : null;
+		HeroState hero = helper != null ? helper.FindHero(helperHero) : null;
+		if (helperId != 0)
+		{
+			reply.Add(hero != null ? hero.Data : default(WarriorSaveData));
+			reply.Add(hero != null ? hero.Bag : default(WarriorSaveBagData));
+			reply.Add((byte)0);             // the helper's guild buildings
+		}
+		s.Send(10, 51, reply);
+	}
+
+	static readonly Random s_Random = new Random();
+
+	static int TreasureKinds(StageData stage)
+	{
+		int n = 0;
+		foreach (StageTresure treasure in stage.m_ArrayTresureInfo ?? new StageTresure[0])
+			if (treasure.m_ID != 0)
+				n++;
+		return n;
+	}
+
+	/// <summary>
+	/// The stage's own rewards, each time it is won: its bonus rows (money, exp).
+	/// </summary>
+	static List<RewardData> CoinRewards(StageData stage)
+	{
+		List<RewardData> rewards = new List<RewardData>();
+		foreach (RewardData reward in stage.m_BonusRewardData ?? new RewardData[0])
+			if (reward.kind != EReward.None)
+				rewards.Add(reward);
+		return rewards;
+	}
+
+	/// <summary>
+	/// One of the stage's treasures for each box the client was told of.
+	/// </summary>
+	static List<RewardData> BoxRewards(StageData stage, int boxes)
+	{
+		List<StageTresure> treasures = new List<StageTresure>();
+		foreach (StageTresure treasure in stage.m_ArrayTresureInfo ?? new StageTresure[0])
+			if (treasure.m_ID != 0)
+				treasures.Add(treasure);
+		List<RewardData> rewards = new List<RewardData>();
+		for (int i = 0; i < boxes && treasures.Count > 0; i++)
+		{
+			StageTresure treasure = treasures[s_Random.Next(treasures.Count)];
+			rewards.Add(new RewardData(EReward.Item, treasure.m_ID, Math.Max(treasure.m_Count, 1u)));
+		}
+		return rewards;
+	}
+
+	/// <summary>
+	/// Gives the rewards; exp past the next level's LVData row raises the level (3/0 type 4).
+	/// </summary>
+	static void Give(Session s, List<RewardData> rewards)
+	{
+		foreach (RewardData reward in rewards)
+			Items.Give(s, reward);
+		RoleData data = s.Role.Data;
+		ushort level = data.level;
+		LVData[] levels = Tables.Rows<LVData>("LVData");
+		LVData next;
+		while ((next = Array.Find(levels, r => r.m_Level == level + 1)) != null && data.exp >= next.m_RequireExp)
+		{
+			data.exp -= next.m_RequireExp;
+			level++;
+		}
+		if (level != data.level)
+		{
+			data.level = level;
+			s.Send(3, 0, (ushort)3, data.exp);
+			s.Send(3, 0, (ushort)4, level);
+		}
+	}
+
+	static void AddRewards(Packet packet, List<RewardData> rewards)
+	{
+		packet.Add((byte)rewards.Count);
+		foreach (RewardData reward in rewards)
+		{
+			packet.Add((byte)reward.kind);
+			packet.Add(reward.parameters[0]);
+			packet.Add(reward.parameters[1]);
+		}
+	}
+
+	/// <summary>
+	/// 10/59: ushort stage, byte 1 won / 2 lost. A win sets the stage's sign (2/3 block 51) and gives
+	/// its rewards, the first-pass reward the first time. Answers byte 1, byte result (1 won), and
+	/// for a win the coin, first-pass, sweep and box rewards and the turn count.
+	/// </summary>
+	[Request(10, 59)]
+	static void LeavePuzzle(Session s, Packet p)
+	{
+		ushort stageId = p.Get<ushort>();
+		byte result = p.Get<byte>();
+		StageData stage = Stage(stageId);
+		if (stage == null || s.Role.StageEntered != stageId)
+		{
+			s.Send(10, 59, (byte)0);
+			return;
+		}
+		s.Role.StageEntered = 0;
+		if (result != 1)
+		{
+			s.Send(10, 59, (byte)1, (byte)2);
+			return;
+		}
+
+		List<RewardData> coin = CoinRewards(stage);
+		List<RewardData> firstPass = new List<RewardData>();
+		if (!Activities.GetFlag(s.Role, stage.m_StageSign) && stage.m_FirstPresentType != 0)
+			firstPass.Add(new RewardData((EReward)stage.m_FirstPresentType, stage.m_FirstPresentId, stage.m_FirstPresentValue));
+		List<RewardData> box = BoxRewards(stage, Math.Min(TreasureKinds(stage), 2));
+		if (stage.m_StageSign > 0)
+			Activities.SetFlag(s, stage.m_StageSign, 1);
+		Give(s, coin);
+		Give(s, firstPass);
+		Give(s, box);
+
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)1);
+		AddRewards(reply, coin);
+		AddRewards(reply, firstPass);
+		AddRewards(reply, new List<RewardData>());
+		AddRewards(reply, box);
+		reply.Add((byte)box.Count);
+		s.Send(10, 59, reply);
+	}
+
+	/// <summary>
+	/// 10/58: byte times, ushort stage. A passed stage is won again that many times without a
+	/// fight, each time for its energy and a sweep token (UIStageInfo.QuickItemID): byte 1, byte
+	/// times, and per time its rewards and the two (empty) bonus groups. Byte 0 when the stage isn't
+	/// passed or the energy or the tokens run short.
+	/// </summary>
+	const ushort SweepToken = 33002;
+
+	[Request(10, 58)]
+	static void Sweep(Session s, Packet p)
+	{
+		byte times = p.Get<byte>();
+		ushort stageId = p.Get<ushort>();
+		StageData stage = Stage(stageId);
+		if (stage == null || times == 0 || !Activities.GetFlag(s.Role, stage.m_StageSign) || s.Role.Data.physical < stage.m_Energy * times
+			|| !Items.RemoveItem(s, SweepToken, times))
+		{
+			s.Send(10, 58, (byte)0);
+			return;
+		}
+		TakeEnergy(s, stage, times);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add(times);
+		for (int i = 0; i < times; i++)
+		{
+			List<RewardData> rewards = CoinRewards(stage);
+			rewards.AddRange(BoxRewards(stage, 1));
+			Give(s, rewards);
+			AddRewards(reply, rewards);
+			reply.Add((byte)0);
+			reply.Add((byte)0);
+		}
+		s.Send(10, 58, reply);
+	}
+}
