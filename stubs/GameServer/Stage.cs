@@ -234,6 +234,23 @@ public static class StageArea
 	/// times, and per time its rewards and the two (empty) bonus groups. Byte 0 when the stage isn't
 	/// passed or the energy or the tokens run short.
 	/// </summary>
+	/// <summary>
+	/// 10/22 (a plant's trigger or NPC lock entered) and 10/24 (a trigger left): ushort plant.
+	/// Answered with byte 1 and the plant; the client then applies the trigger's switches and
+	/// event (StageTriggerData).
+	/// </summary>
+	[Request(10, 22)]
+	static void TriggerEntered(Session s, Packet p)
+	{
+		s.Send(10, 22, (byte)1, p.Get<ushort>());
+	}
+
+	[Request(10, 24)]
+	static void TriggerLeft(Session s, Packet p)
+	{
+		s.Send(10, 24, (byte)1, p.Get<ushort>());
+	}
+
 	const ushort SweepToken = 33002;
 
 	[Request(10, 58)]

@@ -163,4 +163,24 @@ public class StagePuzzleTests : IDisposable
 		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
 	}
+
+	// A trigger of the stage's plant (PLANT_01011, StageTriggerData 10101): the player's hero
+	// entering it (the engine's trigger event, which its physics stand-in doesn't raise) sends
+	// 10/22; the answer applies the trigger's switches and its center message.
+	[Fact]
+	public void EnteringAStagesTrigger_ShowsItsMessage()
+	{
+		RoleState role = m_Game.EnterLobby("walker", "secret1", Team(1, 1));
+		OpenPuzzle(role);
+		m_Game.Click(Anchor + "1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		PlantObjectController trigger = Singleton<Stage>.Inst.plantObjects.Values.First(o => o.kind == EPlantObject.Trigger);
+		Assert.True(trigger.gameObject.activeSelf);
+
+		Singleton<Stage>.Inst.player.eventListener.gameObject.SendMessage("OnTriggerEnter", trigger.GetComponent<UnityEngine.Collider>());
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(301013))));
+		Assert.False(trigger.gameObject.activeSelf);
+	}
 }
