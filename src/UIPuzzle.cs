@@ -587,6 +587,8 @@ public class UIPuzzle : UIController
    
     public void OnClick_WorldMap()
     {
+        // Leaving the world map goes back to the town it was entered from.
+        Singleton<WorldMap>.Inst.m_EnterFromScene = Singleton<Stage>.Inst.m_IsTownSize;
         if (m_HasRandomEvent)
         { _EnterWorldMapData.CameraTargetType = EWorldMapObjType.RandomEvent; _EnterWorldMapData.TargetStageID = this.m_OpenEventData.EventID; UIs.OpenUI<UIWorldRandomEventHUD>(_EnterWorldMapData); }
 

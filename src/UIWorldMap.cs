@@ -41,6 +41,16 @@ public class UIWorldMap : UIController, IWorldMapUI
         CameraController.Inst.CameraWanPath(ECameraStatus.WordMap, m_CameraTargetObj.transform, WorldMap.StageCamera_Rotation, WorldMap.StageCamera_Angle, WorldMap.StageCamera_Current, WorldMap.StageCamera_CameraView, false, 1.0f);
     }
 
+    /// <summary>點到地圖模型: 交給關卡 HUD, 由它決定前往哪個章節.</summary>
+    private void OnClick_MapObj(GameObject iObj)
+    {
+        UIWorldStageHUD hud = UIs.GetUI<UIWorldStageHUD>();
+        if (hud != null && hud.isVisible)
+        {
+            hud.Receive_RayCast(new RaycastHit(), iObj.GetComponent<MWorldMapObj>());
+        }
+    }
+
     private IEnumerator DisplayWorldMap()
     {
         if (m_WorldMapObjList.Count == 0)
@@ -58,6 +68,7 @@ public class UIWorldMap : UIController, IWorldMapUI
                 model.transform.localScale = Vector3.one;
                 MWorldMapObj mapObj = model.AddComponent<MWorldMapObj>();
                 mapObj.Init(stageList[i].ID, EWorldMapObjType.Stage);
+                UIEventListener.Get(model).onClick = OnClick_MapObj;
                 m_WorldMapObjList.Add(mapObj);
             }
         }

@@ -10,6 +10,11 @@ public partial class RoleState
 	/// The stage the role entered and has not left yet (0: none).
 	/// </summary>
 	public ushort StageEntered;
+	/// <summary>
+	/// The world events (WorldData types 2 to 4) by id: when each ends (OADate); a won or ignored
+	/// event ends at once and comes back the next day.
+	/// </summary>
+	public Dictionary<ushort, double> WorldEvents = new Dictionary<ushort, double>();
 }
 
 public static class StageArea
@@ -45,6 +50,126 @@ public static class StageArea
 			block.Add(taken);
 		}
 		s.Send(2, 3, block);
+	}
+
+	/// <summary>
+	/// 2/3 block 62: the daily, chance and timed world events (ushort id, double end each), an
+	/// event opening for two hours when the role has none open today.
+	/// </summary>
+	[LoginBlocks(1)]
+	static void WorldEvents(Session s)
+	{
+		s.Send(2, 3, WorldEventsBlock(s.Role));
+	}
+
+	static Packet WorldEventsBlock(RoleState role)
+	{
+		WorldData[] worlds = Tables.Read("WorldData", DataReader.ReadWorldDataArray);
+		Packet block = new Packet();
+		block.Add((byte)62);
+		for (byte type = (byte)EWorldStageType.DailyLimited; type <= (byte)EWorldStageType.TimeTrigger; type++)
+		{
+			WorldData world = Array.Find(worlds, w => w.Type == type);
+			double end = 0;
+			if (world != null && (!role.WorldEvents.TryGetValue(world.ID, out end) || DateTime.FromOADate(end) < DateTime.Today))
+				role.WorldEvents[world.ID] = end = DateTime.Now.AddHours(2).ToOADate();
+			block.Add(world != null ? world.ID : (ushort)0);
+			block.Add(end);
+		}
+		return block;
+	}
+
+	static bool EventOpen(RoleState role, ushort eventId)
+	{
+		double end;
+		return role.WorldEvents.TryGetValue(eventId, out end) && DateTime.FromOADate(end) > DateTime.Now;
+	}
+
+	static void EndEvent(Session s, ushort eventId)
+	{
+		s.Role.WorldEvents[eventId] = DateTime.Now.ToOADate();
+		s.Send(2, 3, WorldEventsBlock(s.Role));
+	}
+
+	/// <summary>
+	/// 10/61: ushort event, byte helper index, uint helper role, byte helper hero. An open event's
+	/// stage (WorldData.StartStage) is entered for its energy: byte 1, byte treasures, ushort
+	/// random indexes, then the helper's hero (empty without one); byte 0 otherwise.
+	/// </summary>
+	[Request(10, 61)]
+	static void EnterEvent(Session s, Packet p)
+	{
+		ushort eventId = p.Get<ushort>();
+		WorldData world = Array.Find(Tables.Read("WorldData", DataReader.ReadWorldDataArray), w => w.ID == eventId);
+		StageData stage = world != null ? Stage(world.StartStage) : null;
+		if (stage == null || !EventOpen(s.Role, eventId) || !CanEnter(s.Role, stage))
+		{
+			s.Send(10, 61, (byte)0);
+			return;
+		}
+		TakeEnergy(s, stage, 1);
+		s.Role.StageEntered = stage.m_ID;
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)Math.Min(TreasureKinds(stage), 2));
+		reply.Add((ushort)s_Random.Next(1, 65536));
+		reply.Add((ushort)s_Random.Next(1, 65536));
+		reply.Add(default(WarriorSaveData));
+		reply.Add(default(WarriorSaveBagData));
+		reply.Add((byte)0);
+		s.Send(10, 61, reply);
+	}
+
+	/// <summary>
+	/// 10/62: ushort event, byte 1 won / 2 lost. Answers byte 1, byte won, and for a win the
+	/// stage's rewards, an empty group and the drops; a won event ends.
+	/// </summary>
+	[Request(10, 62)]
+	static void LeaveEvent(Session s, Packet p)
+	{
+		ushort eventId = p.Get<ushort>();
+		byte result = p.Get<byte>();
+		WorldData world = Array.Find(Tables.Read("WorldData", DataReader.ReadWorldDataArray), w => w.ID == eventId);
+		StageData stage = world != null ? Stage(world.StartStage) : null;
+		if (stage == null || s.Role.StageEntered != stage.m_ID)
+		{
+			s.Send(10, 62, (byte)0, (byte)0);
+			return;
+		}
+		s.Role.StageEntered = 0;
+		if (result != 1)
+		{
+			s.Send(10, 62, (byte)1, (byte)2);
+			return;
+		}
+		List<RewardData> coin = CoinRewards(stage);
+		List<RewardData> box = BoxRewards(stage, Math.Min(TreasureKinds(stage), 2));
+		Give(s, coin);
+		Give(s, box);
+		EndEvent(s, eventId);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)1);
+		AddRewards(reply, coin);
+		AddRewards(reply, new List<RewardData>());
+		AddRewards(reply, box);
+		s.Send(10, 62, reply);
+	}
+
+	/// <summary>
+	/// 10/63: ushort event: the role lets an open event go; byte 1.
+	/// </summary>
+	[Request(10, 63)]
+	static void IgnoreEvent(Session s, Packet p)
+	{
+		ushort eventId = p.Get<ushort>();
+		if (!EventOpen(s.Role, eventId))
+		{
+			s.Send(10, 63, (byte)0);
+			return;
+		}
+		EndEvent(s, eventId);
+		s.Send(10, 63, (byte)1);
 	}
 
 	public static StageData Stage(ushort id)

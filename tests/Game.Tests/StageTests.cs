@@ -65,7 +65,7 @@ public class StagePuzzleTests : IDisposable
 		m_Game.Dispose();
 	}
 
-	static Action<RoleState> Team(ushort level, params ushort[] flags)
+	internal static Action<RoleState> Team(ushort level, params ushort[] flags)
 	{
 		return role =>
 		{
@@ -182,5 +182,72 @@ public class StagePuzzleTests : IDisposable
 		Singleton<Stage>.Inst.player.eventListener.gameObject.SendMessage("OnTriggerEnter", trigger.GetComponent<UnityEngine.Collider>());
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(301013))));
 		Assert.False(trigger.gameObject.activeSelf);
+	}
+}
+
+// The world map from the puzzle road: the chapters' models and HUD, the world events (2/3 block 62)
+// and the boss HUD.
+public class StageWorldTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	// The map opens over the lobby; a chapter not reached yet is refused; the daily event's info
+	// challenges its stage (10/61), the win (10/62) ends the event and gives its rewards; back in
+	// the lobby the map's chapter 1 leads to the puzzle road.
+	[Fact]
+	public void TheWorldMap_RefusesALockedChapter_FightsAnEvent_AndGoesBackToTheLobby()
+	{
+		RoleState role = m_Game.EnterLobby("traveller", "secret1", StagePuzzleTests.Team(1, 1));
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_8/9");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
+		m_Game.Click("UIPuzzle/Btn_WorldMap");
+		Assert.True(m_Game.RunUntil(() => WorldMapMgr.Inst.m_CurrStatus == EWorldMapMgrStatusType.Idle && UIs.Visible<UIWorldRandomEventHUD>()));
+		Assert.Equal(EStaticScene.Lobby, WorldMap.Inst.m_EnterFromScene);
+		Assert.Equal(Text.Get(301000), m_Game.Label("UIWorldStageHUD/HUDRoot/Store/1/Chapters/Label"));
+		Assert.True(m_Game.Visible("UIWorldRandomEventHUD/Events/Event_2/Label_Time"));
+
+		m_Game.Click("UIWorldMap/MapRoot/Obj_World02");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(string.Format(Text.Get(2123), 10))));
+
+		m_Game.Click("UIWorldRandomEventHUD/Events/Event_1");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIWorldRandomEventInfo/Label_Title") == Text.Get(309102)));
+		m_Game.Click("UIWorldRandomEventInfo/Btn_Ignore");
+		Assert.True(m_Game.RunUntil(() => !m_Game.Visible("UIWorldRandomEventHUD/Events/Event_1")));
+		Assert.False(UIs.Visible<UIWorldRandomEventInfo>());
+
+		m_Game.Click("UIWorldRandomEventHUD/Events/Event_0");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIWorldRandomEventInfo/Label_Title") == Text.Get(309101)));
+		m_Game.Click("UIWorldRandomEventInfo/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		Assert.Equal(9101, Singleton<Stage>.Inst.stageId);
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageAward>()));
+		Assert.True(DateTime.FromOADate(role.WorldEvents[101]) <= DateTime.Now);
+		Assert.True(m_Game.RunUntil(() => !WorldMap.Inst.Query_IsRandomEventOpen(ERandomEventType.DailyLimited)));
+		Assert.True(m_Game.RunUntil(() =>
+		{
+			foreach (string close in new[] { "UIBonusBox/Btn_Close", "UILevelUp/Btn_Close", "UIObtain/Btn_Close" })
+				if (m_Game.Visible(close))
+					m_Game.Click(close);
+			return m_Game.Visible("UIStageAward/Btn_Yes");
+		}));
+		m_Game.Click("UIStageAward/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby && !UIs.Visible<UIStageAward>() && !UIs.Visible<UIWaiting>(), 6000));
+		m_Game.Run(60);
+		Assert.True(UIs.Visible<UIMain>());
+		Assert.Equal(400u, Role.Inst.roleData.money);
+
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_8/9");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
+		m_Game.Click("UIPuzzle/Btn_WorldMap");
+		Assert.True(m_Game.RunUntil(() => WorldMapMgr.Inst.m_CurrStatus == EWorldMapMgrStatusType.Idle && UIs.Visible<UIWorldStageHUD>()));
+		m_Game.Click("UIWorldMap/MapRoot/Obj_World01");
+		Assert.True(m_Game.RunUntil(() => !UIs.Visible<UIWorldMap>() && !UIs.Visible<UIWorldStageHUD>() && UIs.Visible<UIPuzzle>() && !UIs.Visible<UIWaiting>(), 6000));
+		Assert.Equal(EStaticScene.Lobby, Singleton<Stage>.Inst.m_IsTownSize);
 	}
 }
