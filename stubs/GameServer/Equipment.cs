@@ -52,24 +52,26 @@ public static class Equipment
 	}
 
 	/// <summary>
-	/// Heroes that wear nothing get their HeroEquipData row's first six items, before the heroes
-	/// go out (block 22).
+	/// Heroes that wear nothing get their pieces before the heroes go out (block 22).
 	/// </summary>
 	[LoginBlocks(-10)]
-	static void Outfit(Session s)
+	static void OutfitHeroes(Session s)
 	{
-		HeroEquipData[] rows = Tables.Read("HeroEquipData", DataReader.ReadHeroEquipDataArray);
 		foreach (HeroState hero in s.Role.Heroes)
-		{
-			if (hero.Bag.WarriorBagData != null && hero.Bag.WarriorBagData.Any(p => p.Id != 0))
-				continue;
-			HeroEquipData row = rows.FirstOrDefault(r => r.heroID == hero.Data.npcId);
-			if (row.useItemID == null)
-				continue;
-			hero.Bag.WarriorBagData = new WarriorBagData[Slots];
-			for (int i = 0; i < Slots; i++)
-				hero.Bag.WarriorBagData[i] = row.useItemID[i] != 0 ? Piece(row.useItemID[i]) : new WarriorBagData();
-		}
+			Outfit(hero);
+	}
+
+	/// <summary>A hero that wears nothing gets its HeroEquipData row's first six items.</summary>
+	public static void Outfit(HeroState hero)
+	{
+		if (hero.Bag.WarriorBagData != null && hero.Bag.WarriorBagData.Any(p => p.Id != 0))
+			return;
+		HeroEquipData row = Tables.Read("HeroEquipData", DataReader.ReadHeroEquipDataArray).FirstOrDefault(r => r.heroID == hero.Data.npcId);
+		if (row.useItemID == null)
+			return;
+		hero.Bag.WarriorBagData = new WarriorBagData[Slots];
+		for (int i = 0; i < Slots; i++)
+			hero.Bag.WarriorBagData[i] = row.useItemID[i] != 0 ? Piece(row.useItemID[i]) : new WarriorBagData();
 	}
 
 	/// <summary>The slot (0-based) of the hero's piece of that item kind, or -1.</summary>
