@@ -442,11 +442,10 @@ public class UISophisticated : UIController
 
     public void SendProtocol_6_63()
     {
-        // Cost is the color formula for money on the item path and for cash on the cash path. Only
-        // the item path with a count of 10 multiplies by 10, so a base of 500 gives 5000. Cash is
-        // always charged once. This same expression is repeated in UpdateSpend and in the send and
-        // log lines below, so change them together.
-        if (!Singleton<Role>.Inst.CheckPrice(m_Consume == (int)ESophisticated.iItem ? ECurrency.Money : ECurrency.Cash, (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_Consume == (int)ESophisticated.iCash ? 1 : m_SophisticatedNumber == 1 ? 1 : 10))))
+        // Cost is the color formula for money on the item path and for cash on the cash path, times
+        // 10 for ten refines, so a base of 500 gives 5000. This same expression is repeated in
+        // UpdateSpend and in the send and log lines below, so change them together.
+        if (!Singleton<Role>.Inst.CheckPrice(m_Consume == (int)ESophisticated.iItem ? ECurrency.Money : ECurrency.Cash, (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_SophisticatedNumber == 1 ? 1 : 10))))
             return;
         // With too few stones (item 33015) the player gets a prompt instead of a request. Choosing
         // yes there opens the mall.
@@ -479,9 +478,9 @@ public class UISophisticated : UIController
         UIConsumerParams[] consumerParams = new UIConsumerParams[m_SophisticatedNumber];
         for (int i = 0; i < consumerParams.Length; ++i)
             consumerParams[i] = new UIConsumerParams((byte)m_RoleID, (byte)m_ItemData.kind);
-        Singleton<Mall>.Inst.Send_UIConsume(m_Consume == (int)ESophisticated.iItem ? EUISell.SophisticatedItem : EUISell.SophisticatedCash, m_SophisticatedNumber, (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_Consume == (int)ESophisticated.iCash ? 1 : m_SophisticatedNumber == 1 ? 1 : 10)), consumerParams);
+        Singleton<Mall>.Inst.Send_UIConsume(m_Consume == (int)ESophisticated.iItem ? EUISell.SophisticatedItem : EUISell.SophisticatedCash, m_SophisticatedNumber, (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_SophisticatedNumber == 1 ? 1 : 10)), consumerParams);
         D.Log("俠客ID: " + m_RoleID + " ; 裝備種類: " + m_ItemData.kind + " ; 介消編號: " + (byte)(m_Consume == (int)ESophisticated.iItem ? EUISell.SophisticatedItem : EUISell.SophisticatedCash)
-            + " ; 消費次數: " + m_SophisticatedNumber + " ; 消費金額: " + (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_Consume == (int)ESophisticated.iCash ? 1 : m_SophisticatedNumber == 1 ? 1 : 10)));
+            + " ; 消費次數: " + m_SophisticatedNumber + " ; 消費金額: " + (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_SophisticatedNumber == 1 ? 1 : 10)));
     }
 
     // 更新獲得標籤

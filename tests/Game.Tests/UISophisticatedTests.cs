@@ -13,18 +13,25 @@ public class UISophisticatedTests : IDisposable
 		m_Game.Dispose();
 	}
 
-	[Fact]
-	public void ARefine_TenRefines_ThenTheLastDropped()
+	RoleState OpenSmith(string account)
 	{
-		RoleState role = m_Game.EnterLobby("refiner", "secret1", r =>
+		RoleState role = m_Game.EnterLobby(account, "secret1", r =>
 		{
 			MEquipmentTests.Smith(r);
+			r.Data.HandselCash = 200;
 			r.Bag.Add(new BagItem { Slot = 5, Item = new ItemSaveData(33015, 12) });
 		});
 		UIEquipGemTests.FeatsGo(m_Game, 2);
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMyRoles>()));
 		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/0/Role/icon3/Btn_1");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UISophisticated>()));
+		return role;
+	}
+
+	[Fact]
+	public void ARefine_TenRefines_ThenTheLastDropped()
+	{
+		RoleState role = OpenSmith("refiner");
 		Assert.Equal(2, UIs.GetUI<UISophisticated>().m_EquipmentIndex);
 
 		UITeamTests.Click(m_Game, "UISophisticated/Refine/Btn_YES1");
@@ -42,5 +49,16 @@ public class UISophisticatedTests : IDisposable
 		UITeamTests.Click(m_Game, "UISophisticated/Again/Btn_Discard");
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISophisticated/Refine"), 300));
 		Assert.Equal(before, Warrior.Inst.GetWarriorBag(1, 1).EffectIdx);
+	}
+
+	// Ten refines for gold cost ten times one, as the mall prices them.
+	[Fact]
+	public void TenRefinesForGold_CostTenTimesOne()
+	{
+		OpenSmith("goldrefiner");
+		UITeamTests.Click(m_Game, "UISophisticated/Refine/Btn_YES2");
+		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.cash == 190u, 300));
+		UITeamTests.Click(m_Game, "UISophisticated/Again/Btn_YES2");
+		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.cash == 90u, 300));
 	}
 }
