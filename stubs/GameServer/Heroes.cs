@@ -256,6 +256,7 @@ public static class Heroes
 		hero.Data.PillsUsed = new byte[15];
 		hero.Bag.WarriorBagData = new WarriorBagData[6];
 		Role(s).Heroes.Add(hero);
+		Equipment.Outfit(hero);
 		s.Send(8, 1, (byte)1, heroId, hero.Bag, hero.Data.Fighting);
 		return hero;
 	}
