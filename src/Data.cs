@@ -137,12 +137,11 @@ public class Data : Singleton<Data>
 			RMSUnityObject obj = new RMSUnityObject();
 			yield return CoroutineMgr.StartCoroutineEx(RMS.LoadEx<TextAsset>(tables[i].Key, obj)).coroutine;
 			TextAsset asset = obj.data as TextAsset;
-			if (asset == null)
+			if (asset == null || !Fill(tables[i], asset.bytes))
 			{
 				RMS.LoadDataError();
 				yield break;
 			}
-			tables[i].Value(asset.bytes);
 			loadProgress = (float)(i + 1) / tables.Length;
 		}
 	}
@@ -302,6 +301,23 @@ public class Data : Singleton<Data>
 				}
 			}),
 		};
+	}
+
+	/// <summary>
+	/// A file that doesn't match its reader fails the load like a missing one.
+	/// </summary>
+	private static bool Fill(KeyValuePair<string, Action<byte[]>> table, byte[] bytes)
+	{
+		try
+		{
+			table.Value(bytes);
+			return true;
+		}
+		catch (Exception ex)
+		{
+			D.LogError(table.Key + ": " + ex.Message);
+			return false;
+		}
 	}
 
 	private static KeyValuePair<string, Action<byte[]>> Table(string name, Action<byte[]> fill)

@@ -1,9 +1,72 @@
-// Stand-in for the game server, area "guide and settings": the settings screen's requests (head
-// icon and frame 2/51, password 2/11, notifications 2/99, codes 2/7, logout 1/12).
+// Stand-in for the game server, area "guide and settings": the rookie guide's lesson flags (3/10),
+// the rookie missions (12/2, 12/3) and the settings screen's requests (head icon and frame 2/51,
+// password 2/11, notifications 2/99, codes 2/7, logout 1/12).
 using System;
 
 public static class Guide
 {
+	/// <summary>
+	/// 3/10: u16 a RookieGuideData lesson's flag. The flag is set (2/3 block 51), then the answer.
+	/// Before the role is made (the first stage) the flag is only pushed.
+	/// </summary>
+	[Request(3, 10)]
+	static void LessonDone(Session s, Packet p)
+	{
+		ushort flag = p.Get<ushort>();
+		if (Array.Exists(Tables.Read("RookieGuideData", DataReader.ReadRookieGuideDataTypeArray), r => r.LessonFlagID == flag))
+			SetFlag(s, flag);
+		s.Send(3, 10);
+	}
+
+	/// <summary>
+	/// 12/2: u16 a rookie mission's flag, the mission ended without its reward. 1 and no jump
+	/// (the answer's target: 1 the lobby, 2 the first stage); 0 for a flag no mission has.
+	/// </summary>
+	[Request(12, 2)]
+	static void MissionDone(Session s, Packet p)
+	{
+		ushort flag = p.Get<ushort>();
+		if (!Array.Exists(RookieMissions(), r => r.MissionFlag == flag))
+		{
+			s.Send(12, 2, (byte)0);
+			return;
+		}
+		SetFlag(s, flag);
+		s.Send(12, 2, (byte)1, (byte)0);
+	}
+
+	/// <summary>
+	/// 12/3: u16 lesson. A mission whose lesson is done and whose reward is not taken gives its
+	/// prize: its flag first (2/3 block 51), then 1, the flag, 1, the prize; else 0.
+	/// </summary>
+	[Request(12, 3)]
+	static void MissionReward(Session s, Packet p)
+	{
+		ushort lesson = p.Get<ushort>();
+		RookieMissionDataType row = Array.Find(RookieMissions(), r => r.LessonID == lesson);
+		if (row.LessonID != lesson || lesson == 0 || !Activities.GetFlag(s.Role, row.LessonFlag) || Activities.GetFlag(s.Role, row.MissionFlag))
+		{
+			s.Send(12, 3, (byte)0);
+			return;
+		}
+		SetFlag(s, row.MissionFlag);
+		RewardData prize = new RewardData((EReward)row.Prize.Kind, row.Prize.ID, row.Prize.Value);
+		Items.Give(s, prize);
+		s.Send(12, 3, (byte)1, row.MissionFlag, (byte)1, (byte)prize.kind, row.Prize.ID, row.Prize.Value);
+	}
+
+	static RookieMissionDataType[] RookieMissions()
+	{
+		return Tables.Read("RookieMissionData", DataReader.ReadRookieMissionDataTypeArray);
+	}
+
+	static void SetFlag(Session s, ushort flag)
+	{
+		if (s.Role != null)
+			s.Role.Flags[flag] = 1;
+		s.Send(2, 3, (byte)51, flag, 1u);
+	}
+
 	/// <summary>
 	/// 2/51: u8 icon, u8 frame. 1, icon, frame when each is 0 (none) or a HeadIconData row of its
 	/// kinds that the role has unlocked (Limit 0 or its flag set); else 0.
