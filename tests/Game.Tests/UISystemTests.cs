@@ -49,4 +49,33 @@ public class UISystemTests : IDisposable
 		lock (m_Game.Server.Sync)
 			Assert.Equal((byte)13, role.Data.iconID);
 	}
+
+	[Fact]
+	public void ThePassword_NeedsTheNewOneTwice_IsKeptForTheNextLogin_AndLogoutGoesBackToLogin()
+	{
+		Open();
+		const string box = "UISystem/Password/G01/Animation/";
+		m_Game.Click("UISystem/Main/Buttons/Btn_5");
+		Assert.Equal("secret1", m_Game.Label(box + "Inp_Old/Label"));
+		m_Game.Type(box + "Inp_New", "Better2");
+		m_Game.Type(box + "Inp_Check", "better3");
+		m_Game.Click(box + "Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(341)), 100));
+
+		m_Game.Type(box + "Inp_New", "Better2");
+		m_Game.Type(box + "Inp_Check", "better2");
+		m_Game.Click(box + "Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(5132)), 100));
+		lock (m_Game.Server.Sync)
+			Assert.Equal("better2", m_Game.Server.State.FindAccount("settler").Password);
+		Assert.Equal("better2", Setting.Inst.accounts[Setting.Inst.accounts.Count - 1].password);
+
+		m_Game.Click("UISystem/Main/Buttons/Btn_6");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UICheckBox/Btn_Yes"), 100));
+		m_Game.Click("UICheckBox/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Login && m_Game.Visible("UILogin/Login/Login2/Btn_Login")));
+		Assert.Equal("better2", m_Game.Label("UILogin/Login/Login2/Inp_Password/Label"));
+		m_Game.Click("UILogin/Login/Login2/Btn_Login");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UILogin/ServerList/ScrollView_Server/Grid/Item/Label_RoleName") == "settler"));
+	}
 }
