@@ -1,7 +1,7 @@
 /// <summary>
-/// Role.m_MysteryScrollPoint 的索引: 目前, 之前
+/// Role.m_MysteryScrollPoint 的索引: [0] 已用的點數, [1] 剩下的點數 (紅點看剩下的)
 /// </summary>
 public enum MemType : byte
 {
-	enum_MS_NORMAL = 0,
+	enum_MS_NORMAL = 1,
 }
