@@ -19,6 +19,19 @@ public static class Guide
 	}
 
 	/// <summary>
+	/// The first stage (102) runs lessons 1 to 3 before the role exists, and none of them sends its
+	/// flag (the press hands the fight back), so the guide is still in the last one as the role
+	/// enters the game: the role gets their flags now (block 51), which ends it.
+	/// </summary>
+	[LoginBlocks(50)]
+	static void FirstStageLessons(Session s)
+	{
+		foreach (RookieGuideDataType row in Tables.Read("RookieGuideData", DataReader.ReadRookieGuideDataTypeArray))
+			if (row.LessonID <= 3 && !Activities.GetFlag(s.Role, row.LessonFlagID))
+				SetFlag(s, row.LessonFlagID);
+	}
+
+	/// <summary>
 	/// 12/2: u16 a rookie mission's flag, the mission ended without its reward. 1 and no jump
 	/// (the answer's target: 1 the lobby, 2 the first stage); 0 for a flag no mission has.
 	/// </summary>
