@@ -80,6 +80,8 @@ public static class Program
 		}
 		Show(uiCamera);
 		Application.Quit();
+		// As Unity ends: every object is destroyed (OnDestroy) after OnApplicationQuit.
+		EngineLoop.Reset();
 		return 0;
 	}
 
