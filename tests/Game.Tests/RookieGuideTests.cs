@@ -72,4 +72,32 @@ public class RookieGuideTests : IDisposable
 		lock (m_Game.Server.Sync)
 			Assert.Equal(1u, role.Flags[1302]);
 	}
+
+	// The first stage leaves the guide in its last lesson; the role's flags as it enters the game end
+	// it, so the lobby's first lesson can start.
+	[Fact]
+	public void AfterTheFirstStage_TheMysteryScrollsLessonStarts()
+	{
+		const string login = "UILogin/Login/";
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIContract/Btn_Yes")));
+		m_Game.Click("UIContract/Btn_Check");
+		m_Game.Click("UIContract/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible(login + "Login1") && Main.state == EScene.Login));
+		m_Game.Click(login + "Login1/Btn_ChangeAccount");
+		m_Game.Type(login + "Login2/Inp_Account", "newcomer");
+		m_Game.Type(login + "Login2/Inp_Password", "secret1");
+		m_Game.Click(login + "Login2/Btn_Login");
+		Assert.True(Says("LGirlDialog/Content/Label", 300201));
+		m_Game.Click(Guide + "Trigger");
+		Assert.True(Says("LGirlDialog/Content/Label", 300202));
+		m_Game.Click(Guide + "Trigger");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UICreateRole/Bottom/Basic/Btn_Create"), 20000));
+		m_Game.Run(30);
+		m_Game.Type("UICreateRole/Bottom/Basic/Inp_Name", "Newcomer");
+		m_Game.Click("UICreateRole/Bottom/Basic/Btn_Create");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIFunctionColumns>() && !Singleton<RookieGuideMgr>.Inst.IsInLesson));
+
+		m_Game.Click("UIFunctionColumns/Horizontal/Btn_4/5");
+		Assert.True(Says("ArrowDialogs/Dialog_1/Content/Label", 2400104));
+	}
 }
