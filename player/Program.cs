@@ -80,6 +80,8 @@ public static class Program
 		}
 		Show(uiCamera);
 		Application.Quit();
+		// As Unity ends: every object is destroyed (OnDestroy) after OnApplicationQuit.
+		EngineLoop.Reset();
 		return 0;
 	}
 
@@ -179,7 +181,7 @@ public static class Program
 
 	// The object at a path as PathOf writes it: a part "name" is the first child of that name,
 	// active ones first, and "name#n" the n-th active one.
-	static Transform Find(Transform t, string path)
+	public static Transform Find(Transform t, string path)
 	{
 		foreach (string part in path.Split('/'))
 		{

@@ -286,6 +286,7 @@ public static class SocialArea
 			reply.Add(Role(peer).Name);
 			reply.Add(Online(peer) != null ? (byte)1 : (byte)2);
 			reply.Add((byte)0);
+			reply.Add(Role(peer).Data.iconID);
 		}
 		s.Send(9, 13, reply);
 	}
@@ -429,6 +430,25 @@ public static class SocialArea
 		Packet reply = P((byte)1);
 		AddPlayer(reply, found);
 		s.Send(15, 7, reply);
+	}
+
+	/// <summary>Recommended players (up to 10, online first): others not yet friends, applying, applied to or black-listed; 2 when none is left.</summary>
+	[Request(15, 9)]
+	static void Recommend(Session s, Packet p)
+	{
+		RoleState me = s.Role;
+		List<RoleState> found = Server.Inst.State.Roles.FindAll(r => r != me && !me.FriendSlots.Contains(r.Id)
+			&& !me.BlackList.Contains(r.Id) && !me.FriendApplies.Contains(r.Id) && !r.FriendApplies.Contains(me.Id) && !r.BlackList.Contains(me.Id));
+		found.Sort((a, b) => (Online(b.Id) != null).CompareTo(Online(a.Id) != null));
+		if (found.Count == 0)
+		{
+			s.Send(15, 9, (byte)2);
+			return;
+		}
+		Packet reply = P((byte)1, (byte)Math.Min(found.Count, 10));
+		for (int i = 0; i < found.Count && i < 10; i++)
+			AddPlayer(reply, found[i]);
+		s.Send(15, 9, reply);
 	}
 
 	/// <summary>Asks to be friends: 0 already friends, else 1 and the other gets the apply (15/22).</summary>
@@ -1078,6 +1098,25 @@ public static class SocialArea
 	#endregion
 
 	#region Guild challenge
+
+	/// <summary>
+	/// On entering the game, 41/1 says whether the guild challenge (2) and its special period (3)
+	/// are on: their ActivityData rows' day of the week and hours.
+	/// </summary>
+	[LoginBlocks(60)]
+	static void ChallengeSwitches(Session s)
+	{
+		DateTime now = DateTime.Now;
+		Packet p = P((byte)2);
+		foreach (EActivityType kind in new[] { EActivityType.GuildChallenge, EActivityType.GuildChallengePro })
+		{
+			ActivityData row = Array.Find(Tables.Rows<ActivityData>("ActivityData"), r => r.Id == (byte)kind);
+			bool on = row != null && row.available != 0 && row.weekFlag.flag.GetFlag((int)now.DayOfWeek + 1)
+				&& now.Hour >= row.startHour && now.Hour < Math.Max(row.endHour, (byte)(row.startHour + 1));
+			Put(p, kind == EActivityType.GuildChallenge ? (byte)2 : (byte)3, (byte)(on ? 1 : 0));
+		}
+		s.Send(41, 1, p);
+	}
 
 	/// <summary>The guilds by level, then reputation, then age, as the guild list ranks them.</summary>
 	static List<GuildState> Ranked()
