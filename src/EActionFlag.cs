@@ -4,8 +4,8 @@
 public enum EActionFlag : ushort
 {
 	DailyLimitGuildBuildAccumulate,
-	DailyLimitSevendayGold,
-	guild_up_times,
+	DailyLimitSevendayGold = 10455,
+	guild_up_times = 2,
 	GuildPraiseCource,
 	hp,
 }

@@ -2,9 +2,10 @@
 // login award (2/31, 2/32), the new server's welfare (9/56, 9/60), the daily missions (2/3 block 4,
 // 11/51-53), the feats (17/2-4), the activities' tries and ranking (20/3, 20/59, 19/3, block 68),
 // the drinking and click games (22/15-19, 22/42-45), the mystery scroll (block 45, 8/6-8), the
-// expedition (block 67, 10/70-75), the town boxes (10/56), the drum (22/22-26) and the promotion
-// (34/1-2). Rewards are the client's table rows, given through the items' area; what a role has
-// claimed is kept per role below.
+// expedition (block 67, 10/70-75), the town boxes (10/56), the drum (22/22-26), the promotion
+// (34/1-2), the surprise gifts (9/50-60, 22/21, 2/46) and the seven days (44/3, 20/80, 20/81).
+// Rewards are the client's table rows, given through the items' area; what a role has claimed is
+// kept per role below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,6 +81,14 @@ public partial class RoleState
 	public byte CombinesLeft = 5;
 	public ushort IndianaShard;
 	public List<IndianaLog> IndianaLogs = new List<IndianaLog>();
+	/// <summary>
+	/// The surprise gifts: the growth funds' stages taken (2/45's foundation flags), the money
+	/// tree's stage and gold leaves, when the role entered the game (the online reward).
+	/// </summary>
+	public ushort[] FundFlags = new ushort[3];
+	public byte MoneyTreeStage;
+	public uint MoneyTreeLeaves;
+	public DateTime OnlineSince;
 }
 
 /// <summary>
@@ -154,6 +163,7 @@ public static class Activities
 		role.DrumsTaken = 0;
 		role.CombinesLeft = 5;
 		role.SteelTodayBest = 0;
+		NewSurpriseDay(role);
 		DealMissions(role);
 	}
 
@@ -1184,6 +1194,7 @@ public static class Activities
 	static void WelfareBlock(Session s)
 	{
 		s.Send(9, 60, (byte)6, (byte)1);
+		SurpriseBlock(s);
 	}
 
 	/// <summary>
@@ -1229,14 +1240,10 @@ public static class Activities
 			s.Send(9, 56, (byte)5);
 			return;
 		}
-		foreach (WelfareData item in row.welfaredata)
+		if (!Give(s, row.welfaredata.Select(w => WelfareItem(w.Item_ID, w.Item_Count))))
 		{
-			if (item.Item_ID == 65401)
-				Items.Give(s, new RewardData(EReward.Money, 0, item.Item_Count));
-			else if (item.Item_ID == 65402)
-				Items.Give(s, new RewardData(EReward.Cash, 0, item.Item_Count));
-			else if (item.Item_ID != 0)
-				Items.AddItem(s, item.Item_ID, item.Item_Count);
+			s.Send(9, 56, (byte)0);
+			return;
 		}
 		SetFlag(s, row.TagID, 1);
 		s.Send(9, 56, (byte)1);
@@ -1244,15 +1251,355 @@ public static class Activities
 
 	#endregion
 
-	#region 七日狂歡 44/3
+	#region 驚喜好禮 9/50-55, 9/57-60, 22/21, 2/46; 七日 44/3, 20/80, 20/81
+
+	// The counters the welfare rows count (action flags, kept as role flags above 3000).
+	const ushort DailyPayFlag = 10453, DailySpendFlag = 10454, TotalPayFlag = 10603, TotalSpendFlag = 10604;
+	const ushort FirstDepositFlag = (ushort)RoleDatabaseFlagS.FirstDeposit, FirstPayTakenFlag = 1205, SevenDayTakenFlag = 2422;
+	static readonly ushort[] StaminaFlags = { 2407, 2408, 2409 };
+	static readonly ushort[] StaminaGrants = { 130, 70, 70 };
+
+	static MallEventData EventRow(ushort id, byte mainKind)
+	{
+		return Array.Find(Tables.Rows<MallEventData>("MallEventData"), r => r.Id == id && r.MainKind == mainKind);
+	}
 
 	/// <summary>
-	/// 44/3: no seven-day event runs on this server (u8 1, the event stopped).
+	/// A welfare row's item as a reward: 65401 is silver, 65402 gold, the rest items.
+	/// </summary>
+	static RewardData WelfareItem(ushort id, uint count)
+	{
+		return id == 65401 ? new RewardData(EReward.Money, 0, count)
+			: id == 65402 ? new RewardData(EReward.Cash, 0, count)
+			: id != 0 ? new RewardData(EReward.Item, id, count) : new RewardData(EReward.None, 0, 0);
+	}
+
+	static uint Counter(RoleState role, ushort key)
+	{
+		uint value;
+		role.Flags.TryGetValue(key, out value);
+		return value;
+	}
+
+	/// <summary>
+	/// Gold spent (Items.PayCash): the day's and the total spending and the seven days' count.
+	/// </summary>
+	public static void CashSpent(Session s, uint price)
+	{
+		foreach (ushort key in new[] { DailySpendFlag, TotalSpendFlag, (ushort)EActionFlag.DailyLimitSevendayGold })
+			SetFlag(s, key, Counter(s.Role, key) + price);
+	}
+
+	/// <summary>
+	/// A new day clears the daily counters and what is taken once a day: stamina at meals, the
+	/// daily top-up and spending rows, the online rewards, the seven days' chest.
+	/// </summary>
+	static void NewSurpriseDay(RoleState role)
+	{
+		foreach (ushort key in new[] { DailyPayFlag, DailySpendFlag, (ushort)EActionFlag.DailyLimitSevendayGold, SevenDayTakenFlag }.Concat(StaminaFlags))
+			role.Flags.Remove(key);
+		foreach (MallEventData row in Tables.Rows<MallEventData>("MallEventData").Where(r => r.MainKind == 2 || r.MainKind == 3 || r.MainKind == 8))
+			role.Flags.Remove(row.TagID);
+	}
+
+	/// <summary>
+	/// The growth funds (IAGoldData 10, 11) bought by the roles of this server: the people's
+	/// welfare counts them (9/58).
+	/// </summary>
+	static uint FundBuyers(RoleState role)
+	{
+		IAGoldData[] funds = Tables.Rows<IAGoldData>("IAGoldData").Where(r => r.Id == 10 || r.Id == 11).ToArray();
+		return (uint)Server.Inst.State.Roles.Count(r => r.ServerId == role.ServerId && funds.Any(f => r.DepositFlag.GetFlag(f.buyFlag + 1)));
+	}
+
+	/// <summary>
+	/// On entering the game the surprise gifts' events (9/60): top-up and spending (kinds 2-5, the
+	/// daily ones until the next day's refresh), the money tree (7), the online reward counted from
+	/// now (8) and the people's welfare (9), each open for the week around today; then the funds
+	/// bought (9/58).
+	/// </summary>
+	static void SurpriseBlock(Session s)
+	{
+		DateTime today = DateTime.Now.Date;
+		double from = today.AddDays(-1).ToOADate(), to = today.AddDays(8).ToOADate();
+		double refresh = today.AddDays(1).AddHours(Consts.DAILY_REFRESH_HOUR).ToOADate();
+		for (byte kind = 2; kind <= 5; kind++)
+			s.Send(9, 60, kind, (byte)1, from, kind <= 3 ? refresh : to, (byte)0, (byte)0);
+		s.Send(9, 60, (byte)7, (byte)1, from, to);
+		s.Role.OnlineSince = DateTime.Now;
+		s.Send(9, 60, (byte)8, (byte)1, from, to, s.Role.OnlineSince.ToOADate());
+		s.Send(9, 60, (byte)9, (byte)1, from, to, (byte)0);
+		s.Send(9, 58, FundBuyers(s.Role));
+	}
+
+	/// <summary>
+	/// 9/50 u8 meal (1 lunch 11:30-14:00, 2 dinner 17:30-20:00, 3 supper 22:30-01:00): the meal's
+	/// stamina, once a day, up to 999.
+	/// </summary>
+	[Request(9, 50)]
+	static void MealStamina(Session s, Packet p)
+	{
+		int meal = p.Get<byte>() - 1;
+		RoleState role = s.Role;
+		int minute = DateTime.Now.Hour * 60 + DateTime.Now.Minute;
+		bool open = meal == 0 ? minute >= 690 && minute < 840 : meal == 1 ? minute >= 1050 && minute < 1200 : meal == 2 && (minute >= 1350 || minute < 60);
+		if (!open || GetFlag(role, StaminaFlags[meal]) || role.Data.physical + StaminaGrants[meal] > 999)
+		{
+			s.Send(9, 50, (byte)0);
+			return;
+		}
+		role.Data.physical += StaminaGrants[meal];
+		s.Send(3, 0, (ushort)12, role.Data.physical);
+		SetFlag(s, StaminaFlags[meal], 1);
+		s.Send(9, 50, (byte)1);
+	}
+
+	/// <summary>
+	/// 9/51 u16 row: the first top-up's gift (its row's lucky bag), once the first deposit is made.
+	/// </summary>
+	[Request(9, 51)]
+	static void FirstPayGift(Session s, Packet p)
+	{
+		MallEventData row = EventRow(p.Get<ushort>(), 1);
+		if (row == null || !GetFlag(s.Role, FirstDepositFlag) || GetFlag(s.Role, FirstPayTakenFlag) || !Give(s, Items.Open(row.welfaredata[0].Item_ID)))
+		{
+			s.Send(9, 51, (byte)0);
+			return;
+		}
+		SetFlag(s, FirstPayTakenFlag, 1);
+		s.Send(9, 51, (byte)1);
+	}
+
+	/// <summary>
+	/// 9/(50 + kind) u16 row: a top-up or spending row's items (kinds 2 daily top-up, 3 daily
+	/// spending, 4 total top-up, 5 total spending), once its counter reaches the row's target.
+	/// </summary>
+	static void CountedReward(Session s, Packet p, byte kind)
+	{
+		MallEventData row = EventRow(p.Get<ushort>(), kind);
+		if (row == null || GetFlag(s.Role, row.TagID) || Counter(s.Role, row.TagKind) < row.TargetNum
+			|| !Give(s, row.welfaredata.Select(w => WelfareItem(w.Item_ID, w.Item_Count))))
+		{
+			s.Send(9, (byte)(50 + kind), (byte)0);
+			return;
+		}
+		SetFlag(s, row.TagID, 1);
+		s.Send(9, (byte)(50 + kind), (byte)1);
+	}
+
+	[Request(9, 52)]
+	static void DailyPayReward(Session s, Packet p) { CountedReward(s, p, 2); }
+
+	[Request(9, 53)]
+	static void DailySpendReward(Session s, Packet p) { CountedReward(s, p, 3); }
+
+	[Request(9, 54)]
+	static void TotalPayReward(Session s, Packet p) { CountedReward(s, p, 4); }
+
+	[Request(9, 55)]
+	static void TotalSpendReward(Session s, Packet p) { CountedReward(s, p, 5); }
+
+	/// <summary>
+	/// 9/58 u16 row (the client's WelfareTag + 8): an online reward, once the role has been online
+	/// its minutes since entering the game and has taken the row before it (TagKind); the
+	/// answer is 9/59.
+	/// </summary>
+	[Request(9, 58)]
+	static void OnlineReward(Session s, Packet p)
+	{
+		MallEventData row = EventRow(p.Get<ushort>(), 8);
+		RoleState role = s.Role;
+		if (row == null || GetFlag(role, row.TagID) || (row.TagKind != 0 && !GetFlag(role, row.TagKind))
+			|| (DateTime.Now - role.OnlineSince).TotalMinutes < row.TargetNum
+			|| !Give(s, row.welfaredata.Select(w => WelfareItem(w.Item_ID, w.Item_Count))))
+		{
+			s.Send(9, 59, (byte)0);
+			return;
+		}
+		SetFlag(s, row.TagID, 1);
+		s.Send(9, 59, (byte)1);
+	}
+
+	/// <summary>
+	/// 9/59 u16 row (WelfareTag + 9): a people's welfare row, once more growth funds than its
+	/// target are bought on this server; the answer is 9/57.
+	/// </summary>
+	[Request(9, 59)]
+	static void PeopleWelfare(Session s, Packet p)
+	{
+		MallEventData row = EventRow(p.Get<ushort>(), 9);
+		if (row == null || GetFlag(s.Role, row.TagID) || FundBuyers(s.Role) <= row.TargetNum
+			|| !Give(s, row.welfaredata.Select(w => WelfareItem(w.Item_ID, w.Item_Count))))
+		{
+			s.Send(9, 57, (byte)0);
+			return;
+		}
+		SetFlag(s, row.TagID, 1);
+		s.Send(9, 57, (byte)1);
+	}
+
+	/// <summary>
+	/// 22/21 u8 stage: the money tree's shake. Its row (MallEventData 2) gives each stage's gold
+	/// leaves; a stage from the second on needs the row's target in deposited gold a stage. The
+	/// wrong stage gets 2 and the stage; no stage left 3; too little deposited 5.
+	/// </summary>
+	[Request(22, 21)]
+	static void MoneyTree(Session s, Packet p)
+	{
+		byte stage = p.Get<byte>();
+		RoleState role = s.Role;
+		MallEventData tree = EventRow(2, 7);
+		if (tree == null)
+			s.Send(22, 21, (byte)0);
+		else if (stage != role.MoneyTreeStage)
+			s.Send(22, 21, (byte)2, role.MoneyTreeStage);
+		else if (stage >= tree.welfaredata.Length || tree.welfaredata[stage].Item_ID == 0)
+			s.Send(22, 21, (byte)3);
+		else if (role.Data.DepositCash < tree.TargetNum * stage)
+			s.Send(22, 21, (byte)5);
+		else
+		{
+			ushort leaves = tree.welfaredata[stage].Item_Count;
+			Items.Give(s, new RewardData(EReward.Cash, 0, leaves));
+			role.MoneyTreeStage++;
+			role.MoneyTreeLeaves += leaves;
+			s.Send(22, 21, (byte)1, leaves, role.MoneyTreeStage, role.MoneyTreeLeaves);
+		}
+	}
+
+	static IAGoldData Fund(byte id)
+	{
+		return Array.Find(Tables.Rows<IAGoldData>("IAGoldData"), r => r.Id == id && (id == 10 || id == 11));
+	}
+
+	[UIConsume(EUISell.GrowingFund)]
+	static byte BuyFund(Session s, byte times, List<UIConsumerParams> parameters) { return BuyFund(s, 10); }
+
+	[UIConsume(EUISell.GrowingFundEX)]
+	static byte BuyFundEX(Session s, byte times, List<UIConsumerParams> parameters) { return BuyFund(s, 11); }
+
+	/// <summary>
+	/// A growth fund bought (the mall's 5/90): its deposit flag (the client asks 2/45 next); every
+	/// player of the server hears the count (9/58).
+	/// </summary>
+	static byte BuyFund(Session s, byte id)
+	{
+		IAGoldData fund = Fund(id);
+		if (fund.Id == 0 || s.Role.DepositFlag.GetFlag(fund.buyFlag + 1))
+			return 4;
+		s.Role.DepositFlag |= 1u << fund.buyFlag;
+		foreach (Session other in Server.Inst.Sessions.ToArray())
+		{
+			if (other.Role != null && other.Role.ServerId == s.Role.ServerId)
+				other.Send(9, 58, FundBuyers(s.Role));
+		}
+		return 1;
+	}
+
+	/// <summary>
+	/// 2/46 u8 fund (10, 11): the fund's next stage (a bit more in its flag, 1, 3, 7 ...), its
+	/// IAGoldData row's gold, once the role reaches the stage's level (5 before).
+	/// </summary>
+	[Request(2, 46)]
+	static void FundReward(Session s, Packet p)
+	{
+		byte id = p.Get<byte>();
+		RoleState role = s.Role;
+		IAGoldData fund = Fund(id);
+		int stage = fund.Id == 0 ? 0 : Convert.ToString(role.FundFlags[id - 10], 2).Count(c => c == '1');
+		if (fund.Id == 0 || !role.DepositFlag.GetFlag(fund.buyFlag + 1) || stage >= fund.growingData.Length)
+		{
+			s.Send(2, 46, (byte)0);
+			return;
+		}
+		Welfare_Surprise levels = new Welfare_Surprise();
+		if (role.Data.level < (id == 10 ? levels.m_LevelLimit : levels.m_LevelLimitEX)[stage])
+		{
+			s.Send(2, 46, (byte)5);
+			return;
+		}
+		if (!Give(s, new[] { WelfareItem(fund.growingData[stage].LuckybagID, fund.growingData[stage].Num) }))
+		{
+			s.Send(2, 46, (byte)0);
+			return;
+		}
+		role.FundFlags[id - 10] = (ushort)(role.FundFlags[id - 10] * 2 + 1);
+		Shop.PrePaidInfo(s, p);
+		s.Send(2, 46, (byte)1);
+	}
+
+	/// <summary>
+	/// The seven days run from the day the role was made: day d asks for 10×d gold spent that day
+	/// and gives silver, gold and horns.
+	/// </summary>
+	static int SevenDay(RoleState role)
+	{
+		return (DateTime.Now.Date - DateTime.FromOADate(role.Data.createOADate).Date).Days + 1;
+	}
+
+	static RewardData[] SevenDayRewards(int day)
+	{
+		return new[] { new RewardData(EReward.Money, 0, (uint)(1000 * day)), new RewardData(EReward.Cash, 0, (uint)(5 * day)),
+			new RewardData(EReward.Item, 33001, (uint)day), day == 7 ? new RewardData(EReward.Item, 33002, 1) : new RewardData(EReward.None, 0, 0) };
+	}
+
+	/// <summary>
+	/// 44/3: the seven days (u8 0 new data, i32 version, u16 7, 7×(u8 day, OA start, OA end, u16
+	/// gold to spend, 4×reward)).
 	/// </summary>
 	[Request(44, 3)]
 	static void SevenDays(Session s, Packet p)
 	{
-		s.Send(44, 3, (byte)1);
+		DateTime start = DateTime.FromOADate(s.Role.Data.createOADate).Date;
+		Packet reply = new Packet();
+		reply.Add((byte)0);
+		reply.Add(1);
+		reply.Add((ushort)7);
+		for (byte day = 1; day <= 7; day++)
+		{
+			reply.Add(day);
+			reply.Add(start.ToOADate());
+			reply.Add(start.AddDays(7).ToOADate());
+			reply.Add((ushort)(10 * day));
+			foreach (RewardData reward in SevenDayRewards(day))
+				reply.Add(reward);
+		}
+		s.Send(44, 3, reply);
+	}
+
+	/// <summary>
+	/// 20/80: the day whose chest comes next (u8 1, u16 0, u8 day; 4 once the seven are over):
+	/// today's, or tomorrow's once today's is taken (the page then shows the day before it).
+	/// </summary>
+	[Request(20, 80)]
+	static void SevenDayToday(Session s, Packet p)
+	{
+		int day = SevenDay(s.Role) + (GetFlag(s.Role, SevenDayTakenFlag) ? 1 : 0);
+		s.Send(20, 80, day <= 7 ? (byte)1 : (byte)4, (ushort)0, (byte)Math.Min(day, 8));
+	}
+
+	/// <summary>
+	/// 20/81: today's chest, once a day, when the day's gold spent reaches its goal (u8 1, u16 0,
+	/// u8 the next chest's day, u8 n, n×reward; u8 0 and no rewards else).
+	/// </summary>
+	[Request(20, 81)]
+	static void SevenDayReward(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		int day = SevenDay(role);
+		List<RewardData> rewards = day >= 1 && day <= 7 ? SevenDayRewards(day).Where(r => r.kind != EReward.None).ToList() : new List<RewardData>();
+		if (rewards.Count == 0 || GetFlag(role, SevenDayTakenFlag) || Counter(role, (ushort)EActionFlag.DailyLimitSevendayGold) < 10 * day || !Give(s, rewards))
+		{
+			s.Send(20, 81, (byte)0, (ushort)0, (byte)Math.Min(day + (GetFlag(role, SevenDayTakenFlag) ? 1 : 0), 8), (byte)0);
+			return;
+		}
+		SetFlag(s, SevenDayTakenFlag, 1);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((ushort)0);
+		reply.Add((byte)(day + 1));
+		AddRewards(reply, rewards);
+		s.Send(20, 81, reply);
 	}
 
 	#endregion

@@ -127,6 +127,7 @@ public static class Items
 		data.HandselCash -= handsel;
 		data.DepositCash -= price - handsel;
 		SendCash(s);
+		Activities.CashSpent(s, price);
 		return true;
 	}
 

@@ -400,9 +400,9 @@ public static class Shop
 
 	/// <summary>2/45: the deposit flags (cards bought), the funds' flags and the month card's end.</summary>
 	[Request(2, 45)]
-	static void PrePaidInfo(Session s, Packet p)
+	public static void PrePaidInfo(Session s, Packet p)
 	{
-		s.Send(2, 45, s.Role.DepositFlag, (ushort)0, (ushort)0, (ushort)0, s.Role.MonthDue.ToOADate());
+		s.Send(2, 45, s.Role.DepositFlag, s.Role.FundFlags[0], s.Role.FundFlags[1], s.Role.FundFlags[2], s.Role.MonthDue.ToOADate());
 	}
 
 	/// <summary>2/102: a prepaid card. The card's billing stand-in refuses every card: nothing is credited.</summary>

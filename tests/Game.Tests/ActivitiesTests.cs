@@ -310,4 +310,39 @@ public class ActivitiesTests : IDisposable
 		m_Game.Run(60);
 		Assert.Equal(3000u, m_Role.Data.money);
 	}
+
+	// The surprise gifts from the toolbar: the growth fund bought for gold (5/90) gives the gold of
+	// the levels reached (2/46), the spending counts for the seven days' chest (44/3, 20/80, 20/81),
+	// the money tree's second shake asks for deposited gold (22/21).
+	[Fact]
+	public void SurpriseGifts_TheFundsLevelsTheSevenDaysChestAndTheMoneyTree()
+	{
+		const string page = "UIWelfare_Surprise/Pages/";
+		Enter(role => { role.Data.level = 25; role.Data.vip = 1; role.Data.HandselCash = 2000; });
+		Press(Toolbar(EFunctionColumns.UIWelfare_Surprise));
+		Assert.True(Wait(() => UIs.Visible<UIWelfare_Surprise>()));
+		m_Game.Click("UIWelfare_Surprise/Main/Drag/Btn_7");
+		m_Game.Click(page + "Tab5/Btn_FundBuy");
+		Assert.True(Wait(() => m_Game.Visible("UICheckBox/Btn_Yes")));
+		m_Game.Click("UICheckBox/Btn_Yes");
+		Assert.True(Wait(() => m_Game.Label(page + "Tab5/Btn_FundBuy/Animation/Label") == "Receive"));
+		Assert.Equal(850u, m_Role.Data.HandselCash);
+		m_Game.Click(page + "Tab5/Btn_FundBuy");
+		Assert.True(Wait(() => m_Role.Data.HandselCash == 950u));
+		m_Game.Click(page + "Tab5/Btn_FundBuy");
+		Assert.True(Wait(() => Message(Text.Get(611014u))));
+
+		m_Game.Click("UIWelfare_Surprise/Main/Drag/Btn_12");
+		Assert.True(Wait(() => m_Game.Label(page + "Tab9/Btn_GetReward/Label") == "Receive"));
+		m_Game.Click(page + "Tab9/Btn_GetReward");
+		Assert.True(Wait(() => m_Role.Data.money == 2000u));
+		Assert.True(Wait(() => m_Game.Label(page + "Tab9/Btn_GetReward/Label") == "Received"));
+
+		m_Game.Click("UIWelfare_Surprise/Main/Drag/Btn_6");
+		m_Game.Click(page + "Tab4/GUI/Btn_Shake");
+		Assert.True(Wait(() => m_Game.Label(page + "Tab4/GUI/Lab_TotalMoney") == "10"));
+		m_Game.Click(page + "Tab4/GUI/Btn_Shake");
+		Assert.True(Wait(() => Message(Text.Get(622457u))));
+		Assert.Equal(1u, m_Role.MoneyTreeStage);
+	}
 }
