@@ -60,6 +60,66 @@ public static class Heroes
 		s.Send(8, 11, team, members);
 	}
 
+	/// <summary>
+	/// 15/50, the helpers a stage's UIF_TEAM offers, sent as the role enters the game: u8 n friends,
+	/// each as FriendSaveData.AnalysePacket reads it and u8 the calls it gives in a battle
+	/// (BattleManager.GetFriendHelpMaxTimes: 2, 3 from VIP 3); u8 m others, the guild's members.
+	/// Only roles with a hero to lead (the screen shows its sect), 20 in all (F_TEAMData's rows).
+	/// </summary>
+	[LoginBlocks(-1)]
+	static void Helpers(Session s)
+	{
+		List<RoleState> friends = new List<RoleState>(), others = new List<RoleState>();
+		foreach (uint id in Role(s).FriendSlots)
+		{
+			RoleState friend = Server.Inst.State.FindRole(id);
+			if (friend != null && TeamLeader(friend) != null && friends.Count < 20)
+				friends.Add(friend);
+		}
+		GuildState guild = Server.Inst.State.Guilds.Find(g => g.Id != 0 && g.Id == Role(s).Data.m_GuildId);
+		foreach (GuildMember member in guild != null ? guild.Members : new List<GuildMember>())
+		{
+			RoleState other = Server.Inst.State.FindRole(member.RoleId);
+			if (other != null && other != Role(s) && !friends.Contains(other) && TeamLeader(other) != null && friends.Count + others.Count < 20)
+				others.Add(other);
+		}
+		Packet list = new Packet();
+		list.Add((byte)friends.Count);
+		foreach (RoleState friend in friends)
+		{
+			AddHelper(list, friend);
+			list.Add((byte)(Role(s).Data.vip >= 3 ? 3 : 2));
+		}
+		list.Add((byte)others.Count);
+		foreach (RoleState other in others)
+			AddHelper(list, other);
+		s.Send(15, 50, list);
+	}
+
+	/// <summary>
+	/// The captain (the stage team's first hero), else the first hero.
+	/// </summary>
+	static HeroState TeamLeader(RoleState role)
+	{
+		HeroState captain = role.Team.teamInfo != null && role.Team.teamInfo[0].HeroIDAy != null ? role.FindHero((ushort)role.Team.teamInfo[0].HeroIDAy[0]) : null;
+		return captain ?? (role.Heroes.Count > 0 ? role.Heroes[0] : null);
+	}
+
+	static void AddHelper(Packet p, RoleState role)
+	{
+		HeroState leader = TeamLeader(role);
+		DateTime off = Server.Inst.Online(role.Id) != null ? default(DateTime) : role.LastOnline;
+		p.Add(role.Id);
+		p.Add(role.Name ?? string.Empty);
+		p.Add(role.Data.iconID);
+		p.Add(role.Data.frameID);
+		p.Add(role.Data.level);
+		p.Add(leader.Data.level);
+		p.Add((byte)leader.Data.npcId);
+		p.Add(leader.Data.star);
+		p.Add(off == default(DateTime) ? new byte[3] : new byte[] { (byte)(off.Year - 2000), (byte)off.Month, (byte)off.Day });
+	}
+
 	#endregion
 
 	#region interface sales and gacha
@@ -303,9 +363,33 @@ public static class Heroes
 	}
 
 	/// <summary>
-	/// 8/5: u16 hero, u8 skill (1-7: the special skill, then SkillIDs). Raises it a level for its
-	/// formula's silver (3/0 type 64 first, the screen reads the hero): u8 1; 250 when it would
-	/// pass the hero's level, 243 when the silver is short, 254 for another hero or skill.
+	/// Raises skill index (0 the special skill, 1-6 SkillIDs) of the hero a level for what the
+	/// client asks: its formula's silver (none to learn a skill at level 0) and its CostItemID, the
+	/// secret book's formula 285 to learn skill 6. 0 done; 1 too little silver; 2 too few items.
+	/// </summary>
+	static byte RaiseSkill(Session s, HeroState hero, HeroData row, int index)
+	{
+		ushort skillId = index == 0 ? row.SpecialSkillID : row.SkillIDs[index - 1];
+		SkillData skill = Array.Find(Tables.Read("SkillData", DataReader.ReadSkillDataArray), r => r.Id == skillId);
+		SkillUpgradeCondition cond = skill != null ? skill.UpgradeCond : null;
+		ushort level = hero.Data.skillLv[index];
+		uint money = cond != null && level != 0 ? Formula(cond.CostMoneyFormula, level) : 0;
+		int items = cond == null || cond.CostItemID == 0 ? 0 : (int)Formula(index == 6 && level == 0 ? (ushort)285 : cond.CostItemNumFormula, index == 6 && level == 0 ? 1 : level);
+		if (Role(s).Data.money < money)
+			return 1;
+		if (Items.Count(Role(s), cond != null ? cond.CostItemID : (ushort)0) < items)
+			return 2;
+		Items.PayMoney(s, money);
+		if (items > 0)
+			Items.RemoveItem(s, cond.CostItemID, items);
+		hero.Data.skillLv[index]++;
+		return 0;
+	}
+
+	/// <summary>
+	/// 8/5: u16 hero, u8 skill (1-7: the special skill, then SkillIDs). Raises it a level (3/0 type
+	/// 64 first, the screen reads the hero): u8 1; 250 when it would pass the hero's level, 243 when
+	/// the silver is short, 246 the books, 254 for another hero or skill.
 	/// </summary>
 	[Request(8, 5)]
 	static void SkillUp(Session s, Packet p)
@@ -318,23 +402,58 @@ public static class Heroes
 			s.Send(8, 5, (byte)254);
 			return;
 		}
-		ushort skillId = index == 1 ? row.SpecialSkillID : row.SkillIDs[index - 2];
-		SkillData skill = Array.Find(Tables.Read("SkillData", DataReader.ReadSkillDataArray), r => r.Id == skillId);
-		ushort level = hero.Data.skillLv[index - 1];
-		if (level >= hero.Data.level)
+		if (hero.Data.skillLv[index - 1] >= hero.Data.level)
 		{
 			s.Send(8, 5, (byte)250);
 			return;
 		}
-		uint money = skill != null && skill.UpgradeCond != null ? Formula(skill.UpgradeCond.CostMoneyFormula, level) : 0;
-		if (!Items.PayMoney(s, money))
+		byte result = RaiseSkill(s, hero, row, index - 1);
+		if (result == 0)
+			s.Send(3, 0, (ushort)64, hero.Data);
+		s.Send(8, 5, result == 0 ? (byte)1 : result == 1 ? (byte)243 : (byte)246);
+	}
+
+	/// <summary>
+	/// 8/9: u16 hero. Raises every learnt skill, a level a round, up to the hero's level while the
+	/// silver and books last; skills 0-5 and the secret-book skill 6 (learnt here too) apart: u8
+	/// result of 0-5, u8 of 6, each 1 all at the hero's level (the client says so, text 2195), 2
+	/// some raised before the silver or books ran out, 248 none for the silver, 249 none for the
+	/// books, 250 none to raise; 253 for another hero.
+	/// </summary>
+	[Request(8, 9)]
+	static void SkillsUp(Session s, Packet p)
+	{
+		HeroState hero = Role(s).FindHero(p.Get<ushort>());
+		HeroData row = hero != null ? HeroRow(hero.Data.npcId) : null;
+		if (row == null || hero.Data.skillLv == null)
 		{
-			s.Send(8, 5, (byte)243);
+			s.Send(8, 9, (byte)253, (byte)253);
 			return;
 		}
-		hero.Data.skillLv[index - 1]++;
+		byte skills = RaiseSkills(s, hero, row, 0, 6), book = RaiseSkills(s, hero, row, 6, 7);
 		s.Send(3, 0, (ushort)64, hero.Data);
-		s.Send(8, 5, (byte)1);
+		s.Send(8, 9, skills, book);
+	}
+
+	static byte RaiseSkills(Session s, HeroState hero, HeroData row, int from, int to)
+	{
+		int raised = 0;
+		byte failed = 0;
+		for (int before = -1; before != raised; )
+		{
+			before = raised;
+			for (int i = from; i < to; i++)
+			{
+				if ((hero.Data.skillLv[i] == 0 && i != 6) || hero.Data.skillLv[i] >= hero.Data.level)
+					continue;
+				byte result = RaiseSkill(s, hero, row, i);
+				if (result == 0)
+					raised++;
+				else
+					failed = result == 1 ? (byte)248 : (byte)249;
+			}
+		}
+		return failed == 0 ? (raised > 0 ? (byte)1 : (byte)250) : raised > 0 ? (byte)2 : failed;
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ using Xunit;
 
 // Heroes: UIMyRoles from the lobby's heroes button, a hero's details (UIRoleMoreInfo): captain
 // (8/10), star up (8/22), universal tokens (8/24 through UIBagMergeInfo), training (8/21), skills
-// (8/5), and inviting a hero from the overview (8/23 with 8/1, UIGetHero).
+// (8/5, and all at once 8/9), relations (HeroData, GreenData), and inviting a hero from the overview (8/23 with 8/1, UIGetHero).
 public class UIRoleMoreInfoTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -111,5 +111,41 @@ public class UIRoleMoreInfoTests : IDisposable
 		Assert.Equal(1, Warrior.Inst.GetWarriorByID(4).level);
 		Assert.Equal(0, Bag.Inst.GetItemCount(42004));
 		Assert.Equal(13500u, Role.Inst.roleData.money);
+	}
+	[Fact]
+	public void TheRelationsPage_ShowsTheHerosRelations_AndWhatTheFormedOnesAdd()
+	{
+		OpenHero("relater", 2);
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Btn_Connection");
+		const string Page = "UIRoleMoreInfo/ConnectionInfo/";
+		Assert.Equal(Text.Get(419201), m_Game.Label(Page + "Panel/HeroRelation_0/Label"));
+		Assert.Equal(Text.Get(419205), m_Game.Label(Page + "Panel/HeroRelation_2/Label"));
+		// Heroes 1 and 3 are the role's, 4 isn't: two relations of star sum 4 (GreenData 1 and 4).
+		Assert.True(m_Game.Visible(Page + "Panel/HeroRelation_1/Active"));
+		Assert.False(m_Game.Visible(Page + "Panel/HeroRelation_2/Active"));
+		Assert.Contains(Text.Get(5008) + "[-][CC0000]150", m_Game.Label(Page + "Label_Value"));
+	}
+
+	[Fact]
+	public void AllSkillsRiseToTheHerosLevel_AndTheSecretBookSkillIsLearntWithItsBook()
+	{
+		m_Game.EnterLobby("allskiller", "secret1", role =>
+		{
+			Tokens(role);
+			role.Heroes[2].Data.level = 3;
+			role.Bag.Add(new BagItem { Slot = 3, Item = new ItemSaveData(33074, 1) });
+		});
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
+		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/1/Role/Object");
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Button/Btn_3");
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/SkillInfo/Btn_OnceUpgrade");
+
+		// Five learnt skills from 1 to 3 for 200 and 300 silver each; the book teaches skill 7, and
+		// the next level would want another book (8/9: 1, 2).
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(3).skillLv[6] == 1, 300));
+		Assert.Equal(new ushort[] { 3, 3, 3, 0, 3, 3, 1 }, Warrior.Inst.GetWarriorByID(3).skillLv);
+		Assert.Equal(12500u, Role.Inst.roleData.money);
+		Assert.Equal(0, Bag.Inst.GetItemCount(33074));
+		Assert.Equal("[fcfad2]Level [fbef66]3", m_Game.Label("UIRoleMoreInfo/SkillInfo/Skills/Skill_1/Label_2"));
 	}
 }
