@@ -3,7 +3,8 @@
 // 11/51-53), the feats (17/2-4), the activities' tries and ranking (20/3, 20/59, 19/3, block 68),
 // the drinking and click games (22/15-19, 22/42-45), the mystery scroll (block 45, 8/6-8), the
 // expedition (block 67, 10/70-75), the town boxes (10/56), the drum (22/22-26), the promotion
-// (34/1-2), the surprise gifts (9/50-60, 22/21, 2/46) and the seven days (44/3, 20/80, 20/81).
+// (34/1-2), the escort (blocks 63, 65, 66, 18/1-10), the surprise gifts (9/50-60, 22/21, 2/46) and
+// the seven days (44/3, 20/80, 20/81).
 // Rewards are the client's table rows, given through the items' area; what a role has claimed is
 // kept per role below.
 using System;
@@ -89,6 +90,62 @@ public partial class RoleState
 	public byte MoneyTreeStage;
 	public uint MoneyTreeLeaves;
 	public DateTime OnlineSince;
+	/// <summary>
+	/// The escort: the role's convoys and robberies, the escorts and robberies left today (and the
+	/// escorts started today, for the mission), the convoys found to rob or take revenge on, who
+	/// robbed the role, and when the search may run again.
+	/// </summary>
+	public List<Escort> Escorts = new List<Escort>();
+	public List<Robbery> Robberies = new List<Robbery>();
+	public byte EscortsLeft = 3;
+	public byte RobberiesLeft = 3;
+	public byte EscortsToday;
+	public List<RobberyTarget> RobberyTargets = new List<RobberyTarget>();
+	public List<RobberyTarget> RevengeTargets = new List<RobberyTarget>();
+	public List<EscortRecord> RobbedBy = new List<EscortRecord>();
+	public DateTime RobberyRefresh;
+}
+
+/// <summary>
+/// A convoy on its way (TransportData row), its team of four, when it arrives, its state
+/// (ETransportState) and the roles that robbed it.
+/// </summary>
+public class Escort
+{
+	public byte Index;
+	public ushort Mission;
+	public ushort[] Team = new ushort[4];
+	public DateTime Finish;
+	public byte State;
+	public List<uint> RobbedBy = new List<uint>();
+}
+
+/// <summary>
+/// A robbery of another player's convoy: its team, when it is over, won or lost, whose convoy.
+/// </summary>
+public class Robbery
+{
+	public byte Index;
+	public ushort Mission;
+	public ushort[] Team = new ushort[4];
+	public DateTime Finish;
+	public byte State;
+	public string Owner;
+}
+
+/// <summary>A convoy found to rob: its place in the list, its owner and the owner's escort.</summary>
+public class RobberyTarget
+{
+	public byte Index;
+	public uint Owner;
+	public byte Escort;
+}
+
+/// <summary>Who robbed the role's convoy on which mission.</summary>
+public class EscortRecord
+{
+	public uint Robber;
+	public ushort Mission;
 }
 
 /// <summary>
@@ -164,6 +221,9 @@ public static class Activities
 		role.CombinesLeft = 5;
 		role.SteelTodayBest = 0;
 		NewSurpriseDay(role);
+		role.EscortsLeft = EscortsADay;
+		role.RobberiesLeft = RobberiesADay;
+		role.EscortsToday = 0;
 		DealMissions(role);
 	}
 
@@ -276,7 +336,7 @@ public static class Activities
 
 	/// <summary>
 	/// A mission's count: what the kept state tells (the role's experience; the day's counted
-	/// activity tries); kinds the stand-in doesn't follow stay at 0.
+	/// activity tries; the day's escorts); kinds the stand-in doesn't follow stay at 0.
 	/// </summary>
 	static uint MissionNumber(RoleState role, MissionData row)
 	{
@@ -286,6 +346,8 @@ public static class Activities
 				return role.Data.exp;
 			case EMissionType.Activity:
 				return (uint)role.ActivityTimes.Sum(t => t);
+			case EMissionType.UITransport:
+				return role.EscortsToday;
 			default:
 				return 0u;
 		}
@@ -293,12 +355,12 @@ public static class Activities
 
 	/// <summary>
 	/// Reached: the count against its goal where Mission.GetConditionNumber reads it (Parametric[0]
-	/// for experience, [1] for activities).
+	/// for experience, [1] for activities and escorts).
 	/// </summary>
 	static bool MissionDone(RoleState role, MissionData row)
 	{
 		uint goal = row.Condition == EMissionType.Experience ? row.Parametric[0]
-			: row.Condition == EMissionType.Activity ? row.Parametric[1] : 0u;
+			: row.Condition == EMissionType.Activity || row.Condition == EMissionType.UITransport ? row.Parametric[1] : 0u;
 		return goal != 0 && MissionNumber(role, row) >= goal;
 	}
 
@@ -1247,6 +1309,301 @@ public static class Activities
 		}
 		SetFlag(s, row.TagID, 1);
 		s.Send(9, 56, (byte)1);
+	}
+
+	#endregion
+
+	#region 押鏢 2/3#63, #65, #66, 18/1, 18/2, 18/6, 18/7, 18/10
+
+	const byte EscortsADay = 3, RobberiesADay = 3;
+	const int RobberyTargets = 5, RobberyRefreshMinutes = 5;
+
+	static TransportData EscortRow(ushort id)
+	{
+		return Array.Find(Tables.Read("TransportData", DataReader.ReadTransportDataArray), r => r.Id == id && r.available);
+	}
+
+	/// <summary>
+	/// The missions the role may start: the table's rows open at its level that none of its
+	/// escorts is on (until their reward is taken).
+	/// </summary>
+	static List<ushort> EscortMissions(RoleState role)
+	{
+		return Tables.Read("TransportData", DataReader.ReadTransportDataArray)
+			.Where(r => r.available && r.OpenLevel <= role.Data.level && !role.Escorts.Any(e => e.Mission == r.Id && e.State != (byte)ETransportState.GainEnd))
+			.Select(r => r.Id).ToList();
+	}
+
+	static uint TeamPower(RoleState role, ushort[] team)
+	{
+		return (uint)team.Where(id => id != 0).Sum(id => { HeroState hero = role.Heroes.Find(h => h.Data.npcId == id); return hero != null ? (long)hero.Data.Fighting : 0; });
+	}
+
+	/// <summary>
+	/// A team the role may send: a leader, heroes of its own, none twice and none out on another
+	/// escort or robbery that isn't over.
+	/// </summary>
+	static bool TeamFree(RoleState role, ushort[] team)
+	{
+		List<ushort> heroes = team.Where(id => id != 0).ToList();
+		IEnumerable<ushort> busy = role.Escorts.Where(e => e.Finish > DateTime.Now || e.State == (byte)ETransportState.SuccessNotGain).SelectMany(e => e.Team)
+			.Concat(role.Robberies.Where(r => r.Finish > DateTime.Now || r.State == (byte)ETransportState.SuccessNotGain).SelectMany(r => r.Team));
+		return team[0] != 0 && heroes.Distinct().Count() == heroes.Count && heroes.All(id => role.Heroes.Any(h => h.Data.npcId == id)) && !heroes.Intersect(busy).Any();
+	}
+
+	/// <summary>
+	/// The rewards of a finished escort or robbery: the row's rewards, those the robbers may take
+	/// (RobberyStateAry 1) cut by the times robbed, or, for the robber, his share of them.
+	/// </summary>
+	static List<RewardData> EscortRewards(TransportData row, int robbed, bool robber)
+	{
+		List<RewardData> rewards = new List<RewardData>();
+		for (int i = 0; i < row.RewardDataAry.Length; i++)
+		{
+			RewardData reward = row.RewardDataAry[i];
+			bool cut = row.RobberyStateAry[i] == (byte)ERobberyMissionState.CanRewarding;
+			if (reward.kind == EReward.None || (robber && !cut))
+				continue;
+			uint n = reward.parameters[1];
+			int[] kept = { 100, 84, 68, 50 };
+			if (robber)
+				n = reward.kind == EReward.Money ? n / 100 * 17 : (uint)Math.Ceiling(n / 6.0);
+			else if (cut && robbed > 0)
+				n = reward.kind == EReward.Money ? n / 100 * (uint)kept[Math.Min(robbed, 3)] : (uint)Math.Ceiling(n * (6 - Math.Min(robbed, 3)) / 6.0);
+			rewards.Add(new RewardData(reward.kind, reward.parameters[0], n));
+		}
+		return rewards;
+	}
+
+	static void AddRecordPlayer(Packet packet, RoleState robber, ushort mission)
+	{
+		packet.Add(robber.Name);
+		packet.Add(robber.Data.level);
+		packet.Add(robber.Data.vip);
+		packet.Add(robber.Data.iconID);
+		packet.Add(robber.Data.frameID);
+		packet.Add(mission);
+	}
+
+	/// <summary>
+	/// 2/3 block 63: the missions to start, the role's escorts, the escorts left today.
+	/// </summary>
+	static void SendEscorts(Session s)
+	{
+		RoleState role = s.Role;
+		Packet packet = new Packet();
+		packet.Add((byte)63);
+		List<ushort> missions = EscortMissions(role);
+		packet.Add((byte)missions.Count);
+		foreach (ushort id in missions)
+			packet.Add(id);
+		packet.Add((byte)role.Escorts.Count);
+		foreach (Escort escort in role.Escorts)
+		{
+			packet.Add(new TransportTeamData { Index = escort.Index, TransportId = escort.Mission, TeamAry = escort.Team, FinishTime = escort.Finish,
+				StateId = escort.State, IsRobberyCount = (byte)escort.RobbedBy.Count, SortTime = escort.Finish });
+		}
+		packet.Add(role.EscortsLeft);
+		s.Send(2, 3, packet);
+	}
+
+	static void AddTargets(Packet packet, List<RobberyTarget> targets)
+	{
+		packet.Add((byte)targets.Count);
+		foreach (RobberyTarget target in targets)
+		{
+			RoleState owner = Server.Inst.State.FindRole(target.Owner);
+			Escort escort = owner != null ? owner.Escorts.Find(e => e.Index == target.Escort) : null;
+			packet.Add(target.Index);
+			packet.Add(escort != null ? escort.Mission : (ushort)0);
+			packet.Add(owner != null ? owner.Name : string.Empty);
+			packet.Add(escort != null ? escort.Team : new ushort[4]);
+			packet.Add(escort != null ? TeamPower(owner, escort.Team) : 0u);
+		}
+	}
+
+	/// <summary>
+	/// 2/3 block 65: the convoys found to rob and to take revenge on, the role's robberies, who
+	/// robbed it, the robberies left today and when the search may run again.
+	/// </summary>
+	static void SendRobberies(Session s)
+	{
+		RoleState role = s.Role;
+		Packet packet = new Packet();
+		packet.Add((byte)65);
+		AddTargets(packet, role.RobberyTargets);
+		AddTargets(packet, role.RevengeTargets);
+		packet.Add((byte)role.Robberies.Count);
+		foreach (Robbery robbery in role.Robberies)
+		{
+			packet.Add(robbery.Index);
+			packet.Add(robbery.Mission);
+			packet.Add(robbery.Team);
+			packet.Add(robbery.Finish);
+			packet.Add(robbery.State);
+			packet.Add(robbery.Finish);
+			packet.Add(robbery.Owner);
+		}
+		List<EscortRecord> records = role.RobbedBy.Where(r => Server.Inst.State.FindRole(r.Robber) != null).ToList();
+		packet.Add((byte)records.Count);
+		foreach (EscortRecord record in records)
+			AddRecordPlayer(packet, Server.Inst.State.FindRole(record.Robber), record.Mission);
+		packet.Add(role.RobberiesLeft);
+		packet.Add(role.RobberyRefresh);
+		s.Send(2, 3, packet);
+	}
+
+	[LoginBlocks(16)]
+	static void EscortBlocks(Session s)
+	{
+		SendEscorts(s);
+		SendRobberies(s);
+	}
+
+	/// <summary>
+	/// 18/1 u16 mission, 4×u16 team: the team sets out; the escort ends after the row's time and
+	/// waits for its reward. 2 no escorts left, 3 a mission not open, 4 a team not free.
+	/// </summary>
+	[Request(18, 1)]
+	static void StartEscort(Session s, Packet p)
+	{
+		ushort mission = p.Get<ushort>();
+		ushort[] team = new ushort[4];
+		for (int i = 0; i < team.Length; i++)
+			team[i] = p.Get<ushort>();
+		RoleState role = s.Role;
+		TransportData row = EscortRow(mission);
+		byte result = role.EscortsLeft == 0 ? (byte)2 : !EscortMissions(role).Contains(mission) ? (byte)3 : !TeamFree(role, team) ? (byte)4 : (byte)1;
+		if (result == 1)
+		{
+			role.Escorts.Add(new Escort { Index = (byte)(role.Escorts.Select(e => (int)e.Index).DefaultIfEmpty(0).Max() + 1), Mission = mission, Team = team,
+				Finish = DateTime.Now.AddHours(row.TansportHour).AddMinutes(row.TansportMin), State = (byte)ETransportState.SuccessNotGain });
+			role.EscortsLeft--;
+			role.EscortsToday++;
+			SendEscorts(s);
+			SendMissions(s);
+		}
+		s.Send(18, 1, result);
+	}
+
+	/// <summary>
+	/// 18/2 u16 escort: a finished escort's rewards, less what its robbers took.
+	/// </summary>
+	[Request(18, 2)]
+	static void EscortReward(Session s, Packet p)
+	{
+		ushort index = p.Get<ushort>();
+		RoleState role = s.Role;
+		Escort escort = role.Escorts.Find(e => e.Index == index);
+		if (escort == null || escort.Finish > DateTime.Now || escort.State != (byte)ETransportState.SuccessNotGain
+			|| !Give(s, EscortRewards(EscortRow(escort.Mission), escort.RobbedBy.Count, false)))
+		{
+			s.Send(18, 2, (byte)0);
+			return;
+		}
+		escort.State = (byte)ETransportState.GainEnd;
+		SendEscorts(s);
+		s.Send(18, 2, (byte)1);
+	}
+
+	/// <summary>
+	/// 18/10: the search for convoys to rob, once its time has come: the other players' escorts on
+	/// the road that the role hasn't robbed, and those of the players who robbed it (revenge).
+	/// </summary>
+	[Request(18, 10)]
+	static void SearchConvoys(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		if (role.RobberyRefresh > DateTime.Now)
+		{
+			s.Send(18, 10, (byte)2);
+			return;
+		}
+		List<uint> revenge = role.RobbedBy.Select(r => r.Robber).Distinct().ToList();
+		Func<bool, List<RobberyTarget>> find = hate => Server.Inst.State.Roles
+			.Where(r => r != role && r.ServerId == role.ServerId && revenge.Contains(r.Id) == hate)
+			.SelectMany(r => r.Escorts.Where(e => e.Finish > DateTime.Now && !e.RobbedBy.Contains(role.Id)).Select(e => new RobberyTarget { Owner = r.Id, Escort = e.Index }))
+			.Take(RobberyTargets).ToList();
+		role.RobberyTargets = find(false);
+		role.RevengeTargets = find(true);
+		for (int i = 0; i < role.RobberyTargets.Count; i++)
+			role.RobberyTargets[i].Index = (byte)(i + 1);
+		for (int i = 0; i < role.RevengeTargets.Count; i++)
+			role.RevengeTargets[i].Index = (byte)(i + 1);
+		role.RobberyRefresh = DateTime.Now.AddMinutes(RobberyRefreshMinutes);
+		SendRobberies(s);
+		s.Send(18, 10, (byte)1);
+	}
+
+	/// <summary>
+	/// 18/6 u8 kind (1 found, 2 revenge), u8 target, 4×u16 team: the robbery. A team at least as
+	/// strong as the convoy's guards wins its share when the robbery's time is over, and the convoy's
+	/// owner hears of it (block 66); a weaker one fails. 2 no robberies left, 3 no such target,
+	/// 4 a team not free, 18 robbed already, 20 the convoy has arrived.
+	/// </summary>
+	[Request(18, 6)]
+	static void RobConvoy(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		byte index = p.Get<byte>();
+		ushort[] team = new ushort[4];
+		for (int i = 0; i < team.Length; i++)
+			team[i] = p.Get<ushort>();
+		RoleState role = s.Role;
+		List<RobberyTarget> targets = kind == 2 ? role.RevengeTargets : role.RobberyTargets;
+		RobberyTarget target = targets.Find(t => t.Index == index);
+		RoleState owner = target != null ? Server.Inst.State.FindRole(target.Owner) : null;
+		Escort escort = owner != null ? owner.Escorts.Find(e => e.Index == target.Escort) : null;
+		byte result = role.RobberiesLeft == 0 ? (byte)2 : escort == null ? (byte)3 : escort.RobbedBy.Contains(role.Id) ? (byte)18
+			: escort.Finish <= DateTime.Now ? (byte)20 : !TeamFree(role, team) ? (byte)4 : (byte)1;
+		if (result != 1)
+		{
+			s.Send(18, 6, result);
+			return;
+		}
+		TransportData row = EscortRow(escort.Mission);
+		bool won = TeamPower(role, team) >= TeamPower(owner, escort.Team);
+		role.Robberies.Add(new Robbery { Index = (byte)(role.Robberies.Select(r => (int)r.Index).DefaultIfEmpty(0).Max() + 1), Mission = escort.Mission, Team = team,
+			Finish = DateTime.Now.AddHours(row.RobberyHour).AddMinutes(row.RobberyMin), State = won ? (byte)ETransportState.SuccessNotGain : (byte)ETransportState.Fail, Owner = owner.Name });
+		role.RobberiesLeft--;
+		targets.Remove(target);
+		if (won)
+		{
+			escort.RobbedBy.Add(role.Id);
+			owner.RobbedBy.Add(new EscortRecord { Robber = role.Id, Mission = escort.Mission });
+			Session other = Server.Inst.Online(owner.Id);
+			if (other != null)
+			{
+				Packet news = new Packet();
+				news.Add((byte)66);
+				news.Add(escort.Index);
+				news.Add((byte)escort.RobbedBy.Count);
+				AddRecordPlayer(news, role, escort.Mission);
+				other.Send(2, 3, news);
+			}
+		}
+		SendRobberies(s);
+		s.Send(18, 6, (byte)1);
+	}
+
+	/// <summary>
+	/// 18/7 u8 robbery: a won robbery's share, once its time is over.
+	/// </summary>
+	[Request(18, 7)]
+	static void RobberyReward(Session s, Packet p)
+	{
+		byte index = p.Get<byte>();
+		RoleState role = s.Role;
+		Robbery robbery = role.Robberies.Find(r => r.Index == index);
+		if (robbery == null || robbery.Finish > DateTime.Now || robbery.State != (byte)ETransportState.SuccessNotGain
+			|| !Give(s, EscortRewards(EscortRow(robbery.Mission), 0, true)))
+		{
+			s.Send(18, 7, (byte)0);
+			return;
+		}
+		robbery.State = (byte)ETransportState.GainEnd;
+		SendRobberies(s);
+		s.Send(18, 7, (byte)1);
 	}
 
 	#endregion

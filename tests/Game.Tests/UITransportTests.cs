@@ -1,0 +1,84 @@
+using System;
+using Xunit;
+
+// The escort (UITransport), opened by the escort mission's Go (UILink): a convoy sent on the
+// first mission and its reward taken (18/1, 18/2), then another player's convoy found (18/10),
+// robbed (18/6) and the robber's share taken (18/7).
+public class UITransportTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	static void Heroes(RoleState role, uint power)
+	{
+		for (ushort id = 1; id <= 2; id++)
+		{
+			HeroState hero = new HeroState();
+			hero.Data.npcId = id;
+			hero.Data.level = 30;
+			hero.Data.star = 1;
+			hero.Data.Fighting = power;
+			hero.Data.trainningValue = new uint[8];
+			hero.Data.skillLv = new ushort[] { 1, 1, 1, 0, 1, 1, 0 };
+			hero.Data.PillsUsed = new byte[15];
+			hero.Bag.WarriorBagData = new WarriorBagData[6];
+			role.Heroes.Add(hero);
+		}
+	}
+
+	void Click(string path)
+	{
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible(path)), path);
+		m_Game.Click(path);
+	}
+
+	// The info page's team: the first hero of UITeam's list as the leader, then set out.
+	void SendTeam()
+	{
+		Click("UITransport/Info/Btn_Team");
+		Click("UITeam/Right/Panel/Grid/Row/1");
+		Click("UITeam/Left/Btn_OK");
+		Click("UITransport/Info/Btn_Go");
+	}
+
+	[Fact]
+	public void Escort_AConvoysRewardThenARobbersShareOfAnotherPlayersConvoy()
+	{
+		RoleState other = null;
+		RoleState role = m_Game.EnterLobby("tester", "secret1", r =>
+		{
+			r.Data.level = 44;
+			Heroes(r, 500);
+			other = Login.NewRole("other", "Other", 1);
+			Heroes(other, 100);
+			other.Escorts.Add(new Escort { Index = 1, Mission = 2, Team = new ushort[] { 1, 2, 0, 0 }, Finish = DateTime.Now.AddMinutes(30), State = 1 });
+		});
+		Click("UIFunctionColumns/Horizontal/Btn_2/" + (byte)EFunctionColumns.Mission);
+		Click("UIMission/Missions/Grid/Bin_5/Btn_LinkOrReward");
+		Click("UITransport/TransportLoop/0");
+		Click("UITransport/Info/Btn_Go");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == "Choose a leader first"));
+		SendTeam();
+		Assert.True(m_Game.RunUntil(() => role.Escorts.Count == 1 && m_Game.Label("UITransport/Lab_Count") == "Escorts left today: 2"));
+		// The first mission's convoy arrives at once: the finished tab lists it once the clock passes.
+		Assert.True(m_Game.RunUntil(() => DateTime.Now > role.Escorts[0].Finish.AddSeconds(1)));
+		Click("UITransport/TopTransport/Tab_Complete");
+		Click("UITransport/TeamLoop/0/Result/Btn_Receive");
+		Assert.True(m_Game.RunUntil(() => role.Data.money == 5000u && m_Game.Label("UIMessage/CenterMsg/Label") == "Reward received"));
+
+		Click("UITransport/LeftMenu/Btn_Robbery");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UITransport/RobberyLoop/0/Lab_Name") == "Other"));
+		Click("UITransport/RobberyLoop/0");
+		SendTeam();
+		Assert.True(m_Game.RunUntil(() => other.Escorts[0].RobbedBy.Contains(role.Id)));
+		Assert.True(m_Game.RunUntil(() => DateTime.Now > role.Robberies[0].Finish.AddSeconds(1)));
+		Click("UITransport/TopRobbery/Tab_RobberyFinish");
+		Click("UITransport/RobberyTeamLoop/0/Result/Btn_Receive");
+		Assert.True(m_Game.RunUntil(() => role.Data.money == 8400u));
+		Assert.Equal(1, other.RobbedBy.Count);
+	}
+}
