@@ -46,5 +46,6 @@ public class UICreateRoleTests : IDisposable
 		Assert.Equal((byte)EGender.Girl, role.Gender);
 		Assert.Equal(name, Role.Inst.appearanceData.name);
 		Assert.Equal(1, Role.Inst.roleData.level);
+		Assert.Equal(Data.Inst.lvData[1].m_PhysicalMAX, Role.Inst.roleData.physicalLimit);
 	}
 }
