@@ -114,7 +114,7 @@ public sealed class GameHarness : IDisposable
 			return value;
 		if (value is Array array)
 			return array.Clone();
-		if (value is ICollection && value.GetType().IsGenericType)
+		if (value is IEnumerable && value.GetType().IsGenericType)
 		{
 			ConstructorInfo copy = value.GetType().GetConstructor(new[] { value.GetType() });
 			if (copy == null)
@@ -129,22 +129,29 @@ public sealed class GameHarness : IDisposable
 		return value;
 	}
 
-	// Steps the frame loop until done (at most about 100 s of game time); points the client at this
-	// server as soon as the tables are in.
+	// Steps the frame loop until done; points the client at this server as soon as the tables are in.
 	public bool RunUntil(Func<bool> done, int frames = 3000)
 	{
-		for (int i = 0; i < frames && !done(); i++)
+		// The sockets and downloads answer on other threads, in real time: on a busy machine the
+		// frames go on past their count, slower, until 30 s have passed.
+		DateTime deadline = DateTime.UtcNow.AddSeconds(30);
+		for (int i = 0; !done() && (i < frames || DateTime.UtcNow < deadline); i++)
 		{
 			PointAtServer();
 			EngineLoop.Step(1f / 30f);
-			System.Threading.Thread.Sleep(1);
+			System.Threading.Thread.Sleep(i < frames ? 1 : 10);
 		}
 		return done();
 	}
 
 	public void Run(int frames)
 	{
-		RunUntil(() => false, frames);
+		for (int i = 0; i < frames; i++)
+		{
+			PointAtServer();
+			EngineLoop.Step(1f / 30f);
+			System.Threading.Thread.Sleep(1);
+		}
 	}
 
 	void PointAtServer()
@@ -181,7 +188,7 @@ public sealed class GameHarness : IDisposable
 		Click(login + "Login2/Btn_Login");
 		// The list of the account's servers (the row with its role), unless the account is saved.
 		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/";
-		if (!RunUntil(() => Label(server + "Label_RoleName") == role.Name || UIs.Visible<UIMain>()))
+		if (!RunUntil(() => Label(server + "Label_RoleName") == role.Name || UIs.Visible<UIMain>(), 600))
 			throw new InvalidOperationException("no server list after logging in as " + account);
 		if (!UIs.Visible<UIMain>())
 			Click(server + "Sprite_BG");
@@ -215,18 +222,19 @@ public sealed class GameHarness : IDisposable
 
 	public bool Visible(string path)
 	{
-		Transform t = Ui.Find(path);
+		Transform t = Find(path);
 		return t != null && t.gameObject.activeInHierarchy;
 	}
 
+	// The object at a path as the player finds it ("Row#2" for the second active copy of a row).
 	public Transform Find(string path)
 	{
-		return Ui.Find(path);
+		return Program.Find(Ui, path);
 	}
 
 	public string Label(string path)
 	{
-		Transform t = Ui.Find(path);
+		Transform t = Find(path);
 		return t != null ? t.GetComponent<UILabel>().text : null;
 	}
 
@@ -234,12 +242,18 @@ public sealed class GameHarness : IDisposable
 	// player's click command does it.
 	public void Click(string path)
 	{
-		Transform target = Ui.Find(path);
+		Transform target = Find(path);
 		if (target == null)
 			throw new ArgumentException("no object at " + path);
+		Click(target);
+	}
+
+	public void Click(Transform target)
+	{
+		Transform start = target;
 		while (target != null && target.GetComponent<Collider>() == null)
 			target = target.parent;
-		GameObject button = (target ?? Ui.Find(path)).gameObject;
+		GameObject button = (target ?? start).gameObject;
 		UICamera.Notify(button, "OnPress", true);
 		UICamera.Notify(button, "OnPress", false);
 		UICamera.Notify(button, "OnClick", null);
@@ -247,6 +261,6 @@ public sealed class GameHarness : IDisposable
 
 	public void Type(string path, string text)
 	{
-		Ui.Find(path).GetComponent<UIInput>().value = text;
+		Find(path).GetComponent<UIInput>().value = text;
 	}
 }
