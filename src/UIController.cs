@@ -73,6 +73,10 @@ public class UIController : MonoBehaviour
 	{
 		if (iVisible)
 		{
+			// The back-stack reshows a screen only when it is hidden: a screen that closes another
+			// while it opens would otherwise open itself again without end.
+			if (iCallByPrevious && isVisible)
+				return;
 			openTime = DateTime.Now;
 			gameObject.SetActive(true);
 			if (m_IsCheckAni)
