@@ -220,6 +220,9 @@ public static class Program
 			case "quit":
 				Application.Quit();
 				return 0;
+			case "show":
+				s_Shown.Clear();
+				return 0;
 			case "click":
 			case "press":
 			case "release":
