@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -91,5 +94,61 @@ public class UIArenaTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => !UIs.Visible<UITeam>(), 300));
 		lock (m_Game.Server.Sync)
 			Assert.Equal(new ushort[] { 1, 2, 3 }, m_Game.Server.State.FindRoleByName("abcd").Arena(1).Team[..3]);
+	}
+}
+
+// The arena's reward list (UIArena_Reward) built in code, opened for the arena's team size.
+public class UIArenaUnitTests : ScreenFixture
+{
+	public UIArenaUnitTests() : base(true)
+	{
+	}
+
+	private static Dictionary<string, UIController> OpenScreens()
+	{
+		return Screens();
+	}
+
+	const string ArenaRewardView = """
+	{ "name": "UI_Arena_Reward",
+	  "components": [ { "type": "UIArena_Reward", "fields": { "m_InstObj": { "ref": "Panel/Row" }, "m_Panel": { "ref": "Panel" } } } ],
+	  "children": [
+	    { "name": "Panel", "components": [ { "type": "UIPanel" }, { "type": "UIScrollView" },
+	        { "type": "UIGrid", "fields": { "arrangement": "Vertical", "cellHeight": 100 } } ],
+	      "children": [ { "name": "Row",
+	        "components": [ { "type": "MArena_RewardObj", "fields": { "m_RankPic": { "ref": "Panel/Row/Rank" },
+	          "m_RewardNumList": [ { "ref": "Panel/Row/Silver" }, { "ref": "Panel/Row/Cash" }, { "ref": "Panel/Row/Coin" }, { "ref": "Panel/Row/Ranks" } ] } } ],
+	        "children": [
+	          { "name": "Rank", "components": [ { "type": "UISprite" } ] },
+	          { "name": "Silver", "components": [ { "type": "UILabel" } ] },
+	          { "name": "Cash", "components": [ { "type": "UILabel" } ] },
+	          { "name": "Coin", "components": [ { "type": "UILabel" } ] },
+	          { "name": "Ranks", "components": [ { "type": "UILabel" } ] } ] } ] } ] }
+	""";
+
+	[Fact]
+	public void ArenaRewards_TheArenaOpensTheRewardListOfItsOwnTeamSize()
+	{
+		Singleton<Data>.Inst.m_DPVPReward = new Dictionary<ushort, ArenaRewardData>();
+		for (byte mode = 1; mode <= 6; mode++)   // 3, 6 and 9 heroes, then the other PVP modes
+			Singleton<Data>.Inst.m_DPVPReward[mode] = new ArenaRewardData { ID = mode, ArenaMode = mode, RankOn = 1, RankDown = 1, SilverCount = mode * 100u };
+		UIMain_interface top = new GameObject("UI_Main_interface").AddComponent<UIMain_interface>();
+		top.m_ObjArenaCoin = new GameObject("Coin").transform;
+		Child<UISprite>(top.m_ObjArenaCoin.gameObject, "ArenaCoin");
+		top.m_ObjEnergy = new GameObject("Energy").transform;
+		Child<UISprite>(top.m_ObjEnergy.gameObject, "Energy");
+		top.m_ObjPhysical = new GameObject("Physical").transform;
+		OpenScreens()[typeof(UIMain_interface).ToString()] = top;
+		File.WriteAllText(Path.Combine(m_Root, "UI_Arena_Reward.json"), ArenaRewardView);
+		UIArena_Reward rewards = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Arena_Reward"))).GetComponent<UIArena_Reward>();
+		rewards.CompleteLoad(false);
+		OpenScreens()[typeof(UIArena_Reward).ToString()] = rewards;
+		UIArena arena = new GameObject("UI_Arena").AddComponent<UIArena>();
+		Set(arena, "m_ArenaMode", 6);
+
+		arena.Click_Reward();
+
+		MArena_RewardObj row = rewards.m_Panel.GetComponentsInChildren<MArena_RewardObj>().Single(r => r.gameObject.activeSelf);
+		Assert.Equal("200", row.m_RewardNumList[0].text);
 	}
 }

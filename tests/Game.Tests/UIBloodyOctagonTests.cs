@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -80,5 +82,66 @@ public class UIBloodyOctagonTests : IDisposable
 		// Back in the Octagon, the live feed (33/4) tells of the attacks.
 		m_Game.Click("UIExploits/Btn_Close");
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows("abcd") && m_Game.Shows("6000"), 300));
+	}
+}
+
+// The Bloody Octagon's parts built in code: the fight cooldown, the bosses' health and the
+// enemy panel's total health bar.
+public class UIBloodyOctagonUnitTests : ScreenFixture
+{
+	private static MBloody_EnemyInfoComponent Troop(UIAtlas iAtlas)
+	{
+		MBloody_EnemyInfoComponent troop = Add<MBloody_EnemyInfoComponent>();
+		troop.m_EnemyName = Add<UILabel>();
+		troop.m_EnemyDescribe = Add<UILabel>();
+		troop.m_SpriteEnemyLeader = Add<UISprite>();
+		troop.m_SpriteEnemyGroup = new UISprite[] { Add<UISprite>() };
+		foreach (UISprite sprite in new UISprite[] { troop.m_SpriteEnemyLeader, troop.m_SpriteEnemyGroup[0] })
+		{
+			sprite.atlas = iAtlas;
+			sprite.spriteName = "ICON_infantry_1_1";
+		}
+		troop.m_SAEnemyGroup = new UISpriteAnimation[] { Add<UISpriteAnimation>() };
+		return troop;
+	}
+
+	[Fact]
+	public void BloodyOctagon_TotalHealthBarCountsAllThreeTroops()
+	{
+		Singleton<Role>.Inst.serverDateTime = new DateTime(2024, 5, 8, 21, 0, 0);
+		Singleton<Data>.Inst.WorldDataDic = new Dictionary<ushort, WorldData>();
+		Singleton<Data>.Inst.WorldDataDic[7] = new WorldData { ID = 7, Type = (byte)EWorldStageType.WorldBossWeekday, StartStage = 500 };
+		Singleton<Data>.Inst.stageData = new Dictionary<ushort, StageData>();
+		for (ushort id = 500; id < 503; id++)
+			Singleton<Data>.Inst.stageData[id] = new StageData { m_ID = id };
+		BloodyOctagonSetting setting = Singleton<BloodyOctagonSetting>.Inst;
+		setting.m_BossLeftHealth = new uint[] { 100, 50, 50 };
+		setting.m_BossOriginHealth = new uint[] { 100, 100, 100 };
+
+		UIAtlas atlas = Add<UIAtlas>();
+		atlas.spriteList.Add(new UISpriteData { name = "ICON_infantry_1_1", width = 40, height = 40 });
+		MBloody_EnemyInfoSystem system = Add<MBloody_EnemyInfoSystem>();
+		system.m_EnemyTotalHealth = Add<UISlider>();
+		system.m_EnemyComponentList = new MBloody_EnemyInfoComponent[] { Troop(atlas), Troop(atlas), Troop(atlas) };
+
+		// The panel set-up that the server's health and reinforcement notices run first.
+		typeof(MBloody_EnemyInfoSystem).GetMethod("InitEnemyInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(system, null);
+
+		Assert.Equal(200f / 300f, system.m_EnemyTotalHealth.value, 4);
+	}
+
+	[Fact]
+	public void BloodyOctagon_FightCooldownAndBossHealth()
+	{
+		BloodyOctagonSetting setting = Singleton<BloodyOctagonSetting>.Inst;
+		Singleton<Role>.Inst.serverDateTime = new DateTime(2024, 5, 8, 21, 0, 0);
+		setting.m_NextFightTime = Singleton<Role>.Inst.serverDateTime.AddSeconds(90.6);
+		setting.m_BossLeftHealth = new uint[] { 0, 250, 1000 };
+
+		Assert.Equal(91, setting.Query_NextFightCDSec());
+		Assert.Equal(1250u, setting.Query_BossTotalLeftHealth());
+
+		Singleton<Role>.Inst.serverDateTime = setting.m_NextFightTime;
+		Assert.Equal(0, setting.Query_NextFightCDSec());
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -77,5 +79,45 @@ public class UIChatTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIChat/Contents2/Drag/0/Animation/Lab_Name") == "talker"));
 		m_Game.Click("UIChat/Contents2/Drag/0");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label(Row0 + "Lab_Title2") == "**** cold here"));
+	}
+}
+
+// Chat built in code: a voice message to the world and its confirmations.
+public class UIChatUnitTests : ScreenFixture
+{
+	public UIChatUnitTests() : base(true)
+	{
+	}
+
+	[Fact]
+	public void Chat_VoiceToTheWorldIsConfirmedThenTheMissingHornIsBought()
+	{
+		Directory.CreateDirectory(Path.Combine(m_Root, "LocalUI"));
+		File.WriteAllText(Path.Combine(m_Root, "LocalUI", "UI_CheckBox.json"), UiFrameworkTests.CheckBoxView);
+		new GameObject("UI Root").AddComponent<UIRoot>();
+		UIs.LoadLocalUI();
+		UICheckBox box = UIs.GetUI<UICheckBox>();
+		Singleton<Data>.Inst.uiSellData = new Dictionary<EUISell, UISellData>();
+		Singleton<Data>.Inst.uiSellData[EUISell.WolrdChat] = new UISellData { Id = (ushort)EUISell.WolrdChat, currency = ECurrency.Money, price = 10 };
+		Singleton<Setting>.Inst.worldChennelCheck = true;
+		MVoiceRecordingMgr voice = new GameObject("Voice").AddComponent<MVoiceRecordingMgr>();
+		voice.m_RecordingObj = new GameObject("Recording");
+		UIChat chat = new GameObject("UI_Chat").AddComponent<UIChat>();
+		chat.m_ChannelType = EChannel.World;
+		Set(chat, "m_IsRecording", true);
+
+		chat.Voice_OnRelease();          // "send this recording?"
+		box.Yes_OnClick();
+		Assert.Equal(EChatTypr.VoiceType, chat.m_ChatType);
+		Assert.True(UIs.Visible<UICheckBox>());   // the first voice message to the world asks once more
+
+		box.Yes_OnClick();
+		Assert.False(Singleton<Setting>.Inst.worldChennelCheck);
+		Assert.True(UIs.Visible<UICheckBox>());   // no horn in the bag: buy one?
+
+		box.Yes_OnClick();
+		Command sent = LastSent();
+		Assert.Equal((byte)90, sent.subKind);
+		Assert.Equal((byte)EUISell.WolrdChat, sent.packet.Get<byte>());
 	}
 }

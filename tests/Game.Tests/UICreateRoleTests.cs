@@ -49,3 +49,39 @@ public class UICreateRoleTests : IDisposable
 		Assert.Equal(Data.Inst.lvData[1].m_PhysicalMAX, Role.Inst.roleData.physicalLimit);
 	}
 }
+
+// Role creation built in code: the name's checks and the requests.
+public class UICreateRoleUnitTests : ScreenFixture
+{
+	[Theory]
+	[InlineData("", false)]
+	[InlineData("Bad1", false)]			// banned
+	[InlineData("ab c", false)]			// space
+	[InlineData("abc", false)]			// under 4
+	[InlineData("一二三四五六七", false)]	// 14 half-width units
+	[InlineData("Hero_1", true)]
+	public void CreateRole_ChecksTheNameBeforeAskingTheServer(string iName, bool iSent)
+	{
+		Text.illegalNames = new List<string> { "Bad" };
+		UICreateRole ui = Make<UICreateRole>("UICreateRole");
+		ui.input_Name = Make<UIInput>("Name");
+		ui.input_Name.value = iName;
+		ui.m_GenderStatus = EGender.Girl;
+
+		ui.Create_OnClick();
+
+		Command sent = LastSent();
+		Assert.Equal(iSent, sent != null);
+		if (!iSent)
+			return;
+		Assert.Equal((byte)EReq.Login_NamePass, sent.subKind);
+		Assert.Equal(iName, sent.packet.Get<string>());
+
+		// Once the server passes the name, the role goes out as gender, tutorial, weapon, name.
+		ui.SendCreatRole();
+		sent = LastSent();
+		Assert.Equal((byte)EReq.Login_AddRole, sent.subKind);
+		Assert.Equal(new object[] { (byte)EGender.Girl, (byte)0, (byte)EWeapon.Sword, iName },
+			new object[] { sent.packet.Get<byte>(), sent.packet.Get<byte>(), sent.packet.Get<byte>(), sent.packet.Get<string>() });
+	}
+}

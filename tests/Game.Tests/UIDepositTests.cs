@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 // Deposit (UIDeposit, 2/40, 2/45) against the server's stand-in: packs go to the billing
@@ -35,5 +36,35 @@ public class UIDepositTests : IDisposable
 		Assert.Equal(0u, Role.Inst.roleData.cash);
 		lock (m_Game.Server.Sync)
 			Assert.Equal(0u, role.Data.DepositCash + role.Data.totalDepositCash);
+	}
+}
+
+// Deposit's VIP gifts built in code.
+public class UIDepositUnitTests : ScreenFixture
+{
+	[Fact]
+	public void Deposit_VipGiftsAreClaimedFreeOrBoughtAtTheTablePrice_OnlyForReachedTiers()
+	{
+		UIDeposit ui = Make<UIDeposit>("UIDeposit");
+		Singleton<Data>.Inst.vipData = new Dictionary<ushort, VipData> { { 3, new VipData { buyGiftPrice = 120 } } };
+		Singleton<Bag>.Inst.bagLimit = 10;
+		Singleton<Role>.Inst.roleData.vip = 2;
+		Singleton<Role>.Inst.roleData.DepositCash = 500;
+		Set(ui, "m_NowShowVIPLevel", (byte)3);
+
+		ui.OnVIPAcceptBtnClicked(null);
+		ui.OnVIPBuyBtnClicked(null);
+		Assert.Null(LastSent());
+
+		Singleton<Role>.Inst.roleData.vip = 3;
+		ui.OnVIPAcceptBtnClicked(null);
+		Command sent = LastSent();
+		Assert.Equal(new object[] { CmdID.Gift, SubCmdIDC.CsBuyVipGift, (byte)3, (byte)2, 0u },
+			new object[] { sent.mainKind, sent.subKind, sent.packet.Get<byte>(), sent.packet.Get<byte>(), sent.packet.Get<uint>() });
+
+		ui.OnVIPBuyBtnClicked(null);
+		ui.BuyVIPBag(UICheckBox.ECheckResult.True, null, false);
+		sent = LastSent();
+		Assert.Equal(new object[] { (byte)3, (byte)1, 120u }, new object[] { sent.packet.Get<byte>(), sent.packet.Get<byte>(), sent.packet.Get<uint>() });
 	}
 }

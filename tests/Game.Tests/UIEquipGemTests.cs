@@ -51,3 +51,37 @@ public class UIEquipGemTests : IDisposable
 		Assert.Equal(19500u, Role.Inst.roleData.money);
 	}
 }
+
+// The gem screen built in code: its requests' slots and an upgrade's money.
+public class UIEquipGemUnitTests : ScreenFixture
+{
+	[Fact]
+	public void EquipGem_RequestsCarryOneBasedSlots_AndAnUpgradeNeedsItsMoney()
+	{
+		UIEquipGem ui = Make<UIEquipGem>("UIEquipGem");
+		ui.m_RoleId = 17;
+		ui.m_CurEquipIndex = 2;
+		ui.m_CurSlotIndex = 0;
+		ui.m_CurTargetGemListId = 34001;
+
+		ui.Send_006_022_EquipGem();
+		Command sent = LastSent();
+		Assert.Equal(new object[] { (byte)6, (byte)22, (ushort)17, (byte)3, (ushort)34001, (byte)1 },
+			new object[] { sent.mainKind, sent.subKind, sent.packet.Get<ushort>(), sent.packet.Get<byte>(), sent.packet.Get<ushort>(), sent.packet.Get<byte>() });
+
+		ClearSent();
+		Singleton<EquipGem>.Inst.m_CurRoleId = 17;
+		Singleton<EquipGem>.Inst.m_CurEquipIndex = 2;
+		Singleton<EquipGem>.Inst.m_CurClickSlotIndex = 1;
+		ui.m_CurMergeNeedMoney = 1000;
+		Singleton<Role>.Inst.roleData.money = 999;
+		ui.Send_006_023();
+		Assert.Null(LastSent());
+
+		Singleton<Role>.Inst.roleData.money = 1000;
+		ui.Send_006_023();
+		sent = LastSent();
+		Assert.Equal(new object[] { (byte)23, (ushort)17, (byte)3, (byte)2 },
+			new object[] { sent.subKind, sent.packet.Get<ushort>(), sent.packet.Get<byte>(), sent.packet.Get<byte>() });
+	}
+}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -99,5 +100,109 @@ public class UIGuildActivityTests : IDisposable
 
 		m_Game.Click(Activity + "SupHero/List/0/Btn_Give");
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(515021))));
+	}
+}
+
+// The guild activities' data without the game: the salary's and the gathering's red dots, the
+// lucky bags and the help.
+public class UIGuildActivityUnitTests : ScreenFixture
+{
+	private static GuildActivityRewardData[] RewardRows()
+	{
+		GuildActivityRewardData[] rows = new GuildActivityRewardData[41];
+		for (int i = 0; i < rows.Length; i++)
+		{
+			rows[i].condition = new uint[2];
+			rows[i].rewardData = new RewardData[] { new RewardData(default(EReward), 0, 0) };
+		}
+		Singleton<Data>.Inst.guildActivityRewardData = rows;
+		return rows;
+	}
+
+	[Fact]
+	public void GuildSalary_RedDot_NeedsTheFirstSalaryBracket_AndGoesOffOnceClaimed()
+	{
+		GuildActivityRewardData[] rows = RewardRows();
+		rows[0].condition = new uint[] { 1, 99 };		// the mentor activity's row
+		rows[21].condition = new uint[] { 30, 39 };		// the lowest salary bracket
+		Role role = Singleton<Role>.Inst;
+		role.roleData.m_GuildReputation = 300;
+		role.roleData.level = 20;
+		Salary salary = Singleton<Society>.Inst.m_Salary;
+
+		Assert.Equal(0, salary.RedPointTip());
+		role.roleData.level = 30;
+		Assert.Equal(1, salary.RedPointTip());
+		role.roleData.m_GuildReputation = 199;
+		Assert.Equal(0, salary.RedPointTip());
+
+		// GetSalary marks the claim with the flag that the salary button also reads.
+		role.roleData.m_GuildReputation = 300;
+		role.SetRDBFlag(2403, true);
+		Assert.Equal(0, salary.RedPointTip());
+	}
+
+	[Fact]
+	public void GuildGathering_RedDot_GoesOffOnceTheSignInIsConfirmed()
+	{
+		GuildActivityRewardData[] rows = RewardRows();
+		rows[38].open = 1;
+		Singleton<Data>.Inst.m_HeroData = new Dictionary<byte, HeroData>();
+		Singleton<Role>.Inst.ActivityRedPoint = new byte[byte.MaxValue];
+		GuildActivityGatherGroundOfPeopleData gathering = Singleton<Society>.Inst.m_GatherGroundOfPeople;
+		Assert.Equal(1, gathering.RedPointTip());
+
+		new ProtocolController()[21, 52](P((byte)1, (byte)1));
+
+		Assert.Equal(0, gathering.RedPointTip());
+	}
+
+	[Theory]
+	[InlineData(4, 0)]
+	[InlineData(5, 10)]
+	[InlineData(12, 20)]
+	[InlineData(39, 40)]
+	[InlineData(45, 40)]
+	public void GuildGathering_LuckyBagsFollowTheHeadcountBand(byte iHeadcount, int iBags)
+	{
+		GuildActivityRewardData[] rows = RewardRows();
+		uint[][] bands = { new uint[] { 5, 9 }, new uint[] { 10, 19 }, new uint[] { 20, 29 }, new uint[] { 30, 39 } };
+		for (int i = 0; i < 4; i++)
+		{
+			rows[30 + i].condition = bands[i];
+			rows[30 + i].rewardData = new RewardData[] { new RewardData(default(EReward), 0, (uint)(10 * (i + 1))) };
+		}
+		Singleton<Society>.Inst.m_PlayerGuildData.GuildName = "Guild";
+		Singleton<Society>.Inst.m_GatherGroundOfPeople.Init(iHeadcount);
+
+		Assert.Equal(iBags, Singleton<Society>.Inst.m_GatherGroundOfPeople.GetLuckyBagCount());
+	}
+
+	[Fact]
+	public void GuildHelp_CountsTheHeroesStillOpen_AndShowsTheDotWhileDonationsAreLeft()
+	{
+		Singleton<Data>.Inst.organizeData = new Dictionary<ushort, OrganizeData> { { 2, new OrganizeData { GuildLv = 2, buschMaxNum = 3 } } };
+		Singleton<Society>.Inst.m_PlayerGuildData.GuildLv = 2;
+		GiveOtherMoneyData help = new GiveOtherMoneyData();
+		GiveOtherMoneyData.GiveOtherMonetyMen[] men =
+		{
+			new GiveOtherMoneyData.GiveOtherMonetyMen(1, 0), new GiveOtherMoneyData.GiveOtherMonetyMen(2, 0),
+			new GiveOtherMoneyData.GiveOtherMonetyMen(3, 1), new GiveOtherMoneyData.GiveOtherMonetyMen(4, 0),
+		};
+
+		help.Init(men, 1, new DateTime(2024, 5, 8, 12, 0, 0));
+		Assert.Equal(2, help.m_MenCount);
+		Assert.Equal(1, help.RedPiointTip());
+
+		help.Init(men, 3, new DateTime(2024, 5, 8, 12, 0, 0));
+		Assert.Equal(0, help.RedPiointTip());
+
+		men[1].m_donation = 1;
+		men[3].m_donation = 1;
+		help.Refresh(men, new DateTime(2024, 5, 8, 12, 0, 0));
+		help.m_DoanteCount = 1;
+		Assert.Equal(0, help.RedPiointTip());
+		help.Refresh(men, new DateTime(2024, 5, 8, 9, 0, 0));
+		Assert.Equal(1, help.RedPiointTip());
 	}
 }

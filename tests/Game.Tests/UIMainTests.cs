@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // The lobby (Main.ToLobby: UIMain, UIMain_interface, UIFunctionColumns and the rest) against the
@@ -81,5 +82,33 @@ public class UIMainTests : IDisposable
 		{
 			Lobby.PingMilliseconds = every;
 		}
+	}
+}
+
+// The lobby's zone panel (MBypass) built in code.
+public class UIMainUnitTests : ScreenFixture
+{
+	[Fact]
+	public void Bypass_OpensAgainAfterTheCityHidIt_AndStaysUpWhileTheZoneIsChanged()
+	{
+		UIMain main = new GameObject("UIMain").AddComponent<UIMain>();
+		Screens()[typeof(UIMain).ToString()] = main;
+		main.m_MBypass = new GameObject("Bypass").AddComponent<MBypass>();
+		main.m_MBypass.m_Grid = new GameObject("Grid").AddComponent<UIGrid>();
+		main.m_MBypass.m_RowSample = new GameObject("Row");
+		main.m_MBypass.m_RowSample.AddComponent<BypassData>().m_UILabel = main.m_MBypass.m_RowSample.AddComponent<UILabel>();
+		main.m_MBypass.m_RowSample.GetComponent<BypassData>().m_UISprite = main.m_MBypass.m_RowSample.AddComponent<UISprite>();
+		// Entering a city hides the panel (Main.ToMultiplayer).
+		main.m_MBypass.SetActive(false);
+
+		main.OnClickBypass();
+		Assert.True(main.m_MBypass.gameObject.activeSelf);
+		Assert.Equal(new byte[] { 4, 9 }, new[] { LastSent().mainKind, LastSent().subKind });
+
+		new ProtocolController()[4, 9](P((ushort)1, (ushort)2, (byte)1, (byte)1));
+		Transform zone2 = main.m_MBypass.m_Grid.transform.Find("2");
+		UIEventListener.Get(zone2.gameObject).onClick(zone2.gameObject);
+		// Still up when the enter reply comes, so the reply tells the player the zone changed.
+		Assert.True(main.m_MBypass.gameObject.activeSelf);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -119,5 +120,34 @@ public class UIMallTests : IDisposable
 		m_Game.Click(shop);
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMall/ScrollView/ItemBak(Clone)/Lab_Name") == "Jade shard"));
 		Assert.False(UIs.Visible<UIItemDetail>());
+	}
+}
+
+// The mall built in code: a good that would overfill its stack.
+public class UIMallUnitTests : MessageFixture
+{
+	[Theory]
+	[InlineData(0, 1, 1, true)]     // a one-of-a-kind item not yet held
+	[InlineData(990, 10, 1000, true)]
+	[InlineData(995, 10, 1000, false)]
+	public void Mall_BuyingAGoodOpensTheBuyFrame_UnlessItWouldOverfillTheStack(int iHeld, int iNum, int iStackLimit, bool iOpens)
+	{
+		Queue<string> messages = CenterMessages();
+		Text(612007, "stack full");
+		Singleton<Data>.Inst.itemData = new Dictionary<ushort, ItemData>();
+		Singleton<Data>.Inst.itemData[31001] = new ItemData { Id = 31001, stackLimit = (ushort)iStackLimit };
+		Singleton<Data>.Inst.mallData = new Dictionary<ushort, MallData>();
+		Singleton<Data>.Inst.mallData[7] = new MallData { id = 7, itemId = 31001, itemNum = (uint)iNum, limitedType = EMallLimitType.NoUse };
+		Singleton<Bag>.Inst.bagLimit = 50;
+		if (iHeld > 0)
+			Singleton<Bag>.Inst.bags.Add(new MyBagItem { item = new ItemSaveData(31001, (ushort)iHeld) });
+		UIMall ui = new GameObject("UIMall").AddComponent<UIMall>();
+		UIMallItem good = new GameObject("Good").AddComponent<UIMallItem>();
+		good.m_ShopItemID = 7;
+
+		ui.OnItemClicked(good.gameObject);
+
+		Assert.Equal(iOpens, Loading().Contains(typeof(UIBuyFrame).ToString()));
+		Assert.Equal(iOpens ? new string[0] : new[] { "stack full" }, messages.ToArray());
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 // The memoir (UIRecord), opened the way the lobby scene's NPC opens it (UIMain.OnClickOpenUI), the
@@ -34,5 +36,32 @@ public class UIRecordTests : IDisposable
 		Assert.Equal("The village", m_Game.Label("UIRecord/Inside/Dialogs/0/Name"));
 		Assert.Equal("A", m_Game.Label("UIRecord/Inside/Background/Texture/0"));
 		Assert.Equal("b", m_Game.Label("UIRecord/Inside/Background/Texture/2"));
+	}
+}
+
+// The memoir built in code: locked and unlocked chapters.
+public class UIRecordUnitTests : MessageFixture
+{
+	[Fact]
+	public void Record_OpensAnUnlockedChapter_AndRefusesALockedOne()
+	{
+		Queue<string> messages = CenterMessages();
+		Text(2322, "locked");
+		Singleton<Role>.Inst.m_RDBFlagS.m_FlagsByteArray.SetFlag(40, true);
+		UIRecord ui = new GameObject("UIRecord").AddComponent<UIRecord>();
+		Set(ui, "m_RecordData_List", new List<RecallData>
+		{
+			new RecallData { ChapterID = 101, ChapterUnlockFlag = 39 },
+			new RecallData { ChapterID = 102, ChapterUnlockFlag = 40 },
+		});
+
+		ui.OnClick_Scroll(new GameObject("0"));
+		Assert.Equal(new[] { "locked" }, messages.ToArray());
+		Assert.False(MonoSingleton<ClientSocket>.IsExist && LastSent() != null);
+
+		ui.OnClick_Scroll(new GameObject("1"));
+		Command sent = LastSent();
+		Assert.Equal(new byte[] { 32, 2 }, new[] { sent.mainKind, sent.subKind });
+		Assert.Equal((ushort)102, sent.packet.Get<ushort>());
 	}
 }

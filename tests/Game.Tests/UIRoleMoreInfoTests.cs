@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -147,5 +148,200 @@ public class UIRoleMoreInfoTests : IDisposable
 		Assert.Equal(12500u, Role.Inst.roleData.money);
 		Assert.Equal(0, Bag.Inst.GetItemCount(33074));
 		Assert.Equal("[fcfad2]Level [fbef66]3", m_Game.Label("UIRoleMoreInfo/SkillInfo/Skills/Skill_1/Label_2"));
+	}
+}
+
+// A hero's details built in code: refining, skill upgrades, the captain, the token merge
+// request and the overview's reused row.
+public class UIRoleMoreInfoUnitTests : ScreenFixture
+{
+	private static UIRoleMoreInfo RoleMoreInfo(int iRoleId)
+	{
+		UIRoleMoreInfo info = Add<UIRoleMoreInfo>("UI_RoleMoreInfo");
+		info.m_RoleID = iRoleId;
+		return info;
+	}
+
+	private static T Child<T>(Transform iParent, string iName) where T : Component
+	{
+		GameObject go = new GameObject(iName);
+		go.transform.parent = iParent;
+		return go.AddComponent<T>();
+	}
+
+	[Fact]
+	public void Alchemy_RefineSendsTheRequest_ButNotOnceNoRefinementIsLeft()
+	{
+		Singleton<Data>.Inst.textDictionary = new Dictionary<uint, string> { { 456, "Full" }, { 20442, "Left" } };
+		MAlchemyInfo alchemy = Add<MAlchemyInfo>("Alchemy");
+		alchemy.m_UIRoleMoreInfo = RoleMoreInfo(7);
+		alchemy.m_AlchemyName = Add<UILabel>("Name");
+		alchemy.m_AlchemyNumber = Add<UILabel>("Number");
+		Transform price = new GameObject("Price").transform;
+		UILabel priceLabel = Add<UILabel>("Label_2");
+		priceLabel.transform.parent = price;
+		priceLabel.text = "0";
+		alchemy.m_LabelAy = new Transform[] { price, price, price };
+
+		alchemy.m_AlchemyName.text = "[fbef66]" + Text.Get(20442);
+		alchemy.m_AlchemyNumber.text = "3";
+		alchemy.OnSilver();
+
+		Command sent = LastSent();
+		Assert.Equal((byte)8, sent.mainKind);
+		Assert.Equal((byte)21, sent.subKind);
+		Assert.Equal(new object[] { (byte)1, (byte)1, (ushort)7, (byte)1 },
+			new object[] { sent.packet.Get<byte>(), sent.packet.Get<byte>(), sent.packet.Get<ushort>(), sent.packet.Get<byte>() });
+
+		// What UpdateRoleData shows once every refinement is used.
+		ClearSent();
+		alchemy.m_AlchemyName.text = "[ff5555]" + Text.Get(456);
+		alchemy.m_AlchemyNumber.text = string.Empty;
+		alchemy.OnSilver();
+
+		Assert.Null(LastSent());
+	}
+
+	/// <summary>
+	/// Hero 5 owned at level 10 whose seven skills are all skill 1; an upgrade costs 500 money and no item.
+	/// </summary>
+	private static MSkillInfo SkillScreen(ushort[] iSkillLv, uint iMoney)
+	{
+		Singleton<Data>.Inst.m_HeroData = new Dictionary<byte, HeroData>
+		{
+			{ 5, new HeroData { ID = 5, SpecialSkillID = 1, SkillIDs = new ushort[] { 1, 1, 1, 1, 1, 1 } } }
+		};
+		Singleton<Data>.Inst.m_SkillData = new Dictionary<ushort, SkillData>
+		{
+			{ 1, new SkillData { Id = 1, UpgradeCond = new SkillUpgradeCondition { CostMoneyFormula = 100 } } }
+		};
+		Singleton<Data>.Inst.formulaData = new Dictionary<ushort, FormulaData>
+		{
+			{ 100, new FormulaData { Id = 100, formulaNo = 1, A = 500 } }
+		};
+		Singleton<Warrior>.Inst.SetWarriorIndex(5, 1);
+		Singleton<Warrior>.Inst.warriors[1] = new WarriorSaveData { npcId = 5, level = 10, skillLv = iSkillLv };
+		Singleton<Role>.Inst.roleData.money = iMoney;
+
+		MSkillInfo skills = Add<MSkillInfo>("Skills");
+		skills.m_UIRoleMoreInfo = RoleMoreInfo(5);
+		return skills;
+	}
+
+	[Fact]
+	public void Skill_UpgradeSendsTheServerSkillNumber()
+	{
+		MSkillInfo skills = SkillScreen(new ushort[] { 1, 1, 3, 1, 1, 1, 1 }, 1000);
+		skills.m_SkillID = 1;
+		skills.m_SkillIndex = 2;
+
+		skills.OnClock_SkillLVUP();
+
+		Command sent = LastSent();
+		Assert.Equal((byte)5, sent.subKind);
+		Assert.Equal((ushort)5, sent.packet.Get<ushort>());
+		Assert.Equal((byte)3, sent.packet.Get<byte>());
+	}
+
+	[Fact]
+	public void Skill_UpgradeAll_IsRefusedWhenNoSkillIsOpenAndTheDerivedOneLacksMoney()
+	{
+		// Skills 0..5 not learned yet; the derived skill (6) is at level 3 but 500 money is missing.
+		MSkillInfo skills = SkillScreen(new ushort[] { 0, 0, 0, 0, 0, 0, 3 }, 0);
+
+		skills.OnClock_OnceUpgrade();
+
+		Assert.Null(LastSent());
+	}
+
+	[Fact]
+	public void MoreInfo_SetCaptainSwapsTheHeroWithTheLeader()
+	{
+		Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo = new HeroNormalTeamData[4];
+		Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[0].HeroIDAy = new uint[] { 7, 3, 9 };
+		MMoreInfo info = Add<MMoreInfo>("MoreInfo");
+		info.m_UIRoleMoreInfo = RoleMoreInfo(7);
+
+		info.SendSetCaptain();
+		Assert.Null(LastSent()); // already the leader
+
+		info.m_UIRoleMoreInfo.m_RoleID = 9;
+		info.SendSetCaptain();
+
+		Command sent = LastSent();
+		Assert.Equal((byte)10, sent.subKind);
+		Assert.Equal((byte)1, sent.packet.Get<byte>());
+		Assert.Equal(new uint[] { 9, 3, 7 }, new uint[] { sent.packet.Get<uint>(), sent.packet.Get<uint>(), sent.packet.Get<uint>() });
+	}
+
+	[Fact]
+	public void HeroUpgrade_TheMergeDialogsCountIsSentForTheShownHero_AndNothingForZero()
+	{
+		MUpgradeInfo upgrade = new GameObject("UpgradeInfo").AddComponent<MUpgradeInfo>();
+		upgrade.m_UIRoleMoreInfo = new GameObject("UI_RoleMoreInfo").AddComponent<UIRoleMoreInfo>();
+		upgrade.m_UIRoleMoreInfo.m_RoleID = 12;
+
+		upgrade.SendProtocol_8_24(0);
+		Assert.Null(LastSent());
+
+		upgrade.SendProtocol_8_24(3);
+		Command sent = LastSent();
+		Assert.Equal(new byte[] { 8, 24 }, new[] { sent.mainKind, sent.subKind });
+		Assert.Equal(new ushort[] { 12, 3 }, new[] { sent.packet.Get<ushort>(), sent.packet.Get<ushort>() });
+	}
+
+	[Fact]
+	public void OverviewRow_ReusedForAnotherRow_NamesLockedAndEmptySlotsAfterThemselves()
+	{
+		Singleton<Data>.Inst.textDictionary = new Dictionary<uint, string> { { 905, "Hero5" }, { 907, "Hero7" } };
+		Singleton<Data>.Inst.m_HeroData = new Dictionary<byte, HeroData>
+		{
+			{ 0, new HeroData { ID = 0 } },
+			{ 5, new HeroData { ID = 5, IsOpen = true, NameStrIndex = 905, LowestRank = (EHeroRank)1 } },
+			{ 6, new HeroData { ID = 6, NameStrIndex = 906, LowestRank = (EHeroRank)1 } },
+			{ 7, new HeroData { ID = 7, IsOpen = true, NameStrIndex = 907, LowestRank = (EHeroRank)1 } },
+		};
+		UIRoleMoreInfo info = new GameObject(typeof(UIRoleMoreInfo).ToString()).AddComponent<UIRoleMoreInfo>();
+		info.m_UIOverviewInfo = new GameObject("Overview").AddComponent<MOverviewInfo>();
+		Screens()[typeof(UIRoleMoreInfo).ToString()] = info;
+
+		// One scroll row: eight slots, each a hero frame with its name, count and bar beside it.
+		MOverviewData row = new GameObject("Row").AddComponent<MOverviewData>();
+		Transform slots = new GameObject("Object").transform;
+		slots.parent = new GameObject("Animation").transform;
+		slots.parent.parent = new GameObject("Btn_TabBak").transform;
+		slots.parent.parent.parent = row.transform;
+		UILabel[] names = new UILabel[8];
+		for (int i = 0; i < 8; i++)
+		{
+			Transform btn = new GameObject("Btn" + (i + 1)).transform;
+			btn.parent = slots;
+			names[i] = Child<UILabel>(btn, "Label_Name");
+			Child<UILabel>(btn, "Label");
+			Child<UISlider>(new GameObject("ProgressBar").transform, "Progress_Bar").transform.parent.parent = btn;
+			UIHeroFrame frame = Child<UIHeroFrame>(btn, "HeroFrameObj");
+			frame.m_Background = Child<UISprite>(frame.transform, "Sprite_BG");
+			frame.m_FrameColorSprite = Child<UISprite>(frame.transform, "Color");
+			frame.m_IconSprite = Child<UISprite>(frame.transform, "Icon");
+			frame.m_SprStickers = Child<UISprite>(frame.transform, "Stickers");
+			frame.m_MaskObj = new GameObject("Mask");
+			frame.m_LVLabel = Child<UILabel>(frame.transform, "LV");
+			frame.m_LVObj = frame.m_LVLabel.gameObject;
+		}
+		row.m_Sect = ESect.ShingTianMen;
+		row.m_SectDataIndex = 1;
+
+		info.m_UIOverviewInfo.m_ShingTianMenRoleID = new List<byte> { 5, 7 };
+		row.Init();
+		Assert.EndsWith("Hero5[-]", names[0].text);
+		Assert.EndsWith("Hero7[-]", names[1].text);
+
+		// The row comes back for a sect whose only hero is not open yet: slot 0 holds that hero and
+		// slot 1 is empty, so neither may keep the name shown before.
+		info.m_UIOverviewInfo.m_ShingTianMenRoleID = new List<byte> { 6 };
+		row.Init();
+
+		Assert.Equal("???", names[0].text);
+		Assert.Equal("???", names[1].text);
 	}
 }

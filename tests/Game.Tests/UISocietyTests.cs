@@ -139,3 +139,28 @@ public class UISocietyTests : IDisposable
 		Assert.Equal("bobby", m_Game.Label(Info + "Rank/Loop/0/Label_Info"));
 	}
 }
+
+// The guild's info page (MGuildInfoUI) built in code: the notice and the board.
+public class UISocietyUnitTests : ScreenFixture
+{
+	[Fact]
+	public void GuildInfo_NoticeOverTheLimitIsRefused_BoardMessageIsSentAndCleared()
+	{
+		MGuildInfoUI guild = Add<MGuildInfoUI>("GuildInfo");
+		guild.m_InputAnnce = Add<UIInput>("Annce");
+		guild.m_InputContent = Add<UIInput>("Content");
+
+		guild.m_InputAnnce.value = new string('a', 41);
+		guild.OnClick_GoEditAnnc();
+		Assert.Null(LastSent());
+
+		guild.m_InputContent.value = "hello";
+		guild.OnClick_SendMessage();
+
+		Command sent = LastSent();
+		Assert.Equal((byte)Command.Guild, sent.mainKind);
+		Assert.Equal((byte)Guild.SendMessageBoard, sent.subKind);
+		Assert.Equal("hello", sent.packet.Get<string>());
+		Assert.Equal(string.Empty, guild.m_InputContent.value);
+	}
+}

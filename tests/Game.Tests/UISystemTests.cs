@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // The settings screen (UISystem, from the lobby's hero frame) against the server's stand-in: the
@@ -77,5 +78,61 @@ public class UISystemTests : IDisposable
 		Assert.Equal("better2", m_Game.Label("UILogin/Login/Login2/Inp_Password/Label"));
 		m_Game.Click("UILogin/Login/Login2/Btn_Login");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UILogin/ServerList/ScrollView_Server/Grid/Item/Label_RoleName") == "settler"));
+	}
+}
+
+// The settings screen built in code: gift codes and the password change.
+public class UISystemUnitTests : ScreenFixture
+{
+	[Theory]
+	[InlineData("abc123", 20, true, EGiftCode.Title)]
+	[InlineData("ABCDEFGHIJKLMNO", 1, true, EGiftCode.RewardBox)]
+	[InlineData("ABC1234", 20, false, EGiftCode.Title)]    // neither length: rejected and cleared
+	[InlineData("ABC123", 13, false, EGiftCode.Title)]     // title codes need level 14: kept for later
+	public void System_GiftCodeKindIsTakenFromItsLength(string iCode, int iLevel, bool iSent, EGiftCode iKind)
+	{
+		UISystem ui = new GameObject("UISystem").AddComponent<UISystem>();
+		ui.m_GiftCardInput = Widget<UIInput>("Input");
+		ui.m_GiftCardInput.value = iCode;
+		Singleton<Role>.Inst.roleData.level = (ushort)iLevel;
+
+		Call(ui, "OnClick_GiftCardSend", new object[] { null });
+
+		Command sent = LastSent();
+		if (!iSent)
+		{
+			Assert.Null(sent);
+			Assert.Equal(iCode.Length == 6 ? iCode : string.Empty, ui.m_GiftCardInput.value);
+			return;
+		}
+		Assert.Equal(new byte[] { 2, 7 }, new[] { sent.mainKind, sent.subKind });
+		Assert.Equal((byte)iKind, sent.packet.Get<byte>());
+		Assert.Equal(iCode, sent.packet.Get<string>());
+	}
+
+	[Fact]
+	public void System_PasswordChange_NeedsTheOldPasswordAndTwoEqualNewOnes()
+	{
+		UISystem ui = new GameObject("UISystem").AddComponent<UISystem>();
+		ui.m_OldPWInput = Widget<UIInput>("Old");
+		ui.m_NewPWInput = Widget<UIInput>("New");
+		ui.m_CheckNewPWInput = Widget<UIInput>("Check");
+		Singleton<Role>.Inst.loginPassword = "secret";
+		ui.m_OldPWInput.value = "Secret";
+		ui.m_NewPWInput.value = "NewOne";
+		ui.m_CheckNewPWInput.value = "NewTwo";
+
+		ui.OnClick_EditPassword(null);
+		Assert.Null(LastSent());
+		Assert.Equal(string.Empty, ui.m_NewPWInput.value);
+
+		ui.m_NewPWInput.value = "NewOne";
+		ui.m_CheckNewPWInput.value = "newone";
+		ui.OnClick_EditPassword(null);
+
+		Command sent = LastSent();
+		Assert.Equal(new byte[] { 2, 11 }, new[] { sent.mainKind, sent.subKind });
+		Assert.Equal((byte)2, sent.packet.Get<byte>());
+		Assert.Equal(new[] { "secret", "newone" }, new[] { sent.packet.Get<string>(), sent.packet.Get<string>() });
 	}
 }

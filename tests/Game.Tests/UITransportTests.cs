@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // The escort (UITransport), opened by the escort mission's Go (UILink): a convoy sent on the
@@ -80,5 +81,51 @@ public class UITransportTests : IDisposable
 		Click("UITransport/RobberyTeamLoop/0/Result/Btn_Receive");
 		Assert.True(m_Game.RunUntil(() => role.Data.money == 8400u));
 		Assert.Equal(1, other.RobbedBy.Count);
+	}
+}
+
+// The escort's convoy row (MTransportData) built in code: the rewards left after robberies.
+public class UITransportUnitTests : ScreenFixture
+{
+	/// <summary>An item frame with the parts that SetEmpty and SetCommonInfoItem touch.</summary>
+	private static UIItemFrame ItemFrame()
+	{
+		GameObject go = new GameObject("ItemFrame");
+		UIItemFrame frame = go.AddComponent<UIItemFrame>();
+		Child<UISprite>(go, "Sprite_BG");
+		frame.m_FrameColorSprite = Child<UISprite>(go, "Color");
+		frame.m_ItemIconSprite = Child<UISprite>(go, "Icon");
+		frame.m_HeroIconSprite = Child<UISprite>(go, "HeroIcon");
+		frame.m_BrokenSprite = Child<UISprite>(go, "Broken");
+		frame.m_IndianaMask = Child<UISprite>(go, "Mask");
+		frame.m_BluePrintObj = new GameObject("BluePrint");
+		frame.m_ItemNumLabel = Child<UILabel>(go, "Num");
+		return frame;
+	}
+
+	[Fact]
+	public void Transport_RewardsShowTheShareLeftAfterRobberies_RoundedUp()
+	{
+		MTransportData row = new GameObject("Row").AddComponent<MTransportData>();
+		row.m_ItemFrames = new UIItemFrame[] { ItemFrame(), ItemFrame(), ItemFrame(), ItemFrame(), ItemFrame() };
+		RewardData[] rewards = new RewardData[5];
+		rewards[0] = new RewardData(EReward.Money, 0, 250);
+		rewards[1] = new RewardData(EReward.Item, 33016, 13);
+		for (int i = 2; i < 5; i++)
+			rewards[i] = new RewardData(EReward.Item, 33017, 7);
+		byte[] states = { 1, 1, 1, 0, 0 };   // the last two can't be robbed
+
+		row.SetTransportReward(rewards, states, 1);
+
+		Assert.Equal("168", row.m_ItemFrames[0].m_ItemNumLabel.text);   // money: 250 / 100 * 84
+		Assert.Equal("11", row.m_ItemFrames[1].m_ItemNumLabel.text);    // items: 13 * 5/6 = 10.8
+		Assert.Equal("6", row.m_ItemFrames[2].m_ItemNumLabel.text);
+		Assert.Equal("7", row.m_ItemFrames[3].m_ItemNumLabel.text);
+
+		row.SetRobberyReward(rewards, states);
+
+		Assert.Equal("34", row.m_ItemFrames[0].m_ItemNumLabel.text);    // the robber: 17 per 100 of the money
+		Assert.Equal("3", row.m_ItemFrames[1].m_ItemNumLabel.text);     // and a sixth of each robbable item, 2.2
+		Assert.False(row.m_ItemFrames[3].m_ItemNumLabel.gameObject.activeSelf);
 	}
 }

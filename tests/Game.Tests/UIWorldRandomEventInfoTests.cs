@@ -1,36 +1,11 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Slips found while weighing the first commit's descriptive comments (world events).
-/// </summary>
-public class Hints4Tests : IDisposable
+// A world event's info screen (UIWorldRandomEventInfo): an event the world table lacks.
+public class UIWorldRandomEventInfoTests : ScreenFixture
 {
-	public Hints4Tests()
-	{
-		Reset();
-	}
-
-	public void Dispose()
-	{
-		Reset();
-	}
-
-	private static void Reset()
-	{
-		EngineLoop.Reset();
-		Screens().Remove(typeof(UIWorldRandomEventInfo).ToString());
-		Singleton<Data>.DestroyInst();
-	}
-
-	private static Dictionary<string, UIController> Screens()
-	{
-		return (Dictionary<string, UIController>)typeof(UIs).GetField("uiDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-	}
-
 	[Fact]
 	public void WorldEventInfo_EventWithNoWorldData_ClosesTheScreen()
 	{

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The activity list (UIActivity): the activities a tab shows.
+public class UIActivityTests : ScreenFixture
+{
+	public UIActivityTests() : base(true)
+	{
+	}
+
+	const string ActivityView = """
+	{ "name": "UI_Activity",
+	  "components": [ { "type": "UIActivity", "fields": {
+	    "m_Mail": { "ref": "Mail" }, "m_SlideObj": { "ref": "Panel/Grid/Row" }, "m_SlidePanel": { "ref": "Panel" },
+	    "m_InstantiateParent": { "ref": "Panel/Grid" }, "m_G01Instruction": { "ref": "Mail" },
+	    "m_ActivityInstruction": { "ref": "Mail" }, "m_InstructionPanel": { "ref": "Panel" }, "m_ActivityRewardItem": [],
+	    "m_Contents": { "ref": "Mail" }, "m_EndObj": { "ref": "Mail" }, "m_ActivityName": { "ref": "Mail" },
+	    "m_FriendRankMask": { "ref": "Mail" } } } ],
+	  "children": [
+	    { "name": "Mail", "components": [ { "type": "UILabel" } ] },
+	    { "name": "Panel", "components": [ { "type": "UIPanel" }, { "type": "UIScrollView" } ],
+	      "children": [ { "name": "Grid", "components": [ { "type": "UIGrid", "fields": { "arrangement": "Vertical", "cellHeight": 100 } } ],
+	        "children": [ { "name": "Row",
+	          "components": [ { "type": "MActivityGUI", "fields": {
+	            "m_RewardItem": [], "m_ActivityName": { "ref": "Panel/Grid/Row/L" }, "m_ActivePicBG": { "ref": "Panel/Grid/Row/T" },
+	            "m_ActivityInfo": { "ref": "Panel/Grid/Row/L" }, "m_Time": { "ref": "Panel/Grid/Row/L" },
+	            "m_NeedItemPic": { "ref": "Panel/Grid/Row/S" }, "m_NeedItemCount": { "ref": "Panel/Grid/Row/L" },
+	            "m_LimitLevel": { "ref": "Panel/Grid/Row/L" }, "m_RedDot": { "ref": "Panel/Grid/Row/S" },
+	            "m_Tip": { "ref": "Panel/Grid/Row/S" }, "m_FriendRank": { "ref": "Panel/Grid/Row/S" },
+	            "m_TitleBox": { "ref": "Panel/Grid/Row/S" }, "m_BtnPractice": { "ref": "Panel/Grid/Row/S" } } } ],
+	          "children": [
+	            { "name": "L", "components": [ { "type": "UILabel" } ] },
+	            { "name": "T", "components": [ { "type": "UITexture" } ] },
+	            { "name": "S", "components": [ { "type": "UISprite" }, { "type": "UIButton" } ] } ] } ] } ] } ] }
+	""";
+
+	private static ActivityData Activity(byte iId, EActivityTag iKind, ushort iStartDays = 0, ushort iDurationDays = 0)
+	{
+		ActivityData data = new ActivityData();
+		data.Id = iId;
+		data.available = 1;
+		data.activityKind = iKind;
+		data.startDays = iStartDays;
+		data.durationDays = iDurationDays;
+		data.weekFlag.flag = 0x7F;
+		data.ActivityNeed = new RewardData(EReward.Item, 0, 0);
+		data.rewards = new RewardData[4];
+		data.parameter = new ushort[4];
+		Singleton<Data>.Inst.m_DactivityData[iId] = data;
+		return data;
+	}
+
+	[Fact]
+	public void ActivityList_ShowsTheActivitiesOfItsTabOpenOnTheServersDay()
+	{
+		File.WriteAllText(Path.Combine(m_Root, "UI_Activity.json"), ActivityView);
+		UIActivity ui = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Activity"))).GetComponent<UIActivity>();
+		Singleton<Role>.Inst.serverStartTime = new DateTime(2024, 5, 6, 0, 0, 0);
+		// serverDateTime, 2024-05-08, is then the server's third day.
+		Activity(1, EActivityTag.Normal);
+		Activity(2, EActivityTag.Normal, 1, 7);    // the first week of the server
+		Activity(3, EActivityTag.Normal, 10, 3);   // not yet
+		Activity(4, EActivityTag.PVP);
+
+		ui.LoadDataOpen((byte)EActivityTag.Normal);
+
+		byte[] shown = ui.m_InstantiateParent.GetComponentsInChildren<MActivityGUI>()
+			.Where(row => row.gameObject.activeSelf).Select(row => row.m_GetActivityIndex).OrderBy(id => id).ToArray();
+		Assert.Equal(new byte[] { 1, 2 }, shown);
+	}
+}
