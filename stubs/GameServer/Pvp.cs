@@ -141,19 +141,30 @@ public static class Pvp
 		return heroes;
 	}
 
+	/// <summary>The arena's NPCs: the NpcData rows 5401-5499.</summary>
+	static NpcData[] ArenaNpcs { get { return Array.FindAll(Npcs, n => n.Id >= 5401 && n.Id <= 5499); } }
+
 	static ushort[] NpcTeam(int index, ushort rank)
 	{
-		NpcData[] npcs = Npcs;
+		NpcData[] npcs = ArenaNpcs;
 		ushort[] team = new ushort[npcs.Length == 0 ? 0 : index * 3];
 		for (int i = 0; i < team.Length; i++)
 			team[i] = npcs[(rank + i) % npcs.Length].Id;
 		return team;
 	}
 
-	/// <summary>The arena's NPCs stand at the challenger's level.</summary>
-	static ushort NpcLevel(RoleState role)
+	/// <summary>
+	/// An arena NPC stands at the highest level of its growth rows (NpcGrowData) that the challenger
+	/// has reached, else at its lowest.
+	/// </summary>
+	static ushort NpcLevel(RoleState role, ushort npc)
 	{
-		return (ushort)Math.Max(1, (int)role.Data.level);
+		NpcData row = Array.Find(Npcs, n => n.Id == npc);
+		NpcGrowData[] levels = Tables.Read("NpcGrowData", DataReader.ReadNpcGrowDataArray).Where(g => row != null && g.ID == row.grow).ToArray();
+		if (levels.Length == 0)
+			return 1;
+		NpcGrowData[] reached = levels.Where(g => g.Level <= role.Data.level).ToArray();
+		return reached.Length > 0 ? reached.Max(g => g.Level) : levels.Min(g => g.Level);
 	}
 
 	[Request(31, 6)]
@@ -194,13 +205,13 @@ public static class Pvp
 					entry.Add(holder.Name);
 					entry.Add(holder.Data.level);
 				}
-				else if (rank <= NpcRanks && Npcs.Length > 0)
+				else if (rank <= NpcRanks && ArenaNpcs.Length > 0)
 				{
 					entry.Add((byte)0);
 					entry.Add((ushort)0);
 					entry.Add((byte)0);
 					entry.Add(NpcTeam(index, rank)[0]);
-					entry.Add(NpcLevel(s.Role));
+					entry.Add(NpcLevel(s.Role, NpcTeam(index, rank)[0]));
 				}
 				else
 					continue;
@@ -235,7 +246,7 @@ public static class Pvp
 			if (arena.Foes.Count == 3)
 				break;
 			RoleState holder = HolderOf(index, (ushort)rank);
-			if (holder != null || (rank <= NpcRanks && Npcs.Length > 0))
+			if (holder != null || (rank <= NpcRanks && ArenaNpcs.Length > 0))
 				arena.Foes.Add(new ArenaFoe { RoleId = holder != null ? holder.Id : 0, Rank = (ushort)rank });
 		}
 		arena.Foes.Sort((a, b) => a.Rank.CompareTo(b.Rank));
@@ -263,7 +274,7 @@ public static class Pvp
 				ushort[] team = NpcTeam(index, foe.Rank);
 				reply.Add(team[0]);
 				reply.Add(team[0]);
-				reply.Add(NpcLevel(s.Role));
+				reply.Add(NpcLevel(s.Role, team[0]));
 			}
 		}
 		s.Send(31, 4, reply);
@@ -333,7 +344,7 @@ public static class Pvp
 			foreach (ushort npc in team)
 			{
 				reply.Add(npc);
-				reply.Add(NpcLevel(s.Role));
+				reply.Add(NpcLevel(s.Role, npc));
 			}
 		}
 		s.Send(31, 1, reply);
