@@ -186,11 +186,11 @@ public sealed class GameHarness : IDisposable
 		Type(login + "Login2/Inp_Account", account);
 		Type(login + "Login2/Inp_Password", password);
 		Click(login + "Login2/Btn_Login");
-		// The list's row shows before the reply; it is the role's once it shows the role's name.
+		// The list of the account's servers (the row with its role), unless the account is saved.
 		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/";
 		if (!RunUntil(() => Label(server + "Label_RoleName") == role.Name || UIs.Visible<UIMain>(), 600))
 			throw new InvalidOperationException("no server list after logging in as " + account);
-		if (Visible(server + "Sprite_BG"))
+		if (!UIs.Visible<UIMain>())
 			Click(server + "Sprite_BG");
 		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
 			throw new InvalidOperationException("the lobby did not open for " + account);
