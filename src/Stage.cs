@@ -595,10 +595,10 @@ public class Stage : Singleton<Stage>
                                 UIs.AddUIStack(typeof(UIArena_Award));
                                 UIs.CloseUI<UIBattle_PVP>();
                                 FreezeCamera();
-                                // Arena scene 1 returns to the lobby, and scene 2 returns to the
-                                // city through the server. Both open the arena award screen once
-                                // the map is loaded.
-                                if (Singleton<CArenaData>.Inst.m_ScenesID == 1)
+                                // Scene 2 returns to the city through the server, any other (the
+                                // lobby: stage 1 from the city, 0 from login) to the lobby. Both
+                                // close the arena award screen once the map is loaded.
+                                if (Singleton<CArenaData>.Inst.m_ScenesID != 2)
                                 {
                                     CoroutineMgr.StartCoroutineEx(Main.ToLobby(new Main.FinishCallBack(UIs.GetUI<UIArena_Award>().LoadMapFinish)));
                                 }

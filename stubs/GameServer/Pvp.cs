@@ -393,12 +393,12 @@ public static class Pvp
 			}
 		}
 
-		fire.Data = FireData(index, holder, (byte)(win ? 1 : 0), change, holder != null ? holder.ArenaMessage : string.Empty);
+		fire.Data = FireData(index, holder, foe.Rank, (byte)(win ? 1 : 0), change, holder != null ? holder.ArenaMessage : string.Empty);
 		AddHistory(s.Role, fire);
 		if (holder != null)
 		{
 			ArenaFire theirs = new ArenaFire { Mine = fire.Theirs, Theirs = fire.Mine };
-			theirs.Data = FireData(index, s.Role, (byte)(win ? 2 : 3), change, s.Role.ArenaMessage);
+			theirs.Data = FireData(index, s.Role, old, (byte)(win ? 2 : 3), change, s.Role.ArenaMessage);
 			AddHistory(holder, theirs);
 			Session online = Server.Inst.Online(holder.Id);
 			if (online != null)
@@ -439,12 +439,17 @@ public static class Pvp
 		}
 	}
 
-	/// <summary>Result: 1 won or 0 lost a challenge, 2 lost or 3 held a defence.</summary>
-	static SArenaFireData FireData(int index, RoleState other, byte result, ushort change, string message)
+	/// <summary>
+	/// Result: 1 won or 0 lost a challenge, 2 lost or 3 held a defence. An NPC is named by its rank,
+	/// as the client names it (31/4).
+	/// </summary>
+	static SArenaFireData FireData(int index, RoleState other, ushort rank, byte result, ushort change, string message)
 	{
 		SArenaFireData data = new SArenaFireData();
 		data.m_ArenaKind = (byte)index;
-		data.m_CompetitorName = other != null ? other.Name : Function.GetArenaName(1);
+		if (other == null)
+			LoadGameTables();
+		data.m_CompetitorName = other != null ? other.Name : Function.GetArenaName(rank);
 		if (other != null)
 		{
 			data.m_CompetitorID = other.Id;

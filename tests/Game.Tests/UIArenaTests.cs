@@ -1,10 +1,12 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // The arena, opened as the lobby scene's NPC opens it (UIMain.OnClickOpenUI): the hall's ranks
 // (31/6), an arena's opponents, the other roles and the NPCs (31/4), the arena team (UITeam, 8/31)
-// and a challenge.
+// and a challenge: the client's battle, both sides run by their AI (in PvP the AI is the NPC's
+// AIID + 1000), its result (31/2), the award and the new rank.
 public class UIArenaTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -56,7 +58,7 @@ public class UIArenaTests : IDisposable
 	}
 
 	[Fact]
-	public void TheOpponentsAreRolesAndNpcsAboveTheRolesRank_AChallengeAsksForTheTeamFirst()
+	public void TheOpponentsAreRolesAndNpcsAboveTheRolesRank_AChallengeAsksForTheTeamFirst_AWonFightTakesTheRank()
 	{
 		m_Game.EnterLobby("abcd", "secret1", role =>
 		{
@@ -91,5 +93,22 @@ public class UIArenaTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => !UIs.Visible<UITeam>(), 300));
 		lock (m_Game.Server.Sync)
 			Assert.Equal(new ushort[] { 1, 2, 3 }, m_Game.Server.State.FindRoleByName("abcd").Arena(1).Team[..3]);
+
+		// The fight against the NPC of rank 8: won, it takes that rank; the award's box, then OK
+		// goes back to the arena, asked again.
+		m_Game.Run(60);
+		Click("UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle_PVP>() && !UIs.Visible<UIArena>(), 600));
+		// The NPCs fight back: a hero of the team is hurt.
+		Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Values.Any(r => r.force == 1 && r.hpRate < 1), 3000));
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena_Award>(), 6000));
+		Assert.Equal(string.Format(Text.Get(80027), 8), m_Game.Label("UIArena_Award/Rank"));
+		lock (m_Game.Server.Sync)
+			Assert.Equal(8, m_Game.Server.State.FindRoleByName("abcd").Arena(1).NowRank);
+		m_Game.Run(200);
+		Click("UIArena_Award/Boxes/Box/Btn_Box");
+		m_Game.Run(90);
+		Click("UIArena_Award/Btn_OK");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena>() && m_Game.Label("UIArena/PlayerRank") == "8", 600));
 	}
 }
