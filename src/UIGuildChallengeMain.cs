@@ -49,8 +49,10 @@ public class UIGuildChallengeMain : UIController
         UIs.OpenUI<UIGuildChallengeSchedule>();
     }
 
+    /// <summary>回到公會的神將戰頁(開啟時公會介面已關閉).</summary>
     public void OnClick_Close()
     {
         UIs.CloseUI<UIGuildChallengeMain>();
+        UIs.OpenUI<UISociety>(EGuildChildUIType.War);
     }
 }

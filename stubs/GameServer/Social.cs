@@ -1655,16 +1655,19 @@ public static class SocialArea
 		s.Send(200, 108, reply);
 	}
 
-	/// <summary>The schedule: the guilds in rank order, none of them beaten yet.</summary>
+	/// <summary>The schedule's 64 places (eight groups of eight, as the screen reads them): the guilds in rank order, none of them beaten yet, then empty places.</summary>
 	[Request(200, 120)]
 	static void ChallengeSchedule(Session s, Packet p)
 	{
 		List<GuildState> guilds = Ranked();
-		if (guilds.Count > 64)
-			guilds.RemoveRange(64, guilds.Count - 64);
-		Packet reply = P((byte)guilds.Count);
-		foreach (GuildState g in guilds)
-			Put(reply, g.Name, (byte)g.Level, BossName(g), Server.Inst.ServerId, (byte)0, false);
+		Packet reply = P((byte)64);
+		for (int i = 0; i < 64; i++)
+		{
+			if (i < guilds.Count)
+				Put(reply, guilds[i].Name, (byte)guilds[i].Level, BossName(guilds[i]), Server.Inst.ServerId, (byte)0, false);
+			else
+				Put(reply, string.Empty, (byte)0, string.Empty, (ushort)0, (byte)0, false);
+		}
 		s.Send(200, 120, reply);
 	}
 
