@@ -59,7 +59,9 @@ public class MPuzzleData : MonoBehaviour
 		{
 			m_Sprite_Star[i].gameObject.SetActive(i <= (int)iLevel && m_IsPuzzleFinishAy[i]);
 		}
-		m_LockObj.SetActive(!Singleton<Role>.Inst.CheckStageSign((ushort)(m_ID + (int)iLevel)));
+		// As CheckStageSign decides, without its refusal message (that one is for a click).
+		StageData stage = GetStage(iLevel);
+		m_LockObj.SetActive(stage == null || !Singleton<Role>.Inst.GetRDBFlag(stage.m_PreposStageSignOne));
 	}
 
 	/// <summary>加上這個圖示的星數: 每個通關的完美關卡(大小關標記 2)一顆.</summary>

@@ -136,6 +136,11 @@ public static class Login
 			return;
 		}
 		s.Role = NewRole(s.Account.Account, name, gender);
+		// The first scene's base team (UITeam.BaseTeamGuide): heroes 35 and 42 lead the stage team.
+		Heroes.AddHero(s, 35);
+		Heroes.AddHero(s, 42);
+		s.Role.Team.teamInfo = new HeroNormalTeamData[4];
+		s.Role.Team.teamInfo[0].HeroIDAy = new uint[] { 35, 42, 0 };
 		s.Send(2, 2, (byte)1);
 		Server.Inst.SendLoginBlocks(s);
 	}

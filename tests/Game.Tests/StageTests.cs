@@ -109,6 +109,7 @@ public class StagePuzzleTests : IDisposable
 		Assert.Equal(Text.Get(301021), m_Game.Label(Anchor + "2/Label_Name"));
 		Assert.False(m_Game.Visible(Anchor + "1/Lock"));
 		Assert.True(m_Game.Visible(Anchor + "3/Lock"));
+		Assert.False(m_Game.RunUntil(() => m_Game.Shows(Text.Get(700063)), 15));
 
 		m_Game.Click(Anchor + "3");
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(700063))));

@@ -15,7 +15,7 @@ public class UICreateRoleTests : IDisposable
 	}
 
 	[Fact]
-	public void EmptyAndTakenNamesRefused_ARandomNameCreatesTheRole_AndTheModelsClipLeadsIntoTheLobby()
+	public void EmptyAndTakenNamesRefused_ARandomNameCreatesTheRole_AndTheModelsClipLeadsIntoTheLobby_WithItsFirstTeam()
 	{
 		lock (m_Game.Server.Sync)
 		{
@@ -47,5 +47,14 @@ public class UICreateRoleTests : IDisposable
 		Assert.Equal(name, Role.Inst.appearanceData.name);
 		Assert.Equal(1, Role.Inst.roleData.level);
 		Assert.Equal(Data.Inst.lvData[1].m_PhysicalMAX, Role.Inst.roleData.physicalLimit);
+
+		// The new role's own heroes (UITeam.BaseTeamGuide's 35 and 42) are its stage team, so the
+		// first stage's info opens with them.
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_8/9");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
+		m_Game.Click("UIPuzzle/Contents/ScrollView/Anchor/1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		Assert.EndsWith(string.Format(Text.Get(2274), 1), m_Game.Label("UIStageInfo/Title/Label_TitleInfo"));
+		Assert.True(m_Game.Visible("UIStageInfo/Normal/Team/Hero_1"));
 	}
 }
