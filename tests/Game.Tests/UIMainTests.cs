@@ -74,9 +74,8 @@ public class UIMainTests : IDisposable
 			Role.Inst.serverTimeSpan = TimeSpan.FromHours(5);
 			DateTime start = DateTime.Now;
 			Assert.True(m_Game.RunUntil(() => Lobby.LastEcho > start));
-			m_Game.Run(5);
+			Assert.True(m_Game.RunUntil(() => Math.Abs(Role.Inst.serverTimeSpan.TotalSeconds) < 5));
 			Assert.False(UIs.Visible<UIWaiting>());
-			Assert.True(Math.Abs(Role.Inst.serverTimeSpan.TotalSeconds) < 5);
 		}
 		finally
 		{
