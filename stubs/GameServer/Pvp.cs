@@ -39,8 +39,9 @@ public class ArenaFire
 }
 
 /// <summary>
-/// A real-time match: its players' sessions, and for each unit (role id 1-18, three a team) its
-/// warrior, health and what it did.
+/// A real-time match: its players' sessions, and for each unit (role id Base + 1 to Base + 18, three
+/// a team) its warrior, health and what it did. The client takes a unit whose id is its own role's
+/// for its lobby self, so Base keeps the units clear of the players' role ids.
 /// </summary>
 public class PvpMatch
 {
@@ -54,9 +55,12 @@ public class PvpMatch
 	public uint[] Cure;
 	public byte[] Kills;
 
-	public int TeamOf(uint unit) { return (int)(unit - 1) / 3; }
+	public uint Base;
+
+	public int Index(uint unit) { return (int)(unit - Base - 1); }
+	public int TeamOf(uint unit) { return Index(unit) / 3; }
 	public bool TeamDead(int team) { return Enumerable.Range(team * 3, 3).All(i => Hp[i] == 0); }
-	public bool Valid(uint unit) { return unit >= 1 && unit <= Hp.Length; }
+	public bool Valid(uint unit) { return unit > Base && unit - Base <= Hp.Length; }
 }
 
 public partial class RoleState
@@ -645,6 +649,9 @@ public static class Pvp
 		match.Roles = players.Select(x => x.Role).ToList();
 		match.Teams = match.Roles.Select(RealTimeTeam).ToArray();
 		int units = players.Count * 3;
+		// Base: the first multiple of the unit count that keeps every player's role id off the units.
+		while (match.Roles.Any(r => r.Id > match.Base && r.Id <= match.Base + units))
+			match.Base += (uint)units;
 		match.Hp = new uint[units];
 		match.MaxHp = new uint[units];
 		match.Hurt = new uint[units];
@@ -668,7 +675,7 @@ public static class Pvp
 				WarriorAttr warrior = match.Teams[t][j];
 				uint hp = warrior.Self.npcId != 0 ? MaxHp(warrior, match.Teams[t][0], stage) : 0;
 				match.Hp[t * 3 + j] = match.MaxHp[t * 3 + j] = hp;
-				start.Add((byte)(t * 3 + j + 1));
+				start.Add((byte)(match.Base + t * 3 + j + 1));
 				start.Add(warrior);
 			}
 			start.Add((byte)0);                 // guild buildings
@@ -747,7 +754,7 @@ public static class Pvp
 			s.Send(16, sub, (byte)3);
 			return;
 		}
-		if (match.Hp[unit - 1] == 0)
+		if (match.Hp[match.Index(unit)] == 0)
 		{
 			s.Send(16, sub, (byte)4);
 			return;
@@ -765,7 +772,7 @@ public static class Pvp
 				attackParas.Add(unit, attack);
 				attackParas.Get<uint>();
 				rest.Add(attackParas, attackParas.Length);
-				match.Hp[unit - 1] = (uint)Math.Max(1, (long)match.Hp[unit - 1] - cost);
+				match.Hp[match.Index(unit)] = (uint)Math.Max(1, (long)match.Hp[match.Index(unit)] - cost);
 				break;
 			case 103:
 			case 104:
@@ -794,19 +801,19 @@ public static class Pvp
 				break;
 		}
 		Relay(match, sub, rest);
-		if (match.Hp[unit - 1] == 0)
+		if (match.Hp[match.Index(unit)] == 0)
 			Dead(match, unit, killer);
 	}
 
 	static uint Hit(PvpMatch match, uint unit, int value, uint attacker)
 	{
-		int i = (int)unit - 1;
+		int i = match.Index(unit);
 		long hp = Math.Min(match.MaxHp[i], Math.Max(0, match.Hp[i] + (long)value));
 		if (value < 0)
 		{
 			match.Endure[i] += (uint)-value;
 			if (match.Valid(attacker))
-				match.Hurt[attacker - 1] += (uint)-value;
+				match.Hurt[match.Index(attacker)] += (uint)-value;
 		}
 		else
 			match.Cure[i] += (uint)value;
@@ -818,7 +825,7 @@ public static class Pvp
 	static void Dead(PvpMatch match, uint unit, uint killer)
 	{
 		if (match.Valid(killer))
-			match.Kills[killer - 1]++;
+			match.Kills[match.Index(killer)]++;
 		Packet dead = new Packet();
 		dead.Add(unit);
 		dead.Add(killer);

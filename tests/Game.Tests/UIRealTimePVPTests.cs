@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using Xunit;
@@ -101,12 +102,16 @@ public class UIRealTimePVPTests : IDisposable
 			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP_TeamInfo>(), 100));
 			Assert.Equal("Efgh", m_Game.Label("UIRealTimePVP_TeamInfo/Self/Info1/Team/Name"));
 
-			// The game's team is the first queued: its heroes are units 1 to 3. A hit on a unit of
-			// the game's team, reported by the second player, past the unit's health.
-			for (uint unit = 1; unit <= 3; unit++)
+			// Once the battle stands, a hit on each unit of the game's team (its ids are clear of
+			// the role ids), reported by the second player, past the unit's health.
+			Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Count == 6, 900));
+			uint[] mine = Singleton<Stage>.Inst.roles.Values.Where(r => r.force == 1).Select(r => r.roleId).ToArray();
+			uint theirs = Singleton<Stage>.Inst.roles.Values.First(r => r.force == 2).roleId;
+			Assert.DoesNotContain(Role.Inst.roleId, mine);
+			foreach (uint unit in mine)
 			{
 				BeAttackParas hit = new BeAttackParas();
-				hit.AttackerRoleID = 4;
+				hit.AttackerRoleID = theirs;
 				hit.SkillID = 1;
 				hit.HitValue = -1000000;
 				hit.BeAttackOrigin = EAttackOrigin.Active;
