@@ -637,6 +637,7 @@ public class UIPuzzle : UIController
     {
         UIs.CloseUI<UIPuzzle>();
         UIs.OpenUI<UIJoystick>();
+        UIs.GetUI<UIMain>().UpdataUI(true, true);
     }
     /// <summary> 變更關卡模式 </summary>
     public void OnClick_LevelSwitch()

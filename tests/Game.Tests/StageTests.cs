@@ -94,6 +94,13 @@ public class StagePuzzleTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
 	}
 
+	// The map's Close gives the lobby its function column back (the bag's button).
+	void ClosePuzzle()
+	{
+		m_Game.Click("UIPuzzle/Btn_Close");
+		Assert.True(m_Game.RunUntil(() => !UIs.Visible<UIPuzzle>() && m_Game.Visible("UIFunctionColumns/Horizontal/Btn_5/4")));
+	}
+
 	// Lobby button 9 opens the map of chapter 1; a stage whose earlier stage isn't passed is
 	// refused; a passed one opens its info and is swept once for its energy and a token.
 	[Fact]
@@ -104,6 +111,8 @@ public class StagePuzzleTests : IDisposable
 			Team(9, 1, 2)(r);
 			r.Bag.Add(new BagItem { Slot = 0, Item = new ItemSaveData(33002, 3) });
 		});
+		OpenPuzzle(role);
+		ClosePuzzle();
 		OpenPuzzle(role);
 		Assert.Equal(Text.Get(301000), m_Game.Label("UIPuzzle/BackplaneObject2/Label_Chapters"));
 		Assert.Equal(Text.Get(301021), m_Game.Label(Anchor + "2/Label_Name"));
@@ -158,6 +167,8 @@ public class StagePuzzleTests : IDisposable
 		Assert.Equal(2, Role.Inst.roleData.level);
 		Assert.Equal(800u, Role.Inst.roleData.money);
 		Assert.Equal(54, role.Data.physical);
+		ClosePuzzle();
+		OpenPuzzle(role);
 
 		m_Game.Click(Anchor + "1");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
