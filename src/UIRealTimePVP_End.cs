@@ -246,7 +246,8 @@ public class UIRealTimePVP_End : UIController
 	{
 		D.Log("按下確認，做關閉動作");
 		Singleton<MRealPVPManage>.Inst.Hide_interface = true;
-		Singleton<Role>.Inst.SendToEnterCity(Singleton<Stage>.Inst.zoneId);
+		// Back to the town the fight was entered from: the lobby here, the city through the server.
+		CoroutineMgr.StartCoroutineEx(m_UIRealTimePVP_End.CallBack());
 
         // Clears the UI stack down to the battle screen before this screen closes itself.
         UIs.ClearUIStack(typeof(UIBattle).ToString());

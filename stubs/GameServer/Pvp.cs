@@ -435,12 +435,21 @@ public static class Pvp
 		{
 			if (reward.ArenaMode != index || rank < reward.RankOn || rank > reward.RankDown)
 				continue;
-			s.Role.Data.money += reward.SilverCount;
-			s.Role.Data.m_Arenacoin += reward.ArenaCoinCount;
-			s.Send(3, 0, (ushort)5, s.Role.Data.money);
-			s.Send(3, 0, (ushort)69, s.Role.Data.m_Arenacoin);
+			Pay(s, reward);
 			return;
 		}
+	}
+
+	/// <summary>An ArenaRewardData row's silver, gold (given) and, with coins, its arena coins.</summary>
+	static void Pay(Session s, ArenaRewardData reward, bool coins = true)
+	{
+		s.Role.Data.money += reward.SilverCount;
+		s.Role.Data.HandselCash += reward.CashCount;
+		if (coins)
+			s.Role.Data.m_Arenacoin += reward.ArenaCoinCount;
+		s.Send(3, 0, (ushort)5, s.Role.Data.money);
+		s.Send(3, 0, (ushort)7, s.Role.Data.DepositCash, s.Role.Data.HandselCash);
+		s.Send(3, 0, (ushort)69, s.Role.Data.m_Arenacoin);
 	}
 
 	/// <summary>
@@ -913,8 +922,8 @@ public static class Pvp
 		{
 			if (reward.ArenaMode != 5 || rank < reward.RankOn || rank > reward.RankDown)
 				continue;
-			s.Role.Data.money += reward.SilverCount;
-			s.Send(3, 0, (ushort)5, s.Role.Data.money);
+			// Arena coins come with a streak of two or more wins, as the client shows them.
+			Pay(s, reward, s.Role.PvpRecord.RecordData[0].ContinueWinTime > 1);
 			return;
 		}
 	}

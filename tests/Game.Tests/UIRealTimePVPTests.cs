@@ -8,7 +8,7 @@ using Xunit;
 // Real-time PvP: the game (its real-time screen, opened as the lobby scene's NPC opens it) and a
 // second player, a plain socket speaking the client's framing, queue together (16/1); the stand-in
 // matches them (16/100), relays the second player's hits (16/103) with the health it keeps, and tells
-// the deaths (16/202) and the end (16/201).
+// the deaths (16/202) and the end (16/201); the end's Close goes back to the lobby.
 public class UIRealTimePVPTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -120,6 +120,11 @@ public class UIRealTimePVPTests : IDisposable
 				player.Send(16, 103, packet);
 			}
 			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP_End>(), 600));
+			// The rewards, then Close: back to the lobby the fight was entered from.
+			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIObtain>(), 600));
+			UITeamTests.Click(m_Game, "UIObtain/AnyPlace");
+			UITeamTests.Click(m_Game, "UIRealTimePVP_End/Btn_Close");
+			Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby && UIs.Visible<UIRealTimePVP>() && !UIs.Visible<UIBattle>(), 600));
 		}
 		Assert.Equal(2, MRealPVPManage.Inst.PlayerInjuryData.Find(p => p.Name == "abcd").Ranking);
 		lock (m_Game.Server.Sync)
