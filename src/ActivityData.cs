@@ -76,7 +76,7 @@ public class ActivityData
 	[myatt(4)]
 	public RewardData[] rewards;
 
-	/// <summary>依活動而定的參數</summary>
-	[myatt(4)]
+	/// <summary>依活動而定的參數 (素材活動讀到 [4]: 推薦部隊)</summary>
+	[myatt(5)]
 	public ushort[] parameter;
 }

@@ -1,8 +1,9 @@
 // Stand-in for the game server, area "activities, welfare, missions and the side games": the daily
 // login award (2/31, 2/32), the new server's welfare (9/56, 9/60), the daily missions (2/3 block 4,
 // 11/51-53), the feats (17/2-4), the activities' tries and ranking (20/3, 20/59, 19/3, block 68),
-// the drinking and click games (22/15-19, 22/42-45), the mystery scroll (block 45, 8/6-8), the
-// expedition (block 67, 10/70-75), the town boxes (10/56), the drum (22/22-26), the promotion
+// the drinking and click games (22/15-19, 22/42-45), the material trials (20/60, 20/76, 20/77), the
+// mystery scroll (block 45, 8/6-8), the expedition and its fights (block 67, 10/70-75), the treasure
+// hunt with its snatch (6/50-59), the town boxes (10/56), the drum (22/22-26), the promotion
 // (34/1-2), the escort (blocks 63, 65, 66, 18/1-10), the surprise gifts (9/50-60, 22/21, 2/46) and
 // the seven days (44/3, 20/80, 20/81).
 // Rewards are the client's table rows, given through the items' area; what a role has claimed is
@@ -62,6 +63,17 @@ public partial class RoleState
 	public byte ExpeditionDifficulty;
 	public byte ExpeditionResets = 1;
 	/// <summary>
+	/// The expedition's hurt heroes (npc id, hp; a hero not listed is whole) and the next stage's
+	/// foes' hp left from a lost fight (none: whole).
+	/// </summary>
+	public Dictionary<ushort, uint> ExpeditionHp = new Dictionary<ushort, uint>();
+	public List<uint> ExpeditionFoeHp = new List<uint>();
+	/// <summary>
+	/// The material trials: the last team sent (20/60 offers it again) and the trial entered.
+	/// </summary>
+	public uint[] MaterialTeam = new uint[3];
+	public byte MaterialEntered;
+	/// <summary>
 	/// The star boxes taken in each town (bits 1-3), as 10/56 sends them.
 	/// </summary>
 	public Dictionary<byte, byte> TownBoxes = new Dictionary<byte, byte>();
@@ -81,6 +93,9 @@ public partial class RoleState
 	public SortedDictionary<ushort, ushort> Shards = new SortedDictionary<ushort, ushort>();
 	public byte CombinesLeft = 5;
 	public ushort IndianaShard;
+	/// <summary>The rival of the snatch under way (0: a nameless one) and its stage (0: none).</summary>
+	public uint IndianaRival;
+	public ushort IndianaSnatchStage;
 	public List<IndianaLog> IndianaLogs = new List<IndianaLog>();
 	/// <summary>
 	/// The surprise gifts: the growth funds' stages taken (2/45's foundation flags), the money
@@ -745,8 +760,8 @@ public static class Activities
 	}
 
 	/// <summary>
-	/// 10/70 i32 difficulty: a new expedition at its first stage (a reset once one is under way);
-	/// the stages' award flags are cleared.
+	/// 10/70 i32 difficulty: a new expedition at its first stage (a reset once one is under way),
+	/// every hero whole; the stages' award flags are cleared.
 	/// </summary>
 	[Request(10, 70)]
 	static void ExpeditionReset(Session s, Packet p)
@@ -762,6 +777,8 @@ public static class Activities
 			role.ExpeditionResets--;
 		role.ExpeditionIndex = 0;
 		role.ExpeditionDifficulty = (byte)difficulty;
+		role.ExpeditionHp.Clear();
+		role.ExpeditionFoeHp.Clear();
 		foreach (ushort flag in Consts.Expedition_AwardFlagsAy)
 		{
 			if (GetFlag(role, flag))
@@ -772,16 +789,41 @@ public static class Activities
 	}
 
 	/// <summary>
-	/// The role's heroes' health in the expedition: every hero whole (u8 n, n×(u16 id, u32 hp)).
+	/// The role's heroes' health in the expedition (u8 n, n×(u16 id, u32 hp)); a whole hero's hp
+	/// is the most (the client caps it).
 	/// </summary>
 	static void AddHeroHp(Packet packet, RoleState role)
 	{
 		packet.Add((byte)role.Heroes.Count);
 		foreach (HeroState hero in role.Heroes)
 		{
+			uint hp;
 			packet.Add(hero.Data.npcId);
-			packet.Add(uint.MaxValue);
+			packet.Add(role.ExpeditionHp.TryGetValue(hero.Data.npcId, out hp) ? hp : uint.MaxValue);
 		}
+	}
+
+	/// <summary>
+	/// The stage's three foes: HeroData rows by the stage, at the role's level, their hp the most
+	/// for the stage (both as 10/73 shows them).
+	/// </summary>
+	static List<HeroData> ExpeditionFoes(int stage)
+	{
+		HeroData[] heroes = Tables.Read("HeroData", DataReader.ReadHeroDataArray);
+		List<HeroData> foes = new List<HeroData>();
+		for (int i = 0; i < Math.Min(3, heroes.Length); i++)
+			foes.Add(heroes[(stage + i) % heroes.Length]);
+		return foes;
+	}
+
+	static uint ExpeditionFoeMaxHp(RoleState role, int stage)
+	{
+		return (uint)(role.Data.level * 100 * stage * role.ExpeditionDifficulty);
+	}
+
+	static uint ExpeditionFoeHp(RoleState role, int stage, int foe)
+	{
+		return foe < role.ExpeditionFoeHp.Count ? role.ExpeditionFoeHp[foe] : ExpeditionFoeMaxHp(role, stage);
 	}
 
 	[Request(10, 75)]
@@ -822,28 +864,110 @@ public static class Activities
 			s.Send(10, 73, (byte)0);
 			return;
 		}
-		HeroData[] heroes = Tables.Read("HeroData", DataReader.ReadHeroDataArray);
+		List<HeroData> foes = ExpeditionFoes(stage);
 		RoleState foe = Server.Inst.State.Roles.Find(r => r != role && r.ServerId == role.ServerId);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		AddHeroHp(reply, role);
 		reply.Add((byte)stage);
 		reply.Add(foe != null ? foe.Name : "Bandit chief");
-		int count = Math.Min(3, heroes.Length);
-		reply.Add((byte)count);
-		for (int i = 0; i < count; i++)
+		reply.Add((byte)foes.Count);
+		for (int i = 0; i < foes.Count; i++)
 		{
-			uint hp = (uint)(role.Data.level * 100 * stage * role.ExpeditionDifficulty);
-			reply.Add((ushort)heroes[(stage + i) % heroes.Length].ID);
+			reply.Add((ushort)foes[i].ID);
 			reply.Add(role.Data.level);
 			reply.Add((byte)1);
-			reply.Add(hp);
-			reply.Add(hp);
+			reply.Add(Math.Min(ExpeditionFoeHp(role, stage, i), ExpeditionFoeMaxHp(role, stage)));
+			reply.Add(ExpeditionFoeMaxHp(role, stage));
 		}
 		List<RewardData> rewards = ExpeditionRewards(role, stage);
 		for (int i = 0; i < 6; i++)
 			reply.Add(i < rewards.Count ? rewards[i] : new RewardData(EReward.None, 0, 0));
 		s.Send(10, 73, reply);
+	}
+
+	/// <summary>
+	/// 10/71 u8 stage (from 1), u32 per team slot (hero ids): the next stage's fight, with a living
+	/// hero of the role's. Answers u8 1, the foes (u8 n, n×(hero, u32 hp, equipment, 3×u8
+	/// relations), u8 0 guild buildings) and the battle's two random indexes; u8 0 otherwise.
+	/// </summary>
+	[Request(10, 71)]
+	static void ExpeditionFight(Session s, Packet p)
+	{
+		byte stage = p.Get<byte>();
+		RoleState role = s.Role;
+		List<uint> team = new List<uint>();
+		while (p.Length >= 4)
+			team.Add(p.Get<uint>());
+		uint hp;
+		bool alive = team.Any(id => role.FindHero((ushort)id) != null && (!role.ExpeditionHp.TryGetValue((ushort)id, out hp) || hp > 0));
+		if (role.ExpeditionDifficulty == 0 || stage != role.ExpeditionIndex + 1 || stage > 8 || !alive)
+		{
+			s.Send(10, 71, (byte)0);
+			return;
+		}
+		List<HeroData> foes = ExpeditionFoes(stage);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)foes.Count);
+		for (int i = 0; i < foes.Count; i++)
+		{
+			WarriorSaveData hero = new WarriorSaveData();
+			hero.npcId = foes[i].ID;
+			hero.level = role.Data.level;
+			hero.star = (byte)foes[i].LowestRank;
+			hero.trainningValue = new uint[8];
+			hero.skillLv = new ushort[] { 1, 1, 1, 0, 1, 1, 0 };
+			hero.PillsUsed = new byte[15];
+			reply.Add(hero);
+			reply.Add(ExpeditionFoeHp(role, stage, i));
+			reply.Add(default(WarriorSaveBagData));
+			reply.Add(new byte[3]);
+		}
+		reply.Add((byte)0);
+		reply.Add((ushort)s_Random.Next(1, 65536));
+		reply.Add((ushort)s_Random.Next(1, 65536));
+		s.Send(10, 71, reply);
+	}
+
+	/// <summary>
+	/// 10/72 u8 stage, u8 1 won / 2 lost, the team's hp left (u8 n, n×(u16 hero, u32 hp)), the
+	/// foes' (the same). Kept: a win passes the stage (its chest is 10/74's), a loss leaves the
+	/// team dead (as the client marks it) and the foes hurt. Answers u8 1, u8 won, u8 0 rewards;
+	/// the stage reached goes out again (block 67), on which the client asks the hp (10/75).
+	/// </summary>
+	[Request(10, 72)]
+	static void ExpeditionFightEnd(Session s, Packet p)
+	{
+		byte stage = p.Get<byte>();
+		byte result = p.Get<byte>();
+		RoleState role = s.Role;
+		if (role.ExpeditionDifficulty == 0 || stage != role.ExpeditionIndex + 1)
+		{
+			s.Send(10, 72, (byte)0);
+			return;
+		}
+		byte count = p.Get<byte>();
+		for (int i = 0; i < count; i++)
+		{
+			ushort hero = p.Get<ushort>();
+			uint hp = p.Get<uint>();
+			role.ExpeditionHp[hero] = result == 1 ? hp : 0;
+		}
+		count = p.Get<byte>();
+		role.ExpeditionFoeHp.Clear();
+		for (int i = 0; i < count; i++)
+		{
+			p.Get<ushort>();
+			role.ExpeditionFoeHp.Add(p.Get<uint>());
+		}
+		if (result == 1)
+		{
+			role.ExpeditionIndex = stage;
+			role.ExpeditionFoeHp.Clear();
+		}
+		s.Send(10, 72, (byte)1, result, (byte)0);
+		SendExpedition(s);
 	}
 
 	/// <summary>
@@ -2070,13 +2194,144 @@ public static class Activities
 	}
 
 	/// <summary>
-	/// 6/51: a snatch is a fight, which the stand-in can't stage: refused (the client goes back to
-	/// the hunt's page).
+	/// 6/51 u8 rival index, u32 rival, u8 mode (1 once, 2 up to ten times), u8 team: a snatch of
+	/// the shard asked for in 6/53 from a role holding it (else a nameless rival). Once: u8 1, u8
+	/// 1, then the fight on the snatch's stage (6/58: u16 stage, two random indexes, the rival's
+	/// heroes), ended by 6/59. Ten times: each win by the shard's chance (its ItemData effects'
+	/// hunt entry, as in 6/57) gives the treasure hunt row's rewards until the shard comes: u8 1,
+	/// u8 2, u8 n, n×the run's rewards. u8 0 otherwise.
 	/// </summary>
 	[Request(6, 51)]
 	static void IndianaSnatch(Session s, Packet p)
 	{
-		s.Send(6, 51, (byte)0);
+		p.Get<byte>();
+		uint rivalId = p.Get<uint>();
+		byte mode = p.Get<byte>();
+		RoleState role = s.Role;
+		ushort shard = role.IndianaShard, held;
+		RoleState rival = Server.Inst.State.Roles.Find(r => r != role && r.Id == rivalId && r.Shards.TryGetValue(shard, out held) && held > 0);
+		StageData stage = Array.Find(Tables.Rows<StageData>("StageData"), r => r.m_StageType == (byte)EStage.ChipPlunder);
+		if (Items.Find(shard).Id == 0 || stage == null || (mode != 1 && mode != 2))
+		{
+			s.Send(6, 51, (byte)0);
+			return;
+		}
+		role.IndianaRival = rival != null ? rival.Id : 0;
+		if (mode == 2)
+		{
+			List<List<RewardData>> runs = new List<List<RewardData>>();
+			bool got = false;
+			while (runs.Count < 10 && !got)
+				runs.Add(SnatchEnd(s, true, out got));
+			Packet ten = new Packet();
+			ten.Add((byte)1);
+			ten.Add(mode);
+			ten.Add((byte)runs.Count);
+			foreach (List<RewardData> run in runs)
+				AddRewards(ten, run);
+			s.Send(6, 51, ten);
+			return;
+		}
+		role.IndianaSnatchStage = stage.m_ID;
+		s.Send(6, 51, (byte)1, mode);
+		List<HeroState> heroes = rival != null ? rival.Heroes : role.Heroes;
+		Packet fight = new Packet();
+		fight.Add(stage.m_ID);
+		fight.Add((ushort)s_Random.Next(1, 65536));
+		fight.Add((ushort)s_Random.Next(1, 65536));
+		fight.Add((byte)1);             // BattleManager.EEnemyKind.OtherPlayer
+		for (int i = 0; i < 3; i++)
+		{
+			fight.Add(i < heroes.Count ? heroes[i].Data : default(WarriorSaveData));
+			fight.Add(i < heroes.Count ? heroes[i].Bag : default(WarriorSaveBagData));
+		}
+		fight.Add(new byte[9]);
+		fight.Add((byte)0);
+		s.Send(6, 58, fight);
+	}
+
+	/// <summary>
+	/// 6/59 u8 1 won / 2 lost: the snatch's fight ends. Answers u8 1, u8 won, u8 shard got, u16
+	/// shard, u8 1, the rewards (a win's), u8 1 (may snatch again).
+	/// </summary>
+	[Request(6, 59)]
+	static void IndianaSnatchEnd(Session s, Packet p)
+	{
+		bool won = p.Get<byte>() == 1;
+		if (s.Role.IndianaSnatchStage == 0)
+		{
+			s.Send(6, 59, (byte)0);
+			return;
+		}
+		s.Role.IndianaSnatchStage = 0;
+		SendSnatchResult(s, won);
+	}
+
+	/// <summary>
+	/// 6/54: the last snatch's rival snatched again without a fight (the client shows the two
+	/// teams' power): won when the stage team's power is at least the rival's. u8 1, then the
+	/// result as 6/59; u8 0 without a snatch before.
+	/// </summary>
+	[Request(6, 54)]
+	static void IndianaSnatchAgain(Session s, Packet p)
+	{
+		RoleState role = s.Role;
+		RoleState rival = Server.Inst.State.FindRole(role.IndianaRival);
+		if (role.IndianaShard == 0 || role.IndianaSnatchStage != 0 || (role.IndianaRival != 0 && rival == null))
+		{
+			s.Send(6, 54, (byte)0);
+			return;
+		}
+		uint[] team = role.Team.teamInfo != null ? role.Team.teamInfo[0].HeroIDAy : new uint[0];
+		long power = team.Select(id => role.FindHero((ushort)id)).Where(h => h != null).Sum(h => (long)h.Data.Fighting);
+		long rivalPower = (rival ?? role).Heroes.Sum(h => (long)h.Data.Fighting);
+		s.Send(6, 54, (byte)1);
+		SendSnatchResult(s, power >= rivalPower);
+	}
+
+	static void SendSnatchResult(Session s, bool won)
+	{
+		bool got;
+		List<RewardData> rewards = SnatchEnd(s, won, out got);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)(won ? 1 : 0));
+		reply.Add((byte)(got ? 1 : 0));
+		reply.Add(s.Role.IndianaShard);
+		reply.Add((byte)1);
+		AddRewards(reply, rewards);
+		reply.Add((byte)1);
+		s.Send(6, 59, reply);
+	}
+
+	/// <summary>
+	/// A snatch's end: a win gives the treasure hunt row's rewards and, by the shard's chance, the
+	/// shard, taken from the rival role that holds it; the hunt is logged for both.
+	/// </summary>
+	static List<RewardData> SnatchEnd(Session s, bool won, out bool got)
+	{
+		RoleState role = s.Role;
+		ushort shard = role.IndianaShard, held;
+		RoleState rival = Server.Inst.State.FindRole(role.IndianaRival);
+		List<RewardData> rewards = won ? ActivityRow(EActivityType.Indiana).rewards.Where(r => r.kind != EReward.None).ToList() : new List<RewardData>();
+		ItemData shardRow = Items.Find(shard);
+		ItemEffectData chance = shardRow.effects != null && shardRow.effects.Length > 2 ? shardRow.effects[2] : new ItemEffectData();
+		if (!won || !Give(s, rewards))
+			rewards.Clear();
+		got = rewards.Count > 0 && s_Random.Next(20) < (rival != null ? chance.value : chance.kind);
+		if (got)
+		{
+			role.Shards.TryGetValue(shard, out held);
+			role.Shards[shard] = (ushort)(held + 1);
+			SendShard(s, shard);
+			rewards.Add(new RewardData(EReward.Item, shard, 1));
+			if (rival != null && rival.Shards.TryGetValue(shard, out held) && held > 0)
+				rival.Shards[shard] = (ushort)(held - 1);
+		}
+		role.IndianaLogs.Add(new IndianaLog { Self = true, Type = EIndianaType.Hunt, Success = won, GotShard = got, Player = rival != null ? rival.Name : string.Empty, Shard = shard });
+		if (rival != null)
+			rival.IndianaLogs.Add(new IndianaLog { Self = false, Type = EIndianaType.Hunt, Success = won, GotShard = got, Player = role.Name, Shard = shard });
+		return rewards;
 	}
 
 	static void IndianaPlayers(Session s, Packet p, byte sub, Func<RoleState, bool> which)
@@ -2174,7 +2429,7 @@ public static class Activities
 
 	#endregion
 
-	#region 百戰(合煉) 22/31, 活動資訊 20/60
+	#region 百戰(合煉) 22/31, 活動資訊 20/60, 素材活動 20/76-77
 
 	/// <summary>
 	/// 22/31 u8 kind: 5 (u8, u8 first opens) counts a try (u8 5, u8 1; 2 when the tries are used:
@@ -2229,7 +2484,8 @@ public static class Activities
 	/// <summary>
 	/// 20/60 u8 activity: its state. Steel (11): u8 1, u8 11, u8 tries, u32 the day's best, u8
 	/// resets; the city and battle activities (1, 2): u8 1, u8 kind, u8 tries, u8 resets, u8 stage
-	/// reached, u8 stage now, 6×u8 sweep end (none); others: u8 0.
+	/// reached, u8 stage now, 6×u8 sweep end (none); a material trial: u8 1, u8 kind, u8 tries,
+	/// 3×u32 the last team; others: u8 0.
 	/// </summary>
 	[Request(20, 60)]
 	static void ActivityState(Session s, Packet p)
@@ -2248,9 +2504,66 @@ public static class Activities
 				s.Send(20, 60, (byte)1, kind, tries, (byte)0, (byte)0, (byte)0, new byte[6]);
 				break;
 			default:
-				s.Send(20, 60, (byte)0);
+				if (row != null && row.activityKind == EActivityTag.MAterial)
+					s.Send(20, 60, (byte)1, kind, tries, role.MaterialTeam);
+				else
+					s.Send(20, 60, (byte)0);
 				break;
 		}
+	}
+
+	/// <summary>
+	/// 20/76 u8 activity, u32 per team slot (hero ids): a material trial's stage (the row's
+	/// parameter[2]) entered with a hero of the role's, for one of the day's tries. Answers u8 1
+	/// and the battle's two random indexes; u8 0 when the tries are used or the team is empty.
+	/// </summary>
+	[Request(20, 76)]
+	static void EnterMaterial(Session s, Packet p)
+	{
+		byte kind = p.Get<byte>();
+		RoleState role = s.Role;
+		ActivityData row = ActivityRow((EActivityType)kind);
+		uint[] team = new uint[3];
+		for (int i = 0; i < team.Length && p.Length >= 4; i++)
+			team[i] = p.Get<uint>();
+		if (row == null || row.activityKind != EActivityTag.MAterial || role.FindHero((ushort)team[0]) == null
+			|| StageArea.Stage(row.parameter[2]) == null || !CountTry(s, (EActivityType)kind))
+		{
+			s.Send(20, 76, (byte)0);
+			return;
+		}
+		role.MaterialTeam = team;
+		role.MaterialEntered = kind;
+		s.Send(20, 76, (byte)1, (ushort)s_Random.Next(1, 65536), (ushort)s_Random.Next(1, 65536));
+	}
+
+	/// <summary>
+	/// 20/77 u16 activity, u8 1 won / 2 lost: the trial entered ends; a win gives the row's
+	/// rewards (u8 1, u8 1, u8 n, n×reward), a loss none (u8 2).
+	/// </summary>
+	[Request(20, 77)]
+	static void LeaveMaterial(Session s, Packet p)
+	{
+		ushort kind = p.Get<ushort>();
+		byte result = p.Get<byte>();
+		RoleState role = s.Role;
+		if (kind == 0 || kind != role.MaterialEntered)
+		{
+			s.Send(20, 77, (byte)0);
+			return;
+		}
+		role.MaterialEntered = 0;
+		List<RewardData> rewards = ActivityRow((EActivityType)kind).rewards.Where(r => r.kind != EReward.None).ToList();
+		if (result != 1 || !Give(s, rewards))
+		{
+			s.Send(20, 77, (byte)2);
+			return;
+		}
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		reply.Add((byte)1);
+		AddRewards(reply, rewards);
+		s.Send(20, 77, reply);
 	}
 
 	#endregion

@@ -243,10 +243,20 @@ public class ActivitiesTests : IDisposable
 		Assert.Equal("Swift wind I", m_Game.Label("UIMysteryScroll/Talent/Info/Lab_Name"));
 	}
 
+	// The expedition's progress (login block 67) skips the picker; its first stage is fought with
+	// the team chosen (10/71), auto battle wins it (10/72) and the next stage opens.
 	[Fact]
-	public void Expedition_ItsProgressFromTheLoginBlockSkipsThePicker()
+	public void Expedition_ItsProgressSkipsThePicker_AFightWonPassesTheStage()
 	{
-		Enter(role => role.ExpeditionDifficulty = 1);
+		Enter(role =>
+		{
+			role.ExpeditionDifficulty = 1;
+			role.Heroes.Add(new HeroState
+			{
+				Data = new WarriorSaveData { npcId = 1, level = 30, star = 2, trainningValue = new uint[8], skillLv = new ushort[] { 1, 1, 1, 0, 1, 1, 0 }, PillsUsed = new byte[15] },
+				Bag = new WarriorSaveBagData { WarriorBagData = new WarriorBagData[6] },
+			});
+		});
 		Assert.Equal(MExpedition_Manager.EDifficultylndex.Easy, Singleton<MExpedition_Manager>.Inst.m_Schedule.Difficultylndex);
 		Open(EInterFaceKind.UIActivity_Limit, 120);
 		Click(Row("UIActivity/Contents/Slide/Grid", 3).Find("Btn_Start"));
@@ -255,6 +265,60 @@ public class ActivitiesTests : IDisposable
 		m_Game.Click("UIExpedition/Checkpoints/Point1/Btn");
 		Assert.True(Wait(() => m_Game.Visible("UIExpedition/Information/Panel")));
 		Assert.Equal("1/8", m_Game.Label("UIExpedition/Information/Panel/Lab_Location"));
+		m_Game.Click("UIExpedition/Information/Panel/Btn_Go");
+		Assert.True(Wait(() => UIs.Visible<UITeam>()));
+		m_Game.Click("UITeam/Right/Panel/Grid/Row/1");
+		m_Game.Click("UITeam/Left/Btn_OK");
+		Assert.True(Wait(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+		Assert.True(Wait(() => m_Game.Visible("UIStageAward/Btn_Yes"), 20000));
+		Assert.Equal(1, m_Role.ExpeditionIndex);
+		Assert.True(m_Role.ExpeditionHp[1] > 0);
+	}
+
+	// The material trial (UIActivity_Matreial beside UIActivity's material page, opened by a
+	// mission's Go): a page's row asks its state (20/60), UITeam's team enters its stage (20/76),
+	// auto battle wins it and the row's reward comes (20/77).
+	[Fact]
+	public void MaterialTrial_APagesStageIsFoughtWithTheTeamForTheRowsReward()
+	{
+		Enter(role => UITeamTests.ThreeHeroes(role));
+		Singleton<UILink>.Inst.OpenUI((byte)EUILink.Trial);
+		Assert.True(Wait(() => UIs.Visible<UIActivity_Matreial>()));
+		m_Game.Run(60);
+		Assert.Equal("Rare materials", m_Game.Label("UIActivity_Matreial/Pages/Page#2/Label"));
+		Click(Row("UIActivity/Contents/Slide/Grid", 1).Find("Btn_Start"));
+		Assert.True(Wait(() => UIs.Visible<UITeam>()));
+		m_Game.Click("UITeam/Left/Btn_OK");
+		Assert.True(Wait(() => Message("Choose a leader first")));
+		m_Game.Click("UITeam/Right/Panel/Grid/Row/1");
+		m_Game.Click("UITeam/Left/Btn_OK");
+		Assert.True(Wait(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+		Assert.True(Wait(() => m_Role.Data.money == 3500u, 20000));
+		Assert.Equal(1, m_Role.ActivityTimes[18]);
+	}
+
+	// The treasure hunt's snatch: a shard's "Snatch it" lists the rivals (6/53), a rival's snatch
+	// is fought on the snatch's stage (6/51, 6/58), auto battle wins it and the hunt row's reward
+	// comes (6/59).
+	[Fact]
+	public void TreasureHunt_ASnatchIsFoughtAndItsWinRewarded()
+	{
+		Enter(role => UITeamTests.ThreeHeroes(role));
+		Singleton<UILink>.Inst.OpenUI((byte)EUILink.UIIndiana);
+		Assert.True(Wait(() => UIs.Visible<UIIndiana>()));
+		m_Game.Run(60);
+		m_Game.Click("UIIndiana/Main/Shards/Shard_0");
+		Assert.True(Wait(() => m_Game.Visible("UICheckBox/Btn_No")));
+		m_Game.Click("UICheckBox/Btn_No");
+		Assert.True(Wait(() => m_Game.Visible("UIIndiana/Sub/Select/Bars/Player_0/Animation/PlayOnce") && m_Game.Label("UIIndiana/Sub/Select/Bars/Player_0/Lab_Name") != ""));
+		m_Game.Click("UIIndiana/Sub/Select/Bars/Player_0/Animation/PlayOnce");
+		Assert.True(Wait(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+		Assert.True(Wait(() => UIs.Visible<UIIndianaSingleRunReward>(), 20000));
+		Assert.Equal(2000u, m_Role.Data.money);
+		Assert.Equal(EIndianaType.Hunt, m_Role.IndianaLogs[0].Type);
 	}
 
 	[Fact]
