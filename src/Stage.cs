@@ -1512,8 +1512,9 @@ public class Stage : Singleton<Stage>
     {
         if (Singleton<Stage>.Inst.m_IsTownSize == EStaticScene.Lobby)
         {
-            // The lobby changes no scene, so the stage left is forgotten here; entering it again
-            // then loads it again.
+            // The lobby changes no scene, so the stage left is forgotten here (and the town is the
+            // stage again, as ChangeScene makes it); entering it again then loads it again.
+            kind = EStage.Town;
             ResetStage();
             CoroutineMgr.StartCoroutineEx(Main.ToLobby(iCallBack));
             yield return null;

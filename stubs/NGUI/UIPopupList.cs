@@ -48,10 +48,13 @@ public class UIPopupList : MonoBehaviour
 		get { return m_Data; }
 	}
 
+	// An emptied list has nothing selected: choosing an item again calls onChange.
 	public void Clear()
 	{
 		items.Clear();
 		itemData.Clear();
+		m_Selected = null;
+		m_Data = null;
 	}
 
 	public void AddItem(string text, object data)
