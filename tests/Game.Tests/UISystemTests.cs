@@ -54,6 +54,8 @@ public class UISystemTests : IDisposable
 	[Fact]
 	public void ThePassword_NeedsTheNewOneTwice_IsKeptForTheNextLogin_AndLogoutGoesBackToLogin()
 	{
+		// A saved account: the login screen has already chosen it when the logout comes back.
+		Setting.Inst.SaveAccount("settler", "secret1");
 		Open();
 		const string box = "UISystem/Password/G01/Animation/";
 		m_Game.Click("UISystem/Main/Buttons/Btn_5");
@@ -77,7 +79,7 @@ public class UISystemTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Login && m_Game.Visible("UILogin/Login/Login2/Btn_Login")));
 		Assert.Equal("better2", m_Game.Label("UILogin/Login/Login2/Inp_Password/Label"));
 		m_Game.Click("UILogin/Login/Login2/Btn_Login");
-		Assert.True(m_Game.RunUntil(() => m_Game.Label("UILogin/ServerList/ScrollView_Server/Grid/Item/Label_RoleName") == "settler"));
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()));
 	}
 }
 
