@@ -1,11 +1,11 @@
 // Stand-in for the game server, area "activities, welfare, missions and the side games": the daily
 // login award (2/31, 2/32), the new server's welfare (9/56, 9/60), the daily missions (2/3 block 4,
 // 11/51-53), the feats (17/2-4), the activities' tries and ranking (20/3, 20/59, 19/3, block 68),
-// the drinking and click games (22/15-19, 22/42-45), the material trials (20/60, 20/76, 20/77), the
-// mystery scroll (block 45, 8/6-8), the expedition and its fights (block 67, 10/70-75), the treasure
-// hunt with its snatch (6/50-59), the town boxes (10/56), the drum (22/22-26), the promotion
-// (34/1-2), the escort (blocks 63, 65, 66, 18/1-10), the surprise gifts (9/50-60, 22/21, 2/46) and
-// the seven days (44/3, 20/80, 20/81).
+// the drinking, click and hamburger games (22/15-19, 22/42-45, 20/71-72), the material trials
+// (20/60, 20/76, 20/77), the mystery scroll (block 45, 8/6-8), the expedition and its fights (block
+// 67, 10/70-75), the treasure hunt with its snatch (6/50-59), the town boxes (10/56), the drum
+// (22/22-26), the promotion (34/1-2), the escort (blocks 63, 65, 66, 18/1-10), the surprise gifts
+// (9/50-60, 22/21, 2/46) and the seven days (44/3, 20/80, 20/81).
 // Rewards are the client's table rows, given through the items' area; what a role has claimed is
 // kept per role below.
 using System;
@@ -46,6 +46,8 @@ public partial class RoleState
 	/// The click game counted (22/42) and its score not yet rewarded (22/44, 22/45).
 	/// </summary>
 	public bool ClickCounted;
+	/// <summary>The hamburger feast counted (20/71) and not ended yet (20/72).</summary>
+	public bool HamburgerCounted;
 	public uint ClickPending;
 	/// <summary>
 	/// Steel: a game counted (22/31 kind 5) and its score not yet rewarded (kinds 4, 2); the day's
@@ -2426,6 +2428,47 @@ public static class Activities
 	}
 
 	static readonly Random s_Random = new Random();
+
+	#endregion
+
+	#region 大俠好眼力 20/71-72
+
+	/// <summary>
+	/// 20/71: the hamburger feast opens, counting a try (u8 1), or as practice once the day's
+	/// tries are used (u8 5).
+	/// </summary>
+	[Request(20, 71)]
+	static void Hamburger(Session s, Packet p)
+	{
+		s.Role.HamburgerCounted = CountTry(s, EActivityType.HeroEatHamburger);
+		s.Send(20, 71, s.Role.HamburgerCounted ? (byte)1 : (byte)5);
+	}
+
+	/// <summary>
+	/// 20/72 u32 score: a counted game's end gives the row's rewards and keeps the best score (u8
+	/// 1, u8 n, n×reward, u8 0 no top player); a practice game's is only shown (u8 4).
+	/// </summary>
+	[Request(20, 72)]
+	static void HamburgerEnd(Session s, Packet p)
+	{
+		uint score = p.Get<uint>();
+		RoleState role = s.Role;
+		List<RewardData> rewards = ActivityRow(EActivityType.HeroEatHamburger).rewards.Where(r => r.kind != EReward.None).ToList();
+		if (!role.HamburgerCounted || !Give(s, rewards))
+		{
+			role.HamburgerCounted = false;
+			s.Send(20, 72, (byte)4);
+			return;
+		}
+		role.HamburgerCounted = false;
+		int best = (int)EActivityScore.ActivityHeroEatHamburgerScore;
+		role.ActivityScores[best] = Math.Max(role.ActivityScores[best], score);
+		Packet reply = new Packet();
+		reply.Add((byte)1);
+		AddRewards(reply, rewards);
+		reply.Add((byte)0);
+		s.Send(20, 72, reply);
+	}
 
 	#endregion
 
