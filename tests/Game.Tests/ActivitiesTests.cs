@@ -194,6 +194,28 @@ public class ActivitiesTests : IDisposable
 		Assert.True(Wait(() => Message(string.Format(Text.Get(2073), 30))));
 	}
 
+	// At level 30 the feast opens (20/71): the first time its dialog, then the tip starts the
+	// matching game; when the time is up its score (20/72) gives the row's reward.
+	[Fact]
+	public void Activities_AHamburgerFeastsScoreGivesTheRowsReward()
+	{
+		Enter(role => role.Data.level = 30);
+		Press("UIFunctionColumns/Horizontal/Btn_2/" + (byte)EFunctionColumns.Mission);
+		m_Game.Click("UIMission/Missions/Grid/Bin_4/Btn_LinkOrReward");
+		Assert.True(Wait(() => UIs.Visible<UIActivity>()));
+		m_Game.Run(120);
+		Click(Row("UIActivity/Contents/Slide/Grid", 3).Find("Btn_Start"));
+		Assert.True(Wait(() => m_Game.Visible("UIDialog/Btn_Skip")));
+		m_Game.Click("UIDialog/Btn_Skip");
+		Assert.True(Wait(() => m_Game.Visible("UIEyeSight/Tip/BG")));
+		m_Game.Click("UIEyeSight/Tip/BG");
+		Assert.True(Wait(() => UIs.Visible<UIScores_Activities>(), 4000));
+		m_Game.Click("UIScores_Activities/ScorePage/Btn_GetReward");
+		Assert.True(Wait(() => Role.Inst.roleData.money == 2500u));
+		Assert.Equal(2500u, m_Role.Data.money);
+		Assert.Equal(1, m_Role.ActivityTimes[16]);
+	}
+
 	[Fact]
 	public void Leaderboard_ListsTheServersPlayersByLevel()
 	{
