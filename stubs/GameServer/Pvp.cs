@@ -39,8 +39,9 @@ public class ArenaFire
 }
 
 /// <summary>
-/// A real-time match: its players' sessions, and for each unit (role id 1-18, three a team) its
-/// warrior, health and what it did.
+/// A real-time match: its players' sessions, and for each unit (role id Base + 1 to Base + 18, three
+/// a team) its warrior, health and what it did. The client takes a unit whose id is its own role's
+/// for its lobby self, so Base keeps the units clear of the players' role ids.
 /// </summary>
 public class PvpMatch
 {
@@ -54,9 +55,12 @@ public class PvpMatch
 	public uint[] Cure;
 	public byte[] Kills;
 
-	public int TeamOf(uint unit) { return (int)(unit - 1) / 3; }
+	public uint Base;
+
+	public int Index(uint unit) { return (int)(unit - Base - 1); }
+	public int TeamOf(uint unit) { return Index(unit) / 3; }
 	public bool TeamDead(int team) { return Enumerable.Range(team * 3, 3).All(i => Hp[i] == 0); }
-	public bool Valid(uint unit) { return unit >= 1 && unit <= Hp.Length; }
+	public bool Valid(uint unit) { return unit > Base && unit - Base <= Hp.Length; }
 }
 
 public partial class RoleState
@@ -141,19 +145,30 @@ public static class Pvp
 		return heroes;
 	}
 
+	/// <summary>The arena's NPCs: the NpcData rows 5401-5499.</summary>
+	static NpcData[] ArenaNpcs { get { return Array.FindAll(Npcs, n => n.Id >= 5401 && n.Id <= 5499); } }
+
 	static ushort[] NpcTeam(int index, ushort rank)
 	{
-		NpcData[] npcs = Npcs;
+		NpcData[] npcs = ArenaNpcs;
 		ushort[] team = new ushort[npcs.Length == 0 ? 0 : index * 3];
 		for (int i = 0; i < team.Length; i++)
 			team[i] = npcs[(rank + i) % npcs.Length].Id;
 		return team;
 	}
 
-	/// <summary>The arena's NPCs stand at the challenger's level.</summary>
-	static ushort NpcLevel(RoleState role)
+	/// <summary>
+	/// An arena NPC stands at the highest level of its growth rows (NpcGrowData) that the challenger
+	/// has reached, else at its lowest.
+	/// </summary>
+	static ushort NpcLevel(RoleState role, ushort npc)
 	{
-		return (ushort)Math.Max(1, (int)role.Data.level);
+		NpcData row = Array.Find(Npcs, n => n.Id == npc);
+		NpcGrowData[] levels = Tables.Read("NpcGrowData", DataReader.ReadNpcGrowDataArray).Where(g => row != null && g.ID == row.grow).ToArray();
+		if (levels.Length == 0)
+			return 1;
+		NpcGrowData[] reached = levels.Where(g => g.Level <= role.Data.level).ToArray();
+		return reached.Length > 0 ? reached.Max(g => g.Level) : levels.Min(g => g.Level);
 	}
 
 	[Request(31, 6)]
@@ -194,13 +209,13 @@ public static class Pvp
 					entry.Add(holder.Name);
 					entry.Add(holder.Data.level);
 				}
-				else if (rank <= NpcRanks && Npcs.Length > 0)
+				else if (rank <= NpcRanks && ArenaNpcs.Length > 0)
 				{
 					entry.Add((byte)0);
 					entry.Add((ushort)0);
 					entry.Add((byte)0);
 					entry.Add(NpcTeam(index, rank)[0]);
-					entry.Add(NpcLevel(s.Role));
+					entry.Add(NpcLevel(s.Role, NpcTeam(index, rank)[0]));
 				}
 				else
 					continue;
@@ -235,7 +250,7 @@ public static class Pvp
 			if (arena.Foes.Count == 3)
 				break;
 			RoleState holder = HolderOf(index, (ushort)rank);
-			if (holder != null || (rank <= NpcRanks && Npcs.Length > 0))
+			if (holder != null || (rank <= NpcRanks && ArenaNpcs.Length > 0))
 				arena.Foes.Add(new ArenaFoe { RoleId = holder != null ? holder.Id : 0, Rank = (ushort)rank });
 		}
 		arena.Foes.Sort((a, b) => a.Rank.CompareTo(b.Rank));
@@ -263,7 +278,7 @@ public static class Pvp
 				ushort[] team = NpcTeam(index, foe.Rank);
 				reply.Add(team[0]);
 				reply.Add(team[0]);
-				reply.Add(NpcLevel(s.Role));
+				reply.Add(NpcLevel(s.Role, team[0]));
 			}
 		}
 		s.Send(31, 4, reply);
@@ -333,7 +348,7 @@ public static class Pvp
 			foreach (ushort npc in team)
 			{
 				reply.Add(npc);
-				reply.Add(NpcLevel(s.Role));
+				reply.Add(NpcLevel(s.Role, npc));
 			}
 		}
 		s.Send(31, 1, reply);
@@ -382,12 +397,12 @@ public static class Pvp
 			}
 		}
 
-		fire.Data = FireData(index, holder, (byte)(win ? 1 : 0), change, holder != null ? holder.ArenaMessage : string.Empty);
+		fire.Data = FireData(index, holder, foe.Rank, (byte)(win ? 1 : 0), change, holder != null ? holder.ArenaMessage : string.Empty);
 		AddHistory(s.Role, fire);
 		if (holder != null)
 		{
 			ArenaFire theirs = new ArenaFire { Mine = fire.Theirs, Theirs = fire.Mine };
-			theirs.Data = FireData(index, s.Role, (byte)(win ? 2 : 3), change, s.Role.ArenaMessage);
+			theirs.Data = FireData(index, s.Role, old, (byte)(win ? 2 : 3), change, s.Role.ArenaMessage);
 			AddHistory(holder, theirs);
 			Session online = Server.Inst.Online(holder.Id);
 			if (online != null)
@@ -420,20 +435,34 @@ public static class Pvp
 		{
 			if (reward.ArenaMode != index || rank < reward.RankOn || rank > reward.RankDown)
 				continue;
-			s.Role.Data.money += reward.SilverCount;
-			s.Role.Data.m_Arenacoin += reward.ArenaCoinCount;
-			s.Send(3, 0, (ushort)5, s.Role.Data.money);
-			s.Send(3, 0, (ushort)69, s.Role.Data.m_Arenacoin);
+			Pay(s, reward);
 			return;
 		}
 	}
 
-	/// <summary>Result: 1 won or 0 lost a challenge, 2 lost or 3 held a defence.</summary>
-	static SArenaFireData FireData(int index, RoleState other, byte result, ushort change, string message)
+	/// <summary>An ArenaRewardData row's silver, gold (given) and, with coins, its arena coins.</summary>
+	static void Pay(Session s, ArenaRewardData reward, bool coins = true)
+	{
+		s.Role.Data.money += reward.SilverCount;
+		s.Role.Data.HandselCash += reward.CashCount;
+		if (coins)
+			s.Role.Data.m_Arenacoin += reward.ArenaCoinCount;
+		s.Send(3, 0, (ushort)5, s.Role.Data.money);
+		s.Send(3, 0, (ushort)7, s.Role.Data.DepositCash, s.Role.Data.HandselCash);
+		s.Send(3, 0, (ushort)69, s.Role.Data.m_Arenacoin);
+	}
+
+	/// <summary>
+	/// Result: 1 won or 0 lost a challenge, 2 lost or 3 held a defence. An NPC is named by its rank,
+	/// as the client names it (31/4).
+	/// </summary>
+	static SArenaFireData FireData(int index, RoleState other, ushort rank, byte result, ushort change, string message)
 	{
 		SArenaFireData data = new SArenaFireData();
 		data.m_ArenaKind = (byte)index;
-		data.m_CompetitorName = other != null ? other.Name : Function.GetArenaName(1);
+		if (other == null)
+			LoadGameTables();
+		data.m_CompetitorName = other != null ? other.Name : Function.GetArenaName(rank);
 		if (other != null)
 		{
 			data.m_CompetitorID = other.Id;
@@ -629,6 +658,9 @@ public static class Pvp
 		match.Roles = players.Select(x => x.Role).ToList();
 		match.Teams = match.Roles.Select(RealTimeTeam).ToArray();
 		int units = players.Count * 3;
+		// Base: the first multiple of the unit count that keeps every player's role id off the units.
+		while (match.Roles.Any(r => r.Id > match.Base && r.Id <= match.Base + units))
+			match.Base += (uint)units;
 		match.Hp = new uint[units];
 		match.MaxHp = new uint[units];
 		match.Hurt = new uint[units];
@@ -652,7 +684,7 @@ public static class Pvp
 				WarriorAttr warrior = match.Teams[t][j];
 				uint hp = warrior.Self.npcId != 0 ? MaxHp(warrior, match.Teams[t][0], stage) : 0;
 				match.Hp[t * 3 + j] = match.MaxHp[t * 3 + j] = hp;
-				start.Add((byte)(t * 3 + j + 1));
+				start.Add((byte)(match.Base + t * 3 + j + 1));
 				start.Add(warrior);
 			}
 			start.Add((byte)0);                 // guild buildings
@@ -731,7 +763,7 @@ public static class Pvp
 			s.Send(16, sub, (byte)3);
 			return;
 		}
-		if (match.Hp[unit - 1] == 0)
+		if (match.Hp[match.Index(unit)] == 0)
 		{
 			s.Send(16, sub, (byte)4);
 			return;
@@ -749,7 +781,7 @@ public static class Pvp
 				attackParas.Add(unit, attack);
 				attackParas.Get<uint>();
 				rest.Add(attackParas, attackParas.Length);
-				match.Hp[unit - 1] = (uint)Math.Max(1, (long)match.Hp[unit - 1] - cost);
+				match.Hp[match.Index(unit)] = (uint)Math.Max(1, (long)match.Hp[match.Index(unit)] - cost);
 				break;
 			case 103:
 			case 104:
@@ -778,19 +810,19 @@ public static class Pvp
 				break;
 		}
 		Relay(match, sub, rest);
-		if (match.Hp[unit - 1] == 0)
+		if (match.Hp[match.Index(unit)] == 0)
 			Dead(match, unit, killer);
 	}
 
 	static uint Hit(PvpMatch match, uint unit, int value, uint attacker)
 	{
-		int i = (int)unit - 1;
+		int i = match.Index(unit);
 		long hp = Math.Min(match.MaxHp[i], Math.Max(0, match.Hp[i] + (long)value));
 		if (value < 0)
 		{
 			match.Endure[i] += (uint)-value;
 			if (match.Valid(attacker))
-				match.Hurt[attacker - 1] += (uint)-value;
+				match.Hurt[match.Index(attacker)] += (uint)-value;
 		}
 		else
 			match.Cure[i] += (uint)value;
@@ -802,7 +834,7 @@ public static class Pvp
 	static void Dead(PvpMatch match, uint unit, uint killer)
 	{
 		if (match.Valid(killer))
-			match.Kills[killer - 1]++;
+			match.Kills[match.Index(killer)]++;
 		Packet dead = new Packet();
 		dead.Add(unit);
 		dead.Add(killer);
@@ -890,8 +922,8 @@ public static class Pvp
 		{
 			if (reward.ArenaMode != 5 || rank < reward.RankOn || rank > reward.RankDown)
 				continue;
-			s.Role.Data.money += reward.SilverCount;
-			s.Send(3, 0, (ushort)5, s.Role.Data.money);
+			// Arena coins come with a streak of two or more wins, as the client shows them.
+			Pay(s, reward, s.Role.PvpRecord.RecordData[0].ContinueWinTime > 1);
 			return;
 		}
 	}

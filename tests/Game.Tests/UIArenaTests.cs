@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // The arena, opened as the lobby scene's NPC opens it (UIMain.OnClickOpenUI): the hall's ranks
 // (31/6), an arena's opponents, the other roles and the NPCs (31/4), the arena team (UITeam, 8/31)
-// and a challenge.
+// and a challenge: the client's battle, both sides run by their AI (in PvP the AI is the NPC's
+// AIID + 1000), its result (31/2), the award and the new rank.
 public class UIArenaTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -56,7 +60,7 @@ public class UIArenaTests : IDisposable
 	}
 
 	[Fact]
-	public void TheOpponentsAreRolesAndNpcsAboveTheRolesRank_AChallengeAsksForTheTeamFirst()
+	public void TheOpponentsAreRolesAndNpcsAboveTheRolesRank_AChallengeAsksForTheTeamFirst_AWonFightTakesTheRank()
 	{
 		m_Game.EnterLobby("abcd", "secret1", role =>
 		{
@@ -91,5 +95,78 @@ public class UIArenaTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => !UIs.Visible<UITeam>(), 300));
 		lock (m_Game.Server.Sync)
 			Assert.Equal(new ushort[] { 1, 2, 3 }, m_Game.Server.State.FindRoleByName("abcd").Arena(1).Team[..3]);
+
+		// The fight against the NPC of rank 8: won, it takes that rank; the award's box, then OK
+		// goes back to the arena, asked again.
+		m_Game.Run(60);
+		Click("UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle_PVP>() && !UIs.Visible<UIArena>(), 600));
+		// The NPCs fight back: a hero of the team is hurt.
+		Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Values.Any(r => r.force == 1 && r.hpRate < 1), 3000));
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena_Award>(), 6000));
+		Assert.Equal(string.Format(Text.Get(80027), 8), m_Game.Label("UIArena_Award/Rank"));
+		lock (m_Game.Server.Sync)
+			Assert.Equal(8, m_Game.Server.State.FindRoleByName("abcd").Arena(1).NowRank);
+		m_Game.Run(200);
+		Click("UIArena_Award/Boxes/Box/Btn_Box");
+		m_Game.Run(90);
+		Click("UIArena_Award/Btn_OK");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena>() && m_Game.Label("UIArena/PlayerRank") == "8", 600));
+	}
+}
+
+// The arena's reward list (UIArena_Reward) built in code, opened for the arena's team size.
+public class UIArenaUnitTests : ScreenFixture
+{
+	public UIArenaUnitTests() : base(true)
+	{
+	}
+
+	private static Dictionary<string, UIController> OpenScreens()
+	{
+		return Screens();
+	}
+
+	const string ArenaRewardView = """
+	{ "name": "UI_Arena_Reward",
+	  "components": [ { "type": "UIArena_Reward", "fields": { "m_InstObj": { "ref": "Panel/Row" }, "m_Panel": { "ref": "Panel" } } } ],
+	  "children": [
+	    { "name": "Panel", "components": [ { "type": "UIPanel" }, { "type": "UIScrollView" },
+	        { "type": "UIGrid", "fields": { "arrangement": "Vertical", "cellHeight": 100 } } ],
+	      "children": [ { "name": "Row",
+	        "components": [ { "type": "MArena_RewardObj", "fields": { "m_RankPic": { "ref": "Panel/Row/Rank" },
+	          "m_RewardNumList": [ { "ref": "Panel/Row/Silver" }, { "ref": "Panel/Row/Cash" }, { "ref": "Panel/Row/Coin" }, { "ref": "Panel/Row/Ranks" } ] } } ],
+	        "children": [
+	          { "name": "Rank", "components": [ { "type": "UISprite" } ] },
+	          { "name": "Silver", "components": [ { "type": "UILabel" } ] },
+	          { "name": "Cash", "components": [ { "type": "UILabel" } ] },
+	          { "name": "Coin", "components": [ { "type": "UILabel" } ] },
+	          { "name": "Ranks", "components": [ { "type": "UILabel" } ] } ] } ] } ] }
+	""";
+
+	[Fact]
+	public void ArenaRewards_TheArenaOpensTheRewardListOfItsOwnTeamSize()
+	{
+		Singleton<Data>.Inst.m_DPVPReward = new Dictionary<ushort, ArenaRewardData>();
+		for (byte mode = 1; mode <= 6; mode++)   // 3, 6 and 9 heroes, then the other PVP modes
+			Singleton<Data>.Inst.m_DPVPReward[mode] = new ArenaRewardData { ID = mode, ArenaMode = mode, RankOn = 1, RankDown = 1, SilverCount = mode * 100u };
+		UIMain_interface top = new GameObject("UI_Main_interface").AddComponent<UIMain_interface>();
+		top.m_ObjArenaCoin = new GameObject("Coin").transform;
+		Child<UISprite>(top.m_ObjArenaCoin.gameObject, "ArenaCoin");
+		top.m_ObjEnergy = new GameObject("Energy").transform;
+		Child<UISprite>(top.m_ObjEnergy.gameObject, "Energy");
+		top.m_ObjPhysical = new GameObject("Physical").transform;
+		OpenScreens()[typeof(UIMain_interface).ToString()] = top;
+		File.WriteAllText(Path.Combine(m_Root, "UI_Arena_Reward.json"), ArenaRewardView);
+		UIArena_Reward rewards = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Arena_Reward"))).GetComponent<UIArena_Reward>();
+		rewards.CompleteLoad(false);
+		OpenScreens()[typeof(UIArena_Reward).ToString()] = rewards;
+		UIArena arena = new GameObject("UI_Arena").AddComponent<UIArena>();
+		Set(arena, "m_ArenaMode", 6);
+
+		arena.Click_Reward();
+
+		MArena_RewardObj row = rewards.m_Panel.GetComponentsInChildren<MArena_RewardObj>().Single(r => r.gameObject.activeSelf);
+		Assert.Equal("200", row.m_RewardNumList[0].text);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using Xunit;
@@ -7,7 +8,7 @@ using Xunit;
 // Real-time PvP: the game (its real-time screen, opened as the lobby scene's NPC opens it) and a
 // second player, a plain socket speaking the client's framing, queue together (16/1); the stand-in
 // matches them (16/100), relays the second player's hits (16/103) with the health it keeps, and tells
-// the deaths (16/202) and the end (16/201).
+// the deaths (16/202) and the end (16/201); the end's Close goes back to the lobby.
 public class UIRealTimePVPTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -101,12 +102,16 @@ public class UIRealTimePVPTests : IDisposable
 			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP_TeamInfo>(), 100));
 			Assert.Equal("Efgh", m_Game.Label("UIRealTimePVP_TeamInfo/Self/Info1/Team/Name"));
 
-			// The game's team is the first queued: its heroes are units 1 to 3. A hit on a unit of
-			// the game's team, reported by the second player, past the unit's health.
-			for (uint unit = 1; unit <= 3; unit++)
+			// Once the battle stands, a hit on each unit of the game's team (its ids are clear of
+			// the role ids), reported by the second player, past the unit's health.
+			Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Count == 6, 900));
+			uint[] mine = Singleton<Stage>.Inst.roles.Values.Where(r => r.force == 1).Select(r => r.roleId).ToArray();
+			uint theirs = Singleton<Stage>.Inst.roles.Values.First(r => r.force == 2).roleId;
+			Assert.DoesNotContain(Role.Inst.roleId, mine);
+			foreach (uint unit in mine)
 			{
 				BeAttackParas hit = new BeAttackParas();
-				hit.AttackerRoleID = 4;
+				hit.AttackerRoleID = theirs;
 				hit.SkillID = 1;
 				hit.HitValue = -1000000;
 				hit.BeAttackOrigin = EAttackOrigin.Active;
@@ -115,6 +120,11 @@ public class UIRealTimePVPTests : IDisposable
 				player.Send(16, 103, packet);
 			}
 			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP_End>(), 600));
+			// The rewards, then Close: back to the lobby the fight was entered from.
+			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIObtain>(), 600));
+			UITeamTests.Click(m_Game, "UIObtain/AnyPlace");
+			UITeamTests.Click(m_Game, "UIRealTimePVP_End/Btn_Close");
+			Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby && UIs.Visible<UIRealTimePVP>() && !UIs.Visible<UIBattle>(), 600));
 		}
 		Assert.Equal(2, MRealPVPManage.Inst.PlayerInjuryData.Find(p => p.Name == "abcd").Ranking);
 		lock (m_Game.Server.Sync)
