@@ -4,9 +4,9 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The Bloody Octagon, opened the way the lobby scene's NPC opens it (UIMain.OnClickOpenUI), the
-// scene having none here: the event on (41/1), the bosses (33/3), a team (UITeam, 8/32), the fight
-// (33/1, UIExploits) and its attacks (33/2) that take the boss troop's health down.
+// The Bloody Octagon, opened from the world map's boss: the event on (41/1), the bosses (33/3), a
+// team (UITeam, 8/32), the fight (33/1, UIExploits) and its attacks (33/2) that take the boss
+// troop's health down.
 public class UIBloodyOctagonTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -52,7 +52,11 @@ public class UIBloodyOctagonTests : IDisposable
 			}
 		});
 		Assert.True(m_Game.RunUntil(() => BloodyOctagonSetting.Inst.IsEventActivated, 100));
-		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.BloodyOctagon);
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_8/9");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
+		m_Game.Click("UIPuzzle/Btn_WorldMap");
+		Assert.True(m_Game.RunUntil(() => WorldMapMgr.Inst.m_CurrStatus == EWorldMapMgrStatusType.Idle && UIs.Visible<UIWorldBossHUD>()));
+		m_Game.Click("UIWorldBossHUD/Btn_Boss");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattleMessage>(), 100));
 		Assert.Equal("Iron Wolves", m_Game.Label("UIBloody_Octagon/EnemyInfo/Root/Enemy0/Name"));
 
