@@ -36,8 +36,7 @@ public class UISophisticatedTests : IDisposable
 
 		UITeamTests.Click(m_Game, "UISophisticated/Refine/Btn_YES1");
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISophisticated/Again"), 300));
-		Assert.Equal(11, Bag.Inst.GetItemCount(33015));
-		Assert.Equal(19500u, Role.Inst.roleData.money);
+		Assert.True(m_Game.RunUntil(() => Bag.Inst.GetItemCount(33015) == 11 && Role.Inst.roleData.money == 19500u, 300));
 
 		UITeamTests.Click(m_Game, "UISophisticated/Again/Btn_YES2");
 		Assert.True(m_Game.RunUntil(() => Bag.Inst.GetItemCount(33015) == 1, 300));
