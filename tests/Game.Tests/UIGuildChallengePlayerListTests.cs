@@ -31,21 +31,28 @@ public class UIGuildChallengePlayerListTests : IDisposable
 			}
 			m_Game.Server.State.Guilds.Add(g);
 		});
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIFunctionColumns/Horizontal/Btn_1/2")));
-		m_Game.Click("UIFunctionColumns/Horizontal/Btn_1/2");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISociety/TabMenu/Btn_War")));
-		m_Game.Click("UISociety/TabMenu/Btn_War");
-		MActivityGUI row = null;
-		Assert.True(m_Game.RunUntil(() => (row = m_Game.Ui.GetComponentsInChildren<MActivityGUI>(false)
-			.FirstOrDefault(a => a.m_GetActivityIndex == (byte)EActivityType.GuildChallenge)) != null));
-		m_Game.Click(row.transform.Find("Btn_Start"));
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIGuildChallengeMain/Btn_PlayerList")));
-		m_Game.Click("UIGuildChallengeMain/Btn_PlayerList");
+		OpenChallenge(m_Game, EActivityType.GuildChallenge, "UIGuildChallengeMain/Btn_PlayerList");
 
 		Assert.True(m_Game.RunUntil(() => m_Game.Label(Panel + "Player(Clone)#2/Lab_Name") == "mate"));
 		Assert.Equal("fighter", m_Game.Label(Panel + "Player(Clone)/Lab_Name"));
 		Assert.Equal("1500/1500", m_Game.Label(Panel + "Player(Clone)/Lab_Combat"));
 		m_Game.Click(Panel + "Player(Clone)#2");
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(518077))));
+	}
+
+	// The guild's War tab (function column 2), the challenge's row of that kind, then a button of
+	// the challenge's main screen.
+	public static void OpenChallenge(GameHarness game, EActivityType kind, string button)
+	{
+		Assert.True(game.RunUntil(() => game.Visible("UIFunctionColumns/Horizontal/Btn_1/2")));
+		game.Click("UIFunctionColumns/Horizontal/Btn_1/2");
+		Assert.True(game.RunUntil(() => game.Visible("UISociety/TabMenu/Btn_War")));
+		game.Click("UISociety/TabMenu/Btn_War");
+		MActivityGUI row = null;
+		Assert.True(game.RunUntil(() => (row = game.Ui.GetComponentsInChildren<MActivityGUI>(false)
+			.FirstOrDefault(a => a.m_GetActivityIndex == (byte)kind)) != null));
+		game.Click(row.transform.Find("Btn_Start"));
+		Assert.True(game.RunUntil(() => game.Visible(button)));
+		game.Click(button);
 	}
 }

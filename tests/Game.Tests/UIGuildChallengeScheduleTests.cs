@@ -28,16 +28,7 @@ public class UIGuildChallengeScheduleTests : IDisposable
 			g.Members.Add(new GuildMember { RoleId = r.Id, Post = EGuildCareer.Boss });
 			m_Game.Server.State.Guilds.Add(g);
 		});
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIFunctionColumns/Horizontal/Btn_1/2")));
-		m_Game.Click("UIFunctionColumns/Horizontal/Btn_1/2");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISociety/TabMenu/Btn_War")));
-		m_Game.Click("UISociety/TabMenu/Btn_War");
-		MActivityGUI row = null;
-		Assert.True(m_Game.RunUntil(() => (row = m_Game.Ui.GetComponentsInChildren<MActivityGUI>(false)
-			.FirstOrDefault(a => a.m_GetActivityIndex == (byte)EActivityType.GuildChallengePro)) != null));
-		m_Game.Click(row.transform.Find("Btn_Start"));
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIGuildChallengeMain/Btn_Schedule")));
-		m_Game.Click("UIGuildChallengeMain/Btn_Schedule");
+		UIGuildChallengePlayerListTests.OpenChallenge(m_Game, EActivityType.GuildChallengePro, "UIGuildChallengeMain/Btn_Schedule");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIGuildChallengeSchedule/Frames/Frame(Clone)/Label") == "Tigers"));
 
 		m_Game.Click("UIGuildChallengeSchedule/Btn_Previous");
