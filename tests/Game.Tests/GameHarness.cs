@@ -179,13 +179,7 @@ public sealed class GameHarness : IDisposable
 				setup(role);
 			Server.State.Save();
 		}
-		const string login = "UILogin/Login/";
-		ToLogin();
-		if (Visible(login + "Login1"))
-			Click(login + "Login1/Btn_ChangeAccount");
-		Type(login + "Login2/Inp_Account", account);
-		Type(login + "Login2/Inp_Password", password);
-		Click(login + "Login2/Btn_Login");
+		LogIn(account, password);
 		// The list of the account's servers (the row with its role), unless the account is saved.
 		const string server = "UILogin/ServerList/ScrollView_Server/Grid/Item/";
 		if (!RunUntil(() => Label(server + "Label_RoleName") == role.Name || UIs.Visible<UIMain>(), 600))
@@ -195,6 +189,19 @@ public sealed class GameHarness : IDisposable
 		if (!RunUntil(() => UIs.Visible<UIMain>() && !UIs.Visible<UIWaiting>()))
 			throw new InvalidOperationException("the lobby did not open for " + account);
 		return role;
+	}
+
+	// Through the terms to the login screen, then "Log in with an account" (when the device has no
+	// saved one), the account and password, and "Log in".
+	public void LogIn(string account, string password)
+	{
+		const string login = "UILogin/Login/";
+		ToLogin();
+		if (Visible(login + "Login1"))
+			Click(login + "Login1/Btn_ChangeAccount");
+		Type(login + "Login2/Inp_Account", account);
+		Type(login + "Login2/Inp_Password", password);
+		Click(login + "Login2/Btn_Login");
 	}
 
 	// Through the terms (if they show) to the login screen, until the login scene is in (Main's

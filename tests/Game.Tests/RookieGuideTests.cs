@@ -78,15 +78,7 @@ public class RookieGuideTests : IDisposable
 	[Fact]
 	public void AfterTheFirstStage_TheMysteryScrollsLessonStarts()
 	{
-		const string login = "UILogin/Login/";
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIContract/Btn_Yes")));
-		m_Game.Click("UIContract/Btn_Check");
-		m_Game.Click("UIContract/Btn_Yes");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible(login + "Login1") && Main.state == EScene.Login));
-		m_Game.Click(login + "Login1/Btn_ChangeAccount");
-		m_Game.Type(login + "Login2/Inp_Account", "newcomer");
-		m_Game.Type(login + "Login2/Inp_Password", "secret1");
-		m_Game.Click(login + "Login2/Btn_Login");
+		m_Game.LogIn("newcomer", "secret1");
 		Assert.True(Says("LGirlDialog/Content/Label", 300201));
 		m_Game.Click(Guide + "Trigger");
 		Assert.True(Says("LGirlDialog/Content/Label", 300202));

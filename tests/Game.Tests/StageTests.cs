@@ -19,15 +19,7 @@ public class StageTests : IDisposable
 	[Fact]
 	public void ANewAccountPlaysTheFirstStageToItsEnd_ThenCreatesItsRole()
 	{
-		const string login = "UILogin/Login/";
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIContract/Btn_Yes")));
-		m_Game.Click("UIContract/Btn_Check");
-		m_Game.Click("UIContract/Btn_Yes");
-		Assert.True(m_Game.RunUntil(() => m_Game.Visible(login + "Login1") && Main.state == EScene.Login));
-		m_Game.Click(login + "Login1/Btn_ChangeAccount");
-		m_Game.Type(login + "Login2/Inp_Account", "abcd");
-		m_Game.Type(login + "Login2/Inp_Password", "secret1");
-		m_Game.Click(login + "Login2/Btn_Login");
+		m_Game.LogIn("abcd", "secret1");
 
 		const string dialog = "UIRookieGuide/LGirlDialog/Content/Label";
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible(dialog) && m_Game.Label(dialog) == Text.Get(300201), 20000));

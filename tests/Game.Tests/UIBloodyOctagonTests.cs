@@ -16,23 +16,9 @@ public class UIBloodyOctagonTests : IDisposable
 		m_Game.Dispose();
 	}
 
-	// A click on the first active object of each name on the path (a list's template stays hidden).
 	void Click(string path)
 	{
-		Transform t = m_Game.Ui;
-		foreach (string name in path.Split('/'))
-		{
-			Transform found = null;
-			for (int i = 0; t != null && i < t.childCount; i++)
-				if (t.GetChild(i).name == name && (found == null || !found.gameObject.activeSelf))
-					found = t.GetChild(i);
-			t = found;
-		}
-		while (t.GetComponent<Collider>() == null)
-			t = t.parent;
-		UICamera.Notify(t.gameObject, "OnPress", true);
-		UICamera.Notify(t.gameObject, "OnPress", false);
-		UICamera.Notify(t.gameObject, "OnClick", null);
+		UITeamTests.Click(m_Game, path);
 	}
 
 	[Fact]

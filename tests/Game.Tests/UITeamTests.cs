@@ -31,25 +31,11 @@ public class UITeamTests : IDisposable
 		role.Bag.Add(new BagItem { Slot = 0, Item = new ItemSaveData(33003, 3) });
 	}
 
-	// The object at a path, taking an active one among same-named siblings (a list's copies of its row).
-	static Transform Find(Transform t, string path)
-	{
-		foreach (string name in path.Split('/'))
-		{
-			Transform found = null;
-			for (int i = 0; t != null && i < t.childCount; i++)
-				if (t.GetChild(i).name == name && (found == null || !found.gameObject.activeSelf))
-					found = t.GetChild(i);
-			t = found;
-		}
-		return t;
-	}
-
 	// A click on that object (or its first parent with a collider) once it shows.
 	internal static void Click(GameHarness game, string path)
 	{
 		Transform t = null;
-		if (!game.RunUntil(() => (t = Find(game.Ui, path)) != null && t.gameObject.activeInHierarchy, 300))
+		if (!game.RunUntil(() => (t = game.Find(path)) != null && t.gameObject.activeInHierarchy, 300))
 			throw new ArgumentException("no object at " + path);
 		while (t.GetComponent<Collider>() == null)
 			t = t.parent;
