@@ -562,15 +562,14 @@ public class UIChat : UIController
   public void ChatTime()
   {
     m_IsTalkCD = true;
-    // A 3-second talk cooldown is set here; CancelInvoke in the reset also cancels every other
-    // pending Invoke on this component, including the main-screen preview timer.
+    // A 3-second talk cooldown.
     Invoke("ChatTime_OK", 3f);
   }
 
   public void ChatTime_OK()
   {
     m_IsTalkCD = false;
-    CancelInvoke();
+    CancelInvoke("ChatTime_OK");
   }
 
   //語音訊息CD
@@ -578,15 +577,14 @@ public class UIChat : UIController
   {
     m_IsVoiceCD = true;
     D.Log("開始計時");
-    // Same 3-second pattern for voice playback; its reset also cancels all pending Invokes on this
-    // component.
+    // Same 3-second pattern for voice playback.
     Invoke("VoiceTime_OK", 3f);
   }
 
   public void VoiceTime_OK()
   {
     m_IsVoiceCD = false;
-    CancelInvoke();
+    CancelInvoke("VoiceTime_OK");
     D.Log("計時結束");
   }
 
@@ -898,10 +896,7 @@ public class UIChat : UIController
       }
 
       //系統訊息不能collider
-      if (_MsgList[i].RoleitemSaveData == null && _MsgList[i].RoleChat_VoiceId == 0)
-      {
-        ChatDataPosList[i].GetComponent<UIButton>().enabled = false;
-      }
+      ChatDataPosList[i].GetComponent<UIButton>().enabled = _MsgList[i].RoleitemSaveData != null || _MsgList[i].RoleChat_VoiceId != 0;
 
       ChatDataPosList[i].name = "Chat" + i;
       _IntHigh = _UChat.height;
@@ -1510,7 +1505,7 @@ public class UIChat : UIController
     // latest message.
     if (m_IsTimeup)
     {
-      CancelInvoke();
+      CancelInvoke("InvokeChatShow");
       Invoke("InvokeChatShow", 15f);
     }
     else
@@ -1526,7 +1521,7 @@ public class UIChat : UIController
     m_ChatInMain.FindChild("Background").gameObject.SetActive(false);
     m_ChatInMain.FindChild("Btn_Chat/Label_Digital").gameObject.SetActive(false);
 
-    CancelInvoke();
+    CancelInvoke("InvokeChatShow");
     m_IsTimeup = false;
     m_IsChatInMain = false;
   }

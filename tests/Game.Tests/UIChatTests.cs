@@ -46,6 +46,21 @@ public class UIChatTests : IDisposable
 	}
 
 	[Fact]
+	public void WorldMessages_ACooldownApart_AreAllSent()
+	{
+		m_Game.EnterLobby("chatter", "secret1");
+		OpenChat("Btn_Tab2");
+		Send("first");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Row0 + "Lab_Title2") == "first"));
+		m_Game.Run(100);                          // past the 3-s cooldown
+		Send("second");                           // back within the next cooldown
+		Assert.True(m_Game.RunUntil(() => m_Game.Server.State.Chat.Count == 2));
+		m_Game.Run(100);
+		Send("third");
+		Assert.True(m_Game.RunUntil(() => m_Game.Server.State.Chat.Count == 3));
+	}
+
+	[Fact]
 	public void VoiceMessage_OnTheWorldChannel_TakesAHorn_AndPlaysBack()
 	{
 		RoleState me = m_Game.EnterLobby("speaker", "secret1", r => r.Bag.Add(new BagItem { Item = new ItemSaveData(Horn, 2) }));
