@@ -25,7 +25,7 @@ public class MChatData : MonoBehaviour
 	{
 		m_RoleId = iData.RoleId;
 		m_Lab_PlayerName.text = iData.RoleName;
-		m_HeroFrame.SetChatRoleInfo(iData.RoleIcon, 0, 0, m_HeroVIPFrame);
+		m_HeroFrame.SetChatRoleInfo(iData.RoleIcon, 0, iData.RoleLv, m_HeroVIPFrame);
 		m_Spr_MsgTip.gameObject.SetActive(iData.RoleMsgCount > 0);
 	}
 }

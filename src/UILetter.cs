@@ -138,5 +138,10 @@ public class UILetter : UIController
     public void OnClick_Close()
     {
         UIs.CloseUI<UILetter>();
+        // 大廳的信件數在它的 UpdataUI 更新
+        if (UIs.Visible<UIMain>())
+        {
+            UIs.GetUI<UIMain>().UpdataUI(true, true);
+        }
     }
 }

@@ -15,4 +15,7 @@ public class WhisperData
 
 	/// <summary>頭像 (HeadIconData ID); 名單列的頭像框顯示它, 點開私訊時再讀回</summary>
 	public byte RoleIcon;
+
+	/// <summary>等級; 名單列的頭像框顯示它</summary>
+	public ushort RoleLv;
 }
