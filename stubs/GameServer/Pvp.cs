@@ -131,7 +131,7 @@ public static class Pvp
 	}
 
 	/// <summary>The heroes a role fields in the arena: its arena team, else its first heroes.</summary>
-	static List<HeroState> ArenaHeroes(RoleState role, int index)
+	internal static List<HeroState> ArenaHeroes(RoleState role, int index)
 	{
 		List<HeroState> heroes = new List<HeroState>();
 		foreach (ushort id in role.Arena(index).Team.Take(index * 3))

@@ -62,6 +62,7 @@ public class GuildState
 	public DateTime SignDay;
 	public List<uint> Signed = new List<uint>();
 	public List<SupportRequest> Supports = new List<SupportRequest>();
+	public List<GuildBuild> Builds = new List<GuildBuild>();
 
 	public GuildMember Find(uint roleId)
 	{
@@ -74,6 +75,14 @@ public class GuildMember
 	public uint RoleId;
 	public byte Index;
 	public EGuildCareer Post = EGuildCareer.Normal;
+}
+
+/// <summary>A guild building (BuildData's kind), its level and the experience gathered towards the next.</summary>
+public class GuildBuild
+{
+	public byte Kind;
+	public byte Level;
+	public uint Exp;
 }
 
 /// <summary>A member's request for a hero token (support), and how many were given.</summary>
@@ -314,6 +323,7 @@ public static class SocialArea
 			reply.Add(Online(peer) != null ? (byte)1 : (byte)2);
 			reply.Add((byte)0);
 			reply.Add(Role(peer).Data.iconID);
+			reply.Add(Role(peer).Data.level);
 		}
 		s.Send(9, 13, reply);
 	}
@@ -749,6 +759,8 @@ public static class SocialArea
 		r.Data.m_GuildId = g.Id;
 		foreach (GuildState other in Server.Inst.State.Guilds)
 			WithdrawApply(other, r.Id);
+		// Its level first: the client takes a named guild for its own and reads the level's OrganizeData row.
+		Push(r.Id, 21, 32, P((byte)2, g.Level));
 		Push(r.Id, 21, 32, P((byte)1, g.Id, g.Name));
 	}
 
@@ -798,13 +810,79 @@ public static class SocialArea
 		s.Send(21, 0, GuildData((byte)1, g));
 	}
 
-	/// <summary>A guild's data as 21/0 and the 2/3 block 31 give it, after their first byte: members, no builds.</summary>
+	/// <summary>A guild's data as 21/0 and the 2/3 block 31 give it, after their first byte: members and buildings.</summary>
 	static Packet GuildData(byte first, GuildState g)
 	{
 		Packet p = P(first, g.Id, g.Name, g.Level, g.Reputation, g.Notice, g.Intro);
 		AddMembers(p, g);
-		p.Add((byte)0);
+		p.Add((byte)Builds(g).Count);
+		foreach (GuildBuild b in g.Builds)
+			Put(p, b.Kind, b.Level, b.Exp);
 		return p;
+	}
+
+	static BuildData[] BuildRows
+	{
+		get { return Tables.Read("BuildData", DataReader.ReadBuildDataArray); }
+	}
+
+	/// <summary>The guild's buildings: one of each kind of BuildData, from level 0.</summary>
+	static List<GuildBuild> Builds(GuildState g)
+	{
+		foreach (BuildData row in BuildRows)
+		{
+			if (!g.Builds.Exists(b => b.Kind == row.Kind))
+				g.Builds.Add(new GuildBuild { Kind = row.Kind });
+		}
+		return g.Builds;
+	}
+
+	[UIConsume(EUISell.BuildByMoney)]
+	static byte BuildByMoney(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Build(s, parameters, BuildMoneyRow);
+	}
+
+	[UIConsume(EUISell.BuildByCash)]
+	static byte BuildByCash(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		return Build(s, parameters, BuildCashRow);
+	}
+
+	/// <summary>
+	/// A donation to a building (its kind the first parameter): the activity row's condition[1] is
+	/// the building's experience and its rewards the donor's; the next level's BuildData row takes
+	/// its NeedExp while the guild's level reaches its LimitLv. 21/35 (1, kind, level, exp) to every
+	/// member; else 21/35 to the donor: 2 no guild, 3 no such building, 4 top level, 5 the guild's
+	/// level too low, 6 the day's donations done.
+	/// </summary>
+	static byte Build(Session s, List<UIConsumerParams> parameters, int row)
+	{
+		RoleState r = s.Role;
+		GuildState g = Guild(r.Data.m_GuildId);
+		GuildBuild b = g != null && parameters.Count > 0 ? Builds(g).Find(x => x.Kind == parameters[0].params1) : null;
+		BuildData next = b != null ? Array.Find(BuildRows, x => x.Kind == b.Kind && x.BuildLv == b.Level + 1) : new BuildData();
+		uint today;
+		r.Flags.TryGetValue((ushort)EActionFlag.DailyLimitGuildBuildAccumulate, out today);
+		byte result = g == null ? (byte)2 : b == null ? (byte)3 : next.Kind == 0 ? (byte)4
+			: next.LimitLv > g.Level ? (byte)5 : today >= BuildsADay ? (byte)6 : (byte)1;
+		if (result != 1)
+		{
+			s.Send(21, 35, result);
+			return 4;
+		}
+		b.Exp += ActivityRows[row].condition[1];
+		while (next.Kind != 0 && next.LimitLv <= g.Level && b.Exp >= next.NeedExp)
+		{
+			b.Exp -= next.NeedExp;
+			b.Level = next.BuildLv;
+			next = Array.Find(BuildRows, x => x.Kind == b.Kind && x.BuildLv == b.Level + 1);
+		}
+		GiveActivityRewards(s, ActivityRows[row].rewardData);
+		Activities.SetFlag(s, (ushort)EActionFlag.DailyLimitGuildBuildAccumulate, today + 1);
+		Activities.SetFlag(s, (ushort)EActionFlag.guild_up_times, today + 1);
+		ToMembers(g, 21, 35, P((byte)1, b.Kind, b.Level, b.Exp));
+		return 1;
 	}
 
 	[Request(21, 21)]
@@ -1124,8 +1202,10 @@ public static class SocialArea
 	const int DonateHours = 2, MasterHours = 1, SupportHours = 8;
 	/// <summary>Tokens one request takes (the client shows "given / 2").</summary>
 	const byte TokensPerRequest = 2;
-	/// <summary>GuildActivityRewardData rows: the master, the salary's first level bracket, the gathering's lucky bags, a support given.</summary>
-	const int MasterRow = 0, SalaryRow = 21, LuckyBagRow = 30, SupportRow = 43;
+	/// <summary>GuildActivityRewardData rows: the master, the salary's first level bracket, the gathering's lucky bags, a building's donation (silver, gold leaf), a support given.</summary>
+	const int MasterRow = 0, SalaryRow = 21, LuckyBagRow = 30, BuildMoneyRow = 39, BuildCashRow = 40, SupportRow = 43;
+	/// <summary>Donations to the buildings a day (the Build tab's limit).</summary>
+	const uint BuildsADay = 5;
 	const ushort SalaryFlag = 2403, SignFlag = (ushort)RDBFlagsLD.ResetDaily_GetGuildGatherGroundOfPeopleSignCount, BagFlag = (ushort)RDBStringFlagsS.GetGuildGatherGroundOfPeopleSignCount;
 
 	static GuildActivityRewardData[] ActivityRows
@@ -1171,7 +1251,7 @@ public static class SocialArea
 			GiveActivityReward(s, reward);
 	}
 
-	/// <summary>A new day: the day's donations, master, worship, salary, sign-in, lucky bag and supports start again.</summary>
+	/// <summary>A new day: the day's donations (to heroes and buildings), master, worship, salary, sign-in, lucky bag and supports start again.</summary>
 	[LoginBlocks(-1)]
 	static void GuildActivityDay(Session s)
 	{
@@ -1180,8 +1260,11 @@ public static class SocialArea
 			return;
 		r.GuildDay = DateTime.Today;
 		r.Donations = r.MasterBought = r.Worshipped = 0;
-		foreach (ushort flag in new[] { SalaryFlag, SignFlag, BagFlag, (ushort)EActionFlag.GuildPraiseCource, (ushort)EActionFlag.hp })
+		foreach (ushort flag in new[] { SalaryFlag, SignFlag, BagFlag, (ushort)EActionFlag.GuildPraiseCource, (ushort)EActionFlag.hp,
+			(ushort)EActionFlag.DailyLimitGuildBuildAccumulate, (ushort)EActionFlag.guild_up_times })
 			r.Flags.Remove(flag);
+		r.UISellCounts.Remove((byte)EUISell.BuildByMoney);
+		r.UISellCounts.Remove((byte)EUISell.BuildByCash);
 	}
 
 	/// <summary>Entering the game in a guild: its data (31), the donations (43) and the master (44).</summary>
@@ -1211,7 +1294,7 @@ public static class SocialArea
 			AddTime(p, t);
 	}
 
-	/// <summary>The gathering (21/52): 1 signs in, 2 claims the lucky bags of the members signed today, 0 and 3 ask how many signed.</summary>
+	/// <summary>The gathering (21/52): 1 signs in (the other members get the count, 3), 2 claims the lucky bags of the members signed today, 0 and 3 ask how many signed.</summary>
 	[Request(21, 52)]
 	static void Gathering(Session s, Packet p)
 	{
@@ -1233,6 +1316,11 @@ public static class SocialArea
 				{
 					g.Signed.Add(r.Id);
 					Activities.SetFlag(s, SignFlag, 1);
+					foreach (GuildMember m in g.Members)
+					{
+						if (m.RoleId != r.Id)
+							Push(m.RoleId, 21, 52, P((byte)3, (byte)g.Signed.Count));
+					}
 				}
 				s.Send(21, 52, kind, (byte)(done ? 1 : 0));
 				return;
@@ -1585,10 +1673,11 @@ public static class SocialArea
 		return guilds;
 	}
 
+	/// <summary>A role's power as the arena gives it (31/4): its first arena's heroes'.</summary>
 	static uint Power(RoleState r)
 	{
 		uint power = 0;
-		foreach (HeroState h in r.Heroes)
+		foreach (HeroState h in Pvp.ArenaHeroes(r, 1))
 			power += h.Data.Fighting;
 		return power;
 	}

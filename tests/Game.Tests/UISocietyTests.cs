@@ -3,8 +3,8 @@ using Xunit;
 
 // The guild (UISociety) against the server's stand-in: the list (21/21) and creating a guild
 // (21/1, paid in cash), a boss's work (applicants 21/22, agree 21/3, the notice 21/6 with its push
-// 21/32, the board 21/33, expelling through a member's card 21/8), one-key apply (21/100) and the
-// search (21/10).
+// 21/32, the board 21/33, expelling through a member's card 21/8), one-key apply (21/100), the
+// search (21/10) and the Build tab's donations (5/90, 21/35).
 public class UISocietyTests : IDisposable
 {
 	const string Info = "UISociety/GuildInfo/";
@@ -59,6 +59,55 @@ public class UISocietyTests : IDisposable
 		Assert.Equal(me.Data.m_GuildId, m_Game.Server.State.Guilds[0].Id);
 		Assert.Equal(50u, me.Data.HandselCash);
 		Assert.Equal(50u, Role.Inst.roleData.cash);
+	}
+
+	[Fact]
+	public void ANewGuild_ComesWithItsLevel()
+	{
+		m_Game.EnterLobby("founder", "secret1", r =>
+		{
+			r.Data.level = 15;
+			r.Data.HandselCash = 150;
+		});
+		OpenGuild();
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISociety/GuildList/Btn_Create")));
+		m_Game.Click("UISociety/GuildList/Btn_Create");
+		m_Game.Type("UISociety/GuildList/Frame/Inp_Name", "Tigers");
+		m_Game.Click("UISociety/GuildList/Frame/Btn_OK");
+		// Before its 21/0 the lobby reads the guild's level row (UIMain.Update, the donations' count).
+		Assert.True(m_Game.RunUntil(() => Society.Inst.m_IsHaveGuild));
+		Assert.Equal(1, Society.Inst.m_PlayerGuildData.GuildLv);
+	}
+
+	[Fact]
+	public void DonationsToABuilding_RaiseItsLevel_AndItsBonusReachesItsHeroes()
+	{
+		const string Build = "UISociety/Build/";
+		GuildState g = null;
+		m_Game.EnterLobby("builder", "secret1", r =>
+		{
+			r.Data.level = 20;
+			r.Data.money = 20000;
+			r.Heroes.Add(new HeroState { Data = new WarriorSaveData { npcId = 42, level = 1, star = 1 } });
+			g = Guild(5, "Tigers", r);
+		});
+		OpenGuild();
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISociety/TabMenu/Btn_Build")));
+		m_Game.Click("UISociety/TabMenu/Btn_Build");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Build + "Loop/0/Lab_Level") == "Lv.00"));
+		WarriorSaveData defender = Warrior.Inst.GetWarrior(Warrior.Inst.GetWarriorIndex(42));
+		BattleAttribute before = new BattleAttribute(), after = new BattleAttribute();
+		before.CalcBattleAttribute(ref defender, null, new StageData());
+
+		m_Game.Click(Build + "Loop/0");
+		m_Game.Click(Build + "Consume/Btn_Money");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Build + "Info/Lab_NeedExp") == "Experience: 10/20" && !UIs.Visible<UIWaiting>()));
+		m_Game.Click(Build + "Consume/Btn_Money");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Build + "Loop/0/Lab_Level") == "Lv.01"));
+		Assert.Equal(1, g.Builds.Find(b => b.Kind == (byte)EBuildKind.Power_Def).Level);
+		Assert.Equal(0u, m_Game.Server.State.FindRoleByName("builder").Data.money);
+		after.CalcBattleAttribute(ref defender, null, new StageData());
+		Assert.Equal(before.FixedAttrEffects[(int)EAttributeEffect.StrAdd] + 5, after.FixedAttrEffects[(int)EAttributeEffect.StrAdd]);
 	}
 
 	[Fact]
