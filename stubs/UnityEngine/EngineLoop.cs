@@ -69,6 +69,7 @@ namespace UnityEngine
 			if (s_FixedTime > Time.fixedDeltaTime)
 				s_FixedTime = 0f;
 			Time.deltaTime = frameDelta;
+			Physics.StepTriggers();
 
 			SendToAll("Update", true);
 			Animator.FireEvents();
@@ -108,6 +109,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Destroys.Clear();
 			Animator.s_Playing.Clear();
+			Physics.Clear();
 			s_FixedTime = 0f;
 			QuitRequested = false;
 			Time.Reset();
@@ -247,6 +249,8 @@ namespace UnityEngine
 			if (!c.m_Awoken)
 			{
 				c.m_Awoken = true;
+				if (c is Collider)
+					Physics.s_Colliders.Add((Collider)c);
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null)
 				{
@@ -351,6 +355,8 @@ namespace UnityEngine
 					CallMessage(mb, "OnDestroy", null);
 				s_Behaviours.Remove(mb);
 			}
+			if (c is Collider)
+				Physics.s_Colliders.Remove((Collider)c);
 			c.m_Destroyed = true;
 		}
 

@@ -168,9 +168,9 @@ public class StagePuzzleTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
 	}
 
-	// A trigger of the stage's plant (PLANT_01011, StageTriggerData 10101): the player's hero
-	// entering it (the engine's trigger event, which its physics stand-in doesn't raise) sends
-	// 10/22; the answer applies the trigger's switches and its center message.
+	// A trigger of the stage's plant (PLANT_01011, StageTriggerData 10101, on the way from the start
+	// point to the bandits): the player's hero walks into it, the engine's trigger step tells its
+	// listener, 10/22 goes out; the answer applies the trigger's switches and its center message.
 	[Fact]
 	public void EnteringAStagesTrigger_ShowsItsMessage()
 	{
@@ -183,7 +183,7 @@ public class StagePuzzleTests : IDisposable
 		PlantObjectController trigger = Singleton<Stage>.Inst.plantObjects.Values.First(o => o.kind == EPlantObject.Trigger);
 		Assert.True(trigger.gameObject.activeSelf);
 
-		Singleton<Stage>.Inst.player.eventListener.gameObject.SendMessage("OnTriggerEnter", trigger.GetComponent<UnityEngine.Collider>());
+		Singleton<Stage>.Inst.player.MoveToPosition(trigger.transform.position, true, EMoveSender.Player);
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(301013))));
 		Assert.False(trigger.gameObject.activeSelf);
 	}
