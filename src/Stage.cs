@@ -600,7 +600,7 @@ public class Stage : Singleton<Stage>
                                 // close the arena award screen once the map is loaded.
                                 if (Singleton<CArenaData>.Inst.m_ScenesID != 2)
                                 {
-                                    CoroutineMgr.StartCoroutineEx(Main.ToLobby(new Main.FinishCallBack(UIs.GetUI<UIArena_Award>().LoadMapFinish)));
+                                    CoroutineMgr.StartCoroutineEx(ChangeToTown(new Main.FinishCallBack(UIs.GetUI<UIArena_Award>().LoadMapFinish)));
                                 }
                                 else if (Singleton<CArenaData>.Inst.m_ScenesID == 2)
                                 {
