@@ -171,17 +171,36 @@ public static class Pvp
 		return reached.Length > 0 ? reached.Max(g => g.Level) : levels.Min(g => g.Level);
 	}
 
+	/// <summary>The pool's tab of real-time PvP (its fourth, after the three arenas).</summary>
+	const byte RealTimePool = 4;
+
 	[Request(31, 6)]
 	static void ArenaInfo(Session s, Packet p)
 	{
 		byte index = p.Get<byte>();
 		byte kind = p.Get<byte>();
-		if (ArenaRow(index) == null)
+		if (ArenaRow(index) == null && (kind != 1 || index != RealTimePool))
 			return;
 		Packet reply = new Packet();
 		reply.Add(index);
 		reply.Add(kind);
-		if (kind == 2)
+		if (index == RealTimePool)
+		{
+			// The pool of real-time PvP: the first three by score of the roles that fought, each
+			// with its team's leading hero.
+			List<RoleState> top = Roles.Where(r => r.PvpRecord.RecordData != null && r.PvpRecord.RecordData[0].TotalFightTime > 0).OrderByDescending(r => r.PvpRecord.Score).Take(3).ToList();
+			reply.Add((byte)top.Count);
+			foreach (RoleState role in top)
+			{
+				WarriorSaveData lead = RealTimeTeam(role)[0].Self;
+				reply.Add((byte)1);
+				reply.Add(lead.npcId);
+				reply.Add(lead.star);
+				reply.Add(role.Name);
+				reply.Add(role.Data.level);
+			}
+		}
+		else if (kind == 2)
 		{
 			ArenaState arena = s.Role.Arena(index);
 			Rank(s.Role, index);
@@ -285,9 +304,10 @@ public static class Pvp
 	}
 
 	/// <summary>
-	/// A challenge: 2 while the arena's cooldown (its row's parameter 0, in seconds) runs, 3 when the
-	/// day's challenges (the VIP row's PVPExtraCount) are used, 4 for a wrong arena or slot; else the
-	/// try is counted (20/59) and the seeds, the arena and the opponent's team go to the client's battle.
+	/// A challenge: 2 while the arena's cooldown (its row's parameter 0, in seconds, from the last
+	/// challenge's result, as UIArena times it) runs, 3 when the day's challenges (the VIP row's
+	/// PVPExtraCount) are used, 4 for a wrong arena or slot; else the try is counted (20/59) and the
+	/// seeds, the arena and the opponent's team go to the client's battle.
 	/// </summary>
 	[Request(31, 1)]
 	static void ArenaChallenge(Session s, Packet p)
@@ -315,7 +335,6 @@ public static class Pvp
 		}
 		tries[row.SaveIndex - 1]++;
 		s.Send(20, 59, row.Id, tries[row.SaveIndex - 1]);
-		arena.LastChallenge = DateTime.Now;
 		arena.Fighting = slot;
 		ArenaFoe foe = arena.Foes[slot];
 		RoleState holder = Server.Inst.State.FindRole(foe.RoleId);
@@ -355,9 +374,12 @@ public static class Pvp
 	}
 
 	/// <summary>
-	/// The client's result: a win over a better rank takes that rank (the loser takes the old one),
-	/// both sides' histories get the battle, and a win pays the reward of the new rank's
-	/// ArenaRewardData row and shows the arena row's item rewards in the boxes, giving the first.
+	/// The client's result: the cooldown starts, a win over a better rank takes that rank (the loser
+	/// takes the old one), both sides' histories get the battle, and a win pays the reward of the new
+	/// rank's ArenaRewardData row and shows the arena row's item rewards in the boxes, giving the first.
+	/// The client sends the two sides' units only against a role; against NPCs the history lists the
+	/// role's heroes as fielded, as the client fills a unit it has no record of (no damage, health 1
+	/// of 1; an NPC it leaves without an id, which the statistics screen hides).
 	/// </summary>
 	[Request(31, 2)]
 	static void ArenaResult(Session s, Packet p)
@@ -370,6 +392,7 @@ public static class Pvp
 			return;
 		ArenaFoe foe = arena.Foes[arena.Fighting];
 		arena.Fighting = -1;
+		arena.LastChallenge = DateTime.Now;
 		RoleState holder = Server.Inst.State.FindRole(foe.RoleId);
 		ArenaFire fire = new ArenaFire();
 		if (holder != null)
@@ -381,6 +404,11 @@ public static class Pvp
 			string message = p.Get<string>();
 			if (!string.IsNullOrEmpty(message))
 				s.Role.ArenaMessage = message;
+		}
+		else
+		{
+			foreach (HeroState hero in ArenaHeroes(s.Role, index))
+				fire.Mine.Add(new UnitRecord { DataID = hero.Data.npcId, Rank = hero.Data.star, Level = (byte)hero.Data.level, NowHP = 1, MaxHP = 1 });
 		}
 
 		ushort old = Rank(s.Role, index);
@@ -517,6 +545,12 @@ public static class Pvp
 			}
 		}
 		s.Send(31, 7, reply);
+	}
+
+	/// <summary>A PvP fight's kills (NumericalVerify), sent with its result: nothing reads a reply.</summary>
+	[Request(16, 109)]
+	static void FightVerify(Session s, Packet p)
+	{
 	}
 
 	/// <summary>The history is read: no reply.</summary>
@@ -892,8 +926,10 @@ public static class Pvp
 				end.Add((uint)match.Teams[t].Sum(w => w.Self.Fighting));
 				end.Add((byte)t);
 				end.Add((byte)(t == winner ? 1 : winner < 0 ? t + 1 : 2));
-				end.Add((byte)3);
-				for (int j = 0; j < 3; j++)
+				// The heroes the battle had (a team of fewer than three leaves places empty).
+				int[] fielded = Enumerable.Range(0, 3).Where(j => match.Teams[t][j].Self.npcId != 0).ToArray();
+				end.Add((byte)fielded.Length);
+				foreach (int j in fielded)
 				{
 					int i = t * 3 + j;
 					sHeroInjuryData hero = new sHeroInjuryData();
