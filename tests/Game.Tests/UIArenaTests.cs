@@ -94,6 +94,61 @@ public class UIArenaTests : IDisposable
 		Click("UIArena_Award/Btn_OK");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena>() && m_Game.Label("UIArena/PlayerRank") == "8", 600));
 	}
+
+	// A role at level 10 with its arena team, in the three-hero arena (UIArena).
+	void EnterArena(Action<RoleState> setup)
+	{
+		m_Game.EnterLobby("abcd", "secret1", role =>
+		{
+			role.Data.level = 10;
+			Heroes(role, 3);
+			new ushort[] { 1, 2, 3 }.CopyTo(role.Arena(1).Team, 0);
+			setup(role);
+		});
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIArena_Hall);
+		Click("UIArena_Hall/Entries/Entry");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena>() && m_Game.Shows(Function.GetArenaName(10)), 300));
+	}
+
+	[Fact]
+	public void BackFromAFightTheTownIsTheStageAgain_SoTheNextChallengeLoadsItsStage()
+	{
+		EnterArena(role => { });
+		Click("UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena_Award>(), 6000));
+		m_Game.Run(200);
+		Click("UIArena_Award/Boxes/Box/Btn_Box");
+		m_Game.Run(90);
+		Click("UIArena_Award/Btn_OK");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena>() && UIs.GetUI<UIArena>().IsCheckChallengeCD(), 600));
+		Assert.Equal(0, Singleton<Stage>.Inst.stageId);
+
+		// The cooldown let pass on the stand-in, the arena asked again: the next fight runs.
+		lock (m_Game.Server.Sync)
+			m_Game.Server.State.FindRoleByName("abcd").Arena(1).LastChallenge = default(DateTime);
+		UIs.GetUI<UIArena>().NewInfoData();
+		Assert.True(m_Game.RunUntil(() => !UIs.GetUI<UIArena>().IsCheckChallengeCD(), 300));
+		Click("UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle_PVP>() && Singleton<Stage>.Inst.roles.Values.Any(r => r.force == 1 && r.hpRate < 1), 3000));
+	}
+
+	[Fact]
+	public void AChallengeInTheCooldownOffersToClearIt_PaidTheNextOneFights()
+	{
+		EnterArena(role =>
+		{
+			role.Arena(1).LastChallenge = DateTime.Now;
+			role.Data.HandselCash = 25;
+		});
+		Assert.True(m_Game.RunUntil(() => UIs.GetUI<UIArena>().IsCheckChallengeCD(), 100));
+		Click("UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(80001)), 100));
+		m_Game.Click("UICheckBox/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => !UIs.GetUI<UIArena>().IsCheckChallengeCD(), 300));
+		Assert.Equal(5u, Role.Inst.roleData.HandselCash);
+		Click("UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle_PVP>(), 600));
+	}
 }
 
 // The arena's reward list (UIArena_Reward) built in code, opened for the arena's team size.

@@ -134,4 +134,45 @@ public class UIRealTimePVPTests : IDisposable
 			Assert.Equal(1, m_Game.Server.State.FindRoleByName("abcd").PvpRecord.RecordData[0].TotalFightTime);
 		}
 	}
+
+	[Fact]
+	public void TheEndsStatisticsListEachSidesHeroesAsTheBattleHadThem()
+	{
+		RoleState second = null;
+		m_Game.EnterLobby("abcd", "secret1", role =>
+		{
+			Heroes(role);
+			role.Team.teamInfo = new HeroNormalTeamData[4];
+			role.Team.teamInfo[0].HeroIDAy = new uint[] { 1, 2, 0 };
+			second = Login.NewRole("efgh", "Efgh", 0);
+			Heroes(second);
+			m_Game.Server.State.Accounts.Add(new AccountState { Account = "efgh", Password = "secret1" });
+		});
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIRealTimePVP);
+		UITeamTests.Click(m_Game, "UIRealTimePVP/Modes/Btn_Solo");
+		using (Player player = new Player(m_Game.Server.Port, "efgh", "secret1"))
+		{
+			Assert.True(m_Game.RunUntil(() => m_Game.Server.Online(second.Id) != null, 100));
+			Packet queue = new Packet();
+			queue.Add(1);
+			player.Send(16, 1, queue);
+			// A team of two against one of three; the game's two fall to the second player's hits.
+			Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Count == 5, 900));
+			uint theirs = Singleton<Stage>.Inst.roles.Values.First(r => r.force == 2).roleId;
+			foreach (uint unit in Singleton<Stage>.Inst.roles.Values.Where(r => r.force == 1).Select(r => r.roleId).ToArray())
+			{
+				BeAttackParas hit = new BeAttackParas { AttackerRoleID = theirs, SkillID = 1, HitValue = -1000000, BeAttackOrigin = EAttackOrigin.Active };
+				Packet packet = new Packet();
+				packet.Add(unit, hit);
+				player.Send(16, 103, packet);
+			}
+			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIObtain>(), 600));
+			UITeamTests.Click(m_Game, "UIObtain/AnyPlace");
+			UITeamTests.Click(m_Game, "UIRealTimePVP_End/Btn_Statistics");
+			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIInjuryStatisticsEx>(), 300));
+		}
+		string[] names = m_Game.Find("UIInjuryStatisticsEx/Rows").GetComponentsInChildren<UILabel>().Where(l => l.name == "Name").Select(l => l.text).ToArray();
+		Assert.Equal(2, names.Count(n => n.Contains("(abcd)")));
+		Assert.Equal(3, names.Count(n => n.Contains("(Efgh)")));
+	}
 }
