@@ -67,6 +67,7 @@ public partial class ProtocolController
 				{
 					// The roster scroll view is rebuilt to the new warrior count only when it is
 					// visible.
+					UIs.GetUI<UIMyRoles>().UpdateMyHeroIDAy();
 					UIs.GetUI<UIMyRoles>().m_ScrollView.RsInit(Singleton<Warrior>.Inst.warriors.Count);
 				}
 

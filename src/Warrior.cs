@@ -538,7 +538,7 @@ public class Warrior : Singleton<Warrior>
         // keyed 1..Count by byte.
         for (int j = 0; j < Singleton<Data>.Inst.m_HeroData.Count; j++)
         {
-            if (j == iID || !warriors.ContainsKey(j + 1)) continue;
+            if (j + 1 == iID || !warriors.ContainsKey(j + 1)) continue;
 
             iHeroDataSelf = Singleton<Data>.Inst.m_HeroData[(byte)(j + 1)];
 

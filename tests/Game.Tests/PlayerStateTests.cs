@@ -605,6 +605,19 @@ public class PlayerStateTests : IDisposable
 		Assert.Equal(new ushort[] { 7, 11, 15, 9, 5 }, Singleton<Warrior>.Inst.m_MyHeroIDAy);
 	}
 
+	[Fact]
+	public void ANewHerosRelations_AreItsOwnThenTheOtherHeroesThatNameIt_EachOnce()
+	{
+		SendRoster(Hero(1, 1, 0), Equips(), Hero(2, 1, 0), Equips(), Hero(3, 1, 0), Equips());
+		// Each hero holds one relation: 1 with 2, 2 with 3, 3 with 2.
+		byte[][] members = { new byte[] { 1, 2, 0 }, new byte[] { 2, 3, 0 }, new byte[] { 3, 2, 0 } };
+		for (byte id = 1; id <= 3; id++)
+			Singleton<Data>.Inst.m_HeroData[id].Relations = new[] { new HeroRelation { DescriptionStrIndex = id, HeroIDs = members[id - 1] } };
+
+		List<HeroRelationID> formed = Singleton<Warrior>.Inst.GetAddHeroRelation(2, true);
+		Assert.Equal(new uint[] { 2, 1, 3 }, formed.ConvertAll(r => r.m_HeroRelation.DescriptionStrIndex));
+	}
+
 	#endregion
 
 	#region VIP and settings
