@@ -311,7 +311,9 @@ public static class StageArea
 	/// <summary>
 	/// 10/59: ushort stage, byte 1 won / 2 lost. A win sets the stage's sign (2/3 block 51) and gives
 	/// its rewards, the first-pass reward the first time. Answers byte 1, byte result (1 won), and
-	/// for a win the coin, first-pass, sweep and box rewards and the turn count.
+	/// for a win the groups in the order UIStageAward takes them from the handler: the stage's own
+	/// rewards with the first-pass reward, the month card's and the guild's bonuses (none here, as
+	/// in 10/58), the box rewards, and the turn count.
 	/// </summary>
 	[Request(10, 59)]
 	static void LeavePuzzle(Session s, Packet p)
@@ -332,21 +334,28 @@ public static class StageArea
 		}
 
 		List<RewardData> coin = CoinRewards(stage);
-		List<RewardData> firstPass = new List<RewardData>();
 		if (!Activities.GetFlag(s.Role, stage.m_StageSign) && stage.m_FirstPresentType != 0)
-			firstPass.Add(new RewardData((EReward)stage.m_FirstPresentType, stage.m_FirstPresentId, stage.m_FirstPresentValue));
+		{
+			// A group's row shows one amount a kind (Function.SiftRewardData), so the first-pass
+			// reward joins the stage's own of its kind.
+			RewardData first = new RewardData((EReward)stage.m_FirstPresentType, stage.m_FirstPresentId, stage.m_FirstPresentValue);
+			int same = coin.FindIndex(r => r.kind == first.kind && r.kind != EReward.Item);
+			if (same >= 0)
+				coin[same] = new RewardData(first.kind, 0, coin[same].parameters[1] + first.parameters[1]);
+			else
+				coin.Add(first);
+		}
 		List<RewardData> box = BoxRewards(stage, Math.Min(TreasureKinds(stage), 2));
 		if (stage.m_StageSign > 0)
 			Activities.SetFlag(s, stage.m_StageSign, 1);
 		Give(s, coin);
-		Give(s, firstPass);
 		Give(s, box);
 
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		reply.Add((byte)1);
 		AddRewards(reply, coin);
-		AddRewards(reply, firstPass);
+		AddRewards(reply, new List<RewardData>());
 		AddRewards(reply, new List<RewardData>());
 		AddRewards(reply, box);
 		reply.Add((byte)box.Count);

@@ -145,7 +145,9 @@ public class StagePuzzleTests : IDisposable
 		Assert.Equal(EBattle_Auto.AtkAndSkill, Setting.Inst.AutoBattle);
 
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIStageAward/Success/Normal/Label_Exp") && m_Game.Label("UIStageAward/Success/Normal/Label_Exp") == "+120"));
-		Assert.Equal("+300", m_Game.Label("UIStageAward/Success/Normal/Label_Money"));
+		// The stage's 300 silver and its first pass's 500; no month card, so no bonus in its row.
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIStageAward/Success/Normal/Label_Money") == "+800"));
+		Assert.Equal("", m_Game.Label("UIStageAward/Success/Month/Label_Money"));
 		Assert.True(role.Flags.ContainsKey(2));
 		Assert.True(m_Game.RunUntil(() =>
 		{
