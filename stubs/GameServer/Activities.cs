@@ -488,35 +488,81 @@ public static class Activities
 
 	#region 名人榜 19/3
 
+	/// <summary>The arena's ranks 1 to this are its NPCs' while no role holds them (as Pvp keeps them).</summary>
+	const ushort ArenaNpcRanks = 10;
+
 	/// <summary>
-	/// 19/3 u8 kind (1-3): the players of this server by level, highest first (type 1 entries), and
-	/// the role's own place.
+	/// 19/3 u8 kind: an arena's ranking, the kind being the arena's index as UIArena and UILeaderboard's
+	/// tabs send it (1-3: three, six and nine a side). The arena's first 50 ranks as the roles hold
+	/// them (type 1: id, name, level, no feat points, level, gender, head icon, frame, the arena team's
+	/// heroes), or for the first ten the arena NPC that Pvp puts there (type 0: NpcData 5401-5499 by
+	/// the rank, at its growth level for the asker, no heroes or points); before them the asker's last
+	/// and present rank there (0 before it enters that arena).
 	/// </summary>
 	[Request(19, 3)]
 	static void Ranking(Session s, Packet p)
 	{
 		byte kind = p.Get<byte>();
-		List<RoleState> roles = Server.Inst.State.Roles.FindAll(r => r.ServerId == s.Role.ServerId)
-			.OrderByDescending(r => r.Data.level).ThenBy(r => r.Id).Take(50).ToList();
-		ushort place = (ushort)(roles.IndexOf(s.Role) + 1);
 		Packet reply = new Packet();
 		reply.Add(kind);
-		reply.Add(place);
-		reply.Add(place);
-		reply.Add((byte)roles.Count);
-		foreach (RoleState role in roles)
+		if (kind < 1 || kind > 3)
 		{
-			reply.Add((byte)1);
-			reply.Add(role.Id);
-			reply.Add(role.Name);
-			reply.Add((uint)role.Data.level);
-			reply.Add(0u);
-			reply.Add(role.Data.level);
-			reply.Add(role.Gender);
-			reply.Add(role.Data.iconID);
-			reply.Add(role.Data.frameID);
+			reply.Add((ushort)0);
+			reply.Add((ushort)0);
 			reply.Add((byte)0);
+			s.Send(19, 3, reply);
+			return;
 		}
+		reply.Add(s.Role.Arena(kind).LastRank);
+		reply.Add(s.Role.Arena(kind).NowRank);
+		NpcData[] npcs = Array.FindAll(Tables.Read("NpcData", DataReader.ReadNpcDataArray), n => n.Id >= 5401 && n.Id <= 5499);
+		List<Packet> entries = new List<Packet>();
+		for (ushort rank = 1; rank <= 50; rank++)
+		{
+			RoleState holder = Server.Inst.State.Roles.Find(r => r.Arena(kind).NowRank == rank);
+			Packet entry = new Packet();
+			if (holder != null)
+			{
+				List<HeroState> heroes = holder.Arena(kind).Team.Take(kind * 3).Select(id => id != 0 ? holder.FindHero(id) : null).Where(h => h != null).ToList();
+				if (heroes.Count == 0)
+					heroes = holder.Heroes.Take(kind * 3).ToList();
+				entry.Add((byte)1);
+				entry.Add(holder.Id);
+				entry.Add(holder.Name);
+				entry.Add((uint)holder.Data.level);
+				entry.Add(0u);
+				entry.Add(holder.Data.level);
+				entry.Add(holder.Gender);
+				entry.Add(holder.Data.iconID);
+				entry.Add(holder.Data.frameID);
+				entry.Add((byte)heroes.Count);
+				foreach (HeroState hero in heroes)
+				{
+					entry.Add(hero.Data.level);
+					entry.Add((byte)hero.Data.npcId);
+					entry.Add(hero.Data.star);
+				}
+			}
+			else if (rank <= ArenaNpcRanks && npcs.Length > 0)
+			{
+				NpcData npc = npcs[rank % npcs.Length];
+				ushort[] levels = Tables.Read("NpcGrowData", DataReader.ReadNpcGrowDataArray).Where(g => g.ID == npc.grow).Select(g => (ushort)g.Level).ToArray();
+				ushort[] reached = levels.Where(l => l <= s.Role.Data.level).ToArray();
+				entry.Add((byte)0);
+				entry.Add(npc.Id);
+				entry.Add(reached.Length > 0 ? reached.Max() : levels.Length > 0 ? levels.Min() : (ushort)1);
+				entry.Add((byte)0);
+				entry.Add(npc.icon);
+				entry.Add((byte)0);
+				entry.Add((ushort)0);
+			}
+			else
+				continue;
+			entries.Add(entry);
+		}
+		reply.Add((byte)entries.Count);
+		foreach (Packet entry in entries)
+			reply.Add(entry, entry.Length);
 		s.Send(19, 3, reply);
 	}
 

@@ -217,16 +217,6 @@ public class ActivitiesTests : IDisposable
 	}
 
 	[Fact]
-	public void Leaderboard_ListsTheServersPlayersByLevel()
-	{
-		Enter(role => Login.NewRole("other", "Other", 1).Data.level = 20);
-		Press("UIFunctionColumns/Vertical/Btn_9/" + (byte)EFunctionColumns.Ranking);
-		Assert.Equal("2", m_Game.Label("UILeaderboard/Lab_MyRank"));
-		Assert.Equal("Other", Row("UILeaderboard/ScrollView/Grid", 1).Find("Label_Name").GetComponent<UILabel>().text);
-		Assert.Equal("12", Row("UILeaderboard/ScrollView/Grid", 2).Find("Label_Level").GetComponent<UILabel>().text);
-	}
-
-	[Fact]
 	public void DrinkingGame_ACountedGameGivesTheRowsRewardsAndTheComboTitle()
 	{
 		Enter();
