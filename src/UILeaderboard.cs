@@ -54,10 +54,9 @@ public class UILeaderboard : UIController
             }
             LeaderboardSaveData data = board.Top50List[i];
             bool isNpc = data.LeaderboardType == 0;
-            NpcData npc;
-            string npcName = isNpc && Singleton<Data>.Inst.npcData.TryGetValue(data.NPCID, out npc) ? Text.Get(npc.GetNameStrIndex()) : string.Empty;
             SetLabel(m_Rows[i], "Label_Rank", (i + 1).ToString());
-            SetLabel(m_Rows[i], "Label_Name", isNpc ? npcName : data.PlayerName);
+            // 競技場的 NPC 以名次取名, 與 UIArena 的對手相同 (CArenaData 31-4).
+            SetLabel(m_Rows[i], "Label_Name", isNpc ? Function.GetArenaName((ushort)(i + 1)) : data.PlayerName);
             SetLabel(m_Rows[i], "Label_Level", (isNpc ? data.CaptainLv : data.PlayerLv).ToString());
             SetLabel(m_Rows[i], "Label_Value", data.parameter.ToString());
         }
