@@ -95,6 +95,19 @@ public class UIRoleMoreInfoTests : IDisposable
 	}
 
 	[Fact]
+	public void TheSkillsPage_ChoosesAnotherSkill_AndRaisesIt()
+	{
+		m_Game.EnterLobby("chooser", "secret1", role => { Tokens(role); role.Heroes[2].Data.level = 2; });
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
+		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/1/Role/Object");
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Button/Btn_3");
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/SkillInfo/Skills/Skill_2/Skill/Btn_Skill");
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/SkillInfo/Upgrade/Btn_Upgrade");
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(3).skillLv[2] == 2, 300));
+		Assert.Equal(1, Warrior.Inst.GetWarriorByID(3).skillLv[1]);
+	}
+
+	[Fact]
 	public void AHeroWithEnoughTokens_IsInvitedFromTheOverview()
 	{
 		// Hero 4 (Hua Ying, the first sect's second hero) isn't the role's; 30 tokens invite it.
@@ -110,6 +123,8 @@ public class UIRoleMoreInfoTests : IDisposable
 
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIGetHero>(), 300));
 		Assert.Equal(1, Warrior.Inst.GetWarriorByID(4).level);
+		// The hero list under the overview shows the fourth hero at once.
+		Assert.True(m_Game.Visible("UIMyRoles/DragUI/3/Role/Label_01"));
 		Assert.Equal(0, Bag.Inst.GetItemCount(42004));
 		Assert.Equal(13500u, Role.Inst.roleData.money);
 	}
