@@ -26,9 +26,9 @@ public class MEquipmentTests : IDisposable
 		role.Bag.Add(new BagItem { Slot = 4, Item = new ItemSaveData(52101, 6) });
 	}
 
-	void OpenEquipment(string account)
+	void OpenEquipment(string account, Action<RoleState> setup)
 	{
-		m_Game.EnterLobby(account, "secret1", Smith);
+		m_Game.EnterLobby(account, "secret1", setup);
 		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
 		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/0/Role/Object");
 		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Button/Btn_2");
@@ -43,7 +43,7 @@ public class MEquipmentTests : IDisposable
 	[Fact]
 	public void StrengthenAll_ThenAPieceUpgrades_ThenForgeAllTakesTheRest()
 	{
-		OpenEquipment("smith");
+		OpenEquipment("smith", Smith);
 		Assert.Equal(52001, Piece(1).Id);
 
 		UITeamTests.Click(m_Game, "UIRoleMoreInfo/EquipmentInfo/Btn_Strengthen");
@@ -64,5 +64,23 @@ public class MEquipmentTests : IDisposable
 		Assert.Equal(2, Bag.Inst.GetItemCount(52101));
 		lock (m_Game.Server.Sync)
 			Assert.Equal(52042, m_Game.Server.State.FindRoleByName("smith").FindHero(1).Bag.WarriorBagData[4].Id);
+	}
+
+	// A new role's own heroes (35 and 42, as 2/2 gives them) wear their HeroEquipData rows' pieces, which strengthen.
+	[Fact]
+	public void ANewRolesHeroWearsItsPieces_StrengthenAllRaisesThem()
+	{
+		OpenEquipment("newsmith", r =>
+		{
+			r.Data.level = 30;
+			r.Data.money = 20000;
+			foreach (ushort id in new ushort[] { 35, 42 })
+				r.Heroes.Add(new HeroState { Data = new WarriorSaveData { npcId = id, level = 5, star = 2, trainningValue = new uint[8], skillLv = new ushort[7], PillsUsed = new byte[15] } });
+			r.Bag.Add(new BagItem { Slot = 0, Item = new ItemSaveData(33016, 20) });
+		});
+		Assert.Contains(UIs.GetUI<UIRoleMoreInfo>().m_RoleID, new[] { 35, 42 });
+		Assert.Equal(52001, Piece(1).Id);
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/EquipmentInfo/Btn_Strengthen");
+		Assert.True(m_Game.RunUntil(() => Piece(6).IntensifyVal1 == 1, 300));
 	}
 }
