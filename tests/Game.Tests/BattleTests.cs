@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -667,5 +668,37 @@ public class BattleTests : IDisposable
 			Resources.RootPath = root;
 			Directory.Delete(dir, true);
 		}
+	}
+}
+
+// The shipped StatusData in an arena fight: every fighter starts with the arena's status
+// (FightSimulator.ArenaSpecStatusID), its life at the maximum that status raised.
+public class ArenaStatusTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	[Fact]
+	public void EveryArenaFighterStartsWithTheArenaStatus()
+	{
+		m_Game.EnterLobby("arenist", "secret1", r =>
+		{
+			StagePuzzleTests.Team(10)(r);
+			r.Arena(1).Team = new ushort[] { 1, 2, 3, 0, 0, 0, 0, 0, 0 };
+		});
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIArena_Hall);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena_Hall>(), 200));
+		UITeamTests.Click(m_Game, "UIArena_Hall/Entries/Entry");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIArena>(), 200));
+		m_Game.Run(60);
+		UITeamTests.Click(m_Game, "UIArena/Enemies/Enemy/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle_PVP>() && Singleton<Stage>.Inst.roles.Values.Count(r => r.force == (byte)EForce.Enemy) == 3, 600));
+
+		foreach (BaseRoleController fighter in Singleton<Stage>.Inst.roles.Values.Where(r => r.force == (byte)EForce.Self || r.force == (byte)EForce.Enemy))
+			Assert.Contains(FightSimulator.ArenaSpecStatusID, fighter.status);
 	}
 }
