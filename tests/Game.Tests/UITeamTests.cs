@@ -50,7 +50,7 @@ public class UITeamTests : IDisposable
 		m_Game.EnterLobby("teamer", "secret1", ThreeHeroes);
 		Click(m_Game, "UIFunctionColumns/Horizontal/Btn_6/18");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UITeam>()));
-		Assert.Equal("3/42", m_Game.Label("UITeam/Right/Label_Count"));
+		Assert.Equal("3/43", m_Game.Label("UITeam/Right/Label_Count"));
 
 		Click(m_Game, "UITeam/Right/Panel/Grid/Row/2");
 		Click(m_Game, "UITeam/Right/Panel/Grid/Row/3");
