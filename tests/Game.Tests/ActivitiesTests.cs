@@ -85,6 +85,10 @@ public class ActivitiesTests : IDisposable
 		Enter();
 		Press(Toolbar(EFunctionColumns.DailyLoginAward));
 		Assert.True(Wait(() => Singleton<Bag>.Inst.GetItemCount(33057) == 3));
+		// The claims' pushes can come before their replies: a click while a claim waits is swallowed.
+		System.Type screen = typeof(Main).Assembly.GetType("UILoginAward");
+		Component award = m_Game.Find("UILoginAward").gameObject.GetComponent(screen);
+		Assert.True(Wait(() => !(bool)screen.GetField("m_IsAutoReceiveDaily").GetValue(award) && !(bool)screen.GetField("m_IsAutoReceiveContinue").GetValue(award)));
 		Assert.Equal(5, m_Role.Data.dailyAwardFlag & 5);
 		Assert.Equal(2000u, m_Role.Data.money);
 		Assert.Equal("Day 1 reward", m_Game.Label("UILoginAward/Lab_DailyLogin"));
