@@ -121,7 +121,7 @@ public class MRealPVPManage : Singleton<MRealPVPManage>
 
     private System.DateTime[] StartTime;
     private System.DateTime[] StopTime;
-    public ActivityData m_NowData;
+    public ActivityData m_NowData = new ActivityData();
     private ActivityData[] m_ActivityData;
     private EActivityType[] m_Timetablel;
     private byte RecordDay;//紀錄天數

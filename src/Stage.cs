@@ -163,7 +163,8 @@ public class Stage : Singleton<Stage>
     public int m_StageIndex;
     public GameObject m_Lobby;
     public List<GameObject> m_PreviousScene;
-    public int m_NPCMax;
+    // The lobby's to begin with, as m_IsTownSize begins on the lobby; ChangeScene sets each town's.
+    public int m_NPCMax = 12;
     public int m_ModelEndCallBack;
     public GameObject BossCam;
     public List<uint> visiblePlayers = new List<uint>();
@@ -2183,6 +2184,13 @@ public class Stage : Singleton<Stage>
 
             if (role)
             {
+                // A town's NPC: one of the scene NPCs that InitNPC sets up once their models have loaded.
+                if (kind == EObject.Npc && this.kind == EStage.Town)
+                {
+                    if (!m_UINPCID.Contains(appearance.Id))
+                        m_UINPCID.Add(appearance.Id);
+                    role.m_ModelEndCallBack = ModelEndCallBack;
+                }
                 role.DoStart(showImmediate, isStatic);
                 role.UpdateAI(skills);
 

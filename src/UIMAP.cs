@@ -117,7 +117,7 @@ public class UIMAP : UIController
         // Both collections are rebuilt on every open, so they only hold characters active at open
         // time, in MAP_Index order.
         m_SpecifyUpdatePos = new Dictionary<EInterFaceKind, int>();
-        for (int i = 0; i < UIMain.m_SecneNpcList.Count; i++)
+        for (int i = 0; i < Consts.MAP_Index.Length; i++)
         {
             if (UIMain.m_SecneNpcList.ContainsKey((EInterFaceKind)Consts.MAP_Index[i]) &&  
                 UIMain.m_SecneNpcList[(EInterFaceKind)Consts.MAP_Index[i]].m_ModelController.gameObject.activeSelf == true)

@@ -1,6 +1,7 @@
 // Stand-in for the game server, area "lobby": the server time (1/2) and the ping (1/9) a role gets
-// once it is in the game, entering the city from the lobby (4/0), and the answers to what the client
-// asks for on entering the game (2/3 sub 0), each on its own pair so the waiting screen closes.
+// once it is in the game, entering the city from the lobby (4/0) and the towns' NPCs, and the
+// answers to what the client asks for on entering the game (2/3 sub 0), each on its own pair so the
+// waiting screen closes.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -64,7 +65,7 @@ public static class Lobby
 	}
 
 	/// <summary>
-	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens; nothing more to send.
+	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens, and its NPCs appear.
 	/// </summary>
 	[Request(4, 0)]
 	static void EnterCity(Session s, Packet p)
@@ -72,7 +73,39 @@ public static class Lobby
 		p.Get<ushort>();
 		p.Get<ushort>();
 		s.Send(4, 0, (byte)1);
+		SendTownNpcs(s, 1);
 	}
+
+	/// <summary>
+	/// A town's NPCs (4/0 case 3), the town stage's NpcStageData rows (stage * 100 + 1 and on:
+	/// the lobby 1, the city 2), in a row 10 in front of the start, 4 apart: u32 id, u16 NPC stage
+	/// row, u32 plant object (none), u32 max hp, u32 hp, u8 no status, the position (HEV).
+	/// </summary>
+	public static void SendTownNpcs(Session s, ushort stage)
+	{
+		NpcStageData[] rows = Array.FindAll(Tables.Rows<NpcStageData>("NpcStageData"), r => r.Id / 100 == stage);
+		Packet npcs = new Packet();
+		npcs.Add((byte)3);
+		npcs.Add((ushort)rows.Length);
+		for (int i = 0; i < rows.Length; i++)
+		{
+			npcs.Add(TownNpcBase + rows[i].Id);
+			npcs.Add(rows[i].Id);
+			npcs.Add(0u);
+			npcs.Add(1u);
+			npcs.Add(1u);
+			npcs.Add((byte)0);
+			npcs.Add((i * 2 - rows.Length + 1) * 200);
+			npcs.Add(0);
+			npcs.Add(1000);
+		}
+		s.Send(4, 0, npcs);
+	}
+
+	/// <summary>
+	/// Town NPCs' role ids, clear of the roles' own.
+	/// </summary>
+	public const uint TownNpcBase = 0x40000000;
 
 	// The entering-the-game answers: what 2/3 sub 0 makes the client ask for, answered with the
 	// plainest reply its handler reads for a role that has none of it yet. The area that handles a

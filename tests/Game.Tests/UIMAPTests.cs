@@ -53,3 +53,31 @@ public class UIMAPTests : ScreenFixture
 		Assert.Equal(second.ToString(), rows[0].GetComponent<UILabel>("Animation/Label").text);
 	}
 }
+
+// The lobby's NPCs as the game joins them: the stand-in sends them with the lobby's 4/0
+// (DecodeNpcAppear), the end of their twelve models' loads runs InitNPC, and the map (column 19)
+// lists those its order names.
+public class UIMAPLobbyTests : System.IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	[Fact]
+	public void TheLobbysNpcsBecomeItsSceneNpcs_AndTheMapListsThem()
+	{
+		m_Game.EnterLobby("mapper", "secret1");
+		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList.Count == 12
+			&& System.Linq.Enumerable.All(UIMain.m_SecneNpcList.Values, n => Singleton<Stage>.Inst.roles.ContainsValue(n.m_ModelController.m_RoleController))));
+		Assert.Equal(EInterFaceKind.City, UIMain.m_SecneNpcList[EInterFaceKind.City].m_ModelController.m_RoleController.m_InterFaceKind);
+
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_10/19");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMAP>()));
+		Assert.Equal(Text.Get(306206), m_Game.Label("UIMAP/UI/Drag/0/Animation/Label"));
+		Assert.Equal(Text.Get(306202), m_Game.Label("UIMAP/UI/Drag/8/Animation/Label"));
+		Assert.Equal(Text.Get(306205), m_Game.Label("UIMAP/UI/Drag/9/Animation/Label"));
+	}
+}
