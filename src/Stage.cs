@@ -1881,6 +1881,8 @@ public class Stage : Singleton<Stage>
             roleArray.Clear();
         }
         roles.Clear();
+        // The town NPCs' models are counted again as their roles come back.
+        m_ModelEndCallBack = 0;
         rolesNpcStageId.Clear();
         rolesNpcId.Clear();
         rolesOwnerId.Clear();
