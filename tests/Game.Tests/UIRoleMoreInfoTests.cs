@@ -123,6 +123,8 @@ public class UIRoleMoreInfoTests : IDisposable
 
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIGetHero>(), 300));
 		Assert.Equal(1, Warrior.Inst.GetWarriorByID(4).level);
+		// One row a formed relation: Hua Ying's own with Li Feng, then those of heroes 1-3 that name her.
+		Assert.Equal(new uint[] { 419210, 419203, 419205, 419206 }, UIs.GetUI<UIGetHero>().m_IsHeroRelation.ConvertAll(r => r.m_HeroRelation.DescriptionStrIndex));
 		// The hero list under the overview shows the fourth hero at once.
 		Assert.True(m_Game.Visible("UIMyRoles/DragUI/3/Role/Label_01"));
 		Assert.Equal(0, Bag.Inst.GetItemCount(42004));
@@ -131,12 +133,12 @@ public class UIRoleMoreInfoTests : IDisposable
 	[Fact]
 	public void TheRelationsPage_ShowsTheHerosRelations_AndWhatTheFormedOnesAdd()
 	{
-		OpenHero("relater", 2);
+		OpenHero("relater", 0);
 		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Btn_Connection");
 		const string Page = "UIRoleMoreInfo/ConnectionInfo/";
 		Assert.Equal(Text.Get(419201), m_Game.Label(Page + "Panel/HeroRelation_0/Label"));
-		Assert.Equal(Text.Get(419205), m_Game.Label(Page + "Panel/HeroRelation_2/Label"));
-		// Heroes 1 and 3 are the role's, 4 isn't: two relations of star sum 4 (GreenData 1 and 4).
+		Assert.Equal(Text.Get(419203), m_Game.Label(Page + "Panel/HeroRelation_2/Label"));
+		// Li Feng's relations: heroes 2 and 3 are the role's, 4 isn't: two relations of star sum 4 (GreenData 1 and 4).
 		Assert.True(m_Game.Visible(Page + "Panel/HeroRelation_1/Active"));
 		Assert.False(m_Game.Visible(Page + "Panel/HeroRelation_2/Active"));
 		Assert.Contains(Text.Get(5008) + "[-][CC0000]150", m_Game.Label(Page + "Label_Value"));
