@@ -895,8 +895,12 @@ public partial class ProtocolController
 	{
 		uint roleId = iPacket.Get<uint>();
 		// Move updates for the local player are ignored, because the client moves its own role
-		// itself.
-		if (Singleton<Role>.Inst.roleId == roleId) return;
+		// itself; the server's copy of its own move is the reply that ends the move's wait.
+		if (Singleton<Role>.Inst.roleId == roleId)
+		{
+			UIs.CloseUI<UIWaiting>(UIWaiting.EWaiting.Protocol, (byte)4, (byte)2);
+			return;
+		}
 
 		// An invisible player has no controller, so its transform is set directly and there is no
 		// move animation.

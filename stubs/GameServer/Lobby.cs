@@ -1,5 +1,5 @@
 // Stand-in for the game server, area "lobby": the server time (1/2) and the ping (1/9) a role gets
-// once it is in the game, entering the city from the lobby (4/0), and the answers to what the client
+// once it is in the game, the lobby's entry (4/0), and the answers to what the client
 // asks for on entering the game (2/3 sub 0), each on its own pair so the waiting screen closes.
 using System;
 using System.Collections.Generic;
@@ -64,14 +64,16 @@ public static class Lobby
 	}
 
 	/// <summary>
-	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens; nothing more to send.
+	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens: nothing more to send; the
+	/// city's answers (a role in the lobby already, or a zone) are in City.cs.
 	/// </summary>
 	[Request(4, 0)]
 	static void EnterCity(Session s, Packet p)
 	{
 		p.Get<ushort>();
-		p.Get<ushort>();
+		ushort zone = p.Get<ushort>();
 		s.Send(4, 0, (byte)1);
+		City.Enter(s, zone);
 	}
 
 	// The entering-the-game answers: what 2/3 sub 0 makes the client ask for, answered with the

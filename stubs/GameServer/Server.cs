@@ -163,7 +163,10 @@ public class Server
 	internal void Closed(Session session)
 	{
 		lock (Sync)
+		{
 			Sessions.Remove(session);
+			City.Quit(session);
+		}
 	}
 
 	/// <summary>

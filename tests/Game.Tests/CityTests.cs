@@ -1,0 +1,28 @@
+using System;
+using Xunit;
+
+// The city (stage 2: Main.ToMultiplayer, UIMain in the Multiplayer state) against the server's
+// stand-in.
+public class CityTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	[Fact]
+	public void TheCitysNpc_TakesARoleOfLevel14IntoAZone_WhereItStands()
+	{
+		m_Game.EnterLobby("citizen", "secret1", StagePuzzleTests.Team(14));
+
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.City);
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Multiplayer && !UIs.Visible<UIWaiting>()));
+		// the load's own move closed its wait, with no disconnect box
+		Assert.False(UIs.Visible<UICheckBox>());
+		Assert.Equal(2, Stage.Inst.stageId);
+		Assert.Equal(1, Stage.Inst.zoneId);
+		Assert.NotNull(Stage.Inst.player);
+	}
+}
