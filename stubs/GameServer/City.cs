@@ -1,8 +1,9 @@
 // Stand-in for the game server, area "the city": the multiplayer town (StageData row 2) and its
 // zones. A 4/0 (Lobby.cs) for the city or for a zone is answered with 4/1 [1, stage 2, zone, 0]; the
 // city's load asks for its zone (4/11) and places the role (4/2); the roles of a zone see each other
-// appear (4/3), move (4/2, relayed) and go (4/4: a zone change, the way back, a lost connection).
-// 4/9 lists the zones. A 4/0 for zone 0 from the city sends the role back to the lobby (4/1 stage 0).
+// appear (4/3), move (4/2, relayed) and go (4/4: a zone change, the way back, a fight's end, a
+// lost connection). 4/9 lists the zones. A 4/0 for zone 0 from the city sends the role back to the
+// lobby (4/1 stage 0).
 using System;
 using System.Collections.Generic;
 
@@ -115,6 +116,21 @@ public static class City
 				other.Send(4, 4, s.Role.Id, (byte)EObjectDisappear.EObjectDisappear_DontShowDeadAnimation);
 		}
 		place.Loaded = place.Shown = false;
+	}
+
+	/// <summary>
+	/// The requests that end a fight: the leave requests that the client's BattleManager.EnterStage
+	/// calls name. The role is then in no town until its next 4/0 (zone 0: the lobby's own entry).
+	/// </summary>
+	static readonly int[] s_FightEnds = { 6 << 8 | 59, 10 << 8 | 59, 10 << 8 | 62, 10 << 8 | 72, 16 << 8 | 201, 20 << 8 | 62, 20 << 8 | 67, 20 << 8 | 77, 31 << 8 | 2, 34 << 8 | 11 };
+
+	public static void Asked(Session s, byte main, byte sub)
+	{
+		if (Array.IndexOf(s_FightEnds, main << 8 | sub) >= 0 && s_Places.ContainsKey(s))
+		{
+			Leave(s);
+			s_Places[s].Town = 0;
+		}
 	}
 
 	/// <summary>

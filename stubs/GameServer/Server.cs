@@ -148,6 +148,7 @@ public class Server
 				return;
 			}
 			Log(session, "C>S " + main + "/" + sub + " (" + packet.Length + " bytes)");
+			City.Asked(session, main, sub);
 			try
 			{
 				handler(session, packet);
