@@ -41,7 +41,7 @@ public static class City
 
 	/// <summary>
 	/// 4/0 [0, zone], its 4/0 [1] sent: zone 0 is the lobby's own entry for a role in no town yet,
-	/// the city (its emptiest zone) from the lobby and the way back from the city; another zone is
+	/// the city (its first zone) from the lobby and the way back from the city; another zone is
 	/// that zone of the city. False for the lobby's own entry.
 	/// </summary>
 	public static bool Enter(Session s, ushort zone)
@@ -53,7 +53,7 @@ public static class City
 			return false;
 		}
 		if (zone == 0 && place.Town == LobbyStage)
-			zone = Emptiest();
+			zone = 1;
 		Leave(s);
 		if (zone == 0)
 		{
@@ -65,17 +65,6 @@ public static class City
 		place.Zone = zone;
 		s.Send(4, 1, (byte)1, CityStage, zone, (ushort)0);
 		return true;
-	}
-
-	static ushort Emptiest()
-	{
-		ushort zone = 1;
-		for (ushort z = 2; z <= Zones; z++)
-		{
-			if (Count(z) < Count(zone))
-				zone = z;
-		}
-		return zone;
 	}
 
 	static int Count(ushort zone)
