@@ -139,7 +139,7 @@ public class UIBloody_Octagon : UIController
 		if(Singleton<Stage>.Inst.m_IsTownSize == EStaticScene.City)
 		{
 			UIs.GetUI<UIMain>().UpdataUI(true, true);
-			UIs.OpenUI<UIFunctionColumns>();
+			UIs.OpenUI<UIFunctionColumns>(Consts.Multiplayer_Horizontal, Consts.Multiplayer_Vertical);
 		} else if(Singleton<Stage>.Inst.m_IsTownSize == EStaticScene.World) {
 			UIs.CloseUI<UIChat>();
 		}

@@ -12,17 +12,34 @@ public class CityTests : IDisposable
 		m_Game.Dispose();
 	}
 
+	// A role of level 14 in the lobby asks for the city as the city's NPC does.
+	void EnterCity()
+	{
+		m_Game.EnterLobby("citizen", "secret1", StagePuzzleTests.Team(14));
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.City);
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Multiplayer && !UIs.Visible<UIWaiting>()));
+	}
+
 	[Fact]
 	public void TheCitysNpc_TakesARoleOfLevel14IntoAZone_WhereItStands()
 	{
-		m_Game.EnterLobby("citizen", "secret1", StagePuzzleTests.Team(14));
-
-		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.City);
-		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Multiplayer && !UIs.Visible<UIWaiting>()));
+		EnterCity();
 		// the load's own move closed its wait, with no disconnect box
 		Assert.False(UIs.Visible<UICheckBox>());
 		Assert.Equal(2, Stage.Inst.stageId);
 		Assert.Equal(1, Stage.Inst.zoneId);
 		Assert.NotNull(Stage.Inst.player);
+	}
+
+	[Fact]
+	public void TheOctagonClosedInTheCity_GivesTheCityItsColumnBack()
+	{
+		EnterCity();
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.BloodyOctagon);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBloody_Octagon>() && !UIs.Visible<UIFunctionColumns>(), 200));
+
+		UIs.GetUI<UIBloody_Octagon>().OnClick_CloseUI();
+		m_Game.Run(10);
+		Assert.True(m_Game.Visible("UIFunctionColumns/Horizontal/Btn_5/4"));
 	}
 }
