@@ -135,7 +135,8 @@ public static class City
 	}
 
 	/// <summary>
-	/// 4/11: the city's load asks for its zone: the role's own appearance, then the others'.
+	/// 4/11: the city's load asks for its zone: the city's NPCs, the role's own appearance, then the
+	/// others'.
 	/// </summary>
 	[Request(4, 11)]
 	static void Load(Session s, Packet p)
@@ -144,6 +145,7 @@ public static class City
 		s.Send(4, 11);
 		if (place.Town != CityStage)
 			return;
+		Lobby.SendTownNpcs(s, CityStage);
 		s.Send(4, 3, Appearance(s));
 		foreach (Session other in Others(s))
 		{
