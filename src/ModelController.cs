@@ -94,7 +94,9 @@ public class ModelController : MonoBehaviourEx
 		}
 	}
 
-	void Start ()
+	// Awake, not Start: a role's model can load within the frame its pooled object comes alive,
+	// before Start, and its end goes to the role (RoleController.UpdateBodyEnd) only through this.
+	void Awake ()
 	{
 		m_RoleController = GetComponent<RoleController> ();
 		effAttach = this.gameObject.AddComponent<AttachedEffects>();

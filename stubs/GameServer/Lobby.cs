@@ -86,6 +86,9 @@ public static class Lobby
 	public static void SendTownNpcs(Session s, ushort stage)
 	{
 		NpcStageData[] rows = Array.FindAll(Tables.Rows<NpcStageData>("NpcStageData"), r => r.Id / 100 == stage);
+		// The drummer stands at the drum: the drum's walk (MTenshaDanData.GoToDrum) ends beside the
+		// realm's drum, and the strike starts within 1.7 of the drummer (UIMain.Start).
+		int drum = Array.FindIndex(rows, r => Method(r) == EInterFaceKind.UITenshaDan);
 		Packet npcs = new Packet();
 		npcs.Add((byte)3);
 		npcs.Add((ushort)rows.Length);
@@ -97,11 +100,20 @@ public static class Lobby
 			npcs.Add(1u);
 			npcs.Add(1u);
 			npcs.Add((byte)0);
-			npcs.Add((i * 2 - rows.Length + 1) * 200);
+			npcs.Add(((Method(rows[i]) == EInterFaceKind.TenShaDanRoleAtk && drum >= 0 ? drum : i) * 2 - rows.Length + 1) * 200);
 			npcs.Add(0);
 			npcs.Add(1000);
 		}
 		s.Send(4, 0, npcs);
+	}
+
+	/// <summary>
+	/// The screen a town NPC opens: its NpcData row's UINpcData row (AIID).
+	/// </summary>
+	static EInterFaceKind Method(NpcStageData row)
+	{
+		NpcData npc = Array.Find(Tables.Read("NpcData", DataReader.ReadNpcDataArray), n => n.Id == row.npcId);
+		return npc != null ? Array.Find(Tables.Read("UINpcData", DataReader.ReadUINpcDataArray), u => u.Id == npc.AIID).Method : EInterFaceKind.None;
 	}
 
 	/// <summary>

@@ -21,7 +21,17 @@ public class CityTests : IDisposable
 	}
 
 	[Fact]
-	public void TheCitysNpc_TakesARoleOfLevel14IntoAZone_WhereItStands()
+	public void TheCitysNpc_RefusesARoleBelowLevel14()
+	{
+		m_Game.EnterLobby("citizen", "secret1", StagePuzzleTests.Team(13));
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.City);
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(string.Format(Text.Get(2073), 14)), 100));
+		m_Game.Run(30);
+		Assert.Equal(EScene.Lobby, Main.state);
+	}
+
+	[Fact]
+	public void TheCitysNpc_TakesARoleOfLevel14IntoAZone_WhereItStandsAmongTheCitysNpcs_AndTheGateBack()
 	{
 		EnterCity();
 		// the load's own move closed its wait, with no disconnect box
@@ -29,6 +39,11 @@ public class CityTests : IDisposable
 		Assert.Equal(2, Stage.Inst.stageId);
 		Assert.Equal(1, Stage.Inst.zoneId);
 		Assert.NotNull(Stage.Inst.player);
+		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList.ContainsKey(EInterFaceKind.TenShaDanRoleAtk), 100));
+
+		// the city's gate (a city NPC in the city) asks for zone 0: back to the lobby, town stage 1
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.City);
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby && Stage.Inst.stageId == 1 && !UIs.Visible<UIWaiting>()));
 	}
 
 	[Fact]
