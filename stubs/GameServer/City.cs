@@ -13,7 +13,7 @@ public static class City
 	/// <summary>
 	/// How many zones the city has.
 	/// </summary>
-	public static ushort Zones = 3;
+	const ushort Zones = 3;
 
 	/// <summary>
 	/// Where an online role is: its town (0 none yet, the lobby's or the city's stage), the city's
