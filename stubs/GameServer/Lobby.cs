@@ -1,7 +1,7 @@
 // Stand-in for the game server, area "lobby": the server time (1/2) and the ping (1/9) a role gets
-// once it is in the game, entering the city from the lobby (4/0) and the towns' NPCs, and the
-// answers to what the client asks for on entering the game (2/3 sub 0), each on its own pair so the
-// waiting screen closes.
+// once it is in the game, the lobby's entry (4/0) and the towns' NPCs, and the answers to what the
+// client asks for on entering the game (2/3 sub 0), each on its own pair so the waiting screen
+// closes.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -65,15 +65,17 @@ public static class Lobby
 	}
 
 	/// <summary>
-	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens, and its NPCs appear.
+	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens, and its NPCs appear; the
+	/// city's answers (a role in the lobby already, or a zone) are in City.cs.
 	/// </summary>
 	[Request(4, 0)]
 	static void EnterCity(Session s, Packet p)
 	{
 		p.Get<ushort>();
-		p.Get<ushort>();
+		ushort zone = p.Get<ushort>();
 		s.Send(4, 0, (byte)1);
-		SendTownNpcs(s, 1);
+		if (!City.Enter(s, zone))
+			SendTownNpcs(s, City.LobbyStage);
 	}
 
 	/// <summary>
@@ -84,6 +86,9 @@ public static class Lobby
 	public static void SendTownNpcs(Session s, ushort stage)
 	{
 		NpcStageData[] rows = Array.FindAll(Tables.Rows<NpcStageData>("NpcStageData"), r => r.Id / 100 == stage);
+		// The drummer stands at the drum: the drum's walk (MTenshaDanData.GoToDrum) ends beside the
+		// realm's drum, and the strike starts within 1.7 of the drummer (UIMain.Start).
+		int drum = Array.FindIndex(rows, r => Method(r) == EInterFaceKind.UITenshaDan);
 		Packet npcs = new Packet();
 		npcs.Add((byte)3);
 		npcs.Add((ushort)rows.Length);
@@ -95,11 +100,20 @@ public static class Lobby
 			npcs.Add(1u);
 			npcs.Add(1u);
 			npcs.Add((byte)0);
-			npcs.Add((i * 2 - rows.Length + 1) * 200);
+			npcs.Add(((Method(rows[i]) == EInterFaceKind.TenShaDanRoleAtk && drum >= 0 ? drum : i) * 2 - rows.Length + 1) * 200);
 			npcs.Add(0);
 			npcs.Add(1000);
 		}
 		s.Send(4, 0, npcs);
+	}
+
+	/// <summary>
+	/// The screen a town NPC opens: its NpcData row's UINpcData row (AIID).
+	/// </summary>
+	static EInterFaceKind Method(NpcStageData row)
+	{
+		NpcData npc = Array.Find(Tables.Read("NpcData", DataReader.ReadNpcDataArray), n => n.Id == row.npcId);
+		return npc != null ? Array.Find(Tables.Read("UINpcData", DataReader.ReadUINpcDataArray), u => u.Id == npc.AIID).Method : EInterFaceKind.None;
 	}
 
 	/// <summary>

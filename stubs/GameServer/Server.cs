@@ -148,6 +148,7 @@ public class Server
 				return;
 			}
 			Log(session, "C>S " + main + "/" + sub + " (" + packet.Length + " bytes)");
+			City.Asked(session, main, sub);
 			try
 			{
 				handler(session, packet);
@@ -163,7 +164,10 @@ public class Server
 	internal void Closed(Session session)
 	{
 		lock (Sync)
+		{
 			Sessions.Remove(session);
+			City.Quit(session);
+		}
 	}
 
 	/// <summary>
