@@ -702,3 +702,38 @@ public class ArenaStatusTests : IDisposable
 			Assert.Contains(FightSimulator.ArenaSpecStatusID, fighter.status);
 	}
 }
+
+// The shipped SkillData and StatusData in a stage fight: a mystery scroll skill in the battle's
+// slot, cast by the summoner, puts its status on the foes.
+public class ScrollStatusTests : IDisposable
+{
+	readonly GameHarness m_Game = new GameHarness();
+
+	public void Dispose()
+	{
+		m_Game.Dispose();
+	}
+
+	// Fire palm I (series 3, skill 369) burns every foe of the stage: its status 369.
+	[Fact]
+	public void AScrollSkillBurnsTheFoes()
+	{
+		m_Game.EnterLobby("burner", "secret1", r =>
+		{
+			StagePuzzleTests.Team(5, 1)(r);
+			r.ScrollLevels[2] = 1;
+			r.ScrollActive[0] = 3;
+		});
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_8/9");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
+		m_Game.Click("UIPuzzle/Contents/ScrollView/Anchor/1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		BaseRoleController[] foes = Singleton<Stage>.Inst.roles.Values.Where(r => r.force == (byte)EForce.Enemy).ToArray();
+		Assert.Equal(3, foes.Length);
+
+		m_Game.Click("UIBattle/ScrollSkill/Btn_Scroll1");
+		Assert.True(m_Game.RunUntil(() => foes.All(f => f.status.Contains(369)), 30));
+	}
+}
