@@ -7,6 +7,7 @@
 //   click <path>          a touch on that object (or the first of its parents with a collider)
 //   press <path>          a touch held down on that object (release <path> lets it go)
 //   type <path> <text>    the text typed into the input at that path
+//   drag <path> <x> <y>   the content of the scroll view at that path dragged by x, y
 //   wait <n>              n frames before the next command
 //   quit                  (as does the end of the input or Ctrl+C)
 // Options: --data <folder> keeps the PlayerPrefs and downloads there (else
@@ -238,6 +239,17 @@ public static class Program
 				UICamera.Notify(target.gameObject, "OnPress", true);
 				UICamera.Notify(target.gameObject, "OnPress", false);
 				UICamera.Notify(target.gameObject, "OnClick", null);
+				return 0;
+			case "drag":
+				UIScrollView view = target != null ? target.GetComponent<UIScrollView>() : null;
+				string[] by = parts.Length > 2 ? parts[2].Split(' ') : new string[0];
+				float x, y;
+				if (view == null || by.Length != 2 || !float.TryParse(by[0], out x) || !float.TryParse(by[1], out y))
+					break;
+				// As a drag moves it: the content by as much as the clip region the other way.
+				view.transform.localPosition += new Vector3(x, y, 0f);
+				if (view.panel != null)
+					view.panel.clipOffset -= new Vector2(x, y);
 				return 0;
 			case "type":
 				UIInput input = target != null ? target.GetComponent<UIInput>() : null;

@@ -547,10 +547,12 @@ public class RoleController : BaseRoleController, ICanIndex, ResourceManagement.
 		// obstacles.
 		radiusModifier.radius = appearance.radius + 0.2f;
 
+		// The HUD comes first: a model already loaded ends within UpdateBody, and its end's callback
+		// (a town NPC's, Stage.ModelEndCallBack) reads the HUD.
+		InitHUD();
+
 		int LODLevel = Singleton<Stage>.Inst.IsFightScene() ? 2 : 1;
 		CoroutineMgr.StartCoroutineEx(m_ModelController.UpdateBody(transform, appearance, EModelUseKind.User3D, EModelMotionKind.Idle, LODLevel));
-
-		InitHUD();
 	}
 
 	public IEnumerator UpdateBodyEnd()
