@@ -44,6 +44,12 @@ public class UIBloodyOctagonTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => WorldMapMgr.Inst.m_CurrStatus == EWorldMapMgrStatusType.Idle && UIs.Visible<UIWorldBossHUD>()));
 		m_Game.Click("UIWorldBossHUD/Btn_Boss");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattleMessage>(), 100));
+		// The day's fighting ends at ExploitsSetting's hour (22:00 by the server's clock).
+		if (Singleton<ExploitsSetting>.Inst.Query_EventStatus() == EWorldBossEventStatusType.FightTimeEnd)
+		{
+			Assert.Equal(Text.Get(310015), m_Game.Label("UIBloody_Octagon/EnemyInfo/MessageBox/Top"));
+			return;
+		}
 		Assert.Equal("Iron Wolves", m_Game.Label("UIBloody_Octagon/EnemyInfo/Root/Enemy0/Name"));
 
 		m_Game.Click("UIBloody_Octagon/EnemyInfo/Root/Btn_Battle");
