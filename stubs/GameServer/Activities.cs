@@ -488,9 +488,6 @@ public static class Activities
 
 	#region 名人榜 19/3
 
-	/// <summary>The arena's ranks 1 to this are its NPCs' while no role holds them (as Pvp keeps them).</summary>
-	const ushort ArenaNpcRanks = 10;
-
 	/// <summary>
 	/// 19/3 u8 kind: an arena's ranking, the kind being the arena's index as UIArena and UILeaderboard's
 	/// tabs send it (1-3: three, six and nine a side). The arena's first 50 ranks as the roles hold
@@ -515,17 +512,14 @@ public static class Activities
 		}
 		reply.Add(s.Role.Arena(kind).LastRank);
 		reply.Add(s.Role.Arena(kind).NowRank);
-		NpcData[] npcs = Array.FindAll(Tables.Read("NpcData", DataReader.ReadNpcDataArray), n => n.Id >= 5401 && n.Id <= 5499);
 		List<Packet> entries = new List<Packet>();
 		for (ushort rank = 1; rank <= 50; rank++)
 		{
-			RoleState holder = Server.Inst.State.Roles.Find(r => r.Arena(kind).NowRank == rank);
+			RoleState holder = Pvp.HolderOf(kind, rank);
 			Packet entry = new Packet();
 			if (holder != null)
 			{
-				List<HeroState> heroes = holder.Arena(kind).Team.Take(kind * 3).Select(id => id != 0 ? holder.FindHero(id) : null).Where(h => h != null).ToList();
-				if (heroes.Count == 0)
-					heroes = holder.Heroes.Take(kind * 3).ToList();
+				List<HeroState> heroes = Pvp.ArenaHeroes(holder, kind);
 				entry.Add((byte)1);
 				entry.Add(holder.Id);
 				entry.Add(holder.Name);
@@ -543,16 +537,14 @@ public static class Activities
 					entry.Add(hero.Data.star);
 				}
 			}
-			else if (rank <= ArenaNpcRanks && npcs.Length > 0)
+			else if (rank <= Pvp.NpcRanks && Pvp.ArenaNpcs.Length > 0)
 			{
-				NpcData npc = npcs[rank % npcs.Length];
-				ushort[] levels = Tables.Read("NpcGrowData", DataReader.ReadNpcGrowDataArray).Where(g => g.ID == npc.grow).Select(g => (ushort)g.Level).ToArray();
-				ushort[] reached = levels.Where(l => l <= s.Role.Data.level).ToArray();
+				ushort npc = Pvp.NpcTeam(kind, rank)[0];
 				entry.Add((byte)0);
-				entry.Add(npc.Id);
-				entry.Add(reached.Length > 0 ? reached.Max() : levels.Length > 0 ? levels.Min() : (ushort)1);
+				entry.Add(npc);
+				entry.Add(Pvp.NpcLevel(s.Role, npc));
 				entry.Add((byte)0);
-				entry.Add(npc.icon);
+				entry.Add(Array.Find(Pvp.ArenaNpcs, n => n.Id == npc).icon);
 				entry.Add((byte)0);
 				entry.Add((ushort)0);
 			}

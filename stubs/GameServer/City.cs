@@ -201,7 +201,7 @@ public static class City
 		hero = hero ?? (role.Heroes.Count > 0 ? role.Heroes[0] : null);
 		ushort heroId = hero != null ? hero.Data.npcId : (ushort)0;
 		HeroData row = Array.Find(Tables.Read("HeroData", DataReader.ReadHeroDataArray), r => r.ID == heroId);
-		GuildState guild = Server.Inst.State.Guilds.Find(g => g.Find(role.Id) != null);
+		GuildState guild = SocialArea.Guild(role.Data.m_GuildId);
 		AppearanceData look = new AppearanceData();
 		look.name = role.Name;
 		look.gender = (EGender)role.Gender;

@@ -88,7 +88,7 @@ public partial class RoleState
 public static class Pvp
 {
 	/// <summary>Ranks 1 to this are held by NPCs until a role takes them.</summary>
-	const ushort NpcRanks = 10;
+	internal const ushort NpcRanks = 10;
 	const int HistoryKept = 20;
 
 	static RoleState[] Roles { get { return Server.Inst.State.Roles.ToArray(); } }
@@ -125,7 +125,7 @@ public static class Pvp
 		return arena.NowRank;
 	}
 
-	static RoleState HolderOf(int index, ushort rank)
+	internal static RoleState HolderOf(int index, ushort rank)
 	{
 		return Array.Find(Roles, r => r.Arena(index).NowRank == rank);
 	}
@@ -146,9 +146,9 @@ public static class Pvp
 	}
 
 	/// <summary>The arena's NPCs: the NpcData rows 5401-5499.</summary>
-	static NpcData[] ArenaNpcs { get { return Array.FindAll(Npcs, n => n.Id >= 5401 && n.Id <= 5499); } }
+	internal static NpcData[] ArenaNpcs { get { return Array.FindAll(Npcs, n => n.Id >= 5401 && n.Id <= 5499); } }
 
-	static ushort[] NpcTeam(int index, ushort rank)
+	internal static ushort[] NpcTeam(int index, ushort rank)
 	{
 		NpcData[] npcs = ArenaNpcs;
 		ushort[] team = new ushort[npcs.Length == 0 ? 0 : index * 3];
@@ -161,7 +161,7 @@ public static class Pvp
 	/// An arena NPC stands at the highest level of its growth rows (NpcGrowData) that the challenger
 	/// has reached, else at its lowest.
 	/// </summary>
-	static ushort NpcLevel(RoleState role, ushort npc)
+	internal static ushort NpcLevel(RoleState role, ushort npc)
 	{
 		NpcData row = Array.Find(Npcs, n => n.Id == npc);
 		NpcGrowData[] levels = Tables.Read("NpcGrowData", DataReader.ReadNpcGrowDataArray).Where(g => row != null && g.ID == row.grow).ToArray();

@@ -683,7 +683,7 @@ public static class SocialArea
 
 	#region Guild
 
-	static GuildState Guild(uint guildId)
+	internal static GuildState Guild(uint guildId)
 	{
 		return guildId == 0 ? null : Server.Inst.State.Guilds.Find(g => g.Id == guildId);
 	}
