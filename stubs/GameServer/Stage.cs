@@ -15,6 +15,10 @@ public partial class RoleState
 	/// event ends at once and comes back the next day.
 	/// </summary>
 	public Dictionary<ushort, double> WorldEvents = new Dictionary<ushort, double>();
+	/// <summary>
+	/// The day the big stages' plays (their StageSignCount flags) were last counted from.
+	/// </summary>
+	public DateTime StagePlaysDay;
 }
 
 public static class StageArea
@@ -29,6 +33,20 @@ public static class StageArea
 		StageData first = Stage(102);
 		if (first != null && first.m_StageSign > 0)
 			s.Role.Flags[first.m_StageSign] = 1;
+	}
+
+	/// <summary>
+	/// A new day gives the big stages their plays again: the flags counting them go.
+	/// </summary>
+	[LoginBlocks(-1)]
+	static void NewPlaysDay(Session s)
+	{
+		if (s.Role.StagePlaysDay == DateTime.Today)
+			return;
+		s.Role.StagePlaysDay = DateTime.Today;
+		foreach (StageData stage in Tables.Rows<StageData>("StageData"))
+			if (stage.m_StageSignCount != 0)
+				s.Role.Flags.Remove(stage.m_StageSignCount);
 	}
 
 	/// <summary>
@@ -186,7 +204,26 @@ public static class StageArea
 		return stage != null && role.Data.level >= stage.m_LevelOfEnter
 			&& (stage.m_PreposStageSignOne == 0 || Activities.GetFlag(role, stage.m_PreposStageSignOne))
 			&& (stage.m_PreposStageSignTwo == 0 || Activities.GetFlag(role, stage.m_PreposStageSignTwo))
-			&& role.Data.physical >= stage.m_Energy;
+			&& role.Data.physical >= stage.m_Energy && PlaysLeft(role, stage) > 0;
+	}
+
+	/// <summary>
+	/// The plays of the day left on a big stage (UIStageInfo.SetNormalBtn): its ChallengCount less
+	/// the wins counted in its StageSignCount flag (2/3 block 51); a small stage has no limit.
+	/// </summary>
+	static int PlaysLeft(RoleState role, StageData stage)
+	{
+		uint used;
+		role.Flags.TryGetValue(stage.m_StageSignCount, out used);
+		return stage.m_StageTypeToBigorSmall == 2 ? stage.m_ChallengCount - (int)used : int.MaxValue;
+	}
+
+	static void CountPlays(Session s, StageData stage, int times)
+	{
+		uint used;
+		s.Role.Flags.TryGetValue(stage.m_StageSignCount, out used);
+		if (stage.m_StageTypeToBigorSmall == 2)
+			Activities.SetFlag(s, stage.m_StageSignCount, used + (uint)times);
 	}
 
 	static void TakeEnergy(Session s, StageData stage, int times)
@@ -244,14 +281,16 @@ public static class StageArea
 	}
 
 	/// <summary>
-	/// The stage's own rewards, each time it is won: its bonus rows (money, exp).
+	/// The stage's own rewards, each time it is won: its bonus rows (money, exp) and its shared
+	/// rows (the team's heroes' exp).
 	/// </summary>
 	static List<RewardData> CoinRewards(StageData stage)
 	{
 		List<RewardData> rewards = new List<RewardData>();
-		foreach (RewardData reward in stage.m_BonusRewardData ?? new RewardData[0])
-			if (reward.kind != EReward.None)
-				rewards.Add(reward);
+		foreach (RewardData[] rows in new[] { stage.m_BonusRewardData, stage.m_ArrayShareTresure })
+			foreach (RewardData reward in rows ?? new RewardData[0])
+				if (reward.kind != EReward.None)
+					rewards.Add(reward);
 		return rewards;
 	}
 
@@ -274,12 +313,19 @@ public static class StageArea
 	}
 
 	/// <summary>
-	/// Gives the rewards; exp past the next level's LVData row raises the level (3/0 type 4).
+	/// Gives the rewards; exp past the next level's LVData row raises the level (3/0 type 4). The
+	/// heroes' exp goes to each hero of the team the stages are fought with (8/10 team 1) once the
+	/// role's level is known, as a hero rises no higher than the role.
 	/// </summary>
 	static void Give(Session s, List<RewardData> rewards)
 	{
+		uint heroExp = 0;
 		foreach (RewardData reward in rewards)
+		{
 			Items.Give(s, reward);
+			if (reward.kind == EReward.WarriorExp)
+				heroExp += reward.parameters[1];
+		}
 		RoleData data = s.Role.Data;
 		ushort level = data.level;
 		LVData[] levels = Tables.Rows<LVData>("LVData");
@@ -295,6 +341,36 @@ public static class StageArea
 			s.Send(3, 0, (ushort)3, data.exp);
 			s.Send(3, 0, (ushort)4, level);
 		}
+		if (heroExp == 0 || s.Role.Team.teamInfo == null)
+			return;
+		foreach (uint id in s.Role.Team.teamInfo[0].HeroIDAy ?? new uint[0])
+		{
+			HeroState hero = s.Role.FindHero((ushort)id);
+			if (hero != null)
+				GiveHeroExp(s, hero, heroExp);
+		}
+	}
+
+	/// <summary>
+	/// A hero's exp: past the next level's LVData m_KnightExp it raises the level, up to the role's
+	/// level, where the bar stays full (MStageAwardData.Update); told by 3/0 type 64.
+	/// </summary>
+	static void GiveHeroExp(Session s, HeroState hero, uint exp)
+	{
+		LVData[] levels = Tables.Rows<LVData>("LVData");
+		hero.Data.exp += exp;
+		LVData next;
+		while ((next = Array.Find(levels, r => r.m_Level == hero.Data.level + 1)) != null && hero.Data.exp >= next.m_KnightExp)
+		{
+			if (hero.Data.level >= s.Role.Data.level)
+			{
+				hero.Data.exp = next.m_KnightExp;
+				break;
+			}
+			hero.Data.exp -= next.m_KnightExp;
+			hero.Data.level++;
+		}
+		s.Send(3, 0, (ushort)64, hero.Data);
 	}
 
 	static void AddRewards(Packet packet, List<RewardData> rewards)
@@ -309,10 +385,10 @@ public static class StageArea
 	}
 
 	/// <summary>
-	/// 10/59: ushort stage, byte 1 won / 2 lost. A win sets the stage's sign (2/3 block 51) and gives
-	/// its rewards, the first-pass reward the first time. Answers byte 1, byte result (1 won), and
-	/// for a win the groups in the order UIStageAward takes them from the handler: the stage's own
-	/// rewards with the first-pass reward, the month card's and the guild's bonuses (none here, as
+	/// 10/59: ushort stage, byte 1 won / 2 lost. A win sets the stage's sign (2/3 block 51), counts
+	/// a big stage's play and gives its rewards, the first-pass reward the first time. Answers byte
+	/// 1, byte result (1 won), and for a win the groups in the order UIStageAward takes them from
+	/// the handler: the stage's own rewards with the first-pass reward, the month card's and the guild's bonuses (none here, as
 	/// in 10/58), the box rewards, and the turn count.
 	/// </summary>
 	[Request(10, 59)]
@@ -348,6 +424,7 @@ public static class StageArea
 		List<RewardData> box = BoxRewards(stage, Math.Min(TreasureKinds(stage), 2));
 		if (stage.m_StageSign > 0)
 			Activities.SetFlag(s, stage.m_StageSign, 1);
+		CountPlays(s, stage, 1);
 		Give(s, coin);
 		Give(s, box);
 
@@ -366,7 +443,7 @@ public static class StageArea
 	/// 10/58: byte times, ushort stage. A passed stage is won again that many times without a
 	/// fight, each time for its energy and a sweep token (UIStageInfo.QuickItemID): byte 1, byte
 	/// times, and per time its rewards and the two (empty) bonus groups. Byte 0 when the stage isn't
-	/// passed or the energy or the tokens run short.
+	/// passed or the energy, the tokens or a big stage's plays run short.
 	/// </summary>
 	/// <summary>
 	/// 10/22 (a plant's trigger or NPC lock entered) and 10/24 (a trigger left): ushort plant.
@@ -394,12 +471,13 @@ public static class StageArea
 		ushort stageId = p.Get<ushort>();
 		StageData stage = Stage(stageId);
 		if (stage == null || times == 0 || !Activities.GetFlag(s.Role, stage.m_StageSign) || s.Role.Data.physical < stage.m_Energy * times
-			|| !Items.RemoveItem(s, SweepToken, times))
+			|| PlaysLeft(s.Role, stage) < times || !Items.RemoveItem(s, SweepToken, times))
 		{
 			s.Send(10, 58, (byte)0);
 			return;
 		}
 		TakeEnergy(s, stage, times);
+		CountPlays(s, stage, times);
 		Packet reply = new Packet();
 		reply.Add((byte)1);
 		reply.Add(times);

@@ -170,6 +170,33 @@ public class StagePuzzleTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
 	}
 
+	// The win's heroes' exp (1-1's 60, its shared reward) goes to each hero of the team: the award's
+	// hero bars take it from level 1 (50 to level 2) into level 2 (10 of 100), as the stand-in raises
+	// the heroes (3/0 type 64) once the role has reached level 2.
+	[Fact]
+	public void AStagesWin_GivesTheTeamsHeroesExp_TheirAwardBarsRiseALevel()
+	{
+		RoleState role = m_Game.EnterLobby("trainer", "secret1", r =>
+		{
+			Team(1, 1)(r);
+			foreach (HeroState hero in r.Heroes)
+				hero.Data.level = 1;
+		});
+		OpenPuzzle(role);
+		m_Game.Click(Anchor + "1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+
+		const string hero = "UIStageAward/Success/Heroes/Hero_0/";
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible(hero + "Label_ExpPercent") && m_Game.Label("UIStageAward/Success/Normal/Label_HeroExp") == "+60"));
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(hero + "Label_ExpPercent") == "10.00 %"));
+		Assert.Equal(Text.Get(2160) + 2, m_Game.Label(hero + "Label_Lv"));
+		Assert.All(role.Heroes, h => Assert.Equal((2, 10u), (h.Data.level, h.Data.exp)));
+		Assert.Equal(2, Warrior.Inst.GetWarriorByID(1).level);
+	}
+
 	// A trigger of the stage's plant (PLANT_01011, StageTriggerData 10101, on the way from the start
 	// point to the bandits): the player's hero walks into it, the engine's trigger step tells its
 	// listener, 10/22 goes out; the answer applies the trigger's switches and its center message.
