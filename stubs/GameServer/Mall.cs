@@ -361,6 +361,16 @@ public static class Shop
 		return 1;
 	}
 
+	/// <summary>The world channel's horns (item 33001, which a world voice message takes): one a time; 7 when the bag has no room.</summary>
+	[UIConsume(EUISell.WolrdChat)]
+	static byte BuyHorns(Session s, byte times, List<UIConsumerParams> parameters)
+	{
+		if (Items.SlotsNeeded(s.Role, SocialArea.ChatHorn, times) + s.Role.Bag.Count > s.Role.BagLimit)
+			return 7;
+		Items.AddItem(s, SocialArea.ChatHorn, times);
+		return 1;
+	}
+
 	/// <summary>35/1: the sale's lucky bag, once the deposit goal (flag 739) is met.</summary>
 	[Request(35, 1)]
 	static void SaleReward(Session s, Packet p)

@@ -113,7 +113,7 @@ public class ChatEntry
 public static class SocialArea
 {
 	const int ChatKept = Consts.Role_ChatMessage_Max;
-	const ushort ChatHorn = 33001;
+	public const ushort ChatHorn = 33001;
 
 	static RoleState Role(uint roleId)
 	{

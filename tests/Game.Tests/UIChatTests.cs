@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Chat (UIChat) against the server's stand-in: world messages (9/10, 9/11) and the cooldown, voice
-// messages recorded, sent for a horn and played back (9/14), the whisper list (9/13) and its
+// messages recorded, sent for a horn (bought through 5/90 when the bag has none) and played back (9/14), the whisper list (9/13) and its
 // history (9/12) with dirty words masked.
 public class UIChatTests : IDisposable
 {
@@ -78,6 +78,23 @@ public class UIChatTests : IDisposable
 		m_Game.Run(100);                          // the playing cooldown of the send
 		m_Game.Click("UIChat/ChatObj/DragChat/ChatScroll/Chat0");
 		Assert.True(m_Game.RunUntil(() => Chat.Inst.m_IsVoicePlaying));
+	}
+
+	[Fact]
+	public void VoiceMessage_OnTheWorldChannel_WithoutAHorn_BuysHorns_ThenSends()
+	{
+		RoleState me = m_Game.EnterLobby("buyer", "secret1", r => r.Data.DepositCash = 150);
+		OpenChat("Btn_Tab2");
+		GameObject voice = m_Game.Find("UIChat/ChatObj/Btn_Voice").gameObject;
+		UICamera.Notify(voice, "OnPress", true);
+		m_Game.Run(45);
+		UICamera.Notify(voice, "OnPress", false);
+		m_Game.Click("UICheckBox/Btn_Yes");      // send the recording
+		m_Game.Click("UICheckBox/Btn_Yes");      // on the world channel, for a horn
+		m_Game.Click("UICheckBox/Btn_Yes");      // none in the bag: buy (UISellData 13, ten at 10 gold leaf)
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Row0 + "Lab_VoiceSec")));
+		Assert.Equal(9, Bag.Inst.GetItemCount(Horn));
+		Assert.Equal(50u, me.Data.DepositCash);
 	}
 
 	[Fact]

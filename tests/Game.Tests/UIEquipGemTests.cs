@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Gems: the feats' equipment tab's Go opens the gem smith's hero list (UIMyRoles), a hero UIEquipGem:
-// a gem of the bag in (6/22), then up a level with two more (6/23).
+// a gem of the bag in (6/22), then up a grade with two more (6/23), up to grade 8, the top.
 public class UIEquipGemTests : IDisposable
 {
 	readonly GameHarness m_Game = new GameHarness();
@@ -49,6 +49,31 @@ public class UIEquipGemTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorBag(1, 1).GemID[0] == 52202, 300));
 		Assert.Equal(0, Bag.Inst.GetItemCount(52201));
 		Assert.Equal(19500u, Role.Inst.roleData.money);
+	}
+
+	[Fact]
+	public void AGemRisesToItsTopGrade_WhoseUpgradeIsRefused()
+	{
+		m_Game.EnterLobby("jeweller", "secret1", role =>
+		{
+			MEquipmentTests.Smith(role);
+			role.Bag.Add(new BagItem { Slot = 5, Item = new ItemSaveData(52207, 3) });
+		});
+		FeatsGo(m_Game, 1);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMyRoles>()));
+		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/0/Role/icon3/Btn_1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIEquipGem>()));
+		UITeamTests.Click(m_Game, "UIEquipGem/List/0/Btn");
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorBag(1, 1).GemID[0] == 52207, 300));
+
+		UITeamTests.Click(m_Game, "UIEquipGem/Gems/GemTmp(Clone)/Btn_Upgrade");
+		Assert.Equal(string.Format(Text.Get(700191), 8.ToChineseNumber()), m_Game.Label("UIEquipGem/Upgrade/NextClass"));
+		UITeamTests.Click(m_Game, "UIEquipGem/Upgrade/Btn_Upgrade");
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorBag(1, 1).GemID[0] == 52208, 300));
+		Assert.Equal(16500u, Role.Inst.roleData.money);
+
+		UITeamTests.Click(m_Game, "UIEquipGem/Gems/GemTmp(Clone)/Btn_Upgrade");
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(700155))));
 	}
 }
 

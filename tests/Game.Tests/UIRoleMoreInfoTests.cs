@@ -50,6 +50,8 @@ public class UIRoleMoreInfoTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(hero).star == 3, 300));
 		Assert.Equal(12000u, Role.Inst.roleData.money);
 		Assert.Equal(10, Bag.Inst.GetItemCount(42002));
+		// The captain's effect at star 3 (HeroData's CaptainEffect[2]): Mei Lan's strength, 3 a star.
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIRoleMoreInfo/UpgradeInfo/Stats/Current/Stat/Leader_1") == "[FCFAD2]Strength +[-][FFFFFF]11[-]"));
 
 		UITeamTests.Click(m_Game, "UIRoleMoreInfo/UpgradeInfo/Btn_Universal");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBagMergeInfo>()));
