@@ -31,6 +31,18 @@ public class UIChatTests : IDisposable
 		m_Game.Click("UIChat/ChatObj/Btn_Send");
 	}
 
+	// A recording on the world tab, confirmed, and confirmed again for a horn.
+	void VoiceToTheWorld()
+	{
+		OpenChat("Btn_Tab2");
+		GameObject voice = m_Game.Find("UIChat/ChatObj/Btn_Voice").gameObject;
+		UICamera.Notify(voice, "OnPress", true);
+		m_Game.Run(45);
+		UICamera.Notify(voice, "OnPress", false);
+		m_Game.Click("UICheckBox/Btn_Yes");      // send the recording
+		m_Game.Click("UICheckBox/Btn_Yes");      // on the world channel, for a horn
+	}
+
 	[Fact]
 	public void WorldMessage_ComesBackToItsSender_AndOneTooSoonAfterIsRefused()
 	{
@@ -64,13 +76,7 @@ public class UIChatTests : IDisposable
 	public void VoiceMessage_OnTheWorldChannel_TakesAHorn_AndPlaysBack()
 	{
 		RoleState me = m_Game.EnterLobby("speaker", "secret1", r => r.Bag.Add(new BagItem { Item = new ItemSaveData(Horn, 2) }));
-		OpenChat("Btn_Tab2");
-		GameObject voice = m_Game.Find("UIChat/ChatObj/Btn_Voice").gameObject;
-		UICamera.Notify(voice, "OnPress", true);
-		m_Game.Run(45);
-		UICamera.Notify(voice, "OnPress", false);
-		m_Game.Click("UICheckBox/Btn_Yes");      // send the recording
-		m_Game.Click("UICheckBox/Btn_Yes");      // on the world channel, for a horn
+		VoiceToTheWorld();
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Row0 + "Lab_VoiceSec")));
 		Assert.Equal(1, me.Bag[0].Item.stackCount);
 		Assert.Equal(1, Bag.Inst.GetItemCount(Horn));
@@ -84,13 +90,7 @@ public class UIChatTests : IDisposable
 	public void VoiceMessage_OnTheWorldChannel_WithoutAHorn_BuysHorns_ThenSends()
 	{
 		RoleState me = m_Game.EnterLobby("buyer", "secret1", r => r.Data.DepositCash = 150);
-		OpenChat("Btn_Tab2");
-		GameObject voice = m_Game.Find("UIChat/ChatObj/Btn_Voice").gameObject;
-		UICamera.Notify(voice, "OnPress", true);
-		m_Game.Run(45);
-		UICamera.Notify(voice, "OnPress", false);
-		m_Game.Click("UICheckBox/Btn_Yes");      // send the recording
-		m_Game.Click("UICheckBox/Btn_Yes");      // on the world channel, for a horn
+		VoiceToTheWorld();
 		m_Game.Click("UICheckBox/Btn_Yes");      // none in the bag: buy (UISellData 13, ten at 10 gold leaf)
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Row0 + "Lab_VoiceSec")));
 		Assert.Equal(9, Bag.Inst.GetItemCount(Horn));

@@ -26,18 +26,24 @@ public class UIEquipGemTests : IDisposable
 		UITeamTests.Click(game, "UIFeats/List/Row" + row + "/Btn");
 	}
 
-	[Fact]
-	public void AGemGoesIn_ThenUpALevel()
+	// The first hero's gems (its Throwing Darts first) with three of the gem in the bag.
+	void OpenGems(ushort gem)
 	{
 		m_Game.EnterLobby("jeweller", "secret1", role =>
 		{
 			MEquipmentTests.Smith(role);
-			role.Bag.Add(new BagItem { Slot = 5, Item = new ItemSaveData(52201, 3) });
+			role.Bag.Add(new BagItem { Slot = 5, Item = new ItemSaveData(gem, 3) });
 		});
 		FeatsGo(m_Game, 1);
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMyRoles>()));
 		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/0/Role/icon3/Btn_1");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIEquipGem>()));
+	}
+
+	[Fact]
+	public void AGemGoesIn_ThenUpALevel()
+	{
+		OpenGems(52201);
 		Assert.Equal(Text.Get(952022), m_Game.Label("UIEquipGem/Top/EquipName"));
 
 		UITeamTests.Click(m_Game, "UIEquipGem/List/0/Btn");
@@ -54,15 +60,7 @@ public class UIEquipGemTests : IDisposable
 	[Fact]
 	public void AGemRisesToItsTopGrade_WhoseUpgradeIsRefused()
 	{
-		m_Game.EnterLobby("jeweller", "secret1", role =>
-		{
-			MEquipmentTests.Smith(role);
-			role.Bag.Add(new BagItem { Slot = 5, Item = new ItemSaveData(52207, 3) });
-		});
-		FeatsGo(m_Game, 1);
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIMyRoles>()));
-		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/0/Role/icon3/Btn_1");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIEquipGem>()));
+		OpenGems(52207);
 		UITeamTests.Click(m_Game, "UIEquipGem/List/0/Btn");
 		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorBag(1, 1).GemID[0] == 52207, 300));
 
