@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Chat (UIChat) against the server's stand-in: world messages (9/10, 9/11) and the cooldown, voice
-// messages recorded, sent for a horn and played back (9/14), the whisper list (9/13) and its
+// messages recorded, sent for a horn (bought through 5/90 when the bag has none) and played back (9/14), the whisper list (9/13) and its
 // history (9/12) with dirty words masked.
 public class UIChatTests : IDisposable
 {
@@ -29,6 +29,18 @@ public class UIChatTests : IDisposable
 	{
 		m_Game.Type("UIChat/ChatObj/Inp_Message", text);
 		m_Game.Click("UIChat/ChatObj/Btn_Send");
+	}
+
+	// A recording on the world tab, confirmed, and confirmed again for a horn.
+	void VoiceToTheWorld()
+	{
+		OpenChat("Btn_Tab2");
+		GameObject voice = m_Game.Find("UIChat/ChatObj/Btn_Voice").gameObject;
+		UICamera.Notify(voice, "OnPress", true);
+		m_Game.Run(45);
+		UICamera.Notify(voice, "OnPress", false);
+		m_Game.Click("UICheckBox/Btn_Yes");      // send the recording
+		m_Game.Click("UICheckBox/Btn_Yes");      // on the world channel, for a horn
 	}
 
 	[Fact]
@@ -64,13 +76,7 @@ public class UIChatTests : IDisposable
 	public void VoiceMessage_OnTheWorldChannel_TakesAHorn_AndPlaysBack()
 	{
 		RoleState me = m_Game.EnterLobby("speaker", "secret1", r => r.Bag.Add(new BagItem { Item = new ItemSaveData(Horn, 2) }));
-		OpenChat("Btn_Tab2");
-		GameObject voice = m_Game.Find("UIChat/ChatObj/Btn_Voice").gameObject;
-		UICamera.Notify(voice, "OnPress", true);
-		m_Game.Run(45);
-		UICamera.Notify(voice, "OnPress", false);
-		m_Game.Click("UICheckBox/Btn_Yes");      // send the recording
-		m_Game.Click("UICheckBox/Btn_Yes");      // on the world channel, for a horn
+		VoiceToTheWorld();
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Row0 + "Lab_VoiceSec")));
 		Assert.Equal(1, me.Bag[0].Item.stackCount);
 		Assert.Equal(1, Bag.Inst.GetItemCount(Horn));
@@ -78,6 +84,17 @@ public class UIChatTests : IDisposable
 		m_Game.Run(100);                          // the playing cooldown of the send
 		m_Game.Click("UIChat/ChatObj/DragChat/ChatScroll/Chat0");
 		Assert.True(m_Game.RunUntil(() => Chat.Inst.m_IsVoicePlaying));
+	}
+
+	[Fact]
+	public void VoiceMessage_OnTheWorldChannel_WithoutAHorn_BuysHorns_ThenSends()
+	{
+		RoleState me = m_Game.EnterLobby("buyer", "secret1", r => r.Data.DepositCash = 150);
+		VoiceToTheWorld();
+		m_Game.Click("UICheckBox/Btn_Yes");      // none in the bag: buy (UISellData 13, ten at 10 gold leaf)
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible(Row0 + "Lab_VoiceSec")));
+		Assert.Equal(9, Bag.Inst.GetItemCount(Horn));
+		Assert.Equal(50u, me.Data.DepositCash);
 	}
 
 	[Fact]
