@@ -96,7 +96,8 @@ public static class Login
 		ok.Add(found.Password);
 		ok.Add(new byte[4]);                // appAuthenticateSwitch
 		ok.Add(DateTime.Now.ToOADate());
-		ok.Add(DateTime.Now.Date.ToOADate());
+		// The server's start: today's game day, which begins at the daily refresh hour.
+		ok.Add(DateTime.Now.AddHours(-Consts.DAILY_REFRESH_HOUR).Date.ToOADate());
 		s.Send(1, 1, ok);
 
 		if (loginKind == Reconnect && s.Role != null)
