@@ -4,7 +4,8 @@
 // what the open screens show: each visible label's text by its path in the UI tree, once a second
 // and before each command, when it changed (a list's copies of one row are "Row", "Row#2", ...).
 // Standard input takes one command a line:
-//   click <path>          a touch on that object (or the first of its parents with a collider)
+//   click <path>          a touch on that object (or the first of its parents with a collider);
+//                         a path that no screen holds is a scene object's name (a role: "<id>(Npc)")
 //   press <path>          a touch held down on that object (release <path> lets it go)
 //   type <path> <text>    the text typed into the input at that path
 //   drag <path> <x> <y>   the content of the scroll view at that path dragged by x, y
@@ -227,6 +228,8 @@ public static class Program
 			case "click":
 			case "press":
 			case "release":
+				if (target == null && parts.Length > 1 && GameObject.Find(parts[1]) != null)
+					target = GameObject.Find(parts[1]).transform;
 				while (target != null && target.GetComponent<Collider>() == null)
 					target = target.parent;
 				if (target == null || !target.gameObject.activeInHierarchy)

@@ -525,6 +525,27 @@ public class RoleController : BaseRoleController, ICanIndex, ResourceManagement.
 			{
 				Singleton<Stage>.Inst.player.MoveToTargetRole(0, 0, this);
 			}
+			else
+			{
+				// The lobby has no role of the player's: UIMain looks at the NPC (its box, the camera
+				// on it, the lobby's UI hidden) and opens its screen; the box's Close (ReturnUI) ends it.
+				UIMain main = UIs.GetUI<UIMain>();
+				main.m_Main_ClickNPC = transform;
+				UIMain.m_UIState = ERenderKind.LookNPC;
+				main.m_UI.SetActive(false);
+				main.m_Main_NPC.SetActive(true);
+				main.m_Main_NPCName.text = RoleName;
+				UIs.GetUI<UIHUD>().ShowAllHUD(false);
+				UIs.CloseUI<UIFunctionColumns>();
+				// Where the lobby's camera rests now, as its camera step keeps it: ReturnUI's way back.
+				if (CameraController.Inst.m_WanPathObj == null)
+				{
+					CameraController.Inst.InitSetWanPath();
+				}
+				UINpcData look = Singleton<Data>.Inst.m_UINpcData[Singleton<Data>.Inst.npcData[npcId].AIID];
+				CameraController.Inst.CameraWanPath(ECameraStatus.NPC, transform, look.Rot, look.Angle, look.Distance, look.Wide, true, 1f);
+				OnClickOpenUI();
+			}
 		}
 		else
 		{

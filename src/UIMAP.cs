@@ -167,7 +167,7 @@ public class UIMAP : UIController
 
         if (mEFunctionColumns != EInterFaceKind.None)
         {
-            Singleton<Stage>.Inst.player.MoveToTargetRole(0, 0, UIMain.m_SecneNpcList[mEFunctionColumns].m_ModelController.m_RoleController);
+            UIMain.m_SecneNpcList[mEFunctionColumns].m_ModelController.m_RoleController.OnClick();
         }
         OnClose();
     }

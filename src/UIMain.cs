@@ -414,6 +414,11 @@ public class UIMain : UIController
 
             case EInterFaceKind.City:
                 {
+                    // The gate opens no screen: a look at it ends here, before the refusal or the way out.
+                    if (m_Main_NPC.gameObject.activeSelf)
+                    {
+                        ReturnUI();
+                    }
                     // City entry requires level 14. It returns early, so nothing after the switch
                     // runs.
                     if (Singleton<Role>.Inst.roleData.level < 14)
@@ -696,6 +701,11 @@ public class UIMain : UIController
             case UICheckBox.ECheckResult.True:
                 if (temp == 1)
                 {
+                    // Leaving the lobby ends a look at the drum's NPC, as the gate's does.
+                    if (m_Main_NPC.gameObject.activeSelf)
+                    {
+                        ReturnUI();
+                    }
                     Singleton<MTenshaDanData>.Inst.FindRoad = true;
                     Singleton<Role>.Inst.SendToEnterCity();
                 }

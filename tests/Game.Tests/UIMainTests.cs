@@ -62,6 +62,25 @@ public class UIMainTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => UIs.Visible("UILoginAward"), 300));
 	}
 
+	// A tap on a lobby NPC (the lobby has no role of the player's to walk): UIMain looks at it, its
+	// screen opens over the NPC's box, and the box's Close gives the lobby its column back.
+	[Fact]
+	public void ALobbyNpcTapped_OpensItsScreenOverItsBox_WhoseCloseGivesTheLobbyBack()
+	{
+		EnterLobby();
+		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList.ContainsKey(EInterFaceKind.UIRecord)));
+
+		m_Game.Click(UIMain.m_SecneNpcList[EInterFaceKind.UIRecord].m_ModelController.transform);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRecord>(), 200));
+		Assert.Equal(Text.Get(305202), m_Game.Label("UIMain/Main_NPC/Name"));
+		Assert.False(UIs.Visible<UIFunctionColumns>());
+
+		m_Game.Click("UIMain/Main_NPC/Btn_Close");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIFunctionColumns/Horizontal/Btn_5/4"), 100));
+		Assert.False(m_Game.Visible("UIMain/Main_NPC"));
+		Assert.Equal(ERenderKind.Main, UIMain.m_UIState);
+	}
+
 	[Fact]
 	public void ThePing_IsSentBackWithoutAWait_AndTheServerTimeIsKept()
 	{
