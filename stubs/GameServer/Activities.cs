@@ -493,8 +493,10 @@ public static class Activities
 	/// tabs send it (1-3: three, six and nine a side). The arena's first 50 ranks as the roles hold
 	/// them (type 1: id, name, level, no feat points, level, gender, head icon, frame, the arena team's
 	/// heroes), or for the first ten the arena NPC that Pvp puts there (type 0: NpcData 5401-5499 by
-	/// the rank, at its growth level for the asker, no heroes or points); before them the asker's last
-	/// and present rank there (0 before it enters that arena).
+	/// the rank, at its growth level for the asker, no heroes or points); a rank with no holder up to
+	/// the last one held (one that a role left for a higher one) has a role's row with no role, as the
+	/// client numbers its rows from 1. Before them the asker's last and present rank there (0 before
+	/// it enters that arena).
 	/// </summary>
 	[Request(19, 3)]
 	static void Ranking(Session s, Packet p)
@@ -513,6 +515,7 @@ public static class Activities
 		reply.Add(s.Role.Arena(kind).LastRank);
 		reply.Add(s.Role.Arena(kind).NowRank);
 		List<Packet> entries = new List<Packet>();
+		int last = 0;
 		for (ushort rank = 1; rank <= 50; rank++)
 		{
 			RoleState holder = Pvp.HolderOf(kind, rank);
@@ -549,9 +552,20 @@ public static class Activities
 				entry.Add((ushort)0);
 			}
 			else
+			{
+				entry.Add((byte)1);
+				entry.Add(0u);
+				entry.Add(string.Empty);
+				entry.Add(new uint[2]);
+				entry.Add((ushort)0);
+				entry.Add(new byte[4]);
+				entries.Add(entry);
 				continue;
+			}
 			entries.Add(entry);
+			last = entries.Count;
 		}
+		entries.RemoveRange(last, entries.Count - last);
 		reply.Add((byte)entries.Count);
 		foreach (Packet entry in entries)
 			reply.Add(entry, entry.Length);
@@ -571,7 +585,7 @@ public static class Activities
 	/// Counts one try of the activity and tells the client (20/59 kind, tries). False when the day's
 	/// tries are used up.
 	/// </summary>
-	static bool CountTry(Session s, EActivityType kind)
+	internal static bool CountTry(Session s, EActivityType kind)
 	{
 		ActivityData row = ActivityRow(kind);
 		if (row == null || row.SaveIndex == 0)
@@ -586,7 +600,7 @@ public static class Activities
 		return true;
 	}
 
-	static bool TriesLeft(RoleState role, EActivityType kind)
+	internal static bool TriesLeft(RoleState role, EActivityType kind)
 	{
 		ActivityData row = ActivityRow(kind);
 		return row != null && row.SaveIndex != 0 && (row.timesLimit == 0 || role.ActivityTimes[row.SaveIndex - 1] < row.timesLimit);
@@ -1090,6 +1104,7 @@ public static class Activities
 			case EAchievementkind.Heronumber: return (uint)role.Heroes.Count;
 			case EAchievementkind.WineFraction: return role.PinJiuBestCombo;
 			case EAchievementkind.SnatchTreasure: return role.IndianaSearches;
+			case EAchievementkind.PVP_WinCount_Mix: return role.PvpRecord.RecordData[0].TotalWinTime;
 		}
 		return 0;
 	}
@@ -1121,7 +1136,8 @@ public static class Activities
 		reply.Add(new uint[2]);
 		reply.Add((byte)0);
 		reply.Add(new uint[6]);
-		reply.Add(new ushort[3]);
+		reply.Add(role.PvpRecord.RecordData[0].TotalWinTime);   // real-time solo wins
+		reply.Add(new ushort[2]);               // team wins, week's score
 		s.Send(17, 4, reply);
 	}
 

@@ -632,8 +632,8 @@ public static class Pvp
 	}
 
 	/// <summary>
-	/// The solo queue: 7 below the real-time row's level, else 1 and the wait; two roles waiting are
-	/// matched at once.
+	/// The solo queue: 7 below the real-time row's level, 6 when the day's plays (its timesLimit) are
+	/// used, else 1 and the wait; two roles waiting are matched at once.
 	/// </summary>
 	[Request(16, 1)]
 	static void RealTimeQueue(Session s, Packet p)
@@ -647,6 +647,11 @@ public static class Pvp
 		if (s.Role.Data.level < row.requireLv)
 		{
 			s.Send(16, 1, (byte)7);
+			return;
+		}
+		if (!Activities.TriesLeft(s.Role, EActivityType.TimePvP))
+		{
+			s.Send(16, 1, (byte)6);
 			return;
 		}
 		s.Send(16, 1, (byte)1);
@@ -730,6 +735,7 @@ public static class Pvp
 		foreach (Session player in players)
 		{
 			s_Matches[player] = match;
+			Activities.CountTry(player, EActivityType.TimePvP);
 			Packet copy = new Packet();
 			copy.Add(start.GetData(), start.ReadIndex, start.Length);
 			player.Send(16, 100, copy);

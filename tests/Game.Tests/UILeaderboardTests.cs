@@ -24,6 +24,8 @@ public class UILeaderboardTests : IDisposable
 			RoleState other = Login.NewRole("other", "Other", 1);
 			other.Data.level = 20;
 			other.Arena(2).NowRank = 1;
+			// Rank 11 left empty (its holder climbed): the role below it is numbered 12.
+			other.Arena(3).NowRank = 12;
 		});
 		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_9/" + (byte)EFunctionColumns.Ranking);
 		Assert.True(m_Game.RunUntil(() => m_Game.Label(Grid + "Row#3/Label_Name") == "ranker"));
@@ -35,5 +37,10 @@ public class UILeaderboardTests : IDisposable
 		Assert.Equal("20", m_Game.Label(Grid + "Row/Label_Level"));
 		Assert.NotEqual("ranker", m_Game.Label(Grid + "Row#3/Label_Name"));
 		Assert.Equal("0", m_Game.Label("UILeaderboard/Lab_MyRank"));
+
+		UITeamTests.Click(m_Game, "UILeaderboard/Tabs/3");
+		Assert.True(m_Game.RunUntil(() => m_Game.Label(Grid + "Row#12/Label_Name") == "Other"));
+		Assert.Equal("12", m_Game.Label(Grid + "Row#12/Label_Rank"));
+		Assert.Equal("", m_Game.Label(Grid + "Row#11/Label_Name"));
 	}
 }

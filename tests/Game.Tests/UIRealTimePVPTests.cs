@@ -127,6 +127,8 @@ public class UIRealTimePVPTests : IDisposable
 			Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby && UIs.Visible<UIRealTimePVP>() && !UIs.Visible<UIBattle>(), 600));
 		}
 		Assert.Equal(2, MRealPVPManage.Inst.PlayerInjuryData.Find(p => p.Name == "abcd").Ranking);
+		// The fight was one of the day's plays (20/59).
+		Assert.Equal(9, MRealPVPManage.Inst.LastPlayCount);
 		lock (m_Game.Server.Sync)
 		{
 			Assert.Equal(1, second.PvpRecord.RecordData[0].TotalWinTime);
