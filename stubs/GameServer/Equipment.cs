@@ -159,6 +159,7 @@ public static class Equipment
 			reply.Add(levels[i]);
 			reply.Add(0);
 		}
+		Heroes.UpdatePower(s, hero);
 		s.Send(6, 62, reply);
 	}
 
@@ -195,6 +196,7 @@ public static class Equipment
 			s.Send(6, 64, (byte)2);
 			return;
 		}
+		Heroes.UpdatePower(s, hero);
 		Packet reply = new Packet();
 		reply.Add(Done);
 		reply.Add(heroId);
@@ -232,6 +234,7 @@ public static class Equipment
 		}
 		PayMerge(s, Merge(Items.Find(next).equipMergeID), true);
 		hero.Bag.WarriorBagData[slot].Id = next;
+		Heroes.UpdatePower(s, hero);
 		s.Send(5, 67, Done, heroId, (byte)(slot + 1), hero.Bag.WarriorBagData[slot]);
 		s.Send(6, 60, Done);
 	}
@@ -275,6 +278,7 @@ public static class Equipment
 		if (piece.GemID[hole - 1] != 0)
 			Items.AddItem(s, piece.GemID[hole - 1], 1);
 		piece.GemID[hole - 1] = gem;
+		Heroes.UpdatePower(s, hero);
 		s.Send(5, 52);
 		s.Send(6, 22, Done, heroId, slot, piece);
 	}
@@ -312,6 +316,7 @@ public static class Equipment
 		Items.RemoveItem(s, gem, need);
 		Items.PayMoney(s, merge.compositeMoney);
 		piece.GemID[hole - 1] = next;
+		Heroes.UpdatePower(s, hero);
 		s.Send(5, 52);
 		s.Send(6, 23, Done, heroId, slot, hole, next);
 	}
@@ -377,6 +382,7 @@ public static class Equipment
 			s.Send(5, 52);
 		}
 		hero.Bag.WarriorBagData[slot - 1] = piece;
+		Heroes.UpdatePower(s, hero);
 		s.Send(6, 70, Done, heroId, slot, piece);
 	}
 
@@ -456,6 +462,7 @@ public static class Equipment
 		s.Role.RefineScratch++;
 		s.Role.RefineHero = hero.Data.npcId;
 		s.Role.RefineSlot = (byte)(slot + 1);
+		Heroes.UpdatePower(s, hero);
 		s.Send(6, 63, Done, (byte)hero.Data.npcId, s.Role.RefineSlot, s.Role.RefineScratch, times, piece);
 		return Done;
 	}
@@ -480,6 +487,7 @@ public static class Equipment
 		}
 		hero.Bag.WarriorBagData[slot].EffectIdx = role.RefineBefore;
 		role.RefineBefore = null;
+		Heroes.UpdatePower(s, hero);
 		s.Send(6, 65, Done, heroId, (byte)(slot + 1), hero.Bag.WarriorBagData[slot]);
 	}
 

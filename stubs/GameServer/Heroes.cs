@@ -1,8 +1,9 @@
 // Stand-in for the game server, area "team, heroes and gacha": the team (8/10), hero growth (8/5,
 // 8/21, 8/22, 8/23, 8/24), the gacha draws that the mall's interface sales (5/90) and coupons
-// (5/102) make, and items used on a hero (5/102).
+// (5/102) make, items used on a hero (5/102), and each hero's power (3/0 type 64).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public partial class RoleState
 {
@@ -317,7 +318,10 @@ public static class Heroes
 		hero.Bag.WarriorBagData = new WarriorBagData[6];
 		Role(s).Heroes.Add(hero);
 		Equipment.Outfit(hero);
+		hero.Data.Fighting = Power(Role(s), hero);
 		s.Send(8, 1, (byte)1, heroId, hero.Bag, hero.Data.Fighting);
+		// The heroes whose relations name it.
+		UpdatePower(s, null);
 		return hero;
 	}
 
@@ -359,7 +363,7 @@ public static class Heroes
 			hero.Data.exp -= next.m_KnightExp;
 			hero.Data.level++;
 		}
-		s.Send(3, 0, (ushort)64, hero.Data);
+		UpdatePower(s, hero);
 	}
 
 	/// <summary>
@@ -409,7 +413,7 @@ public static class Heroes
 		}
 		byte result = RaiseSkill(s, hero, row, index - 1);
 		if (result == 0)
-			s.Send(3, 0, (ushort)64, hero.Data);
+			UpdatePower(s, hero);
 		s.Send(8, 5, result == 0 ? (byte)1 : result == 1 ? (byte)243 : (byte)246);
 	}
 
@@ -431,7 +435,7 @@ public static class Heroes
 			return;
 		}
 		byte skills = RaiseSkills(s, hero, row, 0, 6), book = RaiseSkills(s, hero, row, 6, 7);
-		s.Send(3, 0, (ushort)64, hero.Data);
+		UpdatePower(s, hero);
 		s.Send(8, 9, skills, book);
 	}
 
@@ -519,6 +523,7 @@ public static class Heroes
 			trained.Data.trainningTimes += Role(s).TrainingTimes;
 		}
 		Role(s).Training = null;
+		trained.Data.Fighting = Power(Role(s), trained);
 		s.Send(8, 21, (byte)2, (byte)1, trained.Data.npcId, trained.Data);
 	}
 
@@ -551,7 +556,7 @@ public static class Heroes
 		Items.PayMoney(s, money);
 		Items.RemoveItem(s, (ushort)(HeroShard + heroId), shards);
 		hero.Data.star++;
-		s.Send(3, 0, (ushort)64, hero.Data);
+		UpdatePower(s, hero);
 		s.Send(8, 22, (byte)1, heroId, hero.Data.star);
 	}
 
@@ -612,6 +617,79 @@ public static class Heroes
 		}
 		Items.AddItem(s, (ushort)(HeroShard + heroId), n);
 		s.Send(8, 24, (byte)1);
+	}
+
+	#endregion
+
+	#region power
+
+	/// <summary>
+	/// Every hero's power is worked out before the heroes go out (block 22).
+	/// </summary>
+	[LoginBlocks(-5)]
+	static void Powers(Session s)
+	{
+		foreach (HeroState hero in Role(s).Heroes)
+			hero.Data.Fighting = Power(Role(s), hero);
+	}
+
+	/// <summary>
+	/// Works out the power of every hero of the role (a relation counts its heroes' stars) and sends
+	/// the hero, and each other hero whose power changed, as 3/0 type 64 (its WarriorSaveData; the
+	/// client shows a rise in the lobby). hero null: only the heroes whose power changed.
+	/// </summary>
+	public static void UpdatePower(Session s, HeroState hero)
+	{
+		foreach (HeroState other in Role(s).Heroes)
+		{
+			uint before = other.Data.Fighting;
+			other.Data.Fighting = Power(Role(s), other);
+			if (other == hero || other.Data.Fighting != before)
+				s.Send(3, 0, (ushort)64, other.Data);
+		}
+	}
+
+	/// <summary>
+	/// A hero's power, from its attributes as the client's battle works them out (BattleAttribute:
+	/// level, star, training, skills, pills, equipment, relations, the guild's buildings; no
+	/// captain, no stage).
+	/// </summary>
+	static uint Power(RoleState role, HeroState hero)
+	{
+		Pvp.LoadGameTables();
+		HeroData row;
+		if (!Data.Inst.m_HeroData.TryGetValue((byte)hero.Data.npcId, out row))
+			return 0;
+		// The hero's relations as FightFormula.GetRelationEffective takes them from the client's
+		// heroes: each whose heroes the role all has, their stars summed.
+		byte[] relations = new byte[3];
+		for (int i = 0; i < row.Relations.Length && i < relations.Length; i++)
+		{
+			HeroState[] heroes = row.Relations[i].HeroIDs.Where(id => id != 0).Select(id => role.FindHero(id)).ToArray();
+			if (heroes.All(h => h != null))
+				relations[i] = (byte)heroes.Sum(h => h.Data.star);
+		}
+		GuildState guild = SocialArea.Guild(role.Data.m_GuildId);
+		// The game's Society, which reads the buildings' rows, starts from the server's time (the
+		// client's from 1/1).
+		if (guild != null && Singleton<Role>.Inst.serverDateTime == DateTime.MinValue)
+			Singleton<Role>.Inst.serverDateTime = DateTime.Now;
+		List<ServerBuildData> builds = guild == null ? new List<ServerBuildData>()
+			: guild.Builds.Select(b => new ServerBuildData { m_KindNum = b.Kind, m_Level = b.Level }).ToList();
+		// The hero as the client reads it (an array not kept goes out as zeros).
+		Packet wire = new Packet();
+		wire.Add(hero.Data);
+		wire.Add(hero.Bag);
+		WarriorSaveData data = wire.Get<WarriorSaveData>();
+		WarriorSaveBagData bag = wire.Get<WarriorSaveBagData>();
+		BattleAttribute attr = new BattleAttribute();
+		attr.CalcBattleAttribute(ref data, ref bag, relations, null, new StageData(), builds);
+		// The attributes as the details page shows them (FightFormula.GetAdvAttribute: without the
+		// starting hit rate, 90%, and critical multiple, 100%) summed, the health a tenth.
+		long power = attr.AdvAttrs[(int)EAdvAttribute.Health] / 10 - 9000 - 10000;
+		for (int i = (int)EAdvAttribute.Health + 1; i < attr.AdvAttrs.Length; i++)
+			power += attr.AdvAttrs[i];
+		return (uint)Math.Max(0, power);
 	}
 
 	#endregion

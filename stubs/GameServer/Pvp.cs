@@ -742,7 +742,7 @@ public static class Pvp
 	/// The game's own tables in Data, read by its own table list, for the battle attributes the
 	/// health is kept by (in-process, as in the tests, they are the client's already).
 	/// </summary>
-	static void LoadGameTables()
+	internal static void LoadGameTables()
 	{
 		if (s_GameTables || Singleton<Data>.Inst.m_HeroData != null)
 			return;

@@ -762,12 +762,22 @@ public static class SocialArea
 		// Its level first: the client takes a named guild for its own and reads the level's OrganizeData row.
 		Push(r.Id, 21, 32, P((byte)2, g.Level));
 		Push(r.Id, 21, 32, P((byte)1, g.Id, g.Name));
+		PowerChanged(r.Id);
+	}
+
+	/// <summary>The guild's buildings count in the heroes' power: an online role's heroes whose power changed go out.</summary>
+	static void PowerChanged(uint roleId)
+	{
+		Session online = Server.Inst.Online(roleId);
+		if (online != null)
+			Heroes.UpdatePower(online, null);
 	}
 
 	static void Leave(GuildState g, RoleState r)
 	{
 		g.Members.RemoveAll(m => m.RoleId == r.Id);
 		r.Data.m_GuildId = 0;
+		PowerChanged(r.Id);
 		if (g.Members.Count == 0)
 		{
 			Server.Inst.State.Guilds.Remove(g);
@@ -882,6 +892,8 @@ public static class SocialArea
 		Activities.SetFlag(s, (ushort)EActionFlag.DailyLimitGuildBuildAccumulate, today + 1);
 		Activities.SetFlag(s, (ushort)EActionFlag.guild_up_times, today + 1);
 		ToMembers(g, 21, 35, P((byte)1, b.Kind, b.Level, b.Exp));
+		foreach (GuildMember m in g.Members)
+			PowerChanged(m.RoleId);
 		return 1;
 	}
 

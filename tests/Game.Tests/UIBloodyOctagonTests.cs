@@ -33,7 +33,6 @@ public class UIBloodyOctagonTests : IDisposable
 				hero.Data.npcId = id;
 				hero.Data.level = 5;
 				hero.Data.star = 1;
-				hero.Data.Fighting = 1000u * id;
 				role.Heroes.Add(hero);
 			}
 		});
@@ -66,10 +65,13 @@ public class UIBloodyOctagonTests : IDisposable
 			m_Game.Click("UIExploits/Btn_Attack");
 			Assert.True(m_Game.RunUntil(() => m_Game.Label("UIExploits/ChargeCount") == (2 - i).ToString(), 100));
 		}
-		Assert.Equal("6000", m_Game.Label("UIExploits/Damage"));
+		// Each attack's damage is the team's power (the heroes' as the stand-in works them out).
+		uint power = Warrior.Inst.Query_PlayerPowerValue(new ushort[] { 1, 2, 3 });
+		Assert.True(power > 0);
+		Assert.Equal(power.ToString(), m_Game.Label("UIExploits/Damage"));
 		lock (m_Game.Server.Sync)
-			Assert.Equal(18000u, m_Game.Server.State.FindRoleByName("abcd").OctagonScore);
-		Assert.Equal(60000u - 18000u, BloodyOctagonSetting.Inst.m_BossLeftHealth[0]);
+			Assert.Equal(3 * power, m_Game.Server.State.FindRoleByName("abcd").OctagonScore);
+		Assert.Equal(60000u - 3 * power, BloodyOctagonSetting.Inst.m_BossLeftHealth[0]);
 
 		m_Game.Click("UIExploits/Btn_Attack");
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIMessage/CenterMsg/Label") == Text.Get(640078), 100));
@@ -77,7 +79,7 @@ public class UIBloodyOctagonTests : IDisposable
 
 		// Back in the Octagon, the live feed (33/4) tells of the attacks.
 		m_Game.Click("UIExploits/Btn_Close");
-		Assert.True(m_Game.RunUntil(() => m_Game.Shows("abcd") && m_Game.Shows("6000"), 300));
+		Assert.True(m_Game.RunUntil(() => m_Game.Shows("abcd") && m_Game.Shows(power.ToString()), 300));
 	}
 }
 

@@ -26,7 +26,7 @@ public class UIGuildChallengePlayerListTests : IDisposable
 			{
 				member.Data.level = 20;
 				member.Data.m_GuildId = g.Id;
-				member.Heroes.Add(new HeroState { Data = new WarriorSaveData { npcId = 1, level = 20, star = 2, Fighting = member == r ? 1500u : 900u } });
+				member.Heroes.Add(new HeroState { Data = new WarriorSaveData { npcId = 1, level = 20, star = 2, Fighting = 900u } });
 				g.Members.Add(new GuildMember { RoleId = member.Id, Index = (byte)g.Members.Count, Post = member == r ? EGuildCareer.Boss : EGuildCareer.Normal });
 			}
 			m_Game.Server.State.Guilds.Add(g);
@@ -35,7 +35,9 @@ public class UIGuildChallengePlayerListTests : IDisposable
 
 		Assert.True(m_Game.RunUntil(() => m_Game.Label(Panel + "Player(Clone)#2/Lab_Name") == "mate"));
 		Assert.Equal("fighter", m_Game.Label(Panel + "Player(Clone)/Lab_Name"));
-		Assert.Equal("1500/1500", m_Game.Label(Panel + "Player(Clone)/Lab_Combat"));
+		// The role's power as the stand-in worked it out on entering (the mate's stays the 900 kept).
+		uint power = Warrior.Inst.GetWarriorByID(1).Fighting;
+		Assert.Equal(power + "/" + power, m_Game.Label(Panel + "Player(Clone)/Lab_Combat"));
 		m_Game.Click(Panel + "Player(Clone)#2");
 		Assert.True(m_Game.RunUntil(() => m_Game.Shows(Text.Get(518077))));
 	}

@@ -144,6 +144,28 @@ public class UIRoleMoreInfoTests : IDisposable
 		Assert.Contains(Text.Get(5008) + "[-][CC0000]150", m_Game.Label(Page + "Label_Value"));
 	}
 
+	// The power the stand-in works out from the hero's attributes (its stored 100 set aside): on the
+	// details page, then raised by a strengthened piece, the rise shown (3/0 type 64).
+	[Fact]
+	public void AHerosPower_ShowsOnItsDetails_AndRisesWithAStrengthenedPiece()
+	{
+		m_Game.EnterLobby("mighty", "secret1", MEquipmentTests.Smith);
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
+		UITeamTests.Click(m_Game, "UIMyRoles/DragUI/0/Role/Object");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRoleMoreInfo>()));
+		uint power = Warrior.Inst.GetWarriorByID(1).Fighting;
+		Assert.True(power > 100);
+		Assert.Equal(power.ToString(), m_Game.Label("UIRoleMoreInfo/Fighting/Label_2"));
+
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/MoreInfo/Button/Btn_2");
+		UITeamTests.Click(m_Game, "UIRoleMoreInfo/EquipmentInfo/Btn_Strengthen");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIMessage/Effects/PARTICLE_05143/Num_Label"), 300));
+		uint risen = Warrior.Inst.GetWarriorByID(1).Fighting;
+		Assert.True(risen > power);
+		Assert.Equal(risen.ToString(), m_Game.Label("UIMessage/Effects/PARTICLE_05143/Num_Label"));
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIRoleMoreInfo/Fighting/Label_2") == risen.ToString(), 100));
+	}
+
 	[Fact]
 	public void AllSkillsRiseToTheHerosLevel_AndTheSecretBookSkillIsLearntWithItsBook()
 	{
