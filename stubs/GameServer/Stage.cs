@@ -353,7 +353,8 @@ public static class StageArea
 
 	/// <summary>
 	/// A hero's exp: past the next level's LVData m_KnightExp it raises the level, up to the role's
-	/// level, where the bar stays full (MStageAwardData.Update); told by 3/0 type 64.
+	/// level, where the bar stays full (MStageAwardData.Update); told by 3/0 type 64 with its power
+	/// (Heroes.UpdatePower).
 	/// </summary>
 	static void GiveHeroExp(Session s, HeroState hero, uint exp)
 	{
@@ -370,7 +371,7 @@ public static class StageArea
 			hero.Data.exp -= next.m_KnightExp;
 			hero.Data.level++;
 		}
-		s.Send(3, 0, (ushort)64, hero.Data);
+		Heroes.UpdatePower(s, hero);
 	}
 
 	static void AddRewards(Packet packet, List<RewardData> rewards)
