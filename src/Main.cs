@@ -573,6 +573,7 @@ public class Main : MonoBehaviourEx
             // scene is not shown with the new UI.
             UIs.GetUI<UIMain>().UpdataUI(false,true);
 			yield return CoroutineMgr.StartCoroutineEx(Singleton<Stage>.Inst.ChangeScene(EStaticScene.Lobby, 1, 0, 0)).coroutine;
+			Singleton<Role>.Inst.SendToEnterCity( 0 ) ;
 
 			yield return null ;
             UIs.GetUI<UIMain>().UpdataUI(true,true);

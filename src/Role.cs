@@ -838,11 +838,22 @@ public class Role : Singleton<Role>
 		}
 	}
 	
-	public void SendToEnterCity(ushort iZoneID = 0)
+	public void SendToEnterCity(ushort iZoneID)
 	{
 		Packet SendPacket = Packet.GetTemp();
 		SendPacket.Add((ushort)ECity.Enter);
 		SendPacket.Add(iZoneID);
+		ClientSocket.Send(EPacketHead.City, EOrder.CitySquareGetReq, SendPacket, true, false);
+	}
+
+	/// <summary>
+	/// The city's entry naming no zone (the city gate, the drum's walk): the server picks it. Zone
+	/// 0 is the lobby's own entry, sent as the lobby opens.
+	/// </summary>
+	public void SendToEnterCity()
+	{
+		Packet SendPacket = Packet.GetTemp();
+		SendPacket.Add((ushort)ECity.Enter);
 		ClientSocket.Send(EPacketHead.City, EOrder.CitySquareGetReq, SendPacket, true, false);
 	}
 }

@@ -313,6 +313,7 @@ public class WorldMap :Singleton<WorldMap>
 	{
 		//載入大廳
 		yield return CoroutineMgr.StartCoroutineEx(Singleton<Stage>.Inst.ChangeScene(EStaticScene.Lobby, 1, 0, 0)).coroutine;
+		Role.Inst.SendToEnterCity(0);
 
 		RenderSettingsController.SetRender(ERenderKind.Main, EQuality.None, eWeatherType.None);
 

@@ -2,8 +2,8 @@
 // zones. A 4/0 (Lobby.cs) for the city or for a zone is answered with 4/1 [1, stage 2, zone, 0]; the
 // city's load asks for its zone (4/11) and places the role (4/2); the roles of a zone see each other
 // appear (4/3), move (4/2, relayed) and go (4/4: a zone change, the way back, a fight's end, a
-// lost connection). 4/9 lists the zones. A 4/0 for zone 0 from the city sends the role back to the
-// lobby (4/1 stage 0).
+// lost connection). 4/9 lists the zones. A 4/0 naming no zone from the city sends the role back to
+// the lobby (4/1 stage 0).
 using System;
 using System.Collections.Generic;
 
@@ -40,20 +40,25 @@ public static class City
 	}
 
 	/// <summary>
-	/// 4/0 [0, zone], its 4/0 [1] sent: zone 0 is the lobby's own entry for a role in no town yet,
-	/// the city (its first zone) from the lobby and the way back from the city; another zone is
-	/// that zone of the city. False for the lobby's own entry.
+	/// The zone of a 4/0 [0] that names none (Role.SendToEnterCity()).
+	/// </summary>
+	public const ushort AnyZone = ushort.MaxValue;
+
+	/// <summary>
+	/// 4/0 [0, zone], its 4/0 [1] sent: zone 0 is the lobby's own entry; another zone is that zone
+	/// of the city; none (AnyZone) is the city (its first zone) from the lobby and the way back from
+	/// the city. False for the lobby's own entry.
 	/// </summary>
 	public static bool Enter(Session s, ushort zone)
 	{
 		Place place = PlaceOf(s);
-		if (zone == 0 && place.Town == 0)
+		if (zone == AnyZone)
+			zone = place.Town == CityStage ? (ushort)0 : (ushort)1;
+		else if (zone == 0)
 		{
 			place.Town = LobbyStage;
 			return false;
 		}
-		if (zone == 0 && place.Town == LobbyStage)
-			zone = 1;
 		Leave(s);
 		if (zone == 0)
 		{

@@ -65,14 +65,14 @@ public static class Lobby
 	}
 
 	/// <summary>
-	/// 4/0: u16 0 (enter), u16 zone. The lobby enters zone 0 as it opens, and its NPCs appear; the
-	/// city's answers (a role in the lobby already, or a zone) are in City.cs.
+	/// 4/0: u16 0 (enter), u16 zone (none: the city, the server's pick). The lobby enters zone 0 as
+	/// it opens, and its NPCs appear; the city's answers are in City.cs.
 	/// </summary>
 	[Request(4, 0)]
 	static void EnterCity(Session s, Packet p)
 	{
 		p.Get<ushort>();
-		ushort zone = p.Get<ushort>();
+		ushort zone = p.Get<ushort>(City.AnyZone);
 		s.Send(4, 0, (byte)1);
 		if (!City.Enter(s, zone))
 			SendTownNpcs(s, City.LobbyStage);

@@ -31,7 +31,7 @@ public class CityTests : IDisposable
 	}
 
 	[Fact]
-	public void TheCitysNpc_TakesARoleOfLevel14IntoAZone_WhereItStandsAmongTheCitysNpcs_AndTheGateBack()
+	public void TheCitysNpc_TakesARoleOfLevel14IntoAZone_WhereItStandsAmongTheCitysNpcs_AndTheGateBackToTheLobbysNpcs()
 	{
 		EnterCity();
 		// the load's own move closed its wait, with no disconnect box
@@ -41,9 +41,12 @@ public class CityTests : IDisposable
 		Assert.NotNull(Stage.Inst.player);
 		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList.ContainsKey(EInterFaceKind.TenShaDanRoleAtk), 100));
 
-		// the city's gate (a city NPC in the city) asks for zone 0: back to the lobby, town stage 1
+		// the city's gate (a city NPC in the city) asks for the city: back to the lobby, town stage 1,
+		// whose own entry (zone 0) brings the lobby's twelve NPCs, and they are the scene NPCs
 		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.City);
 		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby && Stage.Inst.stageId == 1 && !UIs.Visible<UIWaiting>()));
+		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList.Count == 12 && UIMain.m_SecneNpcList.ContainsKey(EInterFaceKind.City)
+			&& System.Linq.Enumerable.All(UIMain.m_SecneNpcList.Values, n => Stage.Inst.roles.ContainsValue(n.m_ModelController.m_RoleController))));
 	}
 
 	[Fact]
