@@ -1032,9 +1032,10 @@ public class UISystem : UIController
 			return;
 		
 		UIs.CloseUI<UISystem>();
-		// Notification times are set before the logout request is sent.
+		// Notification times are set before the logout request is sent. It waits for no reply: the
+		// login screen that follows at once resets the connection (UILogin.UpdateChoosed).
 		Notifications.SetNotificationsTime();
-		ClientSocket.Send(1, 12, true, true);
+		ClientSocket.Send(1, 12, false, true);
 		Main.DisconnectCheckCallback(UICheckBox.ECheckResult.True);
 	}
 	/// <summary>
