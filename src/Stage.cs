@@ -1230,6 +1230,8 @@ public class Stage : Singleton<Stage>
 
         m_ModelEndCallBack = 0;
         m_UINPCID = new List<UInt32>();
+        // The last scene's NPCs went with its roles; InitNPC lists the new scene's.
+        UIMain.m_SecneNpcList.Clear();
 
 
         switch (iSceneID)
