@@ -1236,6 +1236,8 @@ public class Stage : Singleton<Stage>
 
         switch (iSceneID)
         {
+            // The login's scene is the lobby's (Main.ToLobby from Login shows it).
+            case EStaticScene.Login:
             case EStaticScene.Lobby:
                 m_IsTownSize = EStaticScene.Lobby;
                 // This is the number of town NPC models to wait for before InitNPC runs;
@@ -1515,10 +1517,12 @@ public class Stage : Singleton<Stage>
     {
         if (Singleton<Stage>.Inst.m_IsTownSize == EStaticScene.Lobby)
         {
-            // The lobby changes no scene, so the stage left is forgotten here (and the town is the
-            // stage again, as ChangeScene makes it); entering it again then loads it again.
+            // The lobby changes no scene, so the stage left and its roles are forgotten here (and
+            // the town is the stage again, as ChangeScene makes it); entering it again then loads it
+            // again, and the lobby's own entry brings its NPCs back.
             kind = EStage.Town;
             ResetStage();
+            OnChangeStage();
             CoroutineMgr.StartCoroutineEx(Main.ToLobby(iCallBack));
             yield return null;
         }
