@@ -60,6 +60,8 @@ public class UIMainTests : IDisposable
 
 		m_Game.Click("UIMain/UI/Left/" + (byte)EFunctionColumns.DailyLoginAward);
 		Assert.True(m_Game.RunUntil(() => UIs.Visible("UILoginAward"), 300));
+		// the role's own model (NpcData 60001 for a boy)
+		Assert.True(m_Game.RunUntil(() => m_Game.Find("UILoginAward/Model").GetComponent<ModelController>().m_Model != null, 100));
 	}
 
 	// A tap on a lobby NPC (the lobby has no role of the player's to walk): UIMain looks at it, its
