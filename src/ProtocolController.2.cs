@@ -632,7 +632,10 @@ public partial class ProtocolController {
                 CameraController.Inst.m_Camera.backgroundColor = new Color32(0, 0, 0, 255);
                 UIs.CloseUI<UILogin>();
 
-
+                // 進天使之塔先QuertTowerInfo，拼出伺服器資料，會更新進階戰場的data
+                // Before the lobby opens: on a second login UIMain is loaded and opens at once,
+                // and its first drum tip (GetDanTip) must come after this reset.
+                Singleton<MTenshaDanData>.Inst.InitData(true);
                 
                 // 遊戲開始, 若場景狀態是角色登入, 執行切換至場景主畫面
                 if (Main.state == EScene.Login) {
@@ -667,9 +670,6 @@ public partial class ProtocolController {
 
                 // 更新一星五活動英雄背景飄"每日001 Data"
                 UIStar_Activities.InitTitle();
-
-                // 進天使之塔先QuertTowerInfo，拼出伺服器資料，會更新進階戰場的data
-                Singleton<MTenshaDanData>.Inst.InitData(true);
 
                 // 清 尚未回應的好友申請
                 Singleton<Friends>.Inst.m_RecordApplyRoleID.Clear();

@@ -49,6 +49,38 @@ public class CityTests : IDisposable
 			&& System.Linq.Enumerable.All(UIMain.m_SecneNpcList.Values, n => Stage.Inst.roles.ContainsValue(n.m_ModelController.m_RoleController))));
 	}
 
+	// A logout from the city (UISystem, "Log out", Yes) and a login: the lobby's twelve NPCs are its
+	// scene NPCs (the map's rows), the drum of a role with 16 drums stays, and the world map's way
+	// back gives the lobby with its NPCs again.
+	[Fact]
+	public void ALoginAfterALogoutFromTheCity_GivesTheLobbyItsNpcs_TheDrum_AndTheWorldMapsWayBack()
+	{
+		m_Game.EnterLobby("citizen", "secret1", r =>
+		{
+			StagePuzzleTests.Team(14)(r);
+			r.Bag.Add(new BagItem { Slot = 0, Item = new ItemSaveData(33057, 16) });
+		});
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.City);
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Multiplayer && UIMain.m_SecneNpcList.Count == 16));
+		m_Game.Click("UIMain/UI/Left/HeroFrameObj/HeroFrame(Clone)");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UISystem>(), 300));
+		m_Game.Click("UISystem/Main/Buttons/Btn_6");
+		m_Game.Click("UICheckBox/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Login && m_Game.Visible("UILogin/Login/Login2/Btn_Login")));
+
+		m_Game.Click("UILogin/Login/Login2/Btn_Login");
+		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList.Count == 12 && !UIs.Visible<UIWaiting>()));
+		m_Game.Run(100);
+		Assert.True(m_Game.Visible("UIMain/UI/Left/" + (byte)EFunctionColumns.TenShaDan));
+
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Vertical/Btn_8/9");
+		UITeamTests.Click(m_Game, "UIPuzzle/Btn_WorldMap");
+		Assert.True(m_Game.RunUntil(() => WorldMapMgr.Inst.m_CurrStatus == EWorldMapMgrStatusType.Idle && UIs.Visible<UIWorldStageHUD>()));
+		m_Game.Click("UIWorldMap/MapRoot/Obj_World01");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>() && !UIs.Visible<UIWorldMap>() && UIMain.m_SecneNpcList.Count == 12, 6000));
+		Assert.Equal(EStaticScene.Lobby, Stage.Inst.m_IsTownSize);
+	}
+
 	[Fact]
 	public void TheOctagonClosedInTheCity_GivesTheCityItsColumnBack()
 	{
