@@ -450,6 +450,9 @@ public class Main : MonoBehaviourEx
 
 	public static IEnumerator ToLobby(FinishCallBack iCallBack = null)
 	{
+		// A login made on the login screen while its scene still loads goes on once it is in.
+		while (state == EScene.ToLogin)
+			yield return null;
         UIs.OpenUI<UIJoystick>();
 
 		Audio.PlayMusic(7008, 0);

@@ -635,9 +635,10 @@ public partial class ProtocolController {
 
                 
                 // 遊戲開始, 若場景狀態是角色登入, 執行切換至場景主畫面
-                if (Main.state == EScene.Login) {
-                    // The lobby switch only happens from the Login scene. A start-game reply in
-                    // any other scene just sends the requests below.
+                if (Main.state == EScene.Login || Main.state == EScene.ToLogin) {
+                    // The lobby switch only happens from the login screen (ToLobby waits for its
+                    // scene to come in). A start-game reply in any other scene just sends the
+                    // requests below.
                     CoroutineMgr.StartCoroutineEx(Main.ToLobby());
                 }
                 ClientSocket.Send((byte)15, 5);

@@ -205,7 +205,7 @@ public sealed class GameHarness : IDisposable
 	}
 
 	// Through the terms (if they show) to the login screen, until the login scene is in (Main's
-	// state Login): a login answered before that would not lead into the lobby.
+	// state Login).
 	public void ToLogin()
 	{
 		RunUntil(() => Visible("UIContract/Btn_Yes") || Main.state == EScene.Login);

@@ -68,4 +68,23 @@ public class UILoginTests : IDisposable
 		Assert.Equal(guest.Password, Setting.Inst.accounts[1].password);
 		Assert.Empty(m_Game.Server.State.Roles);
 	}
+
+	// A saved account's "Log in" while the login scene still loads: the role's blocks come in
+	// before the scene does, and the lobby opens once it is in.
+	[Fact]
+	public void LoginWhileTheLoginSceneLoads_EntersTheLobby()
+	{
+		m_Game.EnterLobby("abcd", "secret1");
+		m_Game.StartClient();
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UILogin>()));
+		Assert.Equal(EScene.ToLogin, Main.state);
+		m_Game.Click(Login2 + "Btn_Login");
+		// Frames 30 ms apart: each of the login's replies is in by the next frame.
+		for (int i = 0; i < 300 && !UIs.Visible<UIMain>(); i++)
+		{
+			m_Game.Run(1);
+			System.Threading.Thread.Sleep(30);
+		}
+		Assert.True(UIs.Visible<UIMain>());
+	}
 }
