@@ -170,6 +170,39 @@ public class StagePuzzleTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
 	}
 
+	// Back from a won stage the lobby has forgotten the fight's roles (Stage.ChangeToTown): only its
+	// twelve NPCs have HUDs, and a tap on the memoir NPC looks at it and opens its screen instead of
+	// walking a hero that is gone.
+	[Fact]
+	public void BackFromAWonStage_OnlyTheLobbysNpcsStand_AndATapOnOneOpensItsScreen()
+	{
+		RoleState role = m_Game.EnterLobby("returner", "secret1", Team(7, 1, 2));
+		OpenPuzzle(role);
+		m_Game.Click(Anchor + "1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
+		Assert.True(m_Game.RunUntil(() =>
+		{
+			foreach (string close in new[] { "UIBonusBox/Btn_Close", "UILevelUp/Btn_Close", "UIObtain/Btn_Close" })
+				if (m_Game.Visible(close))
+					m_Game.Click(close);
+			return m_Game.Visible("UIStageAward/Btn_Yes");
+		}));
+		var fightsList = UIMain.m_SecneNpcList;
+		m_Game.Click("UIStageAward/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>() && !UIs.Visible<UIStageAward>()));
+		ClosePuzzle();
+		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList != fightsList && UIMain.m_SecneNpcList.ContainsKey(EInterFaceKind.UIRecord)));
+		m_Game.Run(10);
+		Assert.Equal(12, m_Game.Ui.GetComponentsInChildren<UILabel>(false).Count(l => l.name == "Label_RoleName"));
+
+		m_Game.Click(UIMain.m_SecneNpcList[EInterFaceKind.UIRecord].m_ModelController.transform);
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRecord>(), 200));
+		Assert.Equal(Text.Get(305202), m_Game.Label("UIMain/Main_NPC/Name"));
+	}
+
 	// The win's heroes' exp (1-1's 60, its shared reward) goes to each hero of the team: the award's
 	// hero bars take it from level 1 (50 to level 2) into level 2 (10 of 100), as the stand-in raises
 	// the heroes (3/0 type 64) once the role has reached level 2.
