@@ -190,11 +190,11 @@ public class StagePuzzleTests : IDisposable
 					m_Game.Click(close);
 			return m_Game.Visible("UIStageAward/Btn_Yes");
 		}));
-		var fightsList = UIMain.m_SecneNpcList;
+		var listBefore = UIMain.m_SecneNpcList;
 		m_Game.Click("UIStageAward/Btn_Yes");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>() && !UIs.Visible<UIStageAward>()));
 		ClosePuzzle();
-		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList != fightsList && UIMain.m_SecneNpcList.ContainsKey(EInterFaceKind.UIRecord)));
+		Assert.True(m_Game.RunUntil(() => UIMain.m_SecneNpcList != listBefore && UIMain.m_SecneNpcList.ContainsKey(EInterFaceKind.UIRecord)));
 		m_Game.Run(10);
 		Assert.Equal(12, m_Game.Ui.GetComponentsInChildren<UILabel>(false).Count(l => l.name == "Label_RoleName"));
 
