@@ -86,6 +86,28 @@ public class StagePuzzleTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>()));
 	}
 
+	// Stage 1-1 from the map: its info and Challenge, until the fight is on.
+	void ChallengeStage1(RoleState role)
+	{
+		OpenPuzzle(role);
+		m_Game.Click(Anchor + "1");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
+		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+	}
+
+	// The award's pop-ups (bonus boxes, level up, items) closed until its OK shows.
+	internal static void ToTheAwardsOK(GameHarness game)
+	{
+		Assert.True(game.RunUntil(() =>
+		{
+			foreach (string close in new[] { "UIBonusBox/Btn_Close", "UILevelUp/Btn_Close", "UIObtain/Btn_Close" })
+				if (game.Visible(close))
+					game.Click(close);
+			return game.Visible("UIStageAward/Btn_Yes");
+		}));
+	}
+
 	// The map's Close gives the lobby its function column back (the bag's button).
 	void ClosePuzzle()
 	{
@@ -134,11 +156,7 @@ public class StagePuzzleTests : IDisposable
 	public void AStageIsWonByAutoBattle_ItsAwardsRaiseTheLevel_AndItEntersAgain()
 	{
 		RoleState role = m_Game.EnterLobby("fighter", "secret1", Team(1, 1));
-		OpenPuzzle(role);
-		m_Game.Click(Anchor + "1");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
-		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		ChallengeStage1(role);
 		Assert.Equal(3, Singleton<Stage>.Inst.roles.Values.Count(r => r.force == (byte)EForce.Self));
 		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
 		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
@@ -149,25 +167,14 @@ public class StagePuzzleTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIStageAward/Success/Normal/Label_Money") == "+800"));
 		Assert.Equal("", m_Game.Label("UIStageAward/Success/Month/Label_Money"));
 		Assert.True(role.Flags.ContainsKey(2));
-		Assert.True(m_Game.RunUntil(() =>
-		{
-			foreach (string close in new[] { "UIBonusBox/Btn_Close", "UILevelUp/Btn_Close", "UIObtain/Btn_Close" })
-				if (m_Game.Visible(close))
-					m_Game.Click(close);
-			return m_Game.Visible("UIStageAward/Btn_Yes");
-		}));
+		ToTheAwardsOK(m_Game);
 		m_Game.Click("UIStageAward/Btn_Yes");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>() && UIs.Visible<UIMain>() && !UIs.Visible<UIStageAward>()));
 		Assert.Equal(2, Role.Inst.roleData.level);
 		Assert.Equal(800u, Role.Inst.roleData.money);
 		Assert.Equal(54, role.Data.physical);
 		ClosePuzzle();
-		OpenPuzzle(role);
-
-		m_Game.Click(Anchor + "1");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
-		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		ChallengeStage1(role);
 	}
 
 	// Back from a won stage the lobby has forgotten the fight's roles (Stage.ChangeToTown): only its
@@ -177,19 +184,9 @@ public class StagePuzzleTests : IDisposable
 	public void BackFromAWonStage_OnlyTheLobbysNpcsStand_AndATapOnOneOpensItsScreen()
 	{
 		RoleState role = m_Game.EnterLobby("returner", "secret1", Team(7, 1, 2));
-		OpenPuzzle(role);
-		m_Game.Click(Anchor + "1");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
-		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		ChallengeStage1(role);
 		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
-		Assert.True(m_Game.RunUntil(() =>
-		{
-			foreach (string close in new[] { "UIBonusBox/Btn_Close", "UILevelUp/Btn_Close", "UIObtain/Btn_Close" })
-				if (m_Game.Visible(close))
-					m_Game.Click(close);
-			return m_Game.Visible("UIStageAward/Btn_Yes");
-		}));
+		ToTheAwardsOK(m_Game);
 		var listBefore = UIMain.m_SecneNpcList;
 		m_Game.Click("UIStageAward/Btn_Yes");
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIPuzzle>() && !UIs.Visible<UIStageAward>()));
@@ -215,11 +212,7 @@ public class StagePuzzleTests : IDisposable
 			foreach (HeroState hero in r.Heroes)
 				hero.Data.level = 1;
 		});
-		OpenPuzzle(role);
-		m_Game.Click(Anchor + "1");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
-		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		ChallengeStage1(role);
 		m_Game.Click("UIBattle/AutoBattle/Btn_Auto");
 
 		const string hero = "UIStageAward/Success/Heroes/Hero_0/";
@@ -237,11 +230,7 @@ public class StagePuzzleTests : IDisposable
 	public void EnteringAStagesTrigger_ShowsItsMessage()
 	{
 		RoleState role = m_Game.EnterLobby("walker", "secret1", Team(1, 1));
-		OpenPuzzle(role);
-		m_Game.Click(Anchor + "1");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageInfo>()));
-		m_Game.Click("UIStageInfo/Normal/Btn_Challenge");
-		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIBattle>() && Singleton<Stage>.Inst.state == EStageState.Normal, 20000));
+		ChallengeStage1(role);
 		PlantObjectController trigger = Singleton<Stage>.Inst.plantObjects.Values.First(o => o.kind == EPlantObject.Trigger);
 		Assert.True(trigger.gameObject.activeSelf);
 
@@ -295,13 +284,7 @@ public class StageWorldTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIStageAward>()));
 		Assert.True(DateTime.FromOADate(role.WorldEvents[101]) <= DateTime.Now);
 		Assert.True(m_Game.RunUntil(() => !WorldMap.Inst.Query_IsRandomEventOpen(ERandomEventType.DailyLimited)));
-		Assert.True(m_Game.RunUntil(() =>
-		{
-			foreach (string close in new[] { "UIBonusBox/Btn_Close", "UILevelUp/Btn_Close", "UIObtain/Btn_Close" })
-				if (m_Game.Visible(close))
-					m_Game.Click(close);
-			return m_Game.Visible("UIStageAward/Btn_Yes");
-		}));
+		StagePuzzleTests.ToTheAwardsOK(m_Game);
 		m_Game.Click("UIStageAward/Btn_Yes");
 		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Lobby && !UIs.Visible<UIStageAward>() && !UIs.Visible<UIWaiting>(), 6000));
 		m_Game.Run(60);
