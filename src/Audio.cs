@@ -322,7 +322,7 @@ public class Audio : MonoBehaviourEx
         }
 
         // Asking for the track already set keeps it playing instead of restarting it.
-        if (currentMusic && currentMusic.audioId == iAudio_Id)
+        if (currentMusic && currentMusic.audioId == iAudio_Id && currentMusic.audioSource.isPlaying)
             yield break;
         ResourceManagement.AssetManager<ushort, AudioClip>.AllocAssetResult res = new ResourceManagement.AssetManager<ushort, AudioClip>.AllocAssetResult();
         yield return clipManager.AllocAsset(iAudio_Id, ResourceManagement.ResAllocKind.OnDemand, res);
