@@ -301,8 +301,8 @@ public class BOSSCam : MonoBehaviourEx
         {
             AttachedEffects _AE = _Role.Value.GetComponent<AttachedEffects>();
             _AE_L.Add(_AE);
-            _VisibleList.AddRange(Effect.GetEffectsByOwnerId(iRole.ownerId));
         }
+        _VisibleList.AddRange(Effect.GetEffectsByOwnerId(iRole.ownerId));
         GetComponent<Animation>().Play("Camera01a");
         m_CloseUPCamera.enabled = true;
 
@@ -330,7 +330,8 @@ public class BOSSCam : MonoBehaviourEx
         {
             if (m_Role == null)
             {
-                // Leaves without AfterPlayEnd, so layers and m_PlayType stay as set.
+                // Ends the close-up without moving any effects to layer 0.
+                AfterPlayEnd();
                 yield break;
             }
             _VisibleList.AddRange(Effect.GetEffectsByOwnerId(m_Role.ownerId));
