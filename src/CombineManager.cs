@@ -380,7 +380,7 @@ public class CombineManager : MonoBehaviourEx {
         }
 
         // Combine Model
-        Dic_CombinedResources.Add(iCombinedName, _TempModel);        
+        if (_TempModel != null) Dic_CombinedResources.Add(iCombinedName, _TempModel);
 
         CombiningResources.Remove(iCombinedName);
 
