@@ -333,7 +333,7 @@ public static class Text
 	{
 		for (int i = 0; i < illegalNames.Count; i++)
 		{
-			if (text.IndexOf(illegalNames[i]) >= 0)
+			if (illegalNames[i].Length > 0 && text.IndexOf(illegalNames[i]) >= 0)
 			{
 				return false;
 			}
