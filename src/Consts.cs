@@ -101,9 +101,9 @@ public class Consts
     public const string FileExtension_Stage = ".bytes";
 
     public const string Animation_ClipName_Idle = "idle";
-    public const string Animation_ClipName_Walk = "jump_pose";
+    public const string Animation_ClipName_Walk = "walk";
     public const string Animation_ClipName_Run = "run";
-    public const string Animation_ClipName_Jump = "walk";
+    public const string Animation_ClipName_Jump = "jump_pose";
 
     public const byte Npc_ActiveSkill_Max = 5;
     public const byte Npc_PassiveSkill_Max = 2;
