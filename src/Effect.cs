@@ -1039,7 +1039,7 @@ public class Effect : MonoBehaviourEx
 		{
 			transform.parent = belongTransform;
 			transform.localPosition = offsetPosition;
-			transform.localRotation = Quaternion.identity;
+			transform.localRotation = Quaternion.Euler(rotation);
 			transform.localScale = transScale;
 		}
 		else if (offsetPosition != Vector3.zero)
@@ -1405,6 +1405,7 @@ public class Effect : MonoBehaviourEx
 			data.owner.Deattach(data);
 		}
 		Effect.effManager.playingEffects.Remove(data);
+		Effect.allEff.RemoveUsed(data);
 		data.Clear();
 		Effect.effectPool.Store(data);
 	}
