@@ -675,12 +675,13 @@ public class EquipGem : Singleton<EquipGem>
 
     /// <summary>
     /// Skips heroes with no equipment of blue grade or higher. If no hero qualifies, this loop
-    /// never ends.
+    /// stops after one pass over the heroes.
     /// </summary>
     public ushort GetNextCanEquipGemRoleId(ushort iCurRoleId, ENextVector iVec)
     {
         ushort _RoleId = this.GetNextRoleId(iCurRoleId, iVec);
-        while (Function.IsHaveAboveBuleEquip(_RoleId) == false)
+        int _Tries = Warrior.Inst.m_MyHeroIDAy.Length;
+        while (Function.IsHaveAboveBuleEquip(_RoleId) == false && _Tries-- > 0)
         { 
             _RoleId = this.GetNextRoleId(_RoleId,iVec); 
         }
