@@ -794,7 +794,7 @@ public class FightSimulator
 				return true;
 			}
 		}
-		if (fightUnit2.m_NpcRank != ENpcRank.Soldier || fightUnit2.IsInRoleStatus)
+		if (fightUnit2 == null || fightUnit2.m_NpcRank != ENpcRank.Soldier || fightUnit2.IsInRoleStatus)
 		{
 			return false;
 		}
