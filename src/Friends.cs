@@ -990,9 +990,10 @@ public class Friends : Singleton<Friends> {
 	public bool IsFriendFull()
 	{
 		LVData tData;
-		// A missing level only logs a warning; the next line then reads from a null tData.
+		// A missing level logs a warning and falls back to GetMaxFriendCount.
 		if( !Data.Inst.lvData.TryGetValue( Role.Inst.roleData.level, out tData ) ){
 			D.LogWarning( "查無此等級的LvData, 玩家等級 = " + Role.Inst.roleData.level );
+			return m_FriendList.Count >= GetMaxFriendCount();
 		}
 		return m_FriendList.Count >= tData.m_FriendsMAX;
 	}
