@@ -1557,9 +1557,9 @@ public static class Function
         }
 
         int[] tmpList = new int[tmpListLength];
-        for (int i = iMin; i < tmpList.Length; i++)
+        for (int i = 0; i < tmpList.Length; i++)
         {
-            tmpList[i] = i;
+            tmpList[i] = iMin + i;
         }
 
         int[] tmpArray = new int[tmpListLength];
@@ -1572,7 +1572,7 @@ public static class Function
             int y = tmpList[tmpList.Length - 1 - i];
 
             tmpList[tmpRandomValue] = y;
-            tmpList[y] = -1;
+            tmpList[tmpList.Length - 1 - i] = -1;
 
             tmpArray[i] = x;
         }
