@@ -228,7 +228,7 @@ public class MActivityGUI : MonoBehaviour
         int sec = iTimeSTR - (hou * 3600 + min * 60);
 
         m_Time.text = string.Format(Text.Get(148), hou, min, sec);
-        m_Time.gameObject.SetActive(false);
+        m_Time.gameObject.SetActive(true);
 
     }
 
