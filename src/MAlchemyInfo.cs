@@ -337,7 +337,7 @@ public class MAlchemyInfo : MonoBehaviour
 		if (!m_Button2.gameObject.activeSelf) return;
 		
 		//按取當前銀錢在能否按鈕
-		if ((m_Consume == 1 && wCurrency < int.Parse (m_Label [0].text)) || (m_Consume == 2 && wCurrency < int.Parse (m_Label [2].text)))
+		if ((m_Consume == 1 && wCurrency < int.Parse (m_Label [0].text)) || (m_Consume == 2 && wCurrency < int.Parse (m_Label [2].text)) || wIntensifyTimes <= 0)
 		{
 			m_UIRoleMoreInfo.BtnReset (m_ButtonAy2 [0].gameObject, false, 5);
 		}
@@ -346,7 +346,7 @@ public class MAlchemyInfo : MonoBehaviour
 			m_UIRoleMoreInfo.BtnReset (m_ButtonAy2 [0].gameObject, true, 5);
 		}
 		
-		if ((m_Consume == 1 && wCurrency < int.Parse (m_Label [1].text)) || (m_Consume == 2 && wCurrency < int.Parse (m_Label [3].text)))
+		if ((m_Consume == 1 && wCurrency < int.Parse (m_Label [1].text)) || (m_Consume == 2 && wCurrency < int.Parse (m_Label [3].text)) || wIntensifyTimes < 10)
 		{
 			m_UIRoleMoreInfo.BtnReset (m_ButtonAy2 [1].gameObject, false, 4);
 		}
