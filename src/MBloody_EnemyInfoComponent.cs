@@ -79,6 +79,7 @@ public class MBloody_EnemyInfoComponent : MonoBehaviour {
 		for( int i = 0; i < m_SpriteEnemyGroup.Length; i++ )
 		{
 			m_SpriteEnemyGroup[i].spriteName	=	iSpriteName;
+			SetSpriteRatio( ref m_SpriteEnemyGroup[i], iGroupScaleRatio );
 		}
 	}
 	
