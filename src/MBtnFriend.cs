@@ -160,10 +160,10 @@ public class MBtnFriend : MonoBehaviour
                 fAmount = m_Friend_CD.completeRate;
             }
         }
-        // With no uses left the fill is 1 - 0 = 1, so the mask shows full even though CallFriend
-        // will refuse.
+        // With no uses left the fill is 1 - 1 = 0, so the button takes the empty Start state
+        // that matches CallFriend refusing.
         if (m_F_BattleTimes == 0)
-            fAmount = 0;
+            fAmount = 1;
 
         SetFillAmount(1 - fAmount, iShiny);
     }
