@@ -173,6 +173,10 @@ public class MBtnRole : MonoBehaviour
         {
             m_Hero = Singleton<Stage>.Inst.roles[iRoleID];
         }
+        else
+        {
+            m_Hero = null;
+        }
         // UpdateHP() only resets the top bar to 1, so the under bar is reset here as well.
         m_HPBarUnder.value = 1;
         UpdateHP();
@@ -218,6 +222,7 @@ public class MBtnRole : MonoBehaviour
         m_isDead = false;
         gameObject.SetActive(true);
         m_Sect= isect;
+        m_Hero = null;
         if (m_PVP)
         {
             m_HPBar.value = 1;
