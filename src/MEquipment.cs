@@ -190,11 +190,10 @@ public class MEquipment : MonoBehaviour
 			_UIItemFrame.SetFashion(CheckCallback);
 			_UIItemFrame.SetWarriorEquipInfo( (ushort)m_UIRoleMoreInfo.m_RoleID , 0 , j + 1 , false , true , (byte)m_UIRoleMoreInfo.GetComponent<UIPanel>(). sortingOrder );
 			_WarriorBagData = Singleton< Warrior >.Inst.GetWarriorBag( Singleton< Warrior >.Inst.GetWarriorIndex( (ushort)m_UIRoleMoreInfo.m_RoleID ) , j );
-			// Returning here, rather than continuing, skips the remaining slots and also skips the
-			// attribute labels and EquipmentTips. An empty slot therefore leaves the stat panel as
-			// it was.
+			// An empty slot is skipped; the remaining slots, the attribute labels and
+			// EquipmentTips are still refreshed.
 			if(_WarriorBagData.Id == 0 )
-				return;
+				continue;
 		
 			ItemData _ItemData = Singleton<Data>.Inst.itemData[ (ushort)_WarriorBagData.Id ];
 
@@ -303,10 +302,9 @@ public class MEquipment : MonoBehaviour
 		for ( int i = 0 ; i < 6 ; ++i )
 		{
 			WarriorBagData _WarriorBagData = Singleton< Warrior >.Inst.GetWarriorBag(Singleton< Warrior >.Inst.GetWarriorIndex( (ushort)m_UIRoleMoreInfo.m_RoleID ) , i );
-			// The first empty slot stops the scan, so tips for the slots after it are not
-			// refreshed.
+			// An empty slot is skipped; the tips of the slots after it are still refreshed.
 			if(_WarriorBagData.Id == 0)
-				return;
+				continue;
 
 			ItemData _ItemData = Singleton<Data>.Inst.itemData[ (ushort)_WarriorBagData.Id ];
 
