@@ -204,42 +204,40 @@ public class MOverviewInfo : MonoBehaviour
                 m_SectDataNumber[0] + m_SectDataNumber[1] + m_SectDataNumber[2] + m_SectDataNumber[3],
                 m_SectDataNumber[0] + m_SectDataNumber[1] + m_SectDataNumber[2] + m_SectDataNumber[3] + m_SectDataNumber[4],
                 m_SectDataNumber[0] + m_SectDataNumber[1] + m_SectDataNumber[2] + m_SectDataNumber[3] + m_SectDataNumber[4] + m_SectDataNumber[5] };
-            // This counts rows left to the end of the sect, not rows from its start: with 3 rows,
-            // rows 0, 1, 2 give 3, 2, 1. Init reads it as the row number within the sect counting
-            // from 1.
+            // Row number within the sect counting from 1, as Init reads it: with 3 rows,
+            // rows 0, 1, 2 give 1, 2, 3.
             int _ix = 0;
             if (iDataIndex < _arr[0])
             {
-                _ix = _arr[0] - iDataIndex;
+                _ix = iDataIndex + 1; _iy = 0;
             }
             else if (iDataIndex < _arr[1])
             {
-                _ix = _arr[1] - iDataIndex;
+                _ix = iDataIndex - _arr[0] + 1; _iy = 1;
             }
             else if (iDataIndex < _arr[2])
             {
-                _ix = _arr[2] - iDataIndex;
+                _ix = iDataIndex - _arr[1] + 1; _iy = 2;
             }
             else if (iDataIndex < _arr[3])
             {
-                _ix = _arr[3] - iDataIndex;
+                _ix = iDataIndex - _arr[2] + 1; _iy = 3;
             }
             else if (iDataIndex < _arr[4])
             {
-                _ix = _arr[4] - iDataIndex;
+                _ix = iDataIndex - _arr[3] + 1; _iy = 4;
             }
             else if (iDataIndex < _arr[5])
             {
-                _ix = _arr[5] - iDataIndex;
+                _ix = iDataIndex - _arr[4] + 1; _iy = 5;
             }
             #region 設定門派標題資料
-            // This indexes the sect table by the overall row number, while the table has one entry
-            // per sect.
-            m_DragUIData[iObjIndex].m_Sect = (ESect)(byte)m_SectTextData[iDataIndex][2];
+            // Indexes the sect table, which has one entry per sect, by the sect found above.
+            m_DragUIData[iObjIndex].m_Sect = (ESect)(byte)m_SectTextData[_iy][2];
             m_DragUIData[iObjIndex].m_DataIndex = iDataIndex;  //第幾個總資料
             m_DragUIData[iObjIndex].m_SectDataIndex = _ix; //門派的第幾個總資料
-            m_DragUIData[iObjIndex].m_MartialName = Text.Get((uint)(int)m_SectTextData[iDataIndex][0]);
-            m_DragUIData[iObjIndex].m_MartialSpr = "ICON_0" + m_SectTextData[iDataIndex][1];
+            m_DragUIData[iObjIndex].m_MartialName = Text.Get((uint)(int)m_SectTextData[_iy][0]);
+            m_DragUIData[iObjIndex].m_MartialSpr = "ICON_0" + m_SectTextData[_iy][1];
             m_DragUIData[iObjIndex].Init();
             #endregion
 
@@ -348,7 +346,10 @@ public class MOverviewInfo : MonoBehaviour
 
         m_UIRoleMoreInfo.m_RoleID = (int)iID;
 
-        m_UIRoleMoreInfo.m_DataInx = _i;
+        // The hero's row: the rows of the sects shown before its own, plus its row within it.
+        m_UIRoleMoreInfo.m_DataInx = _ix / 8;
+        for (int i = 0; i < _i; i++)
+            m_UIRoleMoreInfo.m_DataInx += m_SectDataNumber[i];
         m_UIRoleMoreInfo.m_RoleDataInx = _ix;
 
         // Stops any running spring animation so it cannot pull the view away after the jump.
