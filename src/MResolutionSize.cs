@@ -31,7 +31,7 @@ public class MResolutionSize :MonoBehaviour
         {
             transform.localScale = new Vector3(fSizeTmp, fSizeTmp, 1);
         }
-        if (gameObject.layer == 5)
+        if (gameObject.layer == 5 && camera != null)
         {
             camera.orthographicSize = 1;
         }
