@@ -534,7 +534,7 @@ public class MSkillInfo : MonoBehaviour
                     m_FightingSkillParent[i].GetComponent<UISkillFrame>("Btn_Skill")
                 };
                 
-                m_FightingSkill.SetFashion(OnClickFightingSkill, FightingSkillObj); 
+                m_FightingSkillParent[i].GetComponent<UISkillFrame>("Btn_Skill").SetFashion(OnClickFightingSkill, FightingSkillObj); 
             }  
         }
 
