@@ -268,7 +268,7 @@ public class MSpreadData : Singleton<MSpreadData>
         get
         {
             //日常任務是否開啟
-            m_AutoOpenUI = Function.GetFlag(Singleton<Role>.Inst.roleData.dailyAwardFlag, (byte)1)? m_Auto ? !m_UIinfoAy[0].RewardGet? status.Open : status.Close : status.Close : status.Close;
+            m_AutoOpenUI = Function.GetFlag(Singleton<Role>.Inst.roleData.dailyAwardFlag, (byte)1)? (m_Auto && m_UIinfoAy != null) ? !m_UIinfoAy[0].RewardGet? status.Open : status.Close : status.Close : status.Close;
 
 
             return m_AutoOpenUI;
