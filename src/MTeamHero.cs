@@ -696,9 +696,16 @@ public class MTeamHero : MonoBehaviour
 			{
 				// A hero may not pass the player's level. The level is pulled back, the bar is
 				// shown full, and the surplus pills are refunded.
+				while ( m_ReLV > Role.Inst.roleData.level )
+				{
+					m_ReExp += Data.Inst.lvData[m_ReLV].m_KnightExp;
+					m_ReLV--;
+				}
+
 				iPillCount = ExpPillLost(iPillCount, _OnePillExp);
 
 				m_ReLV = Role.Inst.roleData.level;
+				m_ReExp = Data.Inst.lvData[( ushort )( m_ReLV + 1 )].m_KnightExp;
 				_FillAmount = 1;
 			}
 			else
