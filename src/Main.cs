@@ -251,9 +251,10 @@ public class Main : MonoBehaviourEx
 
 			yield return CoroutineMgr.StartCoroutineEx( PlayLogoToLoadData() ).coroutine ;
 
-			// Any state other than None after the check means a version problem; the flow stops
-			// here and never reaches the terms or login screen.
-			if ( RMS.VersionState != ECheckVersionState.None )
+			// Any state other than None after the check means a version problem, and a load that
+			// did not complete means it stopped early; either way the flow stops here and never
+			// reaches the terms or login screen.
+			if ( RMS.VersionState != ECheckVersionState.None || Loadstate != EGameState.Complete )
 			{
 				yield break;
 			}
