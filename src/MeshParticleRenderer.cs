@@ -508,7 +508,14 @@ public class MeshParticleRenderer : MonoBehaviourEx
     {
         // Destroys the mesh created in OnEnable or SetupSystem, so it does not outlive this
         // component.
-        Destroy(filt.sharedMesh);
+        if (Application.isPlaying)
+        {
+            Destroy(filt.sharedMesh);
+        }
+        else
+        {
+            DestroyImmediate(filt.sharedMesh);
+        }
         filt.sharedMesh = null;
     }
 
