@@ -212,6 +212,9 @@ public class ModelController : MonoBehaviourEx
 			// A failed load leaves the previous model in place. A 2D model has no RoleController,
 			// so it finishes through this class's own UpdateBodyEnd instead.
 			if (_RmsObj.data == null) {
+				m_CurrentPrefab = string.Empty;
+				m_CurrentAvatar = string.Empty;
+
 				if (iModelUseKind == EModelUseKind.User3D) {
 					CoroutineMgr.StartCoroutineEx (m_RoleController.UpdateBodyEnd ());
 				}
