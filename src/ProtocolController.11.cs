@@ -9,12 +9,15 @@ public partial class ProtocolController {
             for (Byte i = 0; i < Total; ++i) {
                 UInt16 ItemID = packet.Get<UInt16>((UInt16)0);
                 GashaponItemDataType data;
-                // The key is cast to a byte, so ids above 255 wrap. If the key is missing, its
-                // three fields are not read and the packet falls out of step.
-                if (Singleton<Data>.Inst.m_GashaponItemData.TryGetValue((Byte)ItemID, out data)) {
-                    data.ItemID = packet.Get<UInt16>((UInt16)0);
-                    data.Ensure = packet.Get<Byte>((Byte)0);
-                    data.Reveal = packet.Get<Byte>((Byte)0);
+                // The key is a byte, so ids above 255 are skipped. The three fields are always
+                // read so the packet stays in step even when the key is missing.
+                UInt16 NewItemID = packet.Get<UInt16>((UInt16)0);
+                Byte Ensure = packet.Get<Byte>((Byte)0);
+                Byte Reveal = packet.Get<Byte>((Byte)0);
+                if (ItemID <= Byte.MaxValue && Singleton<Data>.Inst.m_GashaponItemData.TryGetValue((Byte)ItemID, out data)) {
+                    data.ItemID = NewItemID;
+                    data.Ensure = Ensure;
+                    data.Reveal = Reveal;
                     Singleton<Data>.Inst.m_GashaponItemData[(Byte)ItemID] = data;
                 }
             }
