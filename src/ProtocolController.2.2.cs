@@ -27,8 +27,8 @@ public partial class ProtocolController
 		//選擇模式 1.選擇指定目標攻擊 2.將面向目標攻擊
 		ushort SelectMode = iPacket.Get<ushort>(0);
 
-		//選擇模式為選擇指定目標攻擊
-		if (SelectMode > 0)
+		//選擇模式不是已定義的模式
+		if (SelectMode > 2)
 			return;
 
 		//面向角度
