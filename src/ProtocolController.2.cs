@@ -111,7 +111,9 @@ public partial class ProtocolController {
                     }
                 }
 
-                uiLogin.ReOpenSeverList();
+                if (uiLogin != null) {
+                    uiLogin.ReOpenSeverList();
+                }
 
                 // 加入例外判斷 讓進過遊戲的伺服器 沒有新手引導
                 int settingIndex = Singleton<Setting>.Inst.accounts.Count - 1;
@@ -434,7 +436,7 @@ public partial class ProtocolController {
                         break;
                 }
 
-                heightModify *= tempScale / 100;
+                heightModify *= tempScale / 100f;
 
                 modeController.m_RoleController.hudAnchor.transform.localPosition = Vector3.up * (modeController.m_RoleController.appearance.height * heightModify);
                 modeController.m_RoleController.appearance.name = Function.GetHeroName(HeroIndex);
