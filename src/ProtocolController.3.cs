@@ -511,7 +511,8 @@ public partial class ProtocolController
 								Singleton<Role>.Inst.Send_20_060((byte)ELoginreward.ContinueLogin);
 							}
 						}
-						if (Singleton<Role>.Inst.roleData.level >= Singleton<Data>.Inst.m_DactivityData[(byte)DEVELOPMENT_ACT.PinJiu].requireLv)
+						if (Singleton<Data>.Inst.m_DactivityData.ContainsKey((byte)DEVELOPMENT_ACT.PinJiu) &&
+							Singleton<Role>.Inst.roleData.level >= Singleton<Data>.Inst.m_DactivityData[(byte)DEVELOPMENT_ACT.PinJiu].requireLv)
 						{
 							UIActivity_Pinjiu.m_Data.GetPinJinData();
 						}
