@@ -200,15 +200,18 @@ public partial class ProtocolController {
 
             // The condition data is parsed from the rest of the packet before deciding which
             // refresh path to take.
-            uiAchievemently.m_Condition = new AchievementCondition(packet);
+            if (uiAchievemently != null)
+            {
+                uiAchievemently.m_Condition = new AchievementCondition(packet);
+            }
 
             // JumpComeback runs only while the panel is visible and its jump-day flag is set. In
-            // every other case the panel takes the normal data refresh.
+            // every other case a loaded panel takes the normal data refresh.
             if ((uiAchievemently != null) && (uiAchievemently.isVisible) && (uiAchievemently.m_bool_JumpDay))
             {
                 uiAchievemently.JumpComeback();
             }
-            else //更新面板
+            else if (uiAchievemently != null) //更新面板
             {
                 uiAchievemently.SendDataComeback();
             }
