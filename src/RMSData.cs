@@ -84,6 +84,12 @@ public partial class RMSData  {
         //[Step1]確認server是否需要更新
         yield return CoroutineMgr.StartCoroutineEx(InitPAInfoList()).coroutine;
 
+        if (!RMSGlobal.CheckVersionState(false))
+        {
+            D.Log("[Error]InitPAInfoList Not Finish!!");
+            yield break;
+        }
+
         yield return CoroutineMgr.StartCoroutineEx(DownLoadBasePackage(iPackageAy)).coroutine;
 
         RMSGlobal.LoadBundlePackageCourse();
@@ -316,8 +322,11 @@ public partial class RMSData  {
             }
             else
             {
-                RMSGlobal.m_TmpDLList.Add(_RqState.m_Name);
-                RMSGlobal.m_CurDownLoadCount++;
+                lock (RMSGlobal.m_TmpDLList)
+                {
+                    RMSGlobal.m_TmpDLList.Add(_RqState.m_Name);
+                    RMSGlobal.m_CurDownLoadCount++;
+                }
                 _RqState.EndLoad();
                 _RqState = null;
             }
@@ -374,11 +383,14 @@ public partial class RMSData  {
             if (_LastCurDownLoadCount < RMSGlobal.m_CurDownLoadCount)
             {
                 _LastCurDownLoadCount = RMSGlobal.m_CurDownLoadCount;
-                for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+                lock (RMSGlobal.m_TmpDLList)
                 {
-                    ResetLoaclResourcesList(ref RMSGlobal.m_RSInfoList_Local, ref RMSGlobal.m_RSInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+                    for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+                    {
+                        ResetLoaclResourcesList(ref RMSGlobal.m_RSInfoList_Local, ref RMSGlobal.m_RSInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+                    }
+                    RMSGlobal.m_TmpDLList.Clear();
                 }
-                RMSGlobal.m_TmpDLList.Clear();
                 SaveResourceList("ResourceList", RMSGlobal.m_RSInfoList_Local);
             }
             if (RMSGlobal.m_RMSState == ERMSState.Error)
@@ -388,11 +400,14 @@ public partial class RMSData  {
             }
             yield return new WaitForSeconds(0.1f);
         }
-        for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+        lock (RMSGlobal.m_TmpDLList)
         {
-            ResetLoaclResourcesList(ref RMSGlobal.m_RSInfoList_Local, ref RMSGlobal.m_RSInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+            for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+            {
+                ResetLoaclResourcesList(ref RMSGlobal.m_RSInfoList_Local, ref RMSGlobal.m_RSInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+            }
+            RMSGlobal.m_TmpDLList.Clear();
         }
-        RMSGlobal.m_TmpDLList.Clear();
         SaveResourceList("ResourceList", RMSGlobal.m_RSInfoList_Local);
         RMSGlobal.m_CurDownLoadCount = 0;
         RMSGlobal.m_DownLoadList.Infos.Clear();
@@ -468,11 +483,14 @@ public partial class RMSData  {
             {
                 _LastCurDownLoadCount = RMSGlobal.m_CurDownLoadCount;
 
-                for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+                lock (RMSGlobal.m_TmpDLList)
                 {
-                    ResetLoaclResourcesList(ref  RMSGlobal.m_PAInfoList_Local, ref RMSGlobal.m_PAInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+                    for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+                    {
+                        ResetLoaclResourcesList(ref  RMSGlobal.m_PAInfoList_Local, ref RMSGlobal.m_PAInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+                    }
+                    RMSGlobal.m_TmpDLList.Clear();
                 }
-                RMSGlobal.m_TmpDLList.Clear();
                 SaveResourceList("BasePackageList", RMSGlobal.m_PAInfoList_Local);
             }
 
@@ -483,11 +501,14 @@ public partial class RMSData  {
             }
             yield return new WaitForSeconds(0.1f);
         }
-        for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+        lock (RMSGlobal.m_TmpDLList)
         {
-            ResetLoaclResourcesList(ref RMSGlobal.m_PAInfoList_Local, ref RMSGlobal.m_PAInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+            for (int x = 0; x < RMSGlobal.m_TmpDLList.Count; x++)
+            {
+                ResetLoaclResourcesList(ref RMSGlobal.m_PAInfoList_Local, ref RMSGlobal.m_PAInfoList_FTP, RMSGlobal.m_TmpDLList[x]);
+            }
+            RMSGlobal.m_TmpDLList.Clear();
         }
-        RMSGlobal.m_TmpDLList.Clear();
         SaveResourceList("BasePackageList", RMSGlobal.m_PAInfoList_Local);
         RMSGlobal.m_CurDownLoadCount = 0;
         RMSGlobal.m_DownLoadList.Infos.Clear();
@@ -538,8 +559,11 @@ public partial class RMSData  {
             }
             else
             {
-                RMSGlobal.m_TmpDLList.Add(_RqState.m_AssetsName);
-                RMSGlobal.m_CurDownLoadCount++;
+                lock (RMSGlobal.m_TmpDLList)
+                {
+                    RMSGlobal.m_TmpDLList.Add(_RqState.m_AssetsName);
+                    RMSGlobal.m_CurDownLoadCount++;
+                }
                 D.Log("[DL Finsh] " + _RqState.m_AssetsName);
                 _RqState.EndLoad();
                 _RqState = null;
@@ -721,13 +745,27 @@ public partial class RMSData  {
                     WWW www = new WWW(RMSGlobal.GetUrlPath(aAssetsName));
                     yield return www;
                     mUsingAssetsList[aAssetsName].Asset = www.assetBundle;
-                    mUsingAssetsList[aAssetsName].State = ELoadState.Ok;
+                    mUsingAssetsList[aAssetsName].State = mUsingAssetsList[aAssetsName].Asset ? ELoadState.Ok : ELoadState.New;
                     www.Dispose();
                     www = null;
                     break;
                 case ELoadState.Loading:
-                    while (!mUsingAssetsList[aAssetsName].Asset) { yield return null; }
+                    while (mUsingAssetsList[aAssetsName].State == ELoadState.Loading) { yield return null; }
                     break;
+            }
+
+            if (!mUsingAssetsList[aAssetsName].Asset)
+            {
+                if (endAsyncEvent != null)
+                {
+                    endAsyncEvent(name, null);
+                }
+                if (endload != null)
+                {
+                    endload();
+                }
+                mWaitingAssetsList[aAssetsName] = Mathf.Max(mWaitingAssetsList[aAssetsName] - 1, 0);
+                yield break;
             }
 
             AssetBundleRequest request = mUsingAssetsList[aAssetsName].Asset.LoadAsync(name, typeof(UnityEngine.Object));
@@ -785,7 +823,7 @@ public partial class RMSData  {
                     if (RMSGlobal.USE_ASSETS_IN_UNITY_EDITOR || !RMSGlobal.IsEditor)
                     {
                         string checkFileName = aAssetsName + ".unity3d";
-                        if (!RMSGlobal.ChkSaveDataHaveAB(checkFileName))
+                        if (!RMSGlobal.ChkSaveDataHaveAB(checkFileName) && IsInsideDataPath(RMSGlobal.GetSaveDataPath(checkFileName)))
                         {
                             SaveDownloader.AsyncRes res = new SaveDownloader.AsyncRes();
                             res.readTimeout = 5f;
@@ -809,14 +847,20 @@ public partial class RMSData  {
                     yield return www;
 
                     mUsingAssetsList[aAssetsName].Asset = www.assetBundle;
-                    mUsingAssetsList[aAssetsName].State = ELoadState.Ok;
+                    mUsingAssetsList[aAssetsName].State = mUsingAssetsList[aAssetsName].Asset ? ELoadState.Ok : ELoadState.New;
                     www.Dispose();
                     www = null;
                     break;
 
                 case ELoadState.Loading:
-                    while (!mUsingAssetsList[aAssetsName].Asset) { yield return null; }
+                    while (mUsingAssetsList[aAssetsName].State == ELoadState.Loading) { yield return null; }
                     break;
+            }
+
+            if (!mUsingAssetsList[aAssetsName].Asset)
+            {
+                mWaitingAssetsList[aAssetsName] = Mathf.Max(mWaitingAssetsList[aAssetsName] - 1, 0);
+                yield break;
             }
 
             resource.data = mUsingAssetsList[aAssetsName].Asset.Load(name, typeof(T));
@@ -872,7 +916,7 @@ public partial class RMSData  {
                 if (RMSGlobal.USE_ASSETS_IN_UNITY_EDITOR || !RMSGlobal.IsEditor)
                 {
                     string checkFileName = aAssetsName + ".unity3d";
-                    if (!RMSGlobal.ChkSaveDataHaveAB(checkFileName))
+                    if (!RMSGlobal.ChkSaveDataHaveAB(checkFileName) && IsInsideDataPath(RMSGlobal.GetSaveDataPath(checkFileName)))
                     {
                         SaveDownloader.AsyncRes res = new SaveDownloader.AsyncRes();
                         res.readTimeout = 5f;
@@ -894,13 +938,19 @@ public partial class RMSData  {
                 yield return www;
 
                 mUsingAssetsList[aAssetsName].Asset = www.assetBundle;
-                mUsingAssetsList[aAssetsName].State = ELoadState.Ok;
+                mUsingAssetsList[aAssetsName].State = mUsingAssetsList[aAssetsName].Asset ? ELoadState.Ok : ELoadState.New;
                 www.Dispose();
                 www = null;
                 break;
             case ELoadState.Loading:
-                while (!mUsingAssetsList[aAssetsName].Asset) { yield return null; }
+                while (mUsingAssetsList[aAssetsName].State == ELoadState.Loading) { yield return null; }
                 break;
+        }
+
+        if (!mUsingAssetsList[aAssetsName].Asset)
+        {
+            mWaitingAssetsList[aAssetsName] = Mathf.Max(mWaitingAssetsList[aAssetsName] - 1, 0);
+            yield break;
         }
 
         //Load .assets 必須使用
@@ -959,13 +1009,19 @@ public partial class RMSData  {
                 yield return www;
 
                 mUsingAssetsList[aAssetsName].Asset = www.assetBundle;
-                mUsingAssetsList[aAssetsName].State = ELoadState.Ok;
+                mUsingAssetsList[aAssetsName].State = mUsingAssetsList[aAssetsName].Asset ? ELoadState.Ok : ELoadState.New;
                 www.Dispose();
                 www = null;
                 break;
             case ELoadState.Loading:
-                while (!mUsingAssetsList[aAssetsName].Asset) { yield return null; }
+                while (mUsingAssetsList[aAssetsName].State == ELoadState.Loading) { yield return null; }
                 break;
+        }
+
+        if (!mUsingAssetsList[aAssetsName].Asset)
+        {
+            mWaitingAssetsList[aAssetsName] = Mathf.Max(mWaitingAssetsList[aAssetsName] - 1, 0);
+            yield break;
         }
 
    
