@@ -248,15 +248,17 @@ public class RMSGlobal
     public static void LoadBundlePackageCourse()
     {
         m_BundlePackageCourse.Clear();
+        if (m_PAInfoList_FTP == null)
+            return;
         foreach (AssetsInfo _Info in m_PAInfoList_FTP.Infos.Values)
         {
             if (!m_BundlePackageCourse.ContainsKey(_Info.Package))
-                m_BundlePackageCourse.Add(_Info.Package, false);
+                m_BundlePackageCourse.Add(_Info.Package, true);
         }
 
         foreach (AssetsInfo _Info in m_PAInfoList_FTP.Infos.Values)
         {
-            m_BundlePackageCourse[_Info.Package] = m_PAInfoList_Local.Infos.ContainsKey(_Info.Name);
+            m_BundlePackageCourse[_Info.Package] &= m_PAInfoList_Local.Infos.ContainsKey(_Info.Name);
         }
 
         if (!m_IsDownLoadAll)
@@ -810,8 +812,10 @@ public class RMSGlobal
             new DESCryptoServiceProvider().CreateDecryptor(ENCRYPT_KEY, ENCRYPT_IV),
             CryptoStreamMode.Read);
 
-            byte[] tmp = new byte[data.Length];
-            cStream.Read(tmp, 0, tmp.Length);
+            MemoryStream outStream = new MemoryStream();
+            CopyStream(cStream, outStream);
+            byte[] tmp = outStream.ToArray();
+            outStream.Close();
 
             cStream.Close();
             mStream.Close();
