@@ -428,8 +428,10 @@ public class RMS
         if (asyncWaitingLoad.Count == 0)
             return;
 
-        CoroutineMgr.StartCoroutineEx(mRMSData.LoadAsync(asyncWaitingLoad[0].name, asyncWaitingLoad[0].endAsyncEvent, CheckAsyncLoad));
+        AsyncInfo nextLoad = asyncWaitingLoad[0];
         asyncWaitingLoad.RemoveAt(0);
+        asyncLoadCount++;
+        CoroutineMgr.StartCoroutineEx(mRMSData.LoadAsync(nextLoad.name, nextLoad.endAsyncEvent, CheckAsyncLoad));
     }
 
     public static void AddRMSLock(string assetsName)
