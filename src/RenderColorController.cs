@@ -124,6 +124,11 @@ using UnityEngine;
                     renderer.material.color = Color.Lerp(data.oriColor, data.color, (Time.time - data.startTime) / data.duration);
                     renderer.material.SetFloat("_Weight", data.weight);
                 }
+                else
+                {
+                    renderer.material.color = data.color;
+                    renderer.material.SetFloat("_Weight", data.weight);
+                }
             }
         }
    }
