@@ -1155,9 +1155,10 @@ public class RoleController : BaseRoleController, ICanIndex, ResourceManagement.
 		// <播放時間倍率>
 		float EffectTimer = 0f;
 
-		// Playback rate is full action time over the given time; an iActionTime of 0 gives a float
-		// division by zero.
-		EffectTimer = ((float)(iActionData.m_TotalTime) / (float)(iActionTime));
+		// Playback rate is full action time over the given time; an iActionTime of 0 leaves the
+		// rate at 0.
+		if (iActionTime != 0)
+			EffectTimer = ((float)(iActionData.m_TotalTime) / (float)(iActionTime));
 
 		// 角色面向
 		if (Singleton<Stage>.Inst.roles.ContainsKey(iTargetRoleID))
