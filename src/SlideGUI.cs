@@ -287,11 +287,11 @@ public class SlideGUI
         {
             // The row that scrolled off is moved to the slot after the current last one. The "%
             // (m_InstantiateCount - 1)" means the pool needs at least two rows.
-            m_SaveObj[(m_SaveNowNum - 1) % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveObj[m_SaveNowNum % (m_InstantiateCount - 1)].transform.localPosition.x, m_SaveSample.transform.localPosition.y + -m_LayerDistance * (m_InstantiateCount + m_SaveNowNum-1));
+            m_SaveObj[(m_ChangeTimes - 1) % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveObj[m_ChangeTimes % (m_InstantiateCount - 1)].transform.localPosition.x, m_SaveSample.transform.localPosition.y + -m_LayerDistance * (m_InstantiateCount + m_ChangeTimes-1));
         }
         else
         {
-            m_SaveObj[(m_SaveNowNum - 1) % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveSample.transform.localPosition.x + m_LayerDistance *(m_InstantiateCount + m_SaveNowNum-1), m_SaveObj[m_SaveNowNum % (m_InstantiateCount - 1)].transform.localPosition.y);
+            m_SaveObj[(m_ChangeTimes - 1) % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveSample.transform.localPosition.x + m_LayerDistance *(m_InstantiateCount + m_ChangeTimes-1), m_SaveObj[m_ChangeTimes % (m_InstantiateCount - 1)].transform.localPosition.y);
         }
     }
 
@@ -300,11 +300,11 @@ public class SlideGUI
     {
         if (!m_IsXorY)
         {
-            m_SaveObj[m_SaveNowNum % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveObj[m_SaveNowNum % (m_InstantiateCount - 1)].transform.localPosition.x, m_SaveSample.transform.localPosition.y + -m_LayerDistance * m_SaveNowNum);
+            m_SaveObj[m_ChangeTimes % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveObj[m_ChangeTimes % (m_InstantiateCount - 1)].transform.localPosition.x, m_SaveSample.transform.localPosition.y + -m_LayerDistance * m_ChangeTimes);
         }
         else
         {
-            m_SaveObj[m_SaveNowNum % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveSample.transform.localPosition.x + m_LayerDistance *m_SaveNowNum, m_SaveObj[m_SaveNowNum % (m_InstantiateCount - 1)].transform.localPosition.y);
+            m_SaveObj[m_ChangeTimes % m_InstantiateCount].transform.localPosition = new Vector2(m_SaveSample.transform.localPosition.x + m_LayerDistance *m_ChangeTimes, m_SaveObj[m_ChangeTimes % (m_InstantiateCount - 1)].transform.localPosition.y);
         }
     }
 
