@@ -1107,6 +1107,8 @@ public class Stage : Singleton<Stage>
         }
         for (int i = 0; i < m_PreviousScene.Count; i++)
         {
+            if (m_PreviousScene[i] == null)
+                continue;
             // Scene objects are named "SCENE_0" plus the enum name, and the 7-character prefix is
             // skipped to compare. Names shorter than 7 characters throw.
             if (m_PreviousScene[i].name.Substring(7,m_PreviousScene[i].name.Length-7) == iSceneID.ToString())
@@ -1181,6 +1183,8 @@ public class Stage : Singleton<Stage>
             for (int i = 0; i < m_PreviousScene.Count; i++)
             {
                 //如果是已經有讀到並在記憶陣列中有存在的話，將他顯示出來
+                if (m_PreviousScene[i] == null)
+                    continue;
                 if (m_PreviousScene[i].name.Substring(7, m_PreviousScene[i].name.Length - 7) == iSceneID.ToString())
                 {
                     // A cached scene is reused and every other cached scene is hidden.
