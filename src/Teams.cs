@@ -254,8 +254,8 @@ public class Team : Singleton<Team>
 			else
 			{
 				// For the non-or path, an id counts only when it appears twice in a row in the
-				// joined lists; nothing sorts l_Ay first, so repeats that are not next to each
-				// other are not matched.
+				// joined lists; l_Ay is sorted first so repeats sit next to each other.
+				l_Ay.Sort();
 				for (int i = 0; i < l_Ay.Count - 1; i++)
 				{
 					if (l_Ay[i] == l_Ay[i + 1])
