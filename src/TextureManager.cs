@@ -303,8 +303,9 @@ public class TextureManager : AssetManager<string, Texture>
 
         if (string.IsNullOrEmpty(_WWW.error))
         {
-            textureAy.Add(_WWW.texture);
-            if (iCallback != null) { iCallback(_WWW.texture, iParameter); }
+            Texture _Texture = _WWW.texture;
+            textureAy.Add(_Texture);
+            if (iCallback != null) { iCallback(_Texture, iParameter); }
         }
         else
         {
@@ -319,8 +320,9 @@ public class TextureManager : AssetManager<string, Texture>
 
         if (string.IsNullOrEmpty(_WWW.error))
         {
-            textureAy.Add(_WWW.texture);
-            if (iCallback != null) { iCallback(_WWW.texture, iParameter); }
+            Texture _Texture = _WWW.texture;
+            textureAy.Add(_Texture);
+            if (iCallback != null) { iCallback(_Texture, iParameter); }
         }
         else
         {
