@@ -377,10 +377,9 @@ public class UIArena : UIController
             // The timer is only started while it is not already running, so repeated refreshes do
             // not restart the countdown.
             m_CDChallengeMin = m_ChallengeCDTimeM - m_ChallengeTS.Minutes;
-            // += keeps the leftover seconds of the configured period set in eKind; after wrapping
-            // past 60 a minute is borrowed. For 15:30 with 2:10 elapsed, min 13 and sec 80 become
-            // 13:20.
-            m_CDChallengeSec += 60 - m_ChallengeTS.Seconds;
+            // The period's leftover seconds plus 60, less the elapsed ones; below 60 a minute is
+            // borrowed. For 15:30 with 2:10 elapsed, min 13 and sec 80 become 13:20.
+            m_CDChallengeSec = m_Data.parameter[0] % 60 + 60 - m_ChallengeTS.Seconds;
 
             if (m_CDChallengeSec >= 60)
             {
