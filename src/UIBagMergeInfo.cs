@@ -397,6 +397,10 @@ public class UIBagMergeInfo : UIController
     /// </summary>
     private void SetTotalPriceLabel()
     {
+        if (m_MergeData == null)
+        {
+            return;
+        }
         int num = 1;
         if(m_MergeNum != 0)
         {
