@@ -344,11 +344,10 @@ public class UIBattle : UIController
         get { return m_Skillcdlock_HIDE; }
         set
         {
-            // Locking restarts each scroll cooldown from the remaining time saved at the last
-            // unlock and clears the saved value. Unlocking records how much time is left. The
-            // comparisons are inverted relative to the names, so a true call is expected to follow
-            // a false call.
-            if(value == true)
+            // Unlocking while locked restarts each scroll cooldown from the remaining time saved
+            // at the lock and clears the saved value. Locking while unlocked records how much time
+            // is left.
+            if(value == false && m_Skillcdlock_HIDE)
             {
                 for (int i = 0; i < m_ScrollSkillCD.Length; i++)
                 {
@@ -359,14 +358,14 @@ public class UIBattle : UIController
                     }
                 }
             }
-            else
+            else if(value == true && !m_Skillcdlock_HIDE)
             {
                 for (int i = 0; i < m_ScrollSkillCD.Length; i++)
                 {
                     if (m_ScrollSkillCD[i] != null && !m_ScrollSkillCD[i].complete)
                     {
                         // Completed cooldowns keep their previously saved remaining time, which is
-                        // 0 after a true call has cleared it.
+                        // 0 after an unlock has cleared it.
                         m_scroll_leftTime[i] = m_ScrollSkillCD[i].completeTime - Time.time;
                     }
                 }
@@ -480,8 +479,8 @@ public class UIBattle : UIController
         }
 
         m_Captain = m_BtnRoleAy[0];
-        // Stage type 6 locks the timer display at infinity. The default branch unlocks it, and the
-        // PVP branches leave the lock as it was.
+        // Stage type 6 locks the timer display at infinity. The default and real PVP branches
+        // unlock it, and the other PVP branches leave the lock as it was.
         switch (istagedata.m_StageType)
         {
             case 6://real
@@ -498,6 +497,7 @@ public class UIBattle : UIController
                 RealPVP_HEAD(false);
                 break;
             case 18://realpvp
+                m_TimeLock = false;
                 m_ScrollSkill_Show = false;
                 m_ShowPause = false;
                 // Real PVP time comes from the match start and stop times, replacing the stage
@@ -1260,7 +1260,7 @@ public class UIBattle : UIController
             {
                 // m_TriggerInfo is 1-based into settingSkills. Slot 0 is always skipped, and slots
                 // beyond the learned skills are locked.
-                if (m_BtnSkillAy[i].m_TriggerInfo <= Singleton<Stage>.Inst.player.AI.settingSkills.Length + 1 && i > 0)
+                if (m_BtnSkillAy[i].m_TriggerInfo <= Singleton<Stage>.Inst.player.AI.settingSkills.Length && i > 0)
                 {
                     iSkillID = Singleton<Stage>.Inst.player.AI.settingSkills[m_BtnSkillAy[i].m_TriggerInfo - 1];
                     SkillData iskill_data;
