@@ -282,13 +282,16 @@ public class UIBattle_PVP : UIController
                 WarriorIconData i_IconData = new WarriorIconData();
                 HeroData HData;
                 Singleton<Data>.Inst.m_HeroData.TryGetValue((byte)data.npcId, out HData);
-                i_IconData.Icon = HData.IconIndex;
-                i_IconData.Level = data.level;
-                i_IconData.Rank = data.star;
-                i_IconData.Death = false;
-                m_Team[teamIndex].IconData[i + 3] = i_IconData;
-                m_Team[teamIndex].INDEX_HERO[i + 3] = (byte)(i + 3);
-                m_Team[teamIndex].FormationUnit[i].SetPVPHeadBTN(i_IconData, true);
+                if (HData != null)
+                {
+                    i_IconData.Icon = HData.IconIndex;
+                    i_IconData.Level = data.level;
+                    i_IconData.Rank = data.star;
+                    i_IconData.Death = false;
+                    m_Team[teamIndex].IconData[i + 3] = i_IconData;
+                    m_Team[teamIndex].INDEX_HERO[i + 3] = (byte)(i + 3);
+                    m_Team[teamIndex].FormationUnit[i].SetPVPHeadBTN(i_IconData, true);
+                }
             }
             m_Team[teamIndex].FormationUnit[i].SetActive(show);
         }
