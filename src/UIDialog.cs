@@ -83,6 +83,12 @@ public class UIDialog : UIController
         if (m_DialogID == 0)
         {
             Skip_OnClick();
+            // Outside battle use the skip has closed the dialog already; in battle use it only
+            // tells the sequencer, and UpdateUI below closes it.
+            if (!isVisible)
+            {
+                return;
+            }
         }
 
         for (int i = 0; i < m_HideBtn.Length; i++)
@@ -342,8 +348,7 @@ public class UIDialog : UIController
         {
             D.LogError("無此[ " + m_DialogID + " ]索引編號，請檢查Dialog串檔表.");
         }
-
-        if (m_DialogID != 0)
+        else if (m_DialogID != 0)
         {
             if (Singleton<Data>.Inst.m_DialogData[m_DialogID].m_NpcDataID == 0)
             {
