@@ -711,8 +711,8 @@ public class UIEquipGem : UIController
 
     void SetInfoWord(EItemColor iItemColor)
     {
-        // The label is hidden in every branch, so only its text changes here.
-        m_LabInfoWord.SetActive(false);
+        // The label is shown first and hidden again for colors that have no hint text.
+        m_LabInfoWord.SetActive(true);
         switch (iItemColor)
         {
             case EItemColor.Blue:           //第一格藍字
