@@ -228,6 +228,16 @@ public class UIFunctionColumns : UIController, IRedDotObserver {
         {
             m_Vertical = null;
         }
+        // 若新按鈕為空 設為null
+        if (iHorizontal != null && iHorizontal.Length == 0)
+        {
+            iHorizontal = null;
+        }
+        // 若新按鈕為空 設為null
+        if (iVertical != null && iVertical.Length == 0)
+        {
+            iVertical = null;
+        }
 
         // 轉換值
         for (byte i = 0; i < iTotal; i++)
