@@ -133,6 +133,7 @@ public class UIGashapon : UIController
 
     bool m_IsTenth;
     bool m_IsShowObtianItem;
+    bool m_HasObtianAdjunct;                                //一抽是否有附加物可購買
 
     List<UIItemFrame> m_TenthList;
 
@@ -1154,6 +1155,7 @@ public class UIGashapon : UIController
         m_ObtianHeroInviteBtn.SetActive(false);
         m_ObtianAgainBtn.SetActive(false);
         m_ObtianAdjunctBtn.SetActive(false);
+        m_HasObtianAdjunct = false;
 
         Audio.PlaySound(OBTIAN_OPENSOUND);
         m_ObtianOnceLabel.text = m_IsTenth ? string.Empty : string.Format(Text.Get(620014),BoxName[(byte)iBoxKind-1]);
@@ -1356,6 +1358,7 @@ public class UIGashapon : UIController
                     }
                 }
                 m_ObtianAdjunctLabel.text = string.Format("X{0}",m_AdjunctData.Price); 
+                m_HasObtianAdjunct = true;
                 // DisCount 1..5 maps to AdjunctDiscountMatName[0..4]; 0 or above 5 leaves the
                 // previous sprite in place.
                 if((byte)m_AdjunctData.DisCount > 0 && (byte)m_AdjunctData.DisCount < 6)
@@ -1390,7 +1393,7 @@ public class UIGashapon : UIController
         }
         m_IsShowObtianItem = false;
         m_ObtianAgainBtn.SetActive(true);
-        m_ObtianAdjunctBtn.SetActive(!m_IsTenth);
+        m_ObtianAdjunctBtn.SetActive(!m_IsTenth && m_HasObtianAdjunct);
         m_ObtianHeroInviteObj.SetActive(m_ObtianHeroID != 0);
         m_ObtianHeroInviteBtn.SetActive(m_ObtianHeroID != 0);
 
