@@ -514,8 +514,11 @@ public class UIIndianaSingleRunReward : UIController
         }
         else
         {
-            string displayMessage = m_NoticeTextDic[m_ReHuntNotice];
-            UIs.AddCenterMessage(displayMessage);
+            string displayMessage;
+            if (m_NoticeTextDic.TryGetValue(m_ReHuntNotice, out displayMessage))
+            {
+                UIs.AddCenterMessage(displayMessage);
+            }
         }
     }
 
