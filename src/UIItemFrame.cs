@@ -1175,9 +1175,8 @@ public class UIItemFrame : MonoBehaviour
         m_ItemIconSprite.gameObject.SetActive(true);
         m_ItemIconSprite.spriteName = iIconID.ToString();
         m_FrameColorSprite.gameObject.SetActive(true);
-        // The colour check reads the item data left from the last real item, not iRare; iRare is
-        // only used to pick the non-white colour.
-        if (m_ItemData.color == EItemColor.White)
+        // The colour comes from iRare, read with the same values as the item colour.
+        if ((EItemColor)iRare == EItemColor.White)
         {
             m_FrameColorSprite.color = Color.white;
         }
