@@ -63,6 +63,8 @@ public class UILoginAD : UIController
             _FileName = string.Format(Consts.LoginADTextureName, j + 1);
             // Ads load one at a time, in order; each load finishes before the next starts.
             yield return CoroutineMgr.StartCoroutineEx(TextureManager.LoadTextureAtPath(_FileName, LoadEndCallback, this.m_ADTarray[j])).coroutine;
+            if (m_ADend == 0 && this.m_ADTarray[j].mainTexture == null)
+                m_ADend = j + 1;
         }
         m_ADnumber = 1;
         ChangeTexture(m_ADnumber);
@@ -108,7 +110,7 @@ public class UILoginAD : UIController
     {
         m_ADnumber += 1;
         // Closes after the fifth ad. When m_ADend is nonzero, it also closes once that number is
-        // reached; as written, m_ADend is always 0.
+        // reached; m_ADend holds the number of the first ad that did not load.
         if (m_ADnumber > 5 || (m_ADend != 0 && m_ADnumber >= m_ADend))
         {
             Close();
