@@ -1008,6 +1008,7 @@ public class UIMain : UIController
         }
         if (Singleton<Welfare_Surprise>.Inst.m_Is24Lv && Singleton<Role>.Inst.roleData.level == 25)
         {
+            Singleton<Welfare_Surprise>.Inst.m_Is24Lv = false;
             UIs.OpenUI<UICheckBox>(Text.Get(611008), string.Format(Text.Get(611219)), Text.Get(111), string.Empty, string.Empty, new UICheckBox.CheckCallback(OpenFund_OnClick), null, null, false);
         }
     }
@@ -1016,6 +1017,8 @@ public class UIMain : UIController
     {
         UIs.CloseUI<UICheckBox>();
         if (result == UICheckBox.ECheckResult.False) { return; }
+        // Set again so that the welfare screen opens on the growth fund tab; OpenFund clears it.
+        Singleton<Welfare_Surprise>.Inst.m_Is24Lv = true;
         UIs.OpenUI<UIWelfare_Surprise>();
     }
 
