@@ -61,10 +61,10 @@ public class UIMain_interface : UIController
         m_TopData.m_PhysicalMAX = m_ObjPhysical.GetComponent<UILabel>("Label_MeLing");
         m_TopData.m_Silver = m_ObjSilver.GetComponent<UILabel>("Label_MeLing");
         m_TopData.m_Aurea = m_ObjAurea.GetComponent<UILabel>("Label_MeLing");
-        // Kosen, arena coin and tai chi labels are all looked up under m_ObjKosen, so those
+        // Kosen and tai chi labels are looked up under m_ObjKosen, so those
         // children must live in that hierarchy.
         m_TopData.m_Kosen = m_ObjKosen.GetComponent<UILabel>("Kosen/Label_MeLing");
-        m_TopData.m_ArenaCoin = m_ObjKosen.GetComponent<UILabel>("ArenaCoin/Label_MeLing");
+        m_TopData.m_ArenaCoin = m_ObjArenaCoin.GetComponent<UILabel>("ArenaCoin/Label_MeLing");
         m_TopData.m_Arrow = m_ObjArrow.GetComponent<UILabel>("Label_MeLing");
         m_TopData.m_TaiChi = m_ObjKosen.GetComponent<UILabel>("TaiChi/Label_MeLing");
         UpdateTopFeatures();
