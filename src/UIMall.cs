@@ -384,9 +384,9 @@ public class UIMall : UIController
         }
         //本月可刷新的次數大於現實刷新次數。
         uint iPrice = Singleton<Mall>.Inst.GetUISellPrice(EUISell.RefreshSecretShop);
-        // The cash check runs before the ticket choice, so a player who can't pay the cash price
-        // is stopped here even when they hold a ticket.
-        if (!Singleton<Role>.Inst.CheckPrice(ECurrency.Cash, iPrice))
+        // The cash check runs before the ticket choice and applies only when no ticket is held,
+        // since a held ticket is used instead of cash.
+        if (Singleton<Bag>.Inst.GetItemCount(33035) == 0 && !Singleton<Role>.Inst.CheckPrice(ECurrency.Cash, iPrice))
             return;
         //檢查道具。
         string iCheckBoxMessage = string.Empty;
