@@ -366,7 +366,10 @@ public class UIMergeInfo : MonoBehaviour {
     public void OnBackBtnClicked( GameObject iObj ) {
         // Re-selects the entry just below the top of the trail, so the Back button acts as if that
         // earlier material were clicked. It needs at least two entries in the trail; with one or
-        // none the index is negative and the list access throws.
+        // none there is no earlier entry and nothing happens.
+        if (m_DragMaterialDataStack.Count < 2) {
+            return;
+        }
         OnDragMaterialClicked(m_DragMaterialList[m_DragMaterialDataStack.Count - 1 - 1].FindChild("DragMaterial").gameObject);
     }
 
