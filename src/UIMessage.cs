@@ -213,8 +213,8 @@ public class UIMessage : UIController
     public int m_UseSomkeCount = 0;
     public Transform m_DanMuGroup;
     /// <summary>
-    /// Items in use are kept in start order, and TweenCallBack assumes they finish in that same
-    /// order.
+    /// Items in use are kept in start order, and TweenCallBack removes whichever item has
+    /// finished.
     /// </summary>
     Queue<MDanMU> m_StackDanMuUse = new Queue<MDanMU>();
     Stack<MDanMU> m_StackDanMukFree = new Stack<MDanMU>();
@@ -633,13 +633,31 @@ public class UIMessage : UIController
     void TweenCallBack()
     {
         // At most 10 idle items are kept in the pool, and extra items are destroyed.
+        MDanMU done = null;
+        int useCount = m_StackDanMuUse.Count;
+        for (int i = 0; i < useCount; i++)
+        {
+            MDanMU item = m_StackDanMuUse.Dequeue();
+            if (done == null && item.m_Tween == UITweener.current)
+            {
+                done = item;
+            }
+            else
+            {
+                m_StackDanMuUse.Enqueue(item);
+            }
+        }
+        if (done == null)
+        {
+            done = m_StackDanMuUse.Dequeue();
+        }
         if (m_StackDanMukFree.Count < 10)
         {
-            m_StackDanMukFree.Push(m_StackDanMuUse.Dequeue());
+            m_StackDanMukFree.Push(done);
             m_StackDanMukFree.Peek().gameObject.SetActive(false);
         }else
         {
-            MDanMU obj = m_StackDanMuUse.Dequeue();
+            MDanMU obj = done;
             Destroy(obj.gameObject);
         }
         m_UseSomkeCount--;
