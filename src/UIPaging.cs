@@ -119,10 +119,12 @@ public class UIPaging:UIController
 		// past m_HeroFrameAry.
 		for(int i =0;i<iHeroData.Length;i++)
 		{
-            // A HeroID of 0 marks an empty slot. That frame is left as it was, so it can keep an
-            // icon from an earlier profile shown in this panel.
+            // A HeroID of 0 marks an empty slot. That frame is hidden, so it shows no icon from
+            // an earlier profile shown in this panel.
             if (iHeroData[i].HeroID != 0)
                 m_HeroFrameAry[i].SetHeroIcon(iHeroData[i].HeroLv, iHeroData[i].HeroID, iHeroData[i].HeroGrade);
+            else
+                m_HeroFrameAry[i].SetActive(false);
 		}
 	}
 
