@@ -121,6 +121,7 @@ public class UIRookieGuide : UIController
         // The mask goes up before the delay so the screen is blocked while waiting, but clicks
         // stay off until m_DisableColider is cleared.
         MaskSetting(m_NowLessonData.Mask);
+        m_DisableColider = true;
 
         yield return new WaitForSeconds(iDelaySeconds);
 
