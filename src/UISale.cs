@@ -124,9 +124,8 @@ public class UISale : UIController
                 }
                 if (Singleton<SaleManager>.Inst.m_LuckyBagData.rewards != null)
                 {
-                    // A reward with no item-data entry returns from the whole method at once:
-                    // slots after it stay unfilled, and the texts, price, button state and
-                    // countdown below are all skipped.
+                    // A reward with no item-data entry hides its name label and moves on to the
+                    // next slot.
                     m_ItemFrameAy[m].SetAwardItem(Singleton<SaleManager>.Inst.m_LuckyBagData.rewards[m]);
                     ItemData data;
                     if (Singleton<Data>.Inst.itemData.TryGetValue(Singleton<SaleManager>.Inst.m_LuckyBagData.rewards[m].itemId, out data))
@@ -137,7 +136,7 @@ public class UISale : UIController
                     else
                     {
                         m_LabelAy_AwardName[m].gameObject.SetActive(false);
-                        return;
+                        continue;
                     }
                 }
             }
