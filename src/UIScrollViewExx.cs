@@ -17,7 +17,7 @@ public class UIScrollViewExxObject
 }
 /// <summary>
 /// Scrolls a list of m_DataCount entries through a fixed pool of m_GbjCount slots, moving m_Limit
-/// slots at a time from one end to the other as the panel is dragged more than one cell.
+/// slots at a time from one end to the other as the panel moves more than one cell.
 /// </summary>
 public class UIScrollViewExx : MonoBehaviour
 {
@@ -152,7 +152,7 @@ public class UIScrollViewExx : MonoBehaviour
             m_Y = m_PreY;
             m_ResetTime = 0;
         }
-        if (m_View.isDragging && m_View.movement == UIScrollView.Movement.Vertical)
+        if (m_View.movement == UIScrollView.Movement.Vertical)
         {
             m_Y = transform.localPosition.y;
             // Panel moved up by more than one cell: the first m_Limit slots go to the bottom and
@@ -195,12 +195,12 @@ public class UIScrollViewExx : MonoBehaviour
                         OnSetData(m_List[m_List.Count - 1],m_Index);
                     }
                 }
-                m_PreY = m_Y;
+                m_PreY += m_CellHeight;
             }
             else if(m_PreY-m_Y > m_CellHeight)
             {
                 // Already at the first screen of data; nothing above to reveal.
-                if (m_Index - m_GbjCount - 1 <0)
+                if (m_Index - m_GbjCount - m_Limit + 1 <0)
                     return;
                 // Without overflow clones, the last m_Limit slots move to the top and show the
                 // entries one pool-length earlier.
@@ -231,10 +231,10 @@ public class UIScrollViewExx : MonoBehaviour
                     }
                     m_List.Clear();
                 }
-                m_PreY = m_Y;
+                m_PreY -= m_CellHeight;
             }
         }
-        else if (m_View.isDragging && m_View.movement == UIScrollView.Movement.Horizontal)
+        else if (m_View.movement == UIScrollView.Movement.Horizontal)
         {
             m_X = transform.localPosition.x;
             // Non-looping horizontal mode mirrors the vertical logic on the x axis, with leftward
@@ -272,11 +272,11 @@ public class UIScrollViewExx : MonoBehaviour
                             OnSetData(m_List[m_List.Count - 1], m_Index);
                         }
                     }
-                    m_PreX = m_X;
+                    m_PreX -= m_CellWidth;
                 }
                 else if (m_X - m_PreX > m_CellWidth)
                 {
-                    if (m_Index - m_GbjCount - 1 < 0)
+                    if (m_Index - m_GbjCount - m_Limit + 1 < 0)
                         return;
                     if (m_List.Count == 0)
                     {
@@ -300,7 +300,7 @@ public class UIScrollViewExx : MonoBehaviour
                         }
                         m_List.Clear();
                     }
-                    m_PreX = m_X;
+                    m_PreX += m_CellWidth;
                 }
             }
             else
@@ -325,7 +325,7 @@ public class UIScrollViewExx : MonoBehaviour
                     // Rotates the moved front slots to the back instead of sorting, because
                     // wrapped indices would break an order by index.
                     ResetArray(m_UIScrollViewExxArray,true);
-                    m_PreX = m_X;
+                    m_PreX -= m_CellWidth;
                 }
                 else if (m_X - m_PreX > m_CellWidth)
                 {
@@ -351,13 +351,13 @@ public class UIScrollViewExx : MonoBehaviour
                         m_Index--;
                         if (m_Index < 0)
                         {
-                            // Wraps to m_DataCount rather than m_DataCount-1, so the next backward
-                            // step subtracts from one past the last entry.
-                            m_Index = m_DataCount;
+                            // Wraps to m_DataCount-1, so the next backward step continues from
+                            // the last entry.
+                            m_Index = m_DataCount - 1;
                         }
                     }
                     ResetArray(m_UIScrollViewExxArray,false);
-                    m_PreX = m_X;
+                    m_PreX += m_CellWidth;
                 }
             }
         }
