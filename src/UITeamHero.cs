@@ -494,6 +494,7 @@ public class UITeamHero : UIController
         // open until a later call with an empty queue.
         if (m_SaveUsePillList != null && m_IsExp && m_SaveUsePillList.Count != 0)//送出暫存的道具消耗
         {
+            m_SaveUsePillIndex = -1;
             for (byte i = 0; i < m_SaveUsePillList.Count; i++)
             {
                 // The hero ID is cut to ushort, so a stored uint ID above 65535 would wrap.
@@ -730,8 +731,12 @@ public class UITeamHero : UIController
                 if (tSObj.GetComponent<MTeamHero>().m_HeroID == iHeroID)
                 {
                     tSObj.GetComponent<MTeamHero>().CloseSelectBox(false);
-                    // Same boxed-ushort lookup as in ChangeMember: a -1 result here would throw.
-                    m_MemberID[Array.IndexOf(m_MemberID , Convert.ToUInt16(iHeroID))] = 0;
+                    // Same boxed-ushort lookup as in ChangeMember: a -1 result here is skipped.
+                    int tMemberIndex = Array.IndexOf(m_MemberID , Convert.ToUInt16(iHeroID));
+                    if (tMemberIndex >= 0)
+                    {
+                        m_MemberID[tMemberIndex] = 0;
+                    }
                     OpenTeamHead();
                 }
             }
@@ -915,12 +920,22 @@ public class UITeamHero : UIController
         m_ExpPillItem = new ItemSaveData[m_ExpPill.Length];
 
         byte tmCount = 0;
-        // More bag stacks of pill items than there are pill types would overflow the array, for
-        // example two stacks of the same pill.
+        // Several bag stacks of the same pill are added into one entry, so there is at most one
+        // entry per pill type.
         for (ushort i = 0; i < tmBagItems.Count; i++)
         {
             if ( Array.IndexOf(m_ExpPill , tmBagItems[i].item.itemId) >= 0)
             {
+                byte tFound = 0;
+                while (tFound < tmCount && m_ExpPillItem[tFound].itemId != tmBagItems[i].item.itemId)
+                {
+                    tFound++;
+                }
+                if (tFound < tmCount)
+                {
+                    m_ExpPillItem[tFound].stackCount += tmBagItems[i].item.stackCount;
+                    continue;
+                }
                 if (m_ExpPillItem[tmCount] == null)
                 {
                     m_ExpPillItem[tmCount] = new ItemSaveData();
@@ -1186,8 +1201,8 @@ public class UITeamHero : UIController
     public  int m_SaveUsePillIndex = - 1;//暫存考參丸用的Index
     public void SendProtocol_5_102(int iObjIndex = -1 ,ushort iHeroId = 0, int iCount = 1, ushort iItemID = 0)//送道具圖ID出去，還有英雄ID，數量
     {
-        // While a send from a hero slot is still pending, this also drops the batched sends from
-        // ClickClose, so those entries stay queued until the list is cleared.
+        // While a send from a hero slot is still pending, further sends are dropped; ClickClose
+        // clears the pending index before its batched sends.
         if (m_SaveUsePillIndex != -1)//防止封包還沒回來時又按一個
         {
             D.Log("協定沒回來");
