@@ -1333,6 +1333,7 @@ public class UIWelfare_Surprise : UIController
                 break;
             case "Btn_12":
                 m_CurrentType = EMallEventType.SevenDay;
+                m_SevenDayObj.SetActive(true);
                 Singleton<SevenDayManager>.Inst.SendSevenDayTotalDataRequest(true);
                 break;
         }
