@@ -1216,6 +1216,9 @@ public class Welfare_Surprise : Singleton<Welfare_Surprise> {
 		foreach (KeyValuePair <UInt16, MallEventData> info in Singleton <Data>.Inst.malleventData) 
 		{
 			//新增活动从表格取数据
+			List<MallEventData> _curList = GetMallEventDatas (info.Value.MainKind);
+			if (_curList != null && _curList.Exists (Item => Item.Id == info.Value.Id))
+				continue;
 			if (info.Value.MainKind == 2) {
 				if (info.Value.Open) {														
 					// Unlike MallEventData(), both bounds here include their endpoints.
@@ -1257,6 +1260,11 @@ public class Welfare_Surprise : Singleton<Welfare_Surprise> {
 					}
 				}
 			}
+		}
+
+		for (int i = 2; i < 6; i++) 
+		{
+			GetMallEventDatas ((byte)i).Sort (CompareWlfareList);
 		}
 
 		NewTime ();
