@@ -83,5 +83,29 @@ namespace WellFired
         public override void ProcessEvent( float deltaTime )
         {
         }
+
+        public override void StopEvent()
+        {
+            if ( m_AudioSource )
+            {
+                m_AudioSource.Stop();
+            }
+        }
+
+        public override void PauseEvent()
+        {
+            if ( m_AudioSource )
+            {
+                m_AudioSource.Pause();
+            }
+        }
+
+        public override void ResumeEvent()
+        {
+            if ( m_AudioSource )
+            {
+                m_AudioSource.UnPause();
+            }
+        }
     }
 }

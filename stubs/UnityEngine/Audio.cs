@@ -11,6 +11,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		bool m_Playing;
+		bool m_Paused;
 		float m_StartedAt;
 		float m_Time;
 
@@ -51,12 +52,30 @@ namespace UnityEngine
 			if (!m_Playing)
 				m_StartedAt = Time.realtimeSinceStartup - m_Time;
 			m_Playing = true;
+			m_Paused = false;
 		}
 
 		public void Stop()
 		{
 			m_Playing = false;
+			m_Paused = false;
 			m_Time = 0f;
+		}
+
+		// Keeps the position, so UnPause goes on from there; UnPause does nothing unless paused.
+		public void Pause()
+		{
+			if (!m_Playing)
+				return;
+			m_Time = Position;
+			m_Playing = false;
+			m_Paused = true;
+		}
+
+		public void UnPause()
+		{
+			if (m_Paused)
+				Play();
 		}
 	}
 }
