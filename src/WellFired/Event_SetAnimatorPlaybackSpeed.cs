@@ -13,6 +13,7 @@ namespace WellFired
         public float playbackSpeed = 1.0f;
         
         private float prevPlaybackSpeed;
+        private bool hasPrevPlaybackSpeed;
         private Animator modelAnimator;
         
         private void Init( )
@@ -45,6 +46,7 @@ namespace WellFired
             // Saved so UndoEvent can restore it. It holds a real value only once FireEvent has
             // run.
             prevPlaybackSpeed = modelAnimator.speed;
+            hasPrevPlaybackSpeed = true;
             modelAnimator.speed = playbackSpeed;
         }
 
@@ -62,6 +64,11 @@ namespace WellFired
 
         public override void UndoEvent( )
         {
+            if ( !hasPrevPlaybackSpeed )
+            {
+                return;
+            }
+            
             if ( !modelAnimator )
             {
                 Init();
