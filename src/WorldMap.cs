@@ -106,7 +106,7 @@ public class WorldMap :Singleton<WorldMap>
 			return false;
 		}
 
-		return (Role.Inst.serverDateTime < _Data.EventEndTime);
+		return Query_IsRandomEventOpen(_Data);
 	}
 
 	public WorldRandomEventData Query_RandomEventData(ERandomEventType iEventType)
