@@ -95,25 +95,34 @@ public class WorldMapFunction :Singleton<WorldMapFunction>
 
 		RMS.LoadEx<GameObject>(
 			iResourceName,
-			Get_WorldMapModelCallback
+			_LoadedObj =>
+			{
+				if (_LoadedObj == null)
+				{
+					m_ResourceStatDic.Remove(iResourceName);
+					_Resource.IsModelReady = true;
+				}
+				Get_WorldMapModelCallback(_LoadedObj);
+			}
 		);
 
 		// Polled every 0.2 s until the callback sets the ready flag; if the callback never finds
 		// this entry, the loop never ends.
-		Boolean _IsModelReady = m_ResourceStatDic[iResourceName].IsModelReady;
+		Boolean _IsModelReady = _Resource.IsModelReady;
 		while (!_IsModelReady)
 		{
 			yield return new WaitForSeconds(0.2f);
-			_IsModelReady = m_ResourceStatDic[iResourceName].IsModelReady;
+			_IsModelReady = _Resource.IsModelReady;
 		}
 	}
 
 	private void Get_WorldMapModelCallback(UnityEngine.Object iLoadedObj)
 	{
-		// Only logged; instantiating a null object below still throws.
+		// Logged and skipped; nothing is instantiated for a missing resource.
 		if (iLoadedObj == null)
 		{
 			D.LogError("Resources Error.");
+			return;
 		}
 
 		GameObject _RuntimeObj = (GameObject)GameObject.Instantiate(iLoadedObj);
