@@ -117,7 +117,9 @@ public class UIBloodyOctagonUnitTests : ScreenFixture
 		setting.m_BossOriginHealth = new uint[] { 100, 100, 100 };
 
 		UIAtlas atlas = Add<UIAtlas>();
-		atlas.spriteList.Add(new UISpriteData { name = "ICON_infantry_1_1", width = 40, height = 40 });
+		// The first wave's three troop sprites, which the panel puts on its three troops.
+		foreach (string name in new string[] { "ICON_infantry_1_1", "ICON_infantry_3_1", "ICON_infantry_5_1" })
+			atlas.spriteList.Add(new UISpriteData { name = name, width = 40, height = 40 });
 		MBloody_EnemyInfoSystem system = Add<MBloody_EnemyInfoSystem>();
 		system.m_EnemyTotalHealth = Add<UISlider>();
 		system.m_EnemyComponentList = new MBloody_EnemyInfoComponent[] { Troop(atlas), Troop(atlas), Troop(atlas) };
