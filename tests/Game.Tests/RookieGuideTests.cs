@@ -92,4 +92,21 @@ public class RookieGuideTests : IDisposable
 		m_Game.Click("UIFunctionColumns/Horizontal/Btn_4/5");
 		Assert.True(Says("ArrowDialogs/Dialog_1/Content/Label", 2400104));
 	}
+
+	// The first lesson waits its delay once the guide's models are made; a tap in that wait doesn't
+	// answer the lesson before it shows.
+	[Fact]
+	public void ATapBeforeTheFirstLessonShows_LeavesItToBeRead()
+	{
+		m_Game.LogIn("hasty", "secret1");
+		Assert.True(m_Game.RunUntil(() => m_Game.Find(Guide + "LGirlDialog/Model") != null
+			&& m_Game.Find(Guide + "LGirlDialog/Model").GetComponent<ModelController>().Animator != null
+			&& m_Game.Find(Guide + "MGirlDialog/Model").GetComponent<ModelController>().Animator != null));
+		m_Game.Run(3);
+		Assert.False(m_Game.Visible(Guide + "LGirlDialog/Content/Label"));
+		m_Game.Click(Guide + "Trigger");
+		Assert.True(Says("LGirlDialog/Content/Label", 300201));
+		m_Game.Run(60);
+		Assert.Equal(Text.Get(300201), m_Game.Label(Guide + "LGirlDialog/Content/Label"));
+	}
 }
