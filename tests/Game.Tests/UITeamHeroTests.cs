@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The hero pills (UITeamHero): uses merged and sent on close.
+// The hero pills (UITeamHero): the bag's pills counted per type, uses merged and sent on close.
 public class UITeamHeroTests : ScreenFixture
 {
 	[Fact]
@@ -26,5 +28,20 @@ public class UITeamHeroTests : ScreenFixture
 		Assert.Equal((ushort)33003, sent.packet.Get<ushort>());
 		Assert.Equal((ushort)5, sent.packet.Get<ushort>());
 		Assert.Equal((ushort)5, sent.packet.Get<ushort>());
+	}
+
+	// Two stacks of one pill beside one of each other pill: more stacks than there are pill types.
+	[Fact]
+	public void TeamHero_TwoStacksOfOnePill_ShowAsOneEntryWithBothCounts()
+	{
+		UITeamHero ui = new GameObject("UITeamHero").AddComponent<UITeamHero>();
+		Set(ui, "m_ExpPill", Consts.Permanent_ExpPill_Item_Array);
+		foreach (ushort id in new ushort[] { 33003, 33004, 33003, 33005, 33006 })
+			Singleton<Bag>.Inst.bags.Add(new MyBagItem { item = new ItemSaveData(id, 50) });
+
+		Assert.True(ui.m_IsHaveExpPill);
+		ItemSaveData[] pills = (ItemSaveData[])typeof(UITeamHero).GetField("m_ExpPillItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
+		Assert.Equal(new ushort[] { 33003, 33004, 33005, 33006 }, Array.ConvertAll(pills, p => p.itemId));
+		Assert.Equal(new ushort[] { 100, 50, 50, 50 }, Array.ConvertAll(pills, p => p.stackCount));
 	}
 }
