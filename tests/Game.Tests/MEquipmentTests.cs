@@ -83,4 +83,22 @@ public class MEquipmentTests : IDisposable
 		UITeamTests.Click(m_Game, "UIRoleMoreInfo/EquipmentInfo/Btn_Strengthen");
 		Assert.True(m_Game.RunUntil(() => Piece(6).IntensifyVal1 == 1, 300));
 	}
+
+	// The heroes wear their pieces, but the first slot is empty.
+	[Fact]
+	public void AHeroWithAnEmptySlot_ShowsItsStats()
+	{
+		OpenEquipment("barehand", r =>
+		{
+			Smith(r);
+			foreach (HeroState hero in r.Heroes)
+			{
+				Equipment.Outfit(hero);
+				hero.Bag.WarriorBagData[0] = new WarriorBagData();
+			}
+		});
+		Assert.Equal(0, Piece(1).Id);
+		// The attack row shows the hero's attack.
+		Assert.Matches(@"^\[fbef66\][1-9][0-9]*$", m_Game.Label("UIRoleMoreInfo/EquipmentInfo/Contents/Label_1"));
+	}
 }
