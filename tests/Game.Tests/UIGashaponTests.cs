@@ -60,4 +60,24 @@ public class UIGashaponTests : IDisposable
 		Assert.Equal(0, Bag.Inst.bags.Count);
 		Assert.Equal(500u, Role.Inst.roleData.money);
 	}
+
+	[Fact]
+	public void APaidSingleDraw_WithNoBonusOffered_ShowsNoBonusButton()
+	{
+		// No box's free draw is left today.
+		OpenGashapon("singler", role =>
+		{
+			role.Data.level = 10;
+			role.Data.DepositCash = 1000;
+			for (int i = 0; i < 3; i++)
+				role.FreeBoxTime[i] = DateTime.Now.AddHours(1).ToOADate();
+		});
+		uint price = uint.Parse(m_Game.Label(Page1 + "Object_1/button/Once/Animation/Consumer/Label2"));
+
+		UITeamTests.Click(m_Game, Page1 + "Object_1/button/Once");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIGashapon/Mall/Page4/G01/Animation/Btn_1"), 3000));
+		Assert.Equal(1000u - price, Role.Inst.roleData.cash);
+		// The draw's bonus block has price 0: nothing is offered.
+		Assert.False(m_Game.Visible("UIGashapon/Mall/Page4/G01/Animation/Btn_2"));
+	}
 }
