@@ -103,6 +103,25 @@ public class UIMainTests : IDisposable
 			Lobby.PingMilliseconds = every;
 		}
 	}
+
+	// Seen at level 24 and then at 25, the lobby asks once about the growth fund; its OK opens the
+	// welfare screen on the fund's tab.
+	[Fact]
+	public void TheGrowthFundPrompt_ComesOnceAtLevel25_AndItsOkOpensTheFundsTab()
+	{
+		m_Game.EnterLobby("abcd", "secret1", role => role.Data.level = 24);
+		Assert.True(m_Game.RunUntil(() => Welfare_Surprise.Inst.m_Is24Lv));
+		Role.Inst.roleData.level = 25;
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UICheckBox>()));
+		DateTime opened = UIs.GetUI<UICheckBox>().openTime;
+		DateTime later = DateTime.Now.AddSeconds(2.5);
+		m_Game.RunUntil(() => DateTime.Now > later);
+		Assert.Equal(opened, UIs.GetUI<UICheckBox>().openTime);
+
+		m_Game.Click("UICheckBox/Btn_Yes");
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIWelfare_Surprise>()));
+		Assert.True(m_Game.Visible("UIWelfare_Surprise/Pages/Tab5"));
+	}
 }
 
 // The lobby's zone panel (MBypass) built in code.
