@@ -38,4 +38,27 @@ public class SlideGUITests : ScreenFixture
 		slide.InPutObjData(panel.transform, 1, 3, 2);
 		Assert.Equal(new[] { true, true, false }, rows.Select(row => row.activeSelf).ToArray());
 	}
+
+	[Fact]
+	public void SlideGUI_AListLongerThan255RowShifts_KeepsMovingThePassedRowBelowTheLast()
+	{
+		GameObject content = new GameObject("Content");
+		GameObject panel = new GameObject("Panel");
+		panel.AddComponent<UIPanel>();
+		GameObject sample = new GameObject("Row");
+		sample.transform.parent = content.transform;
+		SlideGUI slide = new SlideGUI(null, sample);
+		slide.SetSlideXY(UIGrid.Arrangement.Vertical, 0, 100);
+		slide.InPutObjData(panel.transform, 1, 3, 300);
+		List<GameObject> rows = slide.m_SendObjData();
+
+		for (int shift = 1; shift <= 260; shift++)
+		{
+			panel.transform.localPosition = new Vector3(0, 100 * (shift + 1), 0);
+			slide.ReData();
+		}
+
+		Assert.Equal(260, slide.m_SendChangeTimes());
+		Assert.Equal(-26200f, rows[259 % 3].transform.localPosition.y);   // the 260th shift's row, in slot 262
+	}
 }
