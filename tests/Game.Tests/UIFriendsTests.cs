@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 // Friends (UIFriends, UIPaging) against the server's stand-in: the recommendations (15/9), search by name (15/7), applying
@@ -74,5 +75,27 @@ public class UIFriendsTests : IDisposable
 		Assert.DoesNotContain(bob.Id, me.FriendSlots);
 		Assert.DoesNotContain(me.Id, bob.FriendSlots);
 		Assert.Empty(Friends.Inst.m_FriendList);
+	}
+}
+
+// Accepting an apply built in code.
+public class UIFriendsUnitTests : ScreenFixture
+{
+	[Fact]
+	public void AcceptingAnApply_AboveTheLevelTable_GoesOutUnderTheTopLevelsCap()
+	{
+		Singleton<Data>.Inst.lvData = new Dictionary<ushort, LVData>
+		{
+			{ 1, new LVData { m_Level = 1, m_FriendsMAX = 5 } },
+			{ 2, new LVData { m_Level = 2, m_FriendsMAX = 10 } },
+		};
+		Singleton<Role>.Inst.roleData.level = 3;
+
+		Singleton<Friends>.Inst.SendAccept(0, 501);
+
+		Command sent = LastSent();
+		Assert.Equal((byte)EPacketProtocolIndex.Friend_Accept, sent.subKind);
+		Assert.Equal((byte)1, sent.packet.Get<byte>());
+		Assert.Equal(501u, sent.packet.Get<uint>());
 	}
 }
