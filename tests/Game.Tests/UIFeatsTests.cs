@@ -22,4 +22,13 @@ public class UIFeatsTests : ScreenFixture
 		role.SetRDBFlag(103, true);
 		Assert.Equal((ushort)2, UIFeats.m_RedPoint);
 	}
+
+	// The server sends the achievement data once the login is checked, before the screen is loaded.
+	[Fact]
+	public void AchievementData_BeforeTheScreenIsLoaded_IsLeftForItsOwnRequest()
+	{
+		new ProtocolController().Protocol_017_004(P((byte)1));
+
+		Assert.Null(UIs.GetUI<UIFeats>());
+	}
 }
