@@ -1462,9 +1462,7 @@ public class Stage : Singleton<Stage>
                                 _modelScale = 1f;
                                 break;
                         }
-                        // scale / 100 is integer division done before the multiply; for example,
-                        // scale 150 gives a factor of 1.
-                        _modelScale = _modelScale * (scale / 100);
+                        _modelScale = _modelScale * (scale / 100f);
                         _role.hudAnchor.transform.localPosition = Vector3.up * (_role.appearance.height * _modelScale);
                         _role.appearance.name = Function.GetHeroName(_FashionKind, false, true);
                     }
