@@ -7,7 +7,7 @@ public enum EOtherTeamIndex
 	Arena3,
 	Arena6,
 	Arena9,
-	XXXXXX,
+	Transport,
 	WorldBoss_Team1,
 	WorldBoss_Team2,
 	WorldBoss_Team3,

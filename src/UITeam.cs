@@ -111,9 +111,9 @@ public class UITeam : UIController
     #region property
     public byte m_GetNowSelectIndex
     {
-        // In XXXXXX mode the selected slot comes from Transport. In every other mode it comes from
+        // In Transport mode the selected slot comes from Transport. In every other mode it comes from
         // this screen's member index.
-        get { return e_ArenaKind != EOtherTeamIndex.XXXXXX ?  (byte)this.m_NowSelectModelMemberIndex : (byte)Singleton<Transport>.Inst.m_CurSeletIndex; }
+        get { return e_ArenaKind != EOtherTeamIndex.Transport ?  (byte)this.m_NowSelectModelMemberIndex : (byte)Singleton<Transport>.Inst.m_CurSeletIndex; }
     }
 
     public ushort m_SetSelectHeroID
@@ -342,7 +342,7 @@ public class UITeam : UIController
             case EOtherTeamIndex.Arena9:
                 SendProtocol_8_31();
                 break;
-            case EOtherTeamIndex.XXXXXX:
+            case EOtherTeamIndex.Transport:
                 if (CallBack != null)
                 {
                     this.CallBack.Invoke(m_SaveMemberArray);
@@ -774,13 +774,13 @@ public class UITeam : UIController
         }
 
 
-        if (this.e_ArenaKind == EOtherTeamIndex.XXXXXX)
+        if (this.e_ArenaKind == EOtherTeamIndex.Transport)
         {
             // 武將商品陣列set固定
             m_TransportTeamList = Singleton<Transport>.Inst.m_RecordUseHeroIdList;
             for (byte byTIndex = 0; byTIndex < m_TransportTeamList.Count; byTIndex++)
             {
-                // In XXXXXX mode each recorded hero is moved to the end of the list. EraseNum
+                // In Transport mode each recorded hero is moved to the end of the list. EraseNum
                 // shrinks the scanned range so heroes already moved are not found again.
                 for (byte byTHeroIndex = 0,EraseNum = 0; byTHeroIndex < iHeroList.Count - EraseNum; byTHeroIndex++)
                 {
@@ -804,11 +804,11 @@ public class UITeam : UIController
         WarriorSaveData SaveInHero;
 
         uint[] NowAry = null;
-        // In XXXXXX mode, a pointed-to hero that is not in the team is treated as a member for
+        // In Transport mode, a pointed-to hero that is not in the team is treated as a member for
         // ordering. It takes the first empty slot, or an extra trailing slot if there is none.
         // This uses a temporary array, so m_SaveMemberArray is not changed.
         int CurPointHeroIdIndex = System.Array.IndexOf(m_SaveMemberArray, (uint)m_CurPointHeroId);
-        if (this.e_ArenaKind == EOtherTeamIndex.XXXXXX && CurPointHeroIdIndex < 0 )
+        if (this.e_ArenaKind == EOtherTeamIndex.Transport && CurPointHeroIdIndex < 0 )
         {
             uint[] TAry = new uint[m_SaveMemberArray.Length + 1];
             for (byte byJIndex = 0; byJIndex < m_SaveMemberArray.Length; byJIndex++)
@@ -974,7 +974,7 @@ public class UITeam : UIController
                 // override that state, because pooled cells keep whatever the previous hero set on
                 // them.
                 m_Team.TranSportRecommend(m_FireTeam.IndexOf(m_Team.m_HeroID) >= 0);
-                if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+                if (e_ArenaKind == EOtherTeamIndex.Transport)
                 {
                     bool isBuy = m_TransportTeamList.IndexOf(m_Team.m_HeroID) >= 0;
                     m_Team.TranSportStat(isBuy);
@@ -1051,7 +1051,7 @@ public class UITeam : UIController
                 case EOtherTeamIndex.Arena9:
                     byTeamCount = 9;
                     break;
-                case EOtherTeamIndex.XXXXXX:
+                case EOtherTeamIndex.Transport:
                     if( Singleton<Transport>.Inst.m_IsOpenTeamUI)
                     {
                         UIs.GetUI<UITransport>().gameObject.SetActive(true);
@@ -1087,9 +1087,9 @@ public class UITeam : UIController
             }
         }
 
-        // The XXXXXX mode shows its team in UITransport. The 3D models, leader panel, small teams
+        // The Transport mode shows its team in UITransport. The 3D models, leader panel, small teams
         // and back button are hidden for it.
-        bool isActive = ieArenaKind != EOtherTeamIndex.XXXXXX;
+        bool isActive = ieArenaKind != EOtherTeamIndex.Transport;
         m_3DModelObj.SetActive(isActive);
         m_LeaderSupObj.SetActive(isActive);
         m_AllSmallTeamObj.SetActive(isActive);
@@ -1165,7 +1165,7 @@ public class UITeam : UIController
             bool bin = (CMember.m_HeroID == m_CurPointHeroId);
             CMember.IntoTeam(false);
             
-            if (bin && e_ArenaKind == EOtherTeamIndex.XXXXXX)
+            if (bin && e_ArenaKind == EOtherTeamIndex.Transport)
             {
                 CMember.TranSportRecommend(CMember.m_HeroID == m_CurPointHeroId);
             }
@@ -1175,7 +1175,7 @@ public class UITeam : UIController
             }
         }
 
-        if (e_ArenaKind == EOtherTeamIndex.XXXXXX && UIs.GetUI<UITransport>() != null)
+        if (e_ArenaKind == EOtherTeamIndex.Transport && UIs.GetUI<UITransport>() != null)
         {
 
             int iTIndex = Singleton<Transport>.Inst.m_CurSeletIndex;
@@ -1188,7 +1188,7 @@ public class UITeam : UIController
             UIs.GetUI<UITransport>().TeamIntoData(iTIndex, (ushort)iHerdId);
         }
 
-        if (e_ArenaKind != EOtherTeamIndex.XXXXXX)
+        if (e_ArenaKind != EOtherTeamIndex.Transport)
         {
             m_SaveMemberArray[m_NowSelectModelMemberIndex] = (uint)iHerdId;
             BuildModel(m_ModelList[m_NowSelectModelIndex], ref m_ModelController[m_NowSelectModelIndex], (ushort)iHerdId, m_HeroName[m_NowSelectModelIndex]);
@@ -1200,7 +1200,7 @@ public class UITeam : UIController
     public void ChangeMember(int iOrder)
     {
         uint ChangeTemp = 0;
-        if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+        if (e_ArenaKind == EOtherTeamIndex.Transport)
         {
             int iTIndex = Singleton<Transport>.Inst.m_CurSeletIndex;
             if (iTIndex < 0)
@@ -1216,7 +1216,7 @@ public class UITeam : UIController
             UIs.GetUI<UITransport>().TeamIntoData(iTIndex, (ushort)m_SaveMemberArray[iTIndex]);
         }
 
-        if (e_ArenaKind != EOtherTeamIndex.XXXXXX)
+        if (e_ArenaKind != EOtherTeamIndex.Transport)
         {
             //陣列交換
             ChangeTemp = m_SaveMemberArray[iOrder];
@@ -1253,7 +1253,7 @@ public class UITeam : UIController
             {
                 GameObject tObj = this.m_ObjList[byObjIndex].GetComponent<MTeam2Dobj>().m_SaveObj[byObjInIndex];
                 MTeam m_Team = tObj.GetComponent<MTeam>();
-                if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+                if (e_ArenaKind == EOtherTeamIndex.Transport)
                 {
                     // m_SaveIndex is 1-based, so 1 is subtracted before it is compared with a
                     // 0-based slot.
@@ -1365,7 +1365,7 @@ public class UITeam : UIController
 
     public void DefaultSelect(uint[] iTeamArray = null)
     {
-        if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+        if (e_ArenaKind == EOtherTeamIndex.Transport)
         {
             UIs.GetUI<UITransport>().TeamIntoData();
             return;
@@ -1431,9 +1431,9 @@ public class UITeam : UIController
             D.LogWarning(w.Fighting.ToString());
         }
         byte sOrder = 0;
-        if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+        if (e_ArenaKind == EOtherTeamIndex.Transport)
         {
-            // In XXXXXX mode, a pointed-to hero that is not recorded and not yet in the team takes
+            // In Transport mode, a pointed-to hero that is not recorded and not yet in the team takes
             // the first empty slot before the power-based fill.
             if (m_TransportTeamList.IndexOf(m_CurPointHeroId) < 0)
             {
@@ -1454,7 +1454,7 @@ public class UITeam : UIController
         for (byte byHeroIndex = 0; byHeroIndex < HeroList.Length; byHeroIndex++)
         {
             int CalculateDraw = HeroList.Length - 1;
-            if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+            if (e_ArenaKind == EOtherTeamIndex.Transport)
             {
                 if (m_TransportTeamList.IndexOf(HeroList[CalculateDraw - byHeroIndex].npcId) < 0)
                 {
@@ -1491,7 +1491,7 @@ public class UITeam : UIController
         this.LeftSmallHeadPic();
         this.m_TeamTotalFire.text = this.TotalFire(true).ToString();
         this.SetTeamLeaderSkillInfo();
-        if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+        if (e_ArenaKind == EOtherTeamIndex.Transport)
         {
             this.TranSportModelLoad();
         }
@@ -1518,11 +1518,11 @@ public class UITeam : UIController
                 else if (iHeroID == 0)
                 {
                     m_Team.IntoTeam(iHeroID != 0, iOrder, 80036);
-                    if (e_ArenaKind == EOtherTeamIndex.XXXXXX)
+                    if (e_ArenaKind == EOtherTeamIndex.Transport)
                     {
                         if (m_TransportTeamList.IndexOf(m_Team.m_HeroID) >= 0)
                         {
-                            // Recorded XXXXXX heroes keep their existing recommend state.
+                            // Recorded Transport heroes keep their existing recommend state.
                             continue;
                         }
                         m_Team.TranSportRecommend(m_Team.m_HeroID == m_CurPointHeroId);
@@ -1759,14 +1759,14 @@ public class UITeam : UIController
     protected override bool OnCloseUI(params object[] paramList)
     {
 
-        // When leaving XXXXXX mode, UITransport is pushed back onto the UI stack if this screen
+        // When leaving Transport mode, UITransport is pushed back onto the UI stack if this screen
         // opened on its own. Otherwise the UITransport that this screen activated is hidden again.
-        if( e_ArenaKind == EOtherTeamIndex.XXXXXX && !Singleton<Transport>.Inst.m_IsOpenTeamUI)
+        if( e_ArenaKind == EOtherTeamIndex.Transport && !Singleton<Transport>.Inst.m_IsOpenTeamUI)
         {
           UIs.AddUIStack(typeof(UITransport));
             m_CurPointHeroId = 0;
         }
-        else if (e_ArenaKind == EOtherTeamIndex.XXXXXX && Singleton<Transport>.Inst.m_IsOpenTeamUI)
+        else if (e_ArenaKind == EOtherTeamIndex.Transport && Singleton<Transport>.Inst.m_IsOpenTeamUI)
         {
             UIs.GetUI<UITransport>().gameObject.SetActive(false);
         }

@@ -1490,7 +1490,7 @@ public class UITransport : UIController
     {
         gameObject.GetComponent<UIPanel>().depth = 0;
         UIs.ClearUIStack((gameObject).name);
-        UIs.OpenUI<UITeam>(new object[] { EOtherTeamIndex.XXXXXX, Singleton<Transport>.Inst.m_CurTransportTeam, new UITeam.TeamCallback(TeamCallback) });
+        UIs.OpenUI<UITeam>(new object[] { EOtherTeamIndex.Transport, Singleton<Transport>.Inst.m_CurTransportTeam, new UITeam.TeamCallback(TeamCallback) });
         Singleton<Transport>.Inst.m_IsOpenTeamUI = true;
         SetUiLayoutVer2(EStep.EditTeam, ETansportLeftTab.Transport, ETansporTopTab.CanAccept);
         int _EmptyIndex = Singleton<Transport>.Inst.GetCurEditTeamEmptyIndex();
