@@ -34,13 +34,13 @@ public class AttachedEffects : MonoBehaviour
 			attaches.Add(effect);
 			effect.owner = this;
 			effect.IsAttached = true;
-			if ( targetLayer == 12 )
+			if ( targetLayer == Consts.Unity_Layer_OnlyShow )
 			{
-                // Only direct children move to layer 12. The effect root and deeper descendants
+                // Only direct children move to that layer. The effect root and deeper descendants
                 // keep their layers.
                 foreach ( Transform obj in effect.transform )
 				{
-                    obj.gameObject.layer = 12;
+                    obj.gameObject.layer = Consts.Unity_Layer_OnlyShow;
 				}
 			}
 		}

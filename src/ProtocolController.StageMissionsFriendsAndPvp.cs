@@ -103,16 +103,16 @@ public partial class ProtocolController
                         }
                         Function.SiftRewardData(ref addCoinWeaponHorceSP, ref Reward3, ref tempReward);
                     }
-                    // The coin, weapon and SP totals gathered by SiftRewardData are appended as
-                    // three entries of types 1, 38 and 2 in that order. Each slot is then reset to
-                    // 0, so the next round starts its totals from zero.
-                    TempData1 = new RewardData((EReward)1, 0, addCoinWeaponHorceSP[0]);
+                    // The Exp, WarriorExp and Money totals gathered by SiftRewardData are appended
+                    // as three entries in that order. Each slot is then reset to 0, so the next
+                    // round starts its totals from zero.
+                    TempData1 = new RewardData(EReward.Exp, 0, addCoinWeaponHorceSP[0]);
                     tempReward.Add(TempData1);
                     addCoinWeaponHorceSP[0] = 0;
-                    TempData2 = new RewardData((EReward)38, 0, addCoinWeaponHorceSP[1]);
+                    TempData2 = new RewardData(EReward.WarriorExp, 0, addCoinWeaponHorceSP[1]);
                     tempReward.Add(TempData2);
                     addCoinWeaponHorceSP[1] = 0;
-                    TempData3 = new RewardData((EReward)2, 0, addCoinWeaponHorceSP[2]);
+                    TempData3 = new RewardData(EReward.Money, 0, addCoinWeaponHorceSP[2]);
                     tempReward.Add(TempData3);
                     addCoinWeaponHorceSP[2] = 0;
                     multiReward.Add(tempReward.ToArray());

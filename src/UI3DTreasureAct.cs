@@ -97,7 +97,7 @@ public class UI3DTreasureAct : UIController
         m_3DTreasureObj.EulerAngles(new Vector3(20, -155, 7));
         m_3DTreasureObj.LocalScale(new Vector3(130, 130, 130));
         // Layer 5 is Unity's built-in UI layer, the layer the camera draws.
-        Function.SetLayer(m_3DTreasureObj.transform, 5);
+        Function.SetLayer(m_3DTreasureObj.transform, Consts.Unity_Layer_UI);
         // The chest stays hidden until FadeIn activates it.
         m_3DTreasureObj.SetActive(false);
 

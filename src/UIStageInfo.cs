@@ -2465,7 +2465,7 @@ public class UIStageInfo : UIController
                 RewardData[] rewards = new RewardData[rewardCount];
                 for (int i = 0; i < rewardCount; i++)
                 {
-                    rewards[i] = new RewardData((EReward)10, data.m_ArrayTresureInfo[i].m_ID, data.m_ArrayTresureInfo[i].m_Count);
+                    rewards[i] = new RewardData(EReward.Item, data.m_ArrayTresureInfo[i].m_ID, data.m_ArrayTresureInfo[i].m_Count);
                 }
 
                 UIs.OpenUI<UIObtain>(new object[] {

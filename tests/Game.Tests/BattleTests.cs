@@ -178,7 +178,7 @@ public class BattleTests : IDisposable
 		data.m_HeroData[10] = hero;
 		data.bChangeRelationEffect = true;
 		// A rank-2 sword, strengthened to level 2 (+10 attack, +4 defence), with +50 life.
-		ItemData sword = new ItemData { Id = 500, kind = EItem.Sword, color = (EItemColor)2, outValueStrengthenID = 1, inValueStrengthenID = 2, effects = new ItemEffectData[5] };
+		ItemData sword = new ItemData { Id = 500, kind = EItem.Sword, color = EItemColor.Green, outValueStrengthenID = 1, inValueStrengthenID = 2, effects = new ItemEffectData[5] };
 		sword.effects[0] = new ItemEffectData { kind = (ushort)EAttributeEffect.HpAdd, value = 50 };
 		data.itemData[500] = sword;
 		data.m_IntensifyData[1] = new IntensifyData { id = 1, valueType = EAttributeEffect.ExAtkAdd, eachLvValue = new ushort[101] };

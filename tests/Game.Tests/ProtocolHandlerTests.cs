@@ -141,7 +141,7 @@ public class ProtocolHandlerTests : IDisposable
 	public void NewHero_JoinsTheRosterWithItsBagAndFightingPower()
 	{
 		Singleton<Data>.Inst.m_HeroData = new Dictionary<byte, HeroData>();
-		Singleton<Data>.Inst.m_HeroData[12] = new HeroData { ID = 12, LowestRank = (EHeroRank)3 };
+		Singleton<Data>.Inst.m_HeroData[12] = new HeroData { ID = 12, LowestRank = EHeroRank.Nonpareil };
 		WarriorSaveBagData bag = EmptyBag();
 		bag.WarriorBagData[2] = Equip(21005);
 

@@ -338,9 +338,9 @@ public class UIRoleMoreInfoUnitTests : ScreenFixture
 		Singleton<Data>.Inst.m_HeroData = new Dictionary<byte, HeroData>
 		{
 			{ 0, new HeroData { ID = 0 } },
-			{ 5, new HeroData { ID = 5, IsOpen = true, NameStrIndex = 905, LowestRank = (EHeroRank)1 } },
-			{ 6, new HeroData { ID = 6, NameStrIndex = 906, LowestRank = (EHeroRank)1 } },
-			{ 7, new HeroData { ID = 7, IsOpen = true, NameStrIndex = 907, LowestRank = (EHeroRank)1 } },
+			{ 5, new HeroData { ID = 5, IsOpen = true, NameStrIndex = 905, LowestRank = EHeroRank.Normal } },
+			{ 6, new HeroData { ID = 6, NameStrIndex = 906, LowestRank = EHeroRank.Normal } },
+			{ 7, new HeroData { ID = 7, IsOpen = true, NameStrIndex = 907, LowestRank = EHeroRank.Normal } },
 		};
 		UIRoleMoreInfo info = new GameObject(typeof(UIRoleMoreInfo).ToString()).AddComponent<UIRoleMoreInfo>();
 		info.m_UIOverviewInfo = new GameObject("Overview").AddComponent<MOverviewInfo>();
