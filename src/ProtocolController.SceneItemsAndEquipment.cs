@@ -29,13 +29,13 @@ public partial class ProtocolController
 		{
 		case 1:
 		{
-			ushort @short = packet.Get<ushort>((ushort)0);
-			baseRoleController.moveSpeed = @short;
+			ushort moveSpeed = packet.Get<ushort>((ushort)0);
+			baseRoleController.moveSpeed = moveSpeed;
 			// The local player's appearance data is kept in step with the controller for the
 			// fields that are mirrored here: move speed, force, guild name, HP, hero id and rank.
 			if (key == Singleton<Role>.Inst.roleId)
 			{
-				Singleton<Role>.Inst.appearanceData.moveSpeed = @short;
+				Singleton<Role>.Inst.appearanceData.moveSpeed = moveSpeed;
 			}
 			break;
 		}
@@ -63,8 +63,8 @@ public partial class ProtocolController
 			break;
 		case 6:
 		{
-			ushort @short = packet.Get<ushort>((ushort)0);
-			baseRoleController.Achievement = @short;
+			ushort achievement = packet.Get<ushort>((ushort)0);
+			baseRoleController.Achievement = achievement;
 			break;
 		}
 		case 7:
@@ -75,11 +75,11 @@ public partial class ProtocolController
 			break;
 		case 9:
 		{
-			uint @uint = packet.Get<uint>(0u);
-			baseRoleController.CurrentHP = @uint;
+			uint currentHp = packet.Get<uint>(0u);
+			baseRoleController.CurrentHP = currentHp;
 			if (key == Singleton<Role>.Inst.roleId)
 			{
-				Singleton<Role>.Inst.appearanceData.currentHp = @uint;
+				Singleton<Role>.Inst.appearanceData.currentHp = currentHp;
 			}
 			break;
 		}
@@ -98,15 +98,15 @@ public partial class ProtocolController
 		case 15:
 		{
 			// Hero id and rank fall back to 1 rather than 0 when the read fails.
-			ushort short4 = packet.Get<ushort>((ushort)1);
-			byte @byte = packet.Get<byte>((byte)1);
+			ushort heroId = packet.Get<ushort>((ushort)1);
+			byte heroRank = packet.Get<byte>((byte)1);
 			EGender egender = packet.Get<EGender>(default(EGender));
 			if (key == Singleton<Role>.Inst.roleId)
 			{
-				Singleton<Role>.Inst.appearanceData.heroID = short4;
-				Singleton<Role>.Inst.appearanceData.heroRank = @byte;
+				Singleton<Role>.Inst.appearanceData.heroID = heroId;
+				Singleton<Role>.Inst.appearanceData.heroRank = heroRank;
 			}
-			baseRoleController.ChangeRoleLook(short4, @byte, egender);
+			baseRoleController.ChangeRoleLook(heroId, heroRank, egender);
 			break;
 		}
 		case 16:
@@ -217,10 +217,10 @@ public partial class ProtocolController
 		{
 			UIs.GetUI<UIObtain>().UpdateDataIntoUI();
 		}
-		UIGashapon ui2 = UIs.GetUI<UIGashapon>();
-		if (ui2 != null && ui2.isVisible)
+		UIGashapon uiGashapon = UIs.GetUI<UIGashapon>();
+		if (uiGashapon != null && uiGashapon.isVisible)
 		{
-			ui2.UpdateCouponOrAdjunctHint();
+			uiGashapon.UpdateCouponOrAdjunctHint();
 		}
 	}
 
@@ -446,57 +446,57 @@ public partial class ProtocolController
 
 	public void Protocol_005_107(Packet packet)
 	{
-		ushort num = packet.Get<ushort>((ushort)0);
-		ushort @short = packet.Get<ushort>((ushort)0);
-		ushort short2 = packet.Get<ushort>((ushort)0);
-		ushort short3 = packet.Get<ushort>((ushort)0);
+		ushort itemId = packet.Get<ushort>((ushort)0);
+		ushort count = packet.Get<ushort>((ushort)0);
+		ushort originalItemId = packet.Get<ushort>((ushort)0);
+		ushort originalCount = packet.Get<ushort>((ushort)0);
 		D.Log(string.Format("物品ID:{0} 數量:{1} 原物品ID:{2} 原物品數量:{3}", new object[]
 		{
-			num,
-			@short,
-			short2,
-			short3
+			itemId,
+			count,
+			originalItemId,
+			originalCount
 		}), new object[0]);
 		// Both calls use the first count; the fourth field is logged but not used.
-		Singleton<GetHero>.Inst.AddHero(num, @short, EGetHero.Intact);
-		Singleton<GetHero>.Inst.AddHero(short2, @short, EGetHero.Scrap);
+		Singleton<GetHero>.Inst.AddHero(itemId, count, EGetHero.Intact);
+		Singleton<GetHero>.Inst.AddHero(originalItemId, count, EGetHero.Scrap);
 	}
 
 	public void Protocol_006_002(Packet packet)
 	{
 		EWeapon iWeapon = packet.Get<EWeapon>(default(EWeapon));
-		SkillHotKey @struct = packet.Get<SkillHotKey>(new SkillHotKey());
-		Singleton<Role>.Inst.SetHotKey(iWeapon, @struct);
+		SkillHotKey hotKey = packet.Get<SkillHotKey>(new SkillHotKey());
+		Singleton<Role>.Inst.SetHotKey(iWeapon, hotKey);
 	}
 
 	public void Protocol_006_022(Packet packet)
 	{
-		byte @byte = packet.Get<byte>((byte)0);
-		switch (@byte)
+		byte result = packet.Get<byte>((byte)0);
+		switch (result)
 		{
 		case 1:
 		{
-			ushort @short = packet.Get<ushort>((ushort)0);
-			byte byte2 = packet.Get<byte>((byte)0);
-			WarriorBagData struct2 = packet.Get<WarriorBagData>(default(WarriorBagData));
-			ushort warriorIndex = Singleton<Warrior>.Inst.GetWarriorIndex(@short);
+			ushort heroId = packet.Get<ushort>((ushort)0);
+			byte equipSlot = packet.Get<byte>((byte)0);
+			WarriorBagData equipment = packet.Get<WarriorBagData>(default(WarriorBagData));
+			ushort warriorIndex = Singleton<Warrior>.Inst.GetWarriorIndex(heroId);
 			// Slot numbers on the wire start at 1, so 1 is subtracted for the zero-based bag
 			// index; a slot of 0 would wrap to 255 before the cast.
-			Singleton<Warrior>.Inst.SetWarriorBag(warriorIndex, (int)(byte2 - 1), struct2);
+			Singleton<Warrior>.Inst.SetWarriorBag(warriorIndex, (int)(equipSlot - 1), equipment);
 			UIEquipGem ui = UIs.GetUI<UIEquipGem>();
 			if (ui != null && ui.isVisible)
 			{
 				ui.SetParticle(EParticleType.Instal);
-				ui.UpdateEquipList(@short);
+				ui.UpdateEquipList(heroId);
 				// A negative empty-slot result keeps the current selection; otherwise the UI
 				// selects the empty slot by itself.
-				if (ui.GetEquipEmptySlot(byte2 - 1) < 0)
+				if (ui.GetEquipEmptySlot(equipSlot - 1) < 0)
 				{
-					ui.ShowCurEquipData((int)(byte2 - 1), ESelectSlotMod.Resident);
+					ui.ShowCurEquipData((int)(equipSlot - 1), ESelectSlotMod.Resident);
 				}
 				else
 				{
-					ui.ShowCurEquipData((int)(byte2 - 1), ESelectSlotMod.AutoSelect);
+					ui.ShowCurEquipData((int)(equipSlot - 1), ESelectSlotMod.AutoSelect);
 				}
 			}
 			break;
@@ -536,30 +536,30 @@ public partial class ProtocolController
 
 	public void Protocol_006_023(Packet packet)
 	{
-		byte @byte = packet.Get<byte>((byte)0);
-		switch (@byte)
+		byte result = packet.Get<byte>((byte)0);
+		switch (result)
 		{
 		case 1:
 		{
-			ushort @short = packet.Get<ushort>((ushort)0);
-			byte byte2 = packet.Get<byte>((byte)0);
-			byte byte3 = packet.Get<byte>((byte)0);
-			ushort short2 = packet.Get<ushort>((ushort)0);
-			ushort warriorIndex = Singleton<Warrior>.Inst.GetWarriorIndex(@short);
+			ushort heroId = packet.Get<ushort>((ushort)0);
+			byte equipSlot = packet.Get<byte>((byte)0);
+			byte gemSlot = packet.Get<byte>((byte)0);
+			ushort gemId = packet.Get<ushort>((ushort)0);
+			ushort warriorIndex = Singleton<Warrior>.Inst.GetWarriorIndex(heroId);
 			// Both the equipment slot and the gem slot arrive 1-based and are shifted down by one.
-			Singleton<Warrior>.Inst.SetWarriorGem(warriorIndex, (int)(byte2 - 1), (int)(byte3 - 1), short2);
+			Singleton<Warrior>.Inst.SetWarriorGem(warriorIndex, (int)(equipSlot - 1), (int)(gemSlot - 1), gemId);
 			UIEquipGem ui = UIs.GetUI<UIEquipGem>();
 			if (ui != null && ui.isVisible)
 			{
 				ui.SetParticle(EParticleType.Upgrad);
-				ui.UpdateEquipList(@short);
-				if (ui.GetEquipEmptySlot(byte2 - 1) < 0)
+				ui.UpdateEquipList(heroId);
+				if (ui.GetEquipEmptySlot(equipSlot - 1) < 0)
 				{
-					ui.ShowCurEquipData((int)(byte2 - 1), ESelectSlotMod.Resident);
+					ui.ShowCurEquipData((int)(equipSlot - 1), ESelectSlotMod.Resident);
 				}
 				else
 				{
-					ui.ShowCurEquipData((int)(byte2 - 1), ESelectSlotMod.AutoSelect);
+					ui.ShowCurEquipData((int)(equipSlot - 1), ESelectSlotMod.AutoSelect);
 				}
 				ui.CloseUpgradGemUI();
 			}
@@ -626,8 +626,8 @@ public partial class ProtocolController
 			UIs.GetUI<UIIndiana>().m_SelectFriendOrFoeUI.ReceiveProtocol_HuntTargetResult(b, 0, iPacket);
 			return;
 		}
-		byte b2 = iPacket.Get<byte>((byte)0);
-		UIs.GetUI<UIIndiana>().m_SelectFriendOrFoeUI.ReceiveProtocol_HuntTargetResult(b, b2, iPacket);
+		byte subCode = iPacket.Get<byte>((byte)0);
+		UIs.GetUI<UIIndiana>().m_SelectFriendOrFoeUI.ReceiveProtocol_HuntTargetResult(b, subCode, iPacket);
 	}
 
 	public void Protocol_006_052(Packet iPacket)
@@ -698,16 +698,16 @@ public partial class ProtocolController
 			UIs.GetUI<UIIndiana>().m_SelectFriendOrFoeUI.ReceiveProtocol_FindTreasureResult(b, 0, iPacket);
 			return;
 		}
-		byte b2 = iPacket.Get<byte>((byte)0);
+		byte subCode = iPacket.Get<byte>((byte)0);
 		// Sub-code 1 goes to the find-treasure screen and 2 to the friend-or-foe screen; any other
 		// value is dropped.
-		if (b2 == 1)
+		if (subCode == 1)
 		{
-			UIs.GetUI<UIIndiana>().m_IndianaFindTreasureUI.ReceiveProtocol_FindTreasureResult(b, b2, iPacket);
+			UIs.GetUI<UIIndiana>().m_IndianaFindTreasureUI.ReceiveProtocol_FindTreasureResult(b, subCode, iPacket);
 		}
-		if (b2 == 2)
+		if (subCode == 2)
 		{
-			UIs.GetUI<UIIndiana>().m_SelectFriendOrFoeUI.ReceiveProtocol_FindTreasureResult(b, b2, iPacket);
+			UIs.GetUI<UIIndiana>().m_SelectFriendOrFoeUI.ReceiveProtocol_FindTreasureResult(b, subCode, iPacket);
 		}
 	}
 
@@ -779,36 +779,36 @@ public partial class ProtocolController
 
 	public void Protocol_006_062(Packet packet)
 	{
-		byte @byte = packet.Get<byte>((byte)0);
-		switch (@byte)
+		byte result = packet.Get<byte>((byte)0);
+		switch (result)
 		{
 		case 1:
 		{
-			byte b = packet.Get<byte>((byte)0);
+			byte warriorIndex = packet.Get<byte>((byte)0);
 			// Six equipment slots, each sent as a level and a crit value pair; all twelve ints are
 			// read before any slot is applied.
-			int[] array = new int[6];
-			int[] array2 = new int[6];
+			int[] levels = new int[6];
+			int[] crits = new int[6];
 			for (int i = 0; i < 6; i++)
 			{
-				array[i] = packet.Get<int>(0);
-				array2[i] = packet.Get<int>(0);
+				levels[i] = packet.Get<int>(0);
+				crits[i] = packet.Get<int>(0);
 			}
 			for (int j = 0; j < 6; j++)
 			{
 				// 9999 marks a slot that did not change and is skipped.
-				if (array[j] != 9999)
+				if (levels[j] != 9999)
 				{
 					// The hero byte is used directly as the warrior index here, with no
 					// id-to-index lookup as in the gem handlers.
-					WarriorBagData warriorBag = Singleton<Warrior>.Inst.GetWarriorBag((ushort)b, j);
-					warriorBag.IntensifyVal1 = (ushort)array[j];
-					Singleton<Warrior>.Inst.SetWarriorBag((ushort)b, j, warriorBag);
-					D.Log("俠客ID: " + b.ToString() + " ; 裝備位置: " + (j + 1).ToString() + " ; LV: " + array[j].ToString() + " ; 爆擊: " + array2[j].ToString(), new object[0]);
+					WarriorBagData warriorBag = Singleton<Warrior>.Inst.GetWarriorBag((ushort)warriorIndex, j);
+					warriorBag.IntensifyVal1 = (ushort)levels[j];
+					Singleton<Warrior>.Inst.SetWarriorBag((ushort)warriorIndex, j, warriorBag);
+					D.Log("俠客ID: " + warriorIndex.ToString() + " ; 裝備位置: " + (j + 1).ToString() + " ; LV: " + levels[j].ToString() + " ; 爆擊: " + crits[j].ToString(), new object[0]);
 				}
 			}
 			MEquipment m_UIEquipmentInfo = UIs.GetUI<UIRoleMoreInfo>().m_UIEquipmentInfo;
-			CoroutineMgr.StartCoroutineEx(m_UIEquipmentInfo.StrengthenEffects(m_UIEquipmentInfo.m_EffectsPlayTime, array, array2));
+			CoroutineMgr.StartCoroutineEx(m_UIEquipmentInfo.StrengthenEffects(m_UIEquipmentInfo.m_EffectsPlayTime, levels, crits));
 			break;
 		}
 		case 2:
@@ -833,7 +833,7 @@ public partial class ProtocolController
 			UIs.AddCenterMessage(Text.Get(700056U), false);
 			break;
 		default:
-			D.Log("其他錯誤,Server錯誤編號:" + @byte, new object[0]);
+			D.Log("其他錯誤,Server錯誤編號:" + result, new object[0]);
 			UIs.AddCenterMessage(Text.Get(2196U), false);
 			break;
 		}
@@ -841,24 +841,24 @@ public partial class ProtocolController
 
 	public void Protocol_006_063(Packet packet)
 	{
-		byte @byte = packet.Get<byte>((byte)0);
+		byte result = packet.Get<byte>((byte)0);
 		// The UI is fetched before the switch and used unchecked in cases 1, 8 and 6_065, so these
 		// codes need the screen to exist.
 		UISophisticated ui = UIs.GetUI<UISophisticated>();
-		switch (@byte)
+		switch (result)
 		{
 		case 1:
 		{
-			byte byte2 = packet.Get<byte>((byte)0);
-			byte byte3 = packet.Get<byte>((byte)0);
+			byte warriorIndex = packet.Get<byte>((byte)0);
+			byte equipSlot = packet.Get<byte>((byte)0);
 			ui.m_ScratchNo = packet.Get<ushort>((ushort)0);
 			Extension.SetActive(ui.m_BtnSophisticated[0], false);
 			Extension.SetActive(ui.m_BtnSophisticated[1], true);
 			ui.m_IsFirstOpening = false;
 			// This byte is read only to skip to the bag data.
 			packet.Get<byte>((byte)0);
-			WarriorBagData struct2 = packet.Get<WarriorBagData>(default(WarriorBagData));
-			Singleton<Warrior>.Inst.SetWarriorBag((ushort)byte2, (int)(byte3 - 1), struct2);
+			WarriorBagData equipment = packet.Get<WarriorBagData>(default(WarriorBagData));
+			Singleton<Warrior>.Inst.SetWarriorBag((ushort)warriorIndex, (int)(equipSlot - 1), equipment);
 			ui.UpdateBase(ui.m_EquipmentIndex);
 			break;
 		}
@@ -931,40 +931,40 @@ public partial class ProtocolController
 
 	public void Protocol_006_064(Packet packet)
 	{
-		byte @byte = packet.Get<byte>((byte)0);
-		if (@byte != 1)
+		byte result = packet.Get<byte>((byte)0);
+		if (result != 1)
 		{
 			UIs.AddCenterMessage(Text.Get(700091U), false);
 			return;
 		}
 		// The visibility check is made once before the loop, so effects play only when the info
 		// screen was already visible.
-		bool flag = false;
+		bool infoVisible = false;
 		if (UIs.GetUI<UIRoleMoreInfo>() != null && UIs.Visible<UIRoleMoreInfo>())
 		{
-			flag = true;
+			infoVisible = true;
 		}
 		byte idx = packet.Get<byte>((byte)0);
-		byte @byte2 = packet.Get<byte>((byte)0);
+		byte count = packet.Get<byte>((byte)0);
 		// The count byte says how many (slot, bag data) pairs follow; zero applies nothing but
 		// still plays the sound.
-		for (int i = 0; i < (int)@byte2; i++)
+		for (int i = 0; i < (int)count; i++)
 		{
-			byte b = packet.Get<byte>((byte)0);
-			WarriorBagData struct2 = packet.Get<WarriorBagData>(default(WarriorBagData));
+			byte slot = packet.Get<byte>((byte)0);
+			WarriorBagData equipment = packet.Get<WarriorBagData>(default(WarriorBagData));
 			// The name message appears only for item ids found in the item table; the bag slot is
 			// written either way.
-			if (Singleton<Data>.Inst.itemData.ContainsKey((ushort)struct2.Id))
+			if (Singleton<Data>.Inst.itemData.ContainsKey((ushort)equipment.Id))
 			{
-				UIs.AddCenterMessage(string.Format(Text.Get(700064U), Text.Get(Singleton<Data>.Inst.itemData[(ushort)struct2.Id].name)), false);
+				UIs.AddCenterMessage(string.Format(Text.Get(700064U), Text.Get(Singleton<Data>.Inst.itemData[(ushort)equipment.Id].name)), false);
 			}
-			Singleton<Warrior>.Inst.SetWarriorBag((ushort)idx, (int)(b - 1), struct2);
-			if (flag)
+			Singleton<Warrior>.Inst.SetWarriorBag((ushort)idx, (int)(slot - 1), equipment);
+			if (infoVisible)
 			{
-				Effect.Play(5018, false, 5, UIs.GetUI<UIRoleMoreInfo>().m_UIEquipmentInfo.m_Equipment[(int)(b - 1)], 1f, 0f, 0U);
+				Effect.Play(5018, false, 5, UIs.GetUI<UIRoleMoreInfo>().m_UIEquipmentInfo.m_Equipment[(int)(slot - 1)], 1f, 0f, 0U);
 			}
 		}
-		if (flag)
+		if (infoVisible)
 		{
 			CoroutineMgr.StartCoroutineEx(PlayProtocol_006_064Particle());
 		}
@@ -982,24 +982,24 @@ public partial class ProtocolController
 
 	public void Protocol_006_065(Packet packet)
 	{
-		byte @byte = packet.Get<byte>((byte)0);
-		if (@byte == 1)
+		byte result = packet.Get<byte>((byte)0);
+		if (result == 1)
 		{
 			D.Log("裝備洗練還原", new object[0]);
 			UIs.AddCenterMessage(Text.Get(700196U), false);
 			UISophisticated ui = UIs.GetUI<UISophisticated>();
-			byte byte2 = packet.Get<byte>((byte)0);
-			byte byte3 = packet.Get<byte>((byte)0);
+			byte warriorIndex = packet.Get<byte>((byte)0);
+			byte equipSlot = packet.Get<byte>((byte)0);
 			ui.m_IsFirstOpening = true;
-			WarriorBagData struct2 = packet.Get<WarriorBagData>(default(WarriorBagData));
-			Singleton<Warrior>.Inst.SetWarriorBag((ushort)byte2, (int)(byte3 - 1), struct2);
+			WarriorBagData equipment = packet.Get<WarriorBagData>(default(WarriorBagData));
+			Singleton<Warrior>.Inst.SetWarriorBag((ushort)warriorIndex, (int)(equipSlot - 1), equipment);
 			Extension.SetActive(ui.m_BtnSophisticated[0], true);
 			Extension.SetActive(ui.m_BtnSophisticated[1], false);
 			// Undoing the refinement clears the spent amount and the refine count, and restores
 			// the effect index from the returned bag data.
 			ui.m_Consume = 0;
 			ui.m_SophisticatedNumber = 0;
-			ui.m_EffectIdx = struct2.EffectIdx;
+			ui.m_EffectIdx = equipment.EffectIdx;
 			ui.UpdateBase(ui.m_EquipmentIndex);
 			ui.UpdateSpend();
 		}
