@@ -657,8 +657,7 @@ public class UIMessage : UIController
             m_StackDanMukFree.Peek().gameObject.SetActive(false);
         }else
         {
-            MDanMU obj = done;
-            Destroy(obj.gameObject);
+            Destroy(done.gameObject);
         }
         m_UseSomkeCount--;
     }
