@@ -1039,11 +1039,11 @@ public class FightUnit
         {
             if (AttackSkill.skillData.kind != ESkillKind.Charge)
             {
-                // A server start time is moved onto the local clock. The rate is then rescaled so
-                // the animation ends when it would have ended on the server. For example, if the
-                // action is 1000 ms and 400 ms have already passed, the rate becomes 0.6.
+                // A server start time is moved onto the local clock. The rate is then taken on the
+                // table's time so the animation ends when it would have ended on the server. For
+                // example, if the action is 1000 ms and 400 ms have passed, the rate becomes 0.6.
                 DateTime iEndTime = iBeginTime.Add(-Singleton<Role>.Inst.serverTimeSpan).AddMilliseconds(iTotalTime);
-                iAccelerateRate = (float)((iEndTime - DateTime.Now).TotalMilliseconds / iTotalTime);
+                iAccelerateRate = (float)((iEndTime - DateTime.Now).TotalMilliseconds / actionData.m_TotalTime);
                 // The rate is floored at 0.1, so a late start cannot give a zero or negative
                 // duration.
                 iAccelerateRate = Math.Max(iAccelerateRate, 0.1f); //至少是0.1加速倍率(配置10倍减速都是很夸张了，正常（3-5倍加速）最多有服务器传过来的1-2秒的误差)

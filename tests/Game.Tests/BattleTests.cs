@@ -544,6 +544,30 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
+	public void MixedVerify_TheServersAttackKeepsItsSkillsSpeed()
+	{
+		// Twice as fast as its 600 ms action: the server's attack is over within 300 ms.
+		SkillData blow = Skill(Blow, EDamageType.External, 10000);
+		blow.animationAccelerate = 500;
+		MixedBattle battle = new MixedBattle();
+		battle.Sim.Summoner = m_Sim.Summoner;
+		FightUnit a = battle.Add(Role(1, 1, 0f, Attr(), Blow));
+		battle.Add(Role(5, 2, 2f, Attr()));
+		battle.Sim.ToReady();
+		battle.Sim.ReadyToGo(true);
+		HEVector3 at = new Vector3(2f, 0f, 0f).ToHEVector3();
+
+		battle.AttackByServer(ServerPacket(1, 5u, Blow, at, 5u, at));
+		Assert.Equal(ERoleState.StartAction, a.ActionState);
+		for (int i = 0; i < 8; i++)
+		{
+			EngineLoop.Step(0.05f);
+			battle.Sim.Update();
+		}
+		Assert.NotEqual(ERoleState.StartAction, a.ActionState);
+	}
+
+	[Fact]
 	public void BattleNotices_AreReadKindByKind()
 	{
 		Singleton<BattleMessage>.DestroyInst();
