@@ -449,6 +449,9 @@ public class BattleManager_ClientMixedVerify : BattleManager_ClientVerify
 
         if (tSelf != null && !tSelf.m_IsDead)
         {
+            // The server has answered the unit's attack, so it may send its next one even when
+            // this one is dropped below.
+            ((FightUnitMixed)tSelf).m_SendUseSkillID = 0;
             SkillData tSkillData;
             if (!Data.Inst.m_SkillData.TryGetValue(tAttackParas.SkillID, out tSkillData))
             {
@@ -587,7 +590,7 @@ public class BattleManager_ClientMixedVerify : BattleManager_ClientVerify
 /// </summary>
 public class FightUnitMixed : FightUnit
 {
-    private ushort m_SendUseSkillID;
+    internal ushort m_SendUseSkillID;
 
     private Dictionary<ushort, StatusSave> m_PreStatuses = new Dictionary<ushort, StatusSave>();
     private HashSet<ushort> m_SendDeleteStatuses = new HashSet<ushort>();
@@ -649,12 +652,13 @@ public class FightUnitMixed : FightUnit
             return;
 
         // While m_SendUseSkillID is nonzero, attacks are not sent. It is reset to 0 when the
-        // server confirms an attack.
+        // server's answer to the attack comes back.
         if (m_SendUseSkillID != 0)
         {
             return;
         }
 
+        m_SendUseSkillID = iAttackParas.SkillID;
         Packet tPacket = Packet.GetTemp();
         tPacket.Add(m_RoleID, iAttackParas);
         tPacket.Add(m_Skills[GetSkillIndex(iAttackParas.SkillID)].CostHP);

@@ -177,4 +177,70 @@ public class UIRealTimePVPTests : IDisposable
 		Assert.Equal(2, names.Count(n => n.Contains("(abcd)")));
 		Assert.Equal(3, names.Count(n => n.Contains("(Efgh)")));
 	}
+
+	[Fact]
+	public void AUnitSendsItsNextAttackOnceTheServerHasAnsweredTheLast()
+	{
+		RoleState second = null;
+		m_Game.EnterLobby("abcd", "secret1", role =>
+		{
+			Heroes(role);
+			second = Login.NewRole("efgh", "Efgh", 0);
+			Heroes(second);
+			m_Game.Server.State.Accounts.Add(new AccountState { Account = "efgh", Password = "secret1" });
+		});
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIRealTimePVP);
+		UITeamTests.Click(m_Game, "UIRealTimePVP/Modes/Btn_Solo");
+		// The stand-in's log tells each attack (16/102) that reaches it.
+		StringWriter log = new StringWriter();
+		TextWriter shared = TextWriter.Synchronized(log);
+		TextWriter console = Console.Out;
+		Console.SetOut(shared);
+		Func<string, int> logged = line => { lock (shared) return log.ToString().Split('\n').Count(l => l.StartsWith(line)); };
+		try
+		{
+			using (Player player = new Player(m_Game.Server.Port, "efgh", "secret1"))
+			{
+				Assert.True(m_Game.RunUntil(() => m_Game.Server.Online(second.Id) != null, 100));
+				Packet queue = new Packet();
+				queue.Add(1);
+				player.Send(16, 1, queue);
+				Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Count == 6, 900));
+				// The game's team stands idle but for the attacks asked here.
+				RoleController[] mine = Singleton<Stage>.Inst.roles.Values.Where(r => r.force == 1).ToArray();
+				RoleController[] theirs = Singleton<Stage>.Inst.roles.Values.Where(r => r.force == 2).ToArray();
+				foreach (RoleController role in mine)
+					role.AI.enabled = false;
+				m_Game.Run(60);
+				Action<RoleController, RoleController> attack = (self, target) =>
+				{
+					ActionParas paras = new ActionParas(target.position, self.skills[0].ID, target);
+					RoleAction_UseSkill.Inst.AskToDo(self, ref paras, ProtocolIndex.UseSkill);
+				};
+				int sent = logged("[abcd] C>S 16/102");
+
+				// A second attack before the server's answer is not sent.
+				attack(mine[0], theirs[0]);
+				attack(mine[0], theirs[0]);
+				System.Threading.SpinWait.SpinUntil(() => logged("[abcd] C>S 16/102") > sent + 1, 1000);
+				Assert.Equal(sent + 1, logged("[abcd] C>S 16/102"));
+
+				// An answer dropped because its target fell meanwhile still lets the next attack go.
+				BeAttackParas hit = new BeAttackParas { AttackerRoleID = theirs[1].roleId, SkillID = 1, HitValue = -1000000, BeAttackOrigin = EAttackOrigin.Active };
+				Packet packet = new Packet();
+				packet.Add(theirs[0].roleId, hit);
+				player.Send(16, 103, packet);
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => logged("[abcd] S>C 16/202") == 1, 5000));
+				attack(mine[1], theirs[0]);
+				Assert.True(m_Game.RunUntil(() => theirs[0].isDead && logged("[abcd] S>C 16/102") == sent + 2, 300));
+				m_Game.Run(15);
+				attack(mine[1], theirs[1]);
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => logged("[abcd] C>S 16/102") == sent + 3, 1000));
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+	}
 }
