@@ -330,6 +330,7 @@ public class MRealPVPManage : Singleton<MRealPVPManage>
                         iWeek = iWeek + 1 <= System.DayOfWeek.Saturday ? iWeek + 1 : 0;
                         RecordDay++;
                         m_TF = true;
+                        RecordFirstOneData = false;
                         SetOpenTimeAndData(iWeek);                        
                     }
                     continue;
@@ -353,6 +354,7 @@ public class MRealPVPManage : Singleton<MRealPVPManage>
                 {
                     iWeek = iWeek + 1 <= System.DayOfWeek.Saturday ? iWeek + 1 : 0;
                     RecordDay++;//紀錄超出當天幾天
+                    RecordFirstOneData = false;
                     SetOpenTimeAndData(iWeek);
                 }
             }

@@ -244,3 +244,18 @@ public class UIRealTimePVPTests : IDisposable
 		}
 	}
 }
+
+// The real-time screen's schedule (MRealPVPManage), worked out from the activity table's rows.
+public class UIRealTimePVPScheduleTests : ScreenFixture
+{
+	[Fact]
+	public void RealTimePVP_ARowOpenOnNoWeekdayEndsTheWeeksWalkWithNoTime()
+	{
+		ActivityData data = new ActivityData { Id = (byte)EActivityType.TimePvP, available = 1, startHour = 20, endHour = 21 };
+		Singleton<Data>.Inst.m_DactivityData[data.Id] = data;
+
+		MRealPVPManage.Inst.DoSetActivityData();
+
+		Assert.Equal(MRealPVPManage.eTimeStartORStop.None, MRealPVPManage.Inst.m_CurrentSituation);
+	}
+}
