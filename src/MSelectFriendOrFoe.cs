@@ -714,9 +714,6 @@ public class MSelectFriendOrFoe : MonoBehaviour {
 	/// </summary>
 	public void ReceiveProtocol_PlayerDataPacket (byte _RequestResult, Packet _Packet) {
 		
-		// 清空舊資料
-		m_PlayerDataList.Clear();
-		
 		if (_RequestResult != 1) {
 			// 255 is a failure that keeps the current screen open. Every other failure code
 			// returns to the main menu.
@@ -725,6 +722,9 @@ public class MSelectFriendOrFoe : MonoBehaviour {
 			}
 			return;
 		}
+		
+		// 清空舊資料
+		m_PlayerDataList.Clear();
 		
 		if (_RequestResult == 1) {
 
