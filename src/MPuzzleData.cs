@@ -61,7 +61,8 @@ public class MPuzzleData : MonoBehaviour
 		}
 		// As CheckStageSign decides, without its refusal message (that one is for a click).
 		StageData stage = GetStage(iLevel);
-		m_LockObj.SetActive(stage == null || !Singleton<Role>.Inst.GetRDBFlag(stage.m_PreposStageSignOne));
+		m_LockObj.SetActive(stage == null || !Singleton<Role>.Inst.GetRDBFlag(stage.m_PreposStageSignOne)
+			|| (stage.m_PreposStageSignTwo > 0 && !Singleton<Role>.Inst.GetRDBFlag(stage.m_PreposStageSignTwo)));
 	}
 
 	/// <summary>加上這個圖示的星數: 每個通關的完美關卡(大小關標記 2)一顆.</summary>

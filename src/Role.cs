@@ -725,7 +725,7 @@ public class Role : Singleton<Role>
 		{
 			//检查前置关卡是否通关
 			if(!Function.GetFlag( Role.Inst.m_RDBFlagS.m_FlagsByteArray, (ushort)(scpStageData as StageData).m_PreposStageSignOne )
-			|| !Function.GetFlag( Role.Inst.m_RDBFlagS.m_FlagsByteArray, (ushort)(scpStageData as StageData).m_PreposStageSignOne ))
+			|| ((scpStageData as StageData).m_PreposStageSignTwo > 0 && !Function.GetFlag( Role.Inst.m_RDBFlagS.m_FlagsByteArray, (ushort)(scpStageData as StageData).m_PreposStageSignTwo )))
 			{
 				UIs.AddCenterMessage( Text.Get(700063), false );
 				return false;

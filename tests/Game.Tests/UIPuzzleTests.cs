@@ -23,4 +23,17 @@ public class UIPuzzleTests : MessageFixture
 		Assert.Equal(new[] { iMessage }, messages.ToArray());
 		Assert.Equal(1, Singleton<Role>.Inst.m_CurStageID);
 	}
+
+	// A stage needing stages 2 and 3 passed, with only stage 2 passed, stays closed.
+	[Fact]
+	public void Puzzle_AStageWhoseSecondEarlierStageIsNotPassed_IsRefused()
+	{
+		Queue<string> messages = CenterMessages();
+		Text(700063, "locked");
+		Singleton<Data>.Inst.stageData = new Dictionary<ushort, StageData> { { 1031, new StageData { m_ID = 1031, m_PreposStageSignOne = 2, m_PreposStageSignTwo = 3 } } };
+		Singleton<Role>.Inst.SetRDBFlag(2, true);
+
+		Assert.False(Singleton<Role>.Inst.CheckStageSign(1031));
+		Assert.Equal(new[] { "locked" }, messages.ToArray());
+	}
 }
