@@ -1547,6 +1547,11 @@ public class Transport : Singleton<Transport>
                 // = 87.5, stored as 87. If PointMaxFP equals PointSuggestFP the division is by
                 // zero in float and the byte cast of the result is undefined.
                 firstRate = (byte)((float)(warrior.Fighting - iTransportData.PointSuggestFP) / (float)(iTransportData.PointMaxFP - iTransportData.PointSuggestFP) * 15f + 80f);
+
+                if (firstRate > 100)
+                {
+                    firstRate = 100;
+                }
             }
         }
         else

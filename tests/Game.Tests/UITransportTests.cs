@@ -128,4 +128,15 @@ public class UITransportUnitTests : ScreenFixture
 		Assert.Equal("3", row.m_ItemFrames[1].m_ItemNumLabel.text);     // and a sixth of each robbable item, 2.2
 		Assert.False(row.m_ItemFrames[3].m_ItemNumLabel.gameObject.activeSelf);
 	}
+
+	// The mission's own hero leads alone with twice its maximum power: no chance of an attack left.
+	[Fact]
+	public void Transport_APointedCaptainFarAboveTheMaximum_LeavesNoAttackChance()
+	{
+		Singleton<Data>.Inst.m_HeroData[3] = new HeroData { ID = 3 };
+		Singleton<Warrior>.Inst.AddWarrior(3, new WarriorSaveData { npcId = 3, Fighting = 4000 });
+		TransportData mission = new TransportData { PointHeroId = 3, PointSuggestFP = 1000, PointMaxFP = 2000 };
+
+		Assert.Equal(0, Singleton<Transport>.Inst.CalculateEnemyRate(new ushort[] { 3, 0, 0, 0 }, mission));
+	}
 }
