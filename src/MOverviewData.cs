@@ -254,8 +254,8 @@ public class MOverviewData : MonoBehaviour
         _ix = _s.IndexOf("_");
         UIs.GetUI<UIRoleMoreInfo>().m_DataInx = int.Parse(_s.Substring(0, _ix));
         _s = _s.Remove(0, _ix + 1);
-        // This value is the position in the whole sect list, but it also indexes this row's eight
-        // slots, so on a sect's later rows it can go past seven.
+        // This value is the position in the whole sect list; its remainder by eight is this row's
+        // slot.
         UIs.GetUI<UIRoleMoreInfo>().m_RoleDataInx = int.Parse(_s.Substring(0, _s.Length));
         if (UIs.GetUI<UIRoleMoreInfo>().m_RoleID != _cx)
         {
@@ -275,7 +275,7 @@ public class MOverviewData : MonoBehaviour
                 UIs.GetUI<UIRoleMoreInfo>().Load3DModel(UIs.GetUI<UIRoleMoreInfo>().m_RoleStar);
         }
         // An active sticker means this slot was marked as recruitable or promotable.
-        if (m_HeroFrame[UIs.GetUI<UIRoleMoreInfo>().m_RoleDataInx].GetComponent<UIHeroFrame>().m_SprStickers.gameObject.activeSelf)
+        if (m_HeroFrame[UIs.GetUI<UIRoleMoreInfo>().m_RoleDataInx % 8].GetComponent<UIHeroFrame>().m_SprStickers.gameObject.activeSelf)
         {
             if (Singleton<Warrior>.Inst.GetWarriorIndex((ushort)UIs.GetUI<UIRoleMoreInfo>().m_RoleID) != 0) //已非隱藏角色
             {

@@ -331,6 +331,34 @@ public class UIRoleMoreInfoUnitTests : ScreenFixture
 		Assert.Equal(new ushort[] { 12, 3 }, new[] { sent.packet.Get<ushort>(), sent.packet.Get<ushort>() });
 	}
 
+	// One scroll row of the overview: eight slots, each a hero frame with its name, count and bar
+	// beside it.
+	private static MOverviewData OverviewRow(UILabel[] iNames)
+	{
+		MOverviewData row = new GameObject("Row").AddComponent<MOverviewData>();
+		Transform slots = new GameObject("Object").transform;
+		slots.parent = new GameObject("Animation").transform;
+		slots.parent.parent = new GameObject("Btn_TabBak").transform;
+		slots.parent.parent.parent = row.transform;
+		for (int i = 0; i < 8; i++)
+		{
+			Transform btn = new GameObject("Btn" + (i + 1)).transform;
+			btn.parent = slots;
+			iNames[i] = Child<UILabel>(btn, "Label_Name");
+			Child<UILabel>(btn, "Label");
+			Child<UISlider>(new GameObject("ProgressBar").transform, "Progress_Bar").transform.parent.parent = btn;
+			UIHeroFrame frame = Child<UIHeroFrame>(btn, "HeroFrameObj");
+			frame.m_Background = Child<UISprite>(frame.transform, "Sprite_BG");
+			frame.m_FrameColorSprite = Child<UISprite>(frame.transform, "Color");
+			frame.m_IconSprite = Child<UISprite>(frame.transform, "Icon");
+			frame.m_SprStickers = Child<UISprite>(frame.transform, "Stickers");
+			frame.m_MaskObj = new GameObject("Mask");
+			frame.m_LVLabel = Child<UILabel>(frame.transform, "LV");
+			frame.m_LVObj = frame.m_LVLabel.gameObject;
+		}
+		return row;
+	}
+
 	[Fact]
 	public void OverviewRow_ReusedForAnotherRow_NamesLockedAndEmptySlotsAfterThemselves()
 	{
@@ -345,30 +373,8 @@ public class UIRoleMoreInfoUnitTests : ScreenFixture
 		UIRoleMoreInfo info = new GameObject(typeof(UIRoleMoreInfo).ToString()).AddComponent<UIRoleMoreInfo>();
 		info.m_UIOverviewInfo = new GameObject("Overview").AddComponent<MOverviewInfo>();
 		Screens()[typeof(UIRoleMoreInfo).ToString()] = info;
-
-		// One scroll row: eight slots, each a hero frame with its name, count and bar beside it.
-		MOverviewData row = new GameObject("Row").AddComponent<MOverviewData>();
-		Transform slots = new GameObject("Object").transform;
-		slots.parent = new GameObject("Animation").transform;
-		slots.parent.parent = new GameObject("Btn_TabBak").transform;
-		slots.parent.parent.parent = row.transform;
 		UILabel[] names = new UILabel[8];
-		for (int i = 0; i < 8; i++)
-		{
-			Transform btn = new GameObject("Btn" + (i + 1)).transform;
-			btn.parent = slots;
-			names[i] = Child<UILabel>(btn, "Label_Name");
-			Child<UILabel>(btn, "Label");
-			Child<UISlider>(new GameObject("ProgressBar").transform, "Progress_Bar").transform.parent.parent = btn;
-			UIHeroFrame frame = Child<UIHeroFrame>(btn, "HeroFrameObj");
-			frame.m_Background = Child<UISprite>(frame.transform, "Sprite_BG");
-			frame.m_FrameColorSprite = Child<UISprite>(frame.transform, "Color");
-			frame.m_IconSprite = Child<UISprite>(frame.transform, "Icon");
-			frame.m_SprStickers = Child<UISprite>(frame.transform, "Stickers");
-			frame.m_MaskObj = new GameObject("Mask");
-			frame.m_LVLabel = Child<UILabel>(frame.transform, "LV");
-			frame.m_LVObj = frame.m_LVLabel.gameObject;
-		}
+		MOverviewData row = OverviewRow(names);
 		row.m_Sect = ESect.ShingTianMen;
 		row.m_SectDataIndex = 1;
 
@@ -384,5 +390,30 @@ public class UIRoleMoreInfoUnitTests : ScreenFixture
 
 		Assert.Equal("???", names[0].text);
 		Assert.Equal("???", names[1].text);
+	}
+
+	// A sect of nine heroes: the ninth, first on the sect's second row and already chosen (its
+	// model shown), has the tokens to be invited, and a tap on it asks whether to invite it.
+	[Fact]
+	public void OverviewRow_TheFirstHeroOfASectsSecondRow_IsOfferedForInvitation()
+	{
+		Singleton<Data>.Inst.m_HeroData = new Dictionary<byte, HeroData>();
+		for (byte id = 1; id <= 9; id++)
+			Singleton<Data>.Inst.m_HeroData[id] = new HeroData { ID = id, IsOpen = true, LowestRank = EHeroRank.Normal };
+		Singleton<Bag>.Inst.AddBagItem(0, 0, new ItemSaveData(42009, 10));
+		UIRoleMoreInfo info = new GameObject(typeof(UIRoleMoreInfo).ToString()).AddComponent<UIRoleMoreInfo>();
+		info.m_UIOverviewInfo = new GameObject("Overview").AddComponent<MOverviewInfo>();
+		info.m_UIOverviewInfo.m_ShingTianMenRoleID = new List<byte> { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
+		info.m_RoleID = 9;
+		info.m_RoleStar = 0;
+		Screens()[typeof(UIRoleMoreInfo).ToString()] = info;
+		MOverviewData row = OverviewRow(new UILabel[8]);
+		row.m_Sect = ESect.ShingTianMen;
+		row.m_SectDataIndex = 2;
+		row.Init();
+
+		Call(row, "OnClicRole", row.m_HeroFrame[0].gameObject);
+
+		Assert.Contains(typeof(UICheckBox).ToString(), Loading());
 	}
 }
