@@ -197,11 +197,10 @@ public class UIScrollViewEx : MonoBehaviour
                     }
                 }
             }
-        }
         else if (eScrollType.Backward == m_Type)
         {
-            // This branch belongs to the outer movement test, so it runs for any movement when
-            // m_Type is Backward, and vertical Backward never reaches the horizontal branch.
+            // Backward stacks rows upward: scrolling on, the first row drops below BOTTOM and
+            // jumps above the last row.
             if (m_List[this.m_BottomSenser[0]].transform.position.y < this.BOTTOM && this.CURINDEX < this.MAX_DATA_COUNT / this.MAX_WIDTH - this.MAX_HEIGH)
             {
                 this.CURINDEX++;
@@ -255,6 +254,7 @@ public class UIScrollViewEx : MonoBehaviour
                     this.OnSetData(this.CURINDEX * this.MAX_WIDTH + i, this.m_BottomObj[i]);
                 }
             }
+        }
         }
         else if (this.ScrollView.movement == UIScrollView.Movement.Horizontal)
         {
@@ -318,23 +318,23 @@ public class UIScrollViewEx : MonoBehaviour
 			}
 			else if(m_Type == eScrollType.Backward)
 			{
-				// This branch tests y against negated TOP and BOTTOM and moves rows by MAX_WIDTH
-				// on the vertical axis, unlike the horizontal Forward branch above.
-				if(m_List[this.m_TopObj[0]].transform.position.y > TOP * -1f && CURINDEX < this.MAX_DATA_COUNT / MAX_WIDTH - this.MAX_HEIGH)
+				// Backward lays columns out leftward: scrolling on, the first column passes BOTTOM
+				// and jumps left of the last column.
+				if(m_List[this.m_BottomSenser[0]].transform.position.x > BOTTOM && CURINDEX < this.MAX_DATA_COUNT / MAX_HEIGH - this.MAX_WIDTH)
 				{
 					CURINDEX ++;
-					for(int i=0;i<MAX_WIDTH;++i)
+					for(int i=0;i<MAX_HEIGH;++i)
 					{
-						this.m_List[this.m_BottomObj[i]].transform.localPosition -= new Vector3(0f,MAX_HEIGH * this.CELL_HEIGHT,0f);
+						this.m_List[this.m_BottomObj[i]].transform.localPosition -= new Vector3(MAX_WIDTH * this.CELL_WIDTH,0f,0f);
 						
 						m_TopObj[i] = m_BottomObj[i];
-						m_BottomObj[i] += MAX_WIDTH;
+						m_BottomObj[i] += MAX_HEIGH;
 						if(m_BottomObj[i] >= MAX_WIDTH * MAX_HEIGH)
 						{
 							m_BottomObj[i] -= MAX_WIDTH * MAX_HEIGH;
 						}
 						
-						m_BottomSenser[i] += MAX_WIDTH;
+						m_BottomSenser[i] += MAX_HEIGH;
 						if(m_BottomSenser[i] >= MAX_WIDTH * MAX_HEIGH)
 						{
 							m_BottomSenser[i] -= MAX_WIDTH * MAX_HEIGH;
@@ -343,25 +343,25 @@ public class UIScrollViewEx : MonoBehaviour
 						//重定对象名字
 	                    this.m_List[this.m_BottomObj[i]].name = this.m_BottomObj[i].ToString();
 	                    //设定数据
-	                    this.OnSetData((this.CURINDEX + this.MAX_HEIGH - 1) * this.MAX_WIDTH + i, this.m_TopObj[i]);
+	                    this.OnSetData((this.CURINDEX + this.MAX_WIDTH - 1) * this.MAX_HEIGH + i, this.m_TopObj[i]);
 					}
 				}
 				
-				if(m_List[this.m_BottomSenser[0]].transform.position.y < BOTTOM * -1f && CURINDEX > 0)
+				if(m_List[this.m_TopObj[0]].transform.position.x < TOP && CURINDEX > 0)
 				{
 					CURINDEX --;
-					for(int i=0;i<MAX_WIDTH;++i)
+					for(int i=0;i<MAX_HEIGH;++i)
 					{
-						this.m_List[this.m_TopObj[i]].transform.localPosition += new Vector3(0f,MAX_HEIGH * this.CELL_HEIGHT,0f);
+						this.m_List[this.m_TopObj[i]].transform.localPosition += new Vector3(MAX_WIDTH * this.CELL_WIDTH,0f,0f);
 						
 						m_BottomObj[i] = m_TopObj[i];											
-						m_TopObj[i] -= MAX_WIDTH;
+						m_TopObj[i] -= MAX_HEIGH;
 						if(m_TopObj[i] < 0)
 						{
 							m_TopObj[i] += MAX_WIDTH * MAX_HEIGH;
 						}
 						
-						m_BottomSenser[i] -= MAX_WIDTH;
+						m_BottomSenser[i] -= MAX_HEIGH;
 						if(m_BottomSenser[i] < 0)
 						{
 							m_BottomSenser[i] += MAX_WIDTH * MAX_HEIGH;
@@ -370,7 +370,7 @@ public class UIScrollViewEx : MonoBehaviour
 						//重定对象名字
 	                    this.m_List[this.m_TopObj[i]].name = this.m_TopObj[i].ToString();
 	                    //设定数据
-	                    this.OnSetData(this.CURINDEX * this.MAX_WIDTH + i, this.m_BottomObj[i]);
+	                    this.OnSetData(this.CURINDEX * this.MAX_HEIGH + i, this.m_BottomObj[i]);
 					}
 				}
 			}

@@ -182,25 +182,26 @@ public class UiFrameworkTests : IDisposable
 
 	// ---- the recycled scroll list ----
 
-	static UIScrollViewEx MakeScrollList(int width, int height, int count, Dictionary<int, int> shown)
+	static UIScrollViewEx MakeScrollList(int width, int height, int count, Dictionary<int, int> shown,
+		UIScrollView.Movement movement = UIScrollView.Movement.Vertical, UIScrollViewEx.eScrollType type = UIScrollViewEx.eScrollType.Forward)
 	{
 		GameObject scroll = new GameObject("Scroll");
 		scroll.AddComponent<UIPanel>().SetRect(0f, -300f, 300f, 300f);
-		scroll.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		scroll.AddComponent<UIScrollView>().movement = movement;
 		UIScrollViewEx list = scroll.AddComponent<UIScrollViewEx>();
 		GameObject row = new GameObject("Row");
 		row.transform.parent = scroll.transform;
 		list.Init(width, height, new Vector2(100f, 100f), Vector3.zero, count, row.transform,
-			(data, obj) => shown[obj] = data);
+			(data, obj) => shown[obj] = data, true, type);
 		return list;
 	}
 
-	static void ScrollTo(UIScrollViewEx list, float from, float to)
+	static void ScrollTo(UIScrollViewEx list, float from, float to, bool horizontal = false)
 	{
 		float step = from < to ? 25f : -25f;
 		for (float y = from; step > 0 ? y <= to : y >= to; y += step)
 		{
-			list.transform.localPosition = new Vector3(0f, y, 0f);
+			list.transform.localPosition = horizontal ? new Vector3(y, 0f, 0f) : new Vector3(0f, y, 0f);
 			EngineLoop.Step(0.02f);
 		}
 	}
@@ -230,6 +231,25 @@ public class UiFrameworkTests : IDisposable
 
 		ScrollTo(list, 0f, 400f);
 		Assert.Equal(new[] { 12, 13, 14 }, new[] { shown[0], shown[1], shown[2] });
+	}
+
+	[Fact]
+	public void ScrollList_GrowingBackward_RecyclesItsRowsAndItsColumns()
+	{
+		// Backward lists grow upward (vertical) or leftward (horizontal) from the first entry.
+		Dictionary<int, int> rows = new Dictionary<int, int>();
+		UIScrollViewEx list = MakeScrollList(1, 4, 8, rows, UIScrollView.Movement.Vertical, UIScrollViewEx.eScrollType.Backward);
+		ScrollTo(list, 0f, -700f);
+		Assert.Equal(new[] { 4, 5, 6, 7 }, new[] { rows[0], rows[1], rows[2], rows[3] });
+
+		Dictionary<int, int> columns = new Dictionary<int, int>();
+		list = MakeScrollList(4, 1, 8, columns, UIScrollView.Movement.Horizontal, UIScrollViewEx.eScrollType.Backward);
+		ScrollTo(list, 0f, 700f, true);
+		Assert.Equal(new[] { 4, 5, 6, 7 }, new[] { columns[0], columns[1], columns[2], columns[3] });
+		Assert.Equal(-400f, list.GetObject(0).transform.localPosition.x, 3);
+		ScrollTo(list, 700f, 0f, true);
+		Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { columns[0], columns[1], columns[2], columns[3] });
+		Assert.Equal(0f, list.GetObject(0).transform.localPosition.x, 3);
 	}
 
 	// ---- coroutines ----
