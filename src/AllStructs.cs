@@ -83,6 +83,7 @@ public struct RewardData
 				case EReward.Energy:
 				case EReward.PVPMoney:
 				case EReward.Arrow:
+				case EReward.TaiChi:
 				case EReward.Cash:
 				case EReward.Item:
 				case EReward.Exp:

@@ -41,6 +41,17 @@ public class UILetterTests : IDisposable
 	}
 
 	[Fact]
+	public void ATaiChiAttachment_ShowsItsAmount()
+	{
+		m_Game.EnterLobby("taichi", "secret1", r => SocialArea.SendMail(r, "System", "Coins", "For you", new RewardData(EReward.TaiChi, 0, 30)));
+		m_Game.Click("UIMain/UI/Btn_Mail");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UILetter/List/Grid/0")));
+		m_Game.Click("UILetter/List/Grid/0");
+		Assert.Equal("30", m_Game.Label("UILetter/Mail/Attach/0/Lab_Num"));
+		Assert.True(m_Game.Visible("UILetter/Mail/Attach/0/Lab_Num"));
+	}
+
+	[Fact]
 	public void AFullBag_KeepsTheAttachmentsInTheMail()
 	{
 		RoleState me = m_Game.EnterLobby("fullbag", "secret1", r =>
