@@ -271,7 +271,7 @@ public class UIs : MonoBehaviourEx
             Action<string, object[]> endLoad = AfterLoadUI;
             CoroutineMgr.StartCoroutineEx(LoadUI(uiName, paramList, endLoad));
             // Returning here leaves the UILink flag to be cleared by the loading coroutine once
-            // the screen has been opened.
+            // its load has ended.
             return;
         }
         else
@@ -626,7 +626,7 @@ public class UIs : MonoBehaviourEx
 
         yield return LoadUI(uiName, false);
 
-        if (endLoad != null)
+        if (endLoad != null && uiDictionary.ContainsKey(uiName))
         {
             endLoad(uiName, paramList);
         }

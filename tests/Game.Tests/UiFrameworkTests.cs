@@ -397,6 +397,16 @@ public class UiFrameworkTests : IDisposable
 		Assert.Equal(running, CoroutineMgr.CoroutineCount);
 	}
 
+	[Fact]
+	public void ALinkToAScreenWhoseViewFailsToLoad_EndsWithTheLoad()
+	{
+		EngineLoop.Step(0.02f);
+		Singleton<UILink>.Inst.OpenUI((byte)EUILink.Permanent);
+
+		EngineLoop.Run(10, 0.02f);
+		Assert.False(Singleton<UILink>.Inst.UILinkOpening);
+	}
+
 	// ---- hit markers ----
 
 	[Fact]
