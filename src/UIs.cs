@@ -626,6 +626,7 @@ public class UIs : MonoBehaviourEx
 
         yield return LoadUI(uiName, false);
 
+        onLoadingUIList.Remove(uiName);
         if (endLoad != null && uiDictionary.ContainsKey(uiName))
         {
             endLoad(uiName, paramList);
@@ -687,8 +688,8 @@ public class UIs : MonoBehaviourEx
                 {
                     uiController.CompleteLoad(!fromLocal);
                     uiDictionary.Add(uiName, uiController);
-                    // If the prefab lacks the controller, or loading fails, the name stays in
-                    // onLoadingUIList, and every later Open of that name is ignored.
+                    // A failed load leaves the name to the loading coroutine, which drops it so
+                    // that a later Open loads the screen again.
                     onLoadingUIList.Remove(uiName);
                 }
             }

@@ -38,7 +38,7 @@ public class NetworkTests : IDisposable
 		if (m_Listener != null)
 			m_Listener.Stop();
 		EngineLoop.Reset();
-		// Waiting screens asked for without a UI root stay listed as loading.
+		// Waiting screens whose load has not ended stay listed as loading.
 		((List<string>)typeof(UIs).GetField("onLoadingUIList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Singleton<Role>.DestroyInst();
 		Singleton<Social>.DestroyInst();

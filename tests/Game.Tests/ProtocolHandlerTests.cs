@@ -46,7 +46,7 @@ public class ProtocolHandlerTests : IDisposable
 		BattleManager.Inst.Stop();
 		DamageCalculate.SetRandomIndex(0, 0);
 		EngineLoop.Reset();
-		// screens asked for without a UI root stay listed as loading
+		// screens asked for whose load has not ended stay listed as loading
 		((List<string>)typeof(UIs).GetField("onLoadingUIList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 

@@ -46,7 +46,7 @@ public class SocialWorldTests : IDisposable
 		Singleton<Team>.DestroyInst();
 		Singleton<RedDotMessage>.DestroyInst();
 		Singleton<Mission>.DestroyInst();
-		// A screen opened with nothing loaded stays listed as loading; later opens of it would be dropped.
+		// A screen opened whose load has not ended stays listed as loading; later opens of it would be dropped.
 		((List<string>)typeof(UIs).GetField("onLoadingUIList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 

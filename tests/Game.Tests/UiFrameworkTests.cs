@@ -81,7 +81,7 @@ public class UiFrameworkTests : IDisposable
 		UIs.FreeUI<UIDLBox>();
 		UIs.ClearUIStack();
 		UIs.ClearWaitUI();
-		// A screen whose view can't be had stays "loading" for good; tests that open one clear it.
+		// A screen whose load has not ended stays "loading"; tests that open one clear it.
 		((List<string>)typeof(UIs).GetField("onLoadingUIList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Singleton<Stage>.DestroyInst();
 		Singleton<UILink>.DestroyInst();
@@ -405,6 +405,16 @@ public class UiFrameworkTests : IDisposable
 
 		EngineLoop.Run(10, 0.02f);
 		Assert.False(Singleton<UILink>.Inst.UILinkOpening);
+	}
+
+	[Fact]
+	public void AScreenWhoseViewFailsToLoad_IsNoLongerLoading()
+	{
+		EngineLoop.Step(0.02f);
+		UIs.OpenUI<UIPermanentRed>();
+
+		EngineLoop.Run(10, 0.02f);
+		Assert.False(UIs.HasUIInLoading());
 	}
 
 	// ---- hit markers ----
