@@ -82,7 +82,7 @@ public class Notifications {
             string str = StringUtil.ToText(RMSGlobal.LoadFile(mFileName));
             // Keys are the ids returned by the scheduler. The file replaces the in-memory
             // dictionary as a whole.
-            mNotificationsList = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<int, sNotifications>>(str);
+            mNotificationsList = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<int, sNotifications>>(str) ?? new Dictionary<int, sNotifications>();
             if(mNotificationsList != null)
                 D.Log("mNotificationsListCount = " + mNotificationsList.Count);
             else

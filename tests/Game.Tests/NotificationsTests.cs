@@ -25,4 +25,14 @@ public class NotificationsTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => Main.state == EScene.Login));
 		Assert.True(Notifications.init);
 	}
+
+	[Fact]
+	public void AnEmptySavedFile_StillLetsTheStartReachLogin()
+	{
+		Directory.CreateDirectory(m_Game.ClientData);
+		File.WriteAllText(Path.Combine(m_Game.ClientData, "NotificationsInfo.xml"), "");
+
+		m_Game.ToLogin();
+		Assert.True(Notifications.init);
+	}
 }
