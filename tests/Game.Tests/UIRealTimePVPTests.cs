@@ -77,8 +77,8 @@ public class UIRealTimePVPTests : IDisposable
 		}
 	}
 
-	[Fact]
-	public void TwoQueuedPlayersAreMatched_TheirHitsAreRelayed_AndTheLastTeamStandingWins()
+	// The lobby as abcd, with efgh's role on the stand-in to be matched with, and the duel screen opened.
+	RoleState EnterWithARival()
 	{
 		RoleState second = null;
 		m_Game.EnterLobby("abcd", "secret1", role =>
@@ -89,6 +89,13 @@ public class UIRealTimePVPTests : IDisposable
 			m_Game.Server.State.Accounts.Add(new AccountState { Account = "efgh", Password = "secret1" });
 		});
 		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIRealTimePVP);
+		return second;
+	}
+
+	[Fact]
+	public void TwoQueuedPlayersAreMatched_TheirHitsAreRelayed_AndTheLastTeamStandingWins()
+	{
+		RoleState second = EnterWithARival();
 		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP>(), 100));
 
 		m_Game.Click("UIRealTimePVP/Modes/Btn_Solo");
@@ -181,15 +188,7 @@ public class UIRealTimePVPTests : IDisposable
 	[Fact]
 	public void AUnitSendsItsNextAttackOnceTheServerHasAnsweredTheLast()
 	{
-		RoleState second = null;
-		m_Game.EnterLobby("abcd", "secret1", role =>
-		{
-			Heroes(role);
-			second = Login.NewRole("efgh", "Efgh", 0);
-			Heroes(second);
-			m_Game.Server.State.Accounts.Add(new AccountState { Account = "efgh", Password = "secret1" });
-		});
-		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIRealTimePVP);
+		RoleState second = EnterWithARival();
 		UITeamTests.Click(m_Game, "UIRealTimePVP/Modes/Btn_Solo");
 		// The stand-in's log tells each attack (16/102) that reaches it.
 		StringWriter log = new StringWriter();
