@@ -335,8 +335,8 @@ using UnityEngine;
 
         #region 除出MallEvent
         /// <summary>
-        /// Every event row is added to the full list, whatever its main kind. Only rows of MainKind
-        /// 6 that are open set the pay and spend tags, and the first such row of each kind wins.
+        /// Only rows of MainKind 6 (server-open welfare) are added to the full list. Of those, only
+        /// open rows set the pay and spend tags, and the first such row of each kind wins.
         /// </summary>
         public void ReadMallEventData()
         {
@@ -358,11 +358,11 @@ using UnityEngine;
                                 m_TagSpend = i.Value.TagKind;
                         }
                     }    
+
+
+                    // Calling this again without Reset adds the same rows twice.
+                    m_WelfareAllList.Add( i.Value );
                 }
-
-
-                // Calling this again without Reset adds the same rows twice.
-                m_WelfareAllList.Add( i.Value );
             }
         }
         #endregion
