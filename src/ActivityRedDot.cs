@@ -523,7 +523,7 @@ public class ActivityRedDot : Singleton<ActivityRedDot>
         {
             if (Singleton<Data>.Inst.m_DactivityData.ContainsKey(i))
             {
-                if (Singleton<Data>.Inst.m_DactivityData[i].parameter[0] == iSameSaveTag)
+                if (Singleton<Data>.Inst.m_DactivityData[i].activityKind == ieTag && Singleton<Data>.Inst.m_DactivityData[i].parameter[0] == iSameSaveTag)
                     Singleton<Role>.Inst.activityTimes[i - 1] = iTimes;
             }
         }

@@ -30,7 +30,7 @@ public class RedDotTests : IDisposable
 	}
 }
 
-// RedDotController's observers, without the game.
+// RedDotController's observers and ActivityRedDot's activity counts, without the game.
 public class RedDotUnitTests : ScreenFixture
 {
 	private class Observer : IRedDotObserver
@@ -60,5 +60,27 @@ public class RedDotUnitTests : ScreenFixture
 		dots.RemoveObserver(scroll, ERedDotInfo.MysteryScrollPoint);
 		dots.SendMessage(ERedDotInfo.MysteryScrollPoint);
 		Assert.Single(scroll.Kinds);
+	}
+
+	[Fact]
+	public void MaterialStageTimes_GoToTheMaterialStagesOfItsPage_NotToOtherActivities()
+	{
+		// Activities 1 to 20, all closed so that the dot count after the reply skips them; the
+		// first two material stages share page 2 with the beer contest (activity 3).
+		for (byte id = 1; id <= 20; id++)
+		{
+			ActivityData data = new ActivityData { Id = id, activityKind = EActivityTag.Normal, parameter = new ushort[4] };
+			if (id == (byte)EActivityType.Matreial1 || id == (byte)EActivityType.Matreial2)
+				data.activityKind = EActivityTag.MAterial;
+			if (id == (byte)EActivityType.PinJiu || id >= (byte)EActivityType.Matreial1)
+				data.parameter[0] = 2;
+			Singleton<Data>.Inst.m_DactivityData[id] = data;
+		}
+		Singleton<Role>.Inst.activityTimes[(byte)EActivityType.PinJiu - 1] = 5;
+
+		new ProtocolController().Protocol_020_059(P((byte)EActivityType.Matreial1, (byte)1));
+
+		byte[] times = Singleton<Role>.Inst.activityTimes;
+		Assert.Equal(new byte[] { 5, 1, 1 }, new[] { times[(byte)EActivityType.PinJiu - 1], times[(byte)EActivityType.Matreial1 - 1], times[(byte)EActivityType.Matreial2 - 1] });
 	}
 }
