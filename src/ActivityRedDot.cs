@@ -143,12 +143,10 @@ public class ActivityRedDot : Singleton<ActivityRedDot>
         if (mDataTemp.endYear == 0 && mDataTemp.endMonth == 0 && mDataTemp.endDay == 0)
             return true;
         // Years are stored as offsets from m_BaseYear, so 24 means 2024. Year, month and day are
-        // each compared on their own, not as one combined date.
-        if (mDataTemp.startYear + m_BaseYear > Singleton<Role>.Inst.serverDateTime.Year || mDataTemp.endYear + m_BaseYear < Singleton<Role>.Inst.serverDateTime.Year)
-            return false;
-        if (mDataTemp.startMonth > Singleton<Role>.Inst.serverDateTime.Month || mDataTemp.endMonth < Singleton<Role>.Inst.serverDateTime.Month)
-            return false;
-        if (mDataTemp.startDay > Singleton<Role>.Inst.serverDateTime.Day || mDataTemp.endDay < Singleton<Role>.Inst.serverDateTime.Day)
+        // compared as one date (yyyymmdd), so a range may span months and years.
+        int mToday = Singleton<Role>.Inst.serverDateTime.Year * 10000 + Singleton<Role>.Inst.serverDateTime.Month * 100 + Singleton<Role>.Inst.serverDateTime.Day;
+        if ((mDataTemp.startYear + m_BaseYear) * 10000 + mDataTemp.startMonth * 100 + mDataTemp.startDay > mToday ||
+            (mDataTemp.endYear + m_BaseYear) * 10000 + mDataTemp.endMonth * 100 + mDataTemp.endDay < mToday)
             return false;
         return true;
     }

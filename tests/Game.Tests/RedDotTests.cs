@@ -83,4 +83,29 @@ public class RedDotUnitTests : ScreenFixture
 		byte[] times = Singleton<Role>.Inst.activityTimes;
 		Assert.Equal(new byte[] { 5, 1, 1 }, new[] { times[(byte)EActivityType.PinJiu - 1], times[(byte)EActivityType.Matreial1 - 1], times[(byte)EActivityType.Matreial2 - 1] });
 	}
+
+	[Fact]
+	public void ActivityDot_ShowsOnADayInsideADateRangeThatSpansTwoMonths()
+	{
+		// serverDateTime is 2024-05-08 11:00; the beer contest runs 2024-05-05 to 2024-06-03, all
+		// day, every weekday, and has a try left.
+		Singleton<Role>.Inst.serverStartTime = new DateTime(2024, 5, 1, 0, 0, 0);
+		for (byte id = 1; id <= (byte)EActivityType.PinJiu; id++)
+			Singleton<Data>.Inst.m_DactivityData[id] = new ActivityData { Id = id, activityKind = EActivityTag.Normal, parameter = new ushort[4] };
+		ActivityData beer = Singleton<Data>.Inst.m_DactivityData[(byte)EActivityType.PinJiu];
+		beer.available = 1;
+		beer.timesLimit = 1;
+		beer.weekFlag.flag = 0x7F;
+		beer.startYear = 24;
+		beer.startMonth = 5;
+		beer.startDay = 5;
+		beer.endYear = 24;
+		beer.endMonth = 6;
+		beer.endDay = 3;
+
+		Singleton<ActivityRedDot>.Inst.UpActivityRedDot();
+
+		Assert.True(Singleton<ActivityRedDot>.Inst.m_IsActivity[(byte)EActivityType.PinJiu - 1]);
+		Assert.Equal(1, Singleton<ActivityRedDot>.Inst.m_RedDot);
+	}
 }
