@@ -271,8 +271,9 @@ public class ActivityRedDot : Singleton<ActivityRedDot>
                 if (iIsCalculate == false)
                     return false;
                 byte mKingTimes = Singleton<Role>.Inst.activityTimes[iDataTemp.Id - 1];             // 次數
-                // The count is the VIP level's extra PVP count minus the tries already used today.
-                byte mSumKingPointCount = (byte)(Singleton<Data>.Inst.vipData[(ushort) Singleton<Role>.Inst.roleData.vip].PVPExtraCount - mKingTimes);
+                // The count is the VIP level's extra PVP count minus the tries already used today,
+                // and 0 once they are all used.
+                byte mSumKingPointCount = (byte)Math.Max(0, Singleton<Data>.Inst.vipData[(ushort) Singleton<Role>.Inst.roleData.vip].PVPExtraCount - mKingTimes);
                 byte mKingPointSum = 0;
                 if (IsActivityOpen(iDataTemp) == false)
                 {

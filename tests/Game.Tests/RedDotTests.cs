@@ -108,4 +108,22 @@ public class RedDotUnitTests : ScreenFixture
 		Assert.True(Singleton<ActivityRedDot>.Inst.m_IsActivity[(byte)EActivityType.PinJiu - 1]);
 		Assert.Equal(1, Singleton<ActivityRedDot>.Inst.m_RedDot);
 	}
+
+	[Fact]
+	public void ArenaDot_ShowsNoTriesOnceMoreAreUsedThanTheVipLevelGives()
+	{
+		// The 3-a-side arena is open all day, every weekday; VIP 0 gives 2 tries and 3 are used.
+		for (byte id = 1; id <= (byte)EActivityType.Arena3; id++)
+			Singleton<Data>.Inst.m_DactivityData[id] = new ActivityData { Id = id, activityKind = EActivityTag.Arena, parameter = new ushort[4] };
+		ActivityData arena = Singleton<Data>.Inst.m_DactivityData[(byte)EActivityType.Arena3];
+		arena.available = 1;
+		arena.weekFlag.flag = 0x7F;
+		Singleton<Data>.Inst.vipData = new Dictionary<ushort, VipData> { { 0, new VipData { PVPExtraCount = 2 } } };
+		Singleton<Role>.Inst.activityTimes[(byte)EActivityType.Arena3 - 1] = 3;
+
+		Singleton<ActivityRedDot>.Inst.UpActivityRedDot();
+
+		Assert.Equal(0, Singleton<Role>.Inst.ActivityRedPoint[(byte)EActivityType.Arena3 - 1]);
+		Assert.Equal(0, Singleton<ActivityRedDot>.Inst.m_RedDot);
+	}
 }
