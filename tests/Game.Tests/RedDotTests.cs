@@ -85,28 +85,36 @@ public class RedDotUnitTests : ScreenFixture
 	}
 
 	[Fact]
-	public void ActivityDot_ShowsOnADayInsideADateRangeThatSpansTwoMonths()
+	public void ActivityDot_ShowsOnADayInsideItsDateRange_SpanningTwoMonthsOrInAnyYear()
 	{
-		// serverDateTime is 2024-05-08 11:00; the beer contest runs 2024-05-05 to 2024-06-03, all
-		// day, every weekday, and has a try left.
+		// serverDateTime is 2024-05-08 11:00. The beer contest runs 2024-05-05 to 2024-06-03, the
+		// arena (PVP) from 2024-05-01 to the end of June of any year; both all day, every weekday,
+		// with a try left.
 		Singleton<Role>.Inst.serverStartTime = new DateTime(2024, 5, 1, 0, 0, 0);
-		for (byte id = 1; id <= (byte)EActivityType.PinJiu; id++)
+		for (byte id = 1; id <= (byte)EActivityType.PVP; id++)
 			Singleton<Data>.Inst.m_DactivityData[id] = new ActivityData { Id = id, activityKind = EActivityTag.Normal, parameter = new ushort[4] };
 		ActivityData beer = Singleton<Data>.Inst.m_DactivityData[(byte)EActivityType.PinJiu];
-		beer.available = 1;
-		beer.timesLimit = 1;
-		beer.weekFlag.flag = 0x7F;
-		beer.startYear = 24;
-		beer.startMonth = 5;
+		ActivityData arena = Singleton<Data>.Inst.m_DactivityData[(byte)EActivityType.PVP];
+		foreach (ActivityData data in new[] { beer, arena })
+		{
+			data.available = 1;
+			data.timesLimit = 1;
+			data.weekFlag.flag = 0x7F;
+			data.startYear = 24;
+			data.startMonth = 5;
+		}
 		beer.startDay = 5;
 		beer.endYear = 24;
 		beer.endMonth = 6;
 		beer.endDay = 3;
+		arena.startDay = 1;
+		arena.endMonth = 6;
 
 		Singleton<ActivityRedDot>.Inst.UpActivityRedDot();
 
 		Assert.True(Singleton<ActivityRedDot>.Inst.m_IsActivity[(byte)EActivityType.PinJiu - 1]);
-		Assert.Equal(1, Singleton<ActivityRedDot>.Inst.m_RedDot);
+		Assert.True(Singleton<ActivityRedDot>.Inst.m_IsActivity[(byte)EActivityType.PVP - 1]);
+		Assert.Equal(2, Singleton<ActivityRedDot>.Inst.m_RedDot);
 	}
 
 	[Fact]

@@ -71,4 +71,27 @@ public class UIActivityTests : ScreenFixture
 			.Where(row => row.gameObject.activeSelf).Select(row => row.m_GetActivityIndex).OrderBy(id => id).ToArray();
 		Assert.Equal(new byte[] { 1, 2 }, shown);
 	}
+
+	[Fact]
+	public void ActivityList_ShowsAnActivityOnlyInsideItsDateWindow()
+	{
+		File.WriteAllText(Path.Combine(m_Root, "UI_Activity.json"), ActivityView);
+		UIActivity ui = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Activity"))).GetComponent<UIActivity>();
+		// serverDateTime is 2024-05-08; a zero year, month or day is any.
+		ActivityData twoMonths = Activity(1, EActivityTag.Normal);  // 2024-05-05 to 2024-06-03
+		twoMonths.startYear = 24; twoMonths.startMonth = 5; twoMonths.startDay = 5;
+		twoMonths.endYear = 24; twoMonths.endMonth = 6; twoMonths.endDay = 3;
+		ActivityData anyYear = Activity(2, EActivityTag.Normal);    // 2024-05-01 to 30 June of any year
+		anyYear.startYear = 24; anyYear.startMonth = 5; anyYear.startDay = 1;
+		anyYear.endMonth = 6; anyYear.endDay = 30;
+		ActivityData summer = Activity(3, EActivityTag.Normal);     // June and July of any year
+		summer.startMonth = 6;
+		summer.endMonth = 7;
+
+		ui.LoadDataOpen((byte)EActivityTag.Normal);
+
+		byte[] shown = ui.m_InstantiateParent.GetComponentsInChildren<MActivityGUI>()
+			.Where(row => row.gameObject.activeSelf).Select(row => row.m_GetActivityIndex).OrderBy(id => id).ToArray();
+		Assert.Equal(new byte[] { 1, 2 }, shown);
+	}
 }
