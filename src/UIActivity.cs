@@ -672,6 +672,12 @@ public class UIActivity : UIController
 			return 1;
 		}
 
+		// Same start time: keep the level order (List.Sort does not keep the earlier sort).
+		if( _TempA.startHour == _TempB.startHour && _TempA.startMinute == _TempB.startMinute )
+		{
+			return LvSort( iTempA, iTempB );
+		}
+
 		D.Log( "EarlySort沒交換" );
 		return -1;
 	}

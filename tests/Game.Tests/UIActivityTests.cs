@@ -94,4 +94,24 @@ public class UIActivityTests : ScreenFixture
 			.Where(row => row.gameObject.activeSelf).Select(row => row.m_GetActivityIndex).OrderBy(id => id).ToArray();
 		Assert.Equal(new byte[] { 1, 2 }, shown);
 	}
+
+	[Fact]
+	public void ActivityList_ListsByStartTime_ThenByLevel()
+	{
+		File.WriteAllText(Path.Combine(m_Root, "UI_Activity.json"), ActivityView);
+		UIActivity ui = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Activity"))).GetComponent<UIActivity>();
+		Singleton<Role>.Inst.roleData.level = 50;
+		// Four all-day activities from level 40 down to 10, and one from 20:00 at level 5.
+		for (byte id = 1; id <= 4; id++)
+			Activity(id, EActivityTag.Normal).requireLv = (ushort)(50 - 10 * id);
+		ActivityData evening = Activity(5, EActivityTag.Normal);
+		evening.requireLv = 5;
+		evening.startHour = 20;
+
+		ui.LoadDataOpen((byte)EActivityTag.Normal);
+
+		byte[] listed = ui.m_InstantiateParent.GetComponentsInChildren<MActivityGUI>()
+			.Where(row => row.gameObject.activeSelf).OrderBy(row => row.m_GetDataIndex).Select(row => row.m_GetActivityIndex).ToArray();
+		Assert.Equal(new byte[] { 4, 3, 2, 1, 5 }, listed);
+	}
 }
