@@ -344,7 +344,11 @@ public class UIArena : UIController
         iSavePicObj.GetComponent<BoxCollider>().enabled = false;
         var tSetInfo = iSavePicObj.GetComponent<UIHeroFrame>();
         
-        tSetInfo.SetLeaderBoardRoleInfo();
+        // Without an arena team there is no leader yet, and the role's own portrait stands in.
+        if (iICONID > 0)
+            tSetInfo.SetOnlyHeroIcon(iICONID);
+        else
+            tSetInfo.SetLeaderBoardRoleInfo();
 
         iSavePicObj.SetActive(true);
         iObj.SetActive(false);

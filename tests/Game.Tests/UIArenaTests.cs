@@ -111,6 +111,15 @@ public class UIArenaTests : IDisposable
 	}
 
 	[Fact]
+	public void TheRolesPortraitIsItsArenaTeamsLeader()
+	{
+		EnterArena(role => new ushort[] { 2, 1, 3 }.CopyTo(role.Arena(1).Team, 0));
+		// The frame takes the place of the view's PlayerIcon, beside it.
+		UIHeroFrame leader = m_Game.Find("UIArena/PlayerIcon").parent.Cast<Transform>().Select(t => t.GetComponent<UIHeroFrame>()).Single(f => f != null);
+		Assert.Equal(Singleton<Data>.Inst.m_HeroData[2].IconIndex.ToString(), leader.m_IconSprite.spriteName);
+	}
+
+	[Fact]
 	public void BackFromAFightTheTownIsTheStageAgain_SoTheNextChallengeLoadsItsStage()
 	{
 		EnterArena(role => { });
