@@ -1907,7 +1907,7 @@ public class UIStageInfo : UIController
 
         ChangeASPuzzle();
         bool iIsEnd = false;
-        if (Singleton<Role>.Inst.m_CurPuzzleID >= AS_PUZZLE_ENDID)
+        if (Singleton<Role>.Inst.m_CurPuzzleID > AS_PUZZLE_ENDID)
             iIsEnd = true;
         SetASBtn(iIsEnd);
         m_ASLeftObj.SetActive(!iIsEnd);
