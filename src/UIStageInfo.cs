@@ -1402,7 +1402,12 @@ public class UIStageInfo : UIController
         else
             m_CurTeamAy = iTeamAy;
 
-        Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[0].HeroIDAy = m_CurTeamAy;
+        // The stage team is slot 0, and an AtkCity or BattleWL page's team the slot of its page
+        // type; a master's team is kept in the settings, where UITeam saves it.
+        if (m_Activity_Type == EActivityType.None)
+            Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[0].HeroIDAy = m_CurTeamAy;
+        else if (m_Type != EStageInfoType.Activity)
+            Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo[(int)m_Type].HeroIDAy = m_CurTeamAy;
 
         bool j = m_Type != EStageInfoType.Puzzle ? true : false;
         SetTeamHero(iIsJustLeader: j);

@@ -71,4 +71,23 @@ public class UIStageInfoTests : ScreenFixture
 		Assert.True(ui.transform.Find("AS/Btn_Challenge").GetComponent<UIButton>().isEnabled);
 		Assert.False(ui.transform.Find("AS/Label_Finish").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void StageInfo_ATeamEditedOnAnActivityPage_IsThatActivitysTeamNotTheStageTeam()
+	{
+		UIStageInfo ui = SiegePage();
+		Screens()[typeof(UIFrame).ToString()] = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("UI/UI_Frame"))).GetComponent<UIFrame>();
+		HeroNormalTeamData[] teams = new HeroNormalTeamData[4];
+		for (int i = 0; i < teams.Length; i++)
+			teams[i].HeroIDAy = new uint[3];
+		teams[0].HeroIDAy = new uint[] { 1, 2, 3 };
+		teams[1].HeroIDAy = new uint[] { 4, 5, 6 };
+		Singleton<Warrior>.Inst.m_DeploySaveData.teamInfo = teams;
+		Set(ui, "m_CurTeamAy", teams[1].HeroIDAy);   // the siege's team, as the page opens with it
+
+		ui.TeamHeroCallback(new uint[] { 6, 5, 4 });
+
+		Assert.Equal(new uint[] { 1, 2, 3 }, teams[0].HeroIDAy);
+		Assert.Equal(new uint[] { 6, 5, 4 }, teams[1].HeroIDAy);
+	}
 }
