@@ -360,9 +360,8 @@ public class UIArena : UIController
         byte LastTotalTimes = Singleton<Role>.Inst.activityTimes[(byte)((byte)m_eSaveActivityKind - 1)];
         byte vipCount = Singleton<Data>.Inst.vipData[(ushort)Singleton<Role>.Inst.roleData.vip].PVPExtraCount;
 
-        // Remaining challenges are the VIP count minus the times used; if used is larger the byte
-        // subtraction wraps round to a large value.
-        m_LastTotalTimes = (byte)(vipCount - LastTotalTimes);
+        // Remaining challenges are the VIP count minus the times used, and 0 once they are all used.
+        m_LastTotalTimes = (byte)Math.Max(0, vipCount - LastTotalTimes);
 
         //Check CD
         m_ChallengeTS = Singleton<CArenaData>.Inst.m_RankData[m_ArenaIndex].m_DifferentNowTime(Singleton<CArenaData>.Inst.m_RankData[m_ArenaIndex].m_LastChallengeTime);

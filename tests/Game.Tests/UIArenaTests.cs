@@ -120,6 +120,23 @@ public class UIArenaTests : IDisposable
 	}
 
 	[Fact]
+	public void MoreTriesUsedThanTheVipLevelGives_LeavesNoneToChallenge()
+	{
+		RoleState role = null;
+		EnterArena(r => role = r);
+		// The day's tries (20/3): more of the arena's used than VIP 0 gives.
+		lock (m_Game.Server.Sync)
+		{
+			role.ActivityTimes[Tables.Rows<ActivityData>("ActivityData").Where(a => a.activityKind == EActivityTag.Arena).OrderBy(a => a.Id).First().SaveIndex - 1] = 9;
+			m_Game.Server.Online(role.Id).Send(20, 3, role.ActivityTimes);
+		}
+		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIArena_Hall);
+		Click("UIArena_Hall/Entries/Entry");
+		byte vip = Singleton<Data>.Inst.vipData[0].PVPExtraCount;
+		Assert.True(m_Game.RunUntil(() => m_Game.Label("UIArena/LastTimes") == Text.Get(80029) + " [D6CB59]0/" + vip + "[-]", 300));
+	}
+
+	[Fact]
 	public void BackFromAFightTheTownIsTheStageAgain_SoTheNextChallengeLoadsItsStage()
 	{
 		EnterArena(role => { });
