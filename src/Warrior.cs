@@ -1551,9 +1551,9 @@ public class Warrior : Singleton<Warrior>
     {
         if (!warriors.ContainsKey(warriorIndex))
         { return; }
-        // Clears the reverse index before the record is removed, while its NPC ID is still
-        // readable.
-        SetWarriorIndex(warriors[warriorIndex].npcId, 0);
+        // Drops the NPC ID from the reverse index before the record is removed, while its NPC ID
+        // is still readable.
+        warriorsIndex.Remove(warriors[warriorIndex].npcId);
         warriors.Remove(warriorIndex);
     }
 

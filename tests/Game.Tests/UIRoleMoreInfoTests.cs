@@ -331,6 +331,18 @@ public class UIRoleMoreInfoUnitTests : ScreenFixture
 		Assert.Equal(new ushort[] { 12, 3 }, new[] { sent.packet.Get<ushort>(), sent.packet.Get<ushort>() });
 	}
 
+	// The server takes a hero away (8/2): the hero is no longer counted as owned.
+	[Fact]
+	public void AHeroTakenAwayByTheServer_IsNoLongerOwned()
+	{
+		Singleton<Data>.Inst.m_HeroData[5] = new HeroData { ID = 5 };
+		Singleton<Warrior>.Inst.AddWarrior(5, new WarriorSaveData { npcId = 5 });
+
+		new ProtocolController().Protocol_008_002(P((ushort)5));
+
+		Assert.False(Singleton<Warrior>.Inst.HaveWarrior(5));
+	}
+
 	// One scroll row of the overview: eight slots, each a hero frame with its name, count and bar
 	// beside it.
 	private static MOverviewData OverviewRow(UILabel[] iNames)
