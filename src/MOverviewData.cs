@@ -272,7 +272,12 @@ public class MOverviewData : MonoBehaviour
         else
         {
             if (UIs.GetUI<UIRoleMoreInfo>().m_RoleStar != Singleton<Warrior>.Inst.GetWarrior(Singleton<Warrior>.Inst.GetWarriorIndex((ushort)UIs.GetUI<UIRoleMoreInfo>().m_RoleID)).star)
+            {
+                // The star changed since the hero was chosen; an unowned hero stays at star 1.
+                if (Singleton<Warrior>.Inst.GetWarriorIndex((ushort)UIs.GetUI<UIRoleMoreInfo>().m_RoleID) != 0)
+                    UIs.GetUI<UIRoleMoreInfo>().m_RoleStar = Singleton<Warrior>.Inst.GetWarrior(Singleton<Warrior>.Inst.GetWarriorIndex((ushort)UIs.GetUI<UIRoleMoreInfo>().m_RoleID)).star;
                 UIs.GetUI<UIRoleMoreInfo>().Load3DModel(UIs.GetUI<UIRoleMoreInfo>().m_RoleStar);
+            }
         }
         // An active sticker means this slot was marked as recruitable or promotable.
         if (m_HeroFrame[UIs.GetUI<UIRoleMoreInfo>().m_RoleDataInx % 8].GetComponent<UIHeroFrame>().m_SprStickers.gameObject.activeSelf)

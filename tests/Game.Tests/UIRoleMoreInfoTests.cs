@@ -132,6 +132,32 @@ public class UIRoleMoreInfoTests : IDisposable
 		Assert.Equal(0, Bag.Inst.GetItemCount(42004));
 		Assert.Equal(13500u, Role.Inst.roleData.money);
 	}
+	// Hero 2 (star 2), chosen as the overview opens, raised to star 3 by the server (3/0 type 64):
+	// a tap on it shows its model at star 3.
+	[Fact]
+	public void TheOverviewsChosenHeroRisesAStar_ATapOnItShowsItsModelAtTheNewStar()
+	{
+		RoleState role = m_Game.EnterLobby("restarer", "secret1", Tokens);
+		UITeamTests.Click(m_Game, "UIFunctionColumns/Horizontal/Btn_7/6");
+		UITeamTests.Click(m_Game, "UIMyRoles/Btn_Overview");
+		Transform slot = null;
+		Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRoleMoreInfo>() && (slot = Array.Find(m_Game.Find("UIRoleMoreInfo/OverviewInfo/DragUI").GetComponentsInChildren<Transform>(false), t => t.name.StartsWith("2_"))) != null));
+		Assert.Equal(2, UIs.GetUI<UIRoleMoreInfo>().m_RoleID);
+		MNewRoleManager model = UIs.GetUI<UIRoleMoreInfo>().m_RoleTraf.GetComponent<MNewRoleManager>();
+		Assert.Equal(2, model.m_RoleStar);
+
+		lock (m_Game.Server.Sync)
+		{
+			HeroState hero = role.FindHero(2);
+			hero.Data.star = 3;
+			m_Game.Server.Online(role.Id).Send(3, 0, (ushort)64, hero.Data);
+		}
+		Assert.True(m_Game.RunUntil(() => Warrior.Inst.GetWarriorByID(2).star == 3, 300));
+		UICamera.Notify(slot.gameObject, "OnClick", null);
+
+		Assert.Equal(3, model.m_RoleStar);
+	}
+
 	[Fact]
 	public void TheRelationsPage_ShowsTheHerosRelations_AndWhatTheFormedOnesAdd()
 	{
