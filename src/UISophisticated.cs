@@ -372,7 +372,7 @@ public class UISophisticated : UIController
                 for (int i = 0; i < 2; ++i)
                 {
                     this.m_SophisticatedSpend[0].GetComponent<UILabel>("Label" + (i + 1) + "_2").text = Singleton<Bag>.Inst.GetItemCount(33015).ToString() + "/" + (Function.GetFormulaResult((ushort)FormulaSet.ItemID_Item, (byte)m_ItemData.color) * (i == 0 ? 1 : 10));
-                    this.m_SophisticatedSpend[0].GetComponent<UILabel>("Label" + (i + 1) + "_3").text = (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_Consume == (int)ESophisticated.iCash ? 1 : m_SophisticatedNumber == 1 ? 1 : 10)) + "";
+                    this.m_SophisticatedSpend[0].GetComponent<UILabel>("Label" + (i + 1) + "_3").text = (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (i == 0 ? 1 : 10)) + "";
                 }
                 break;
             case 2:
@@ -444,7 +444,7 @@ public class UISophisticated : UIController
     {
         // Cost is the color formula for money on the item path and for cash on the cash path, times
         // 10 for ten refines, so a base of 500 gives 5000. This same expression is repeated in
-        // UpdateSpend and in the send and log lines below, so change them together.
+        // the send and log lines below, so change them together.
         if (!Singleton<Role>.Inst.CheckPrice(m_Consume == (int)ESophisticated.iItem ? ECurrency.Money : ECurrency.Cash, (uint)(Function.GetFormulaResult((ushort)(m_Consume == (int)ESophisticated.iItem ? (int)FormulaSet.Money_Item : (int)FormulaSet.Cash_Item), (byte)m_ItemData.color) * (m_SophisticatedNumber == 1 ? 1 : 10))))
             return;
         // With too few stones (item 33015) the player gets a prompt instead of a request. Choosing

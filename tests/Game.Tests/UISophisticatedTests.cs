@@ -59,5 +59,10 @@ public class UISophisticatedTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.cash == 190u, 300));
 		UITeamTests.Click(m_Game, "UISophisticated/Again/Btn_YES2");
 		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.cash == 90u, 300));
+
+		// Back to the refine buttons: the again panel's single and ten-times prices are set.
+		UITeamTests.Click(m_Game, "UISophisticated/Btn_Previous");
+		uint one = uint.Parse(m_Game.Label("UISophisticated/Again/Spend_Item/Label1_3"));
+		Assert.Equal(one * 10, uint.Parse(m_Game.Label("UISophisticated/Again/Spend_Item/Label2_3")));
 	}
 }
