@@ -3,7 +3,7 @@
 /// </summary>
 public enum ESophisticated
 {
+	iGen,
 	iItem,
-	iCash,
-	iGen
+	iCash
 }

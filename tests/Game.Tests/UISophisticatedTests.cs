@@ -48,6 +48,14 @@ public class UISophisticatedTests : IDisposable
 		UITeamTests.Click(m_Game, "UISophisticated/Again/Btn_Discard");
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISophisticated/Refine"), 300));
 		Assert.Equal(before, Warrior.Inst.GetWarriorBag(1, 1).EffectIdx);
+
+		// One more refine for silver and stones, then back: the again panel's silver row prices
+		// one refine and ten.
+		UITeamTests.Click(m_Game, "UISophisticated/Refine/Btn_YES1");
+		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UISophisticated/Again"), 300));
+		UITeamTests.Click(m_Game, "UISophisticated/Btn_Previous");
+		Assert.Equal("500", m_Game.Label("UISophisticated/Again/Spend_Item/Label1_3"));
+		Assert.Equal("5000", m_Game.Label("UISophisticated/Again/Spend_Item/Label2_3"));
 	}
 
 	// Ten refines for gold cost ten times one, as the mall prices them.
@@ -59,10 +67,5 @@ public class UISophisticatedTests : IDisposable
 		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.cash == 190u, 300));
 		UITeamTests.Click(m_Game, "UISophisticated/Again/Btn_YES2");
 		Assert.True(m_Game.RunUntil(() => Role.Inst.roleData.cash == 90u, 300));
-
-		// Back to the refine buttons: the again panel's single and ten-times prices are set.
-		UITeamTests.Click(m_Game, "UISophisticated/Btn_Previous");
-		uint one = uint.Parse(m_Game.Label("UISophisticated/Again/Spend_Item/Label1_3"));
-		Assert.Equal(one * 10, uint.Parse(m_Game.Label("UISophisticated/Again/Spend_Item/Label2_3")));
 	}
 }
