@@ -615,9 +615,7 @@ public class UIScrollViewEx : MonoBehaviour
 	                Transform iTmp, onSetData iOnSetData, ref T[] iComponentAy, eScrollType iType = eScrollType.Forward) where T : Component
 	{
 		m_Type = iType;
-		// Always initialises as Forward, overriding the m_Type set above, so iType has no effect
-		// here.
-		Init(iWidth, iHeight, iCell, iPos, iDataCount, iTmp, iOnSetData, false, eScrollType.Forward);
+		Init(iWidth, iHeight, iCell, iPos, iDataCount, iTmp, iOnSetData, false, iType);
 
 		for (int i = 0; i < MAX_WIDTH * MAX_HEIGH; ++i)
 		{

@@ -183,7 +183,8 @@ public class UiFrameworkTests : IDisposable
 	// ---- the recycled scroll list ----
 
 	static UIScrollViewEx MakeScrollList(int width, int height, int count, Dictionary<int, int> shown,
-		UIScrollView.Movement movement = UIScrollView.Movement.Vertical, UIScrollViewEx.eScrollType type = UIScrollViewEx.eScrollType.Forward)
+		UIScrollView.Movement movement = UIScrollView.Movement.Vertical, UIScrollViewEx.eScrollType type = UIScrollViewEx.eScrollType.Forward,
+		UILabel[] parts = null)
 	{
 		GameObject scroll = new GameObject("Scroll");
 		scroll.AddComponent<UIPanel>().SetRect(0f, -300f, 300f, 300f);
@@ -191,8 +192,12 @@ public class UiFrameworkTests : IDisposable
 		UIScrollViewEx list = scroll.AddComponent<UIScrollViewEx>();
 		GameObject row = new GameObject("Row");
 		row.transform.parent = scroll.transform;
-		list.Init(width, height, new Vector2(100f, 100f), Vector3.zero, count, row.transform,
-			(data, obj) => shown[obj] = data, true, type);
+		if (parts != null)
+			list.Init<UILabel>(width, height, new Vector2(100f, 100f), Vector3.zero, count, row.transform,
+				(data, obj) => shown[obj] = data, ref parts, type);
+		else
+			list.Init(width, height, new Vector2(100f, 100f), Vector3.zero, count, row.transform,
+				(data, obj) => shown[obj] = data, true, type);
 		return list;
 	}
 
@@ -250,6 +255,18 @@ public class UiFrameworkTests : IDisposable
 		ScrollTo(list, 700f, 0f, true);
 		Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { columns[0], columns[1], columns[2], columns[3] });
 		Assert.Equal(0f, list.GetObject(0).transform.localPosition.x, 3);
+	}
+
+	[Fact]
+	public void ScrollList_MadeWithAPartPerRow_GrowsBackwardWhenAsked()
+	{
+		Dictionary<int, int> rows = new Dictionary<int, int>();
+		UILabel[] parts = new UILabel[4];
+		UIScrollViewEx list = MakeScrollList(1, 4, 8, rows, UIScrollView.Movement.Vertical, UIScrollViewEx.eScrollType.Backward, parts);
+		Assert.Equal(100f, list.GetObject(1).transform.localPosition.y, 3);
+
+		ScrollTo(list, 0f, -700f);
+		Assert.Equal(new[] { 4, 5, 6, 7 }, new[] { rows[0], rows[1], rows[2], rows[3] });
 	}
 
 	// ---- coroutines ----
