@@ -603,8 +603,7 @@ public class UIScrollViewEx : MonoBehaviour
 			 }
         }
 
-        // The template stays hidden so only the pooled clones show; StartShowReward still reads
-        // its last local position.
+        // The template stays hidden so only the pooled clones show.
         iTmp.gameObject.SetActive(false);
 
         // Recompute dragging only after the pool and thresholds exist, because it reads mUIPanel.
@@ -1020,7 +1019,7 @@ public class UIScrollViewEx : MonoBehaviour
         {
             for (int i = 0; i < m_List.Count; ++i)
             {
-                Vector3 _ZeroChildPos = m_RewardBarSampleObj.transform.localPosition;
+                Vector3 _ZeroChildPos = mOriPos;
                 float _YAdjust = CELL_HEIGHT * i;
                 m_List[i].transform.localPosition = new Vector3(_ZeroChildPos.x, _ZeroChildPos.y + _YAdjust, _ZeroChildPos.z);
             }
@@ -1056,10 +1055,10 @@ public class UIScrollViewEx : MonoBehaviour
         Audio.PlaySound(RewardBar_SlideInSound, null);
 
         Vector3 _ObjPos = iTweenObj.transform.localPosition;
-        // The bar starts at 0 on the scroll-cross axis and tweens to RewardBar_StartPos there,
-        // keeping its other coordinates.
-        Vector3 _StartPos = new Vector3(this.ScrollView.movement == UIScrollView.Movement.Vertical ? 0 : _ObjPos.x, this.ScrollView.movement == UIScrollView.Movement.Horizontal ? 0 : _ObjPos.y, _ObjPos.z);
-        Vector3 _TargetPos = new Vector3(this.ScrollView.movement == UIScrollView.Movement.Vertical ? RewardBar_StartPos.x : _ObjPos.x, this.ScrollView.movement == UIScrollView.Movement.Horizontal ? RewardBar_StartPos.y : _ObjPos.y, _ObjPos.z);
+        // The bar starts at RewardBar_StartPos on the scroll-cross axis and tweens back into its
+        // slot, keeping its other coordinates.
+        Vector3 _StartPos = new Vector3(this.ScrollView.movement == UIScrollView.Movement.Vertical ? RewardBar_StartPos.x : _ObjPos.x, this.ScrollView.movement == UIScrollView.Movement.Horizontal ? RewardBar_StartPos.y : _ObjPos.y, _ObjPos.z);
+        Vector3 _TargetPos = _ObjPos;
 
         iTweenObj.SetActive(true);
         iTweenObj.transform.localPosition = _StartPos;

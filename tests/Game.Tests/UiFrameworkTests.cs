@@ -269,6 +269,28 @@ public class UiFrameworkTests : IDisposable
 		Assert.Equal(new[] { 4, 5, 6, 7 }, new[] { rows[0], rows[1], rows[2], rows[3] });
 	}
 
+	[Fact]
+	public void RewardReveal_SlidesEachBarIntoItsSlot_AndGrowingUpward_StacksFromTheListStart()
+	{
+		foreach (UIScrollViewEx.EDataGrowthDirectionType direction in new[] {
+			UIScrollViewEx.EDataGrowthDirectionType.Top_To_Bottom, UIScrollViewEx.EDataGrowthDirectionType.Bottom_To_Top })
+		{
+			UIScrollViewEx list = MakeScrollList(1, 4, 3, new Dictionary<int, int>());
+			list.gameObject.AddComponent<SpringPanel>().enabled = false;
+			list.StartShowReward(direction);
+			for (int frame = 0; frame < 500 && list.m_IsEffects; frame++)
+				EngineLoop.Step(0.02f);
+			Assert.False(list.m_IsEffects);
+
+			float step = direction == UIScrollViewEx.EDataGrowthDirectionType.Top_To_Bottom ? -100f : 100f;
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Equal(0f, list.GetObject(i).transform.localPosition.x, 3);
+				Assert.Equal(i * step, list.GetObject(i).transform.localPosition.y, 3);
+			}
+		}
+	}
+
 	// ---- coroutines ----
 
 	[Fact]
