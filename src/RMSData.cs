@@ -445,7 +445,7 @@ public partial class RMSData  {
                 if (GUtil.In<EBundlePackage>(_Tmp.Package, iPackageAy))
                 {
                     AssetsInfo _Local = null;
-                    if (RMSGlobal.m_PAInfoList_Local.Infos.TryGetValue(_Tmp.Name, out _Local))
+                    if (RMSGlobal.m_PAInfoList_Local.Infos.TryGetValue(_Tmp.Name, out _Local) && _Local.MD5 == _Tmp.MD5)
                     {
                         continue;
                     }

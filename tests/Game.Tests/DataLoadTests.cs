@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using Newtonsoft.Json;
 using Xunit;
 
 // The data tables as the start loads them (Data.StartLoad through RMS): the rows each job reads,
-// and a file that doesn't match its reader.
+// a file that doesn't match its reader, and the resource packages fetched from the server.
 public class DataLoadTests
 {
 	[Fact]
@@ -48,6 +49,25 @@ public class DataLoadTests
 		{
 			UnityEngine.Resources.RootPath = root;
 			Directory.Delete(copy, true);
+		}
+	}
+
+	[Fact]
+	public void APackageThatChangedOnTheServer_IsDownloadedAgain()
+	{
+		using (GameHarness game = new GameHarness())
+		{
+			Assert.True(game.RunUntil(() => Main.state == EScene.Contract || Main.state == EScene.Login));
+			string server = File.ReadAllText(Path.Combine(UnityEngine.Resources.RootPath, "Server", "Android", "BasePackageList.txt"));
+			string saved = Path.Combine(game.ClientData, "BasePackageList.txt");
+			AssetInfoList local = JsonConvert.DeserializeObject<AssetInfoList>(File.ReadAllText(saved));
+			local.Infos["Base"].MD5 = "an older Base";
+			File.WriteAllText(saved, JsonConvert.SerializeObject(local));
+
+			CoroutineMgr.CoroutineEx load = CoroutineMgr.StartCoroutineEx(RMS.DownLoadBasePackage(new[] { EBundlePackage.Base }));
+			Assert.True(game.RunUntil(() => !load.IsRunning));
+			Assert.Equal(JsonConvert.DeserializeObject<AssetInfoList>(server).Infos["Base"].MD5,
+				JsonConvert.DeserializeObject<AssetInfoList>(File.ReadAllText(saved)).Infos["Base"].MD5);
 		}
 	}
 }
