@@ -906,12 +906,13 @@ public static class Function
 
         while (t < duration)
         {
-            // vector3 is a struct parameter, so these lerped values stay local to the iterator and
-            // are never seen by the caller.
+            // vector3 is a struct parameter that the caller never sees, so each frame's value is
+            // handed out as Current, ending with to itself.
             vector3 = Vector3.Lerp(from, to, t / duration);
-            yield return null;//返回下一幀
+            yield return vector3;//返回下一幀
             t += Time.deltaTime;
         }
+        yield return to;
     }
 
     /// <summary>

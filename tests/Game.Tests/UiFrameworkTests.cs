@@ -294,6 +294,19 @@ public class UiFrameworkTests : IDisposable
 	// ---- coroutines ----
 
 	[Fact]
+	public void VectorFade_HandsOutEachFramesValue_EndingAtItsTarget()
+	{
+		IEnumerator fade = Vector3.zero.Fade(0.1f, new Vector3(10f, 0f, 0f));
+		List<float> seen = new List<float>();
+		while (fade.MoveNext())
+		{
+			seen.Add(((Vector3)fade.Current).x);
+			EngineLoop.Step(0.025f);
+		}
+		Assert.Equal(new[] { 0f, 2.5f, 5f, 7.5f, 10f }, seen.ToArray());
+	}
+
+	[Fact]
 	public void CoroutineMgr_RunsNestedRoutines_WaitsOnAnEvent_AndReportsHowEachEnded()
 	{
 		List<string> log = new List<string>();
