@@ -258,7 +258,8 @@ public class RMSGlobal
 
         foreach (AssetsInfo _Info in m_PAInfoList_FTP.Infos.Values)
         {
-            m_BundlePackageCourse[_Info.Package] &= m_PAInfoList_Local.Infos.ContainsKey(_Info.Name);
+            AssetsInfo _Local = null;
+            m_BundlePackageCourse[_Info.Package] &= m_PAInfoList_Local.Infos.TryGetValue(_Info.Name, out _Local) && _Local.MD5 == _Info.MD5;
         }
 
         if (!m_IsDownLoadAll)

@@ -53,7 +53,7 @@ public class DataLoadTests
 	}
 
 	[Fact]
-	public void APackageThatChangedOnTheServer_IsDownloadedAgain()
+	public void APackageThatChangedOnTheServer_IsDownloadedAgainAtTheNextStart()
 	{
 		using (GameHarness game = new GameHarness())
 		{
@@ -64,8 +64,8 @@ public class DataLoadTests
 			local.Infos["Base"].MD5 = "an older Base";
 			File.WriteAllText(saved, JsonConvert.SerializeObject(local));
 
-			CoroutineMgr.CoroutineEx load = CoroutineMgr.StartCoroutineEx(RMS.DownLoadBasePackage(new[] { EBundlePackage.Base }));
-			Assert.True(game.RunUntil(() => !load.IsRunning));
+			game.StartClient();
+			Assert.True(game.RunUntil(() => Main.state == EScene.Contract || Main.state == EScene.Login));
 			Assert.Equal(JsonConvert.DeserializeObject<AssetInfoList>(server).Infos["Base"].MD5,
 				JsonConvert.DeserializeObject<AssetInfoList>(File.ReadAllText(saved)).Infos["Base"].MD5);
 		}
