@@ -1004,11 +1004,13 @@ public class FightUnitMixed : FightUnit
         FightUnit tAttacker = m_FightMgr.GetFightUnit(iRoleID);
         DamageParas tParas = new DamageParas();
         // If this client sent the status itself, the saved attacker and damage parameters replace
-        // the ones looked up by ID.
+        // the ones looked up by ID. The entry serves that one echo only, so a later add of the same
+        // status by another unit keeps its own attacker.
         if (m_PreStatuses.ContainsKey(iStatusID))
         {
             tAttacker = m_PreStatuses[iStatusID].m_Attacker;
             tParas = m_PreStatuses[iStatusID].m_DamageParas;
+            m_PreStatuses.Remove(iStatusID);
         }
 
         base.AddStatus(tStatus, tAttacker, ref tParas);

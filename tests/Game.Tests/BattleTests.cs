@@ -568,6 +568,38 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
+	public void MixedVerify_AStatusThisClientSentOnceKeepsTheNextAttackersOwn()
+	{
+		Status(91, EStatusKind.Damage, 7, 50);
+		MixedBattle battle = new MixedBattle();
+		battle.Sim.Summoner = m_Sim.Summoner;
+		FightUnit a = battle.Add(Role(1, 1, 0f, Attr()));
+		FightUnit b = battle.Add(Role(5, 2, 2f, Attr()));
+		FightUnit c = battle.Add(Role(6, 2, -2f, Attr()));
+		battle.Sim.ToReady();
+		battle.Sim.ReadyToGo(true);
+		// Role 1 is this client's hero, in a fight under way.
+		Singleton<Role>.Inst.roleId = 77;
+		Singleton<Stage>.Inst.roles[1].ownerId = 77;
+		BattleManager.Inst.EnterStageDo(0).MoveNext();
+		try
+		{
+			// Role 1 puts the status on role 5 and the server answers; later role 6 puts it on again.
+			DamageParas paras = new DamageParas { AttackerRoleID = 1 };
+			b.TryToAddStatus(StatusFactory.Get(91, 1), a, ref paras);
+			battle.AddStatusByServer(ServerPacket(5, (ushort)91, (ushort)1, 1u));
+			battle.AddStatusByServer(ServerPacket(5, (ushort)91, (ushort)1, 6u));
+
+			Dictionary<ushort, Status> statuses = (Dictionary<ushort, Status>)typeof(FightUnit).GetField("m_Statuses", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
+			Assert.Same(c, statuses[7].Attacker);
+		}
+		finally
+		{
+			BattleManager.Inst.Stop();
+		}
+	}
+
+	[Fact]
 	public void BattleNotices_AreReadKindByKind()
 	{
 		Singleton<BattleMessage>.DestroyInst();
