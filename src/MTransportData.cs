@@ -93,9 +93,8 @@ public class MTransportData : MonoBehaviourEx
 			{
 				if (iRewardData[i].kind == EReward.Money)
 				{
-					// Integer division runs before the multiply, so the remainder is dropped
-					// first: 250 / 100 * 17 gives 2 * 17 = 34, and any amount under 100 gives 0.
-					count = (uint)(iRewardData[i].stackCount / 100 * 17);
+					// 17 percent, rounded down: 250 gives 42.
+					count = (uint)(iRewardData[i].stackCount * 17 / 100);
 				}
 				else
 				{
@@ -144,16 +143,15 @@ public class MTransportData : MonoBehaviourEx
 			count = (uint)(iRewardCount);
 			break;
 		case 1:
-			// Dividing by 100 first drops the remainder: 250 with one robbery gives 2 * 84 = 168,
-			// and amounts under 100 give 0.
-			count = (uint)(iRewardCount / 100 * 84);
+			// 84 percent, rounded down: 250 with one robbery gives 210.
+			count = (uint)(iRewardCount * 84 / 100);
 			break;
 		case 2:
-			count = (uint)(iRewardCount / 100 * 68);
+			count = (uint)(iRewardCount * 68 / 100);
 			break;
 		// Three or more robberies all fall here, so the cut stops at half.
 		default:
-			count = (uint)(iRewardCount / 100 * 50);
+			count = (uint)(iRewardCount * 50 / 100);
 			break;
 		}
 		return count;

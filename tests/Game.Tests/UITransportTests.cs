@@ -117,14 +117,14 @@ public class UITransportUnitTests : ScreenFixture
 
 		row.SetTransportReward(rewards, states, 1);
 
-		Assert.Equal("168", row.m_ItemFrames[0].m_ItemNumLabel.text);   // money: 250 / 100 * 84
+		Assert.Equal("210", row.m_ItemFrames[0].m_ItemNumLabel.text);   // money: 84% of 250
 		Assert.Equal("11", row.m_ItemFrames[1].m_ItemNumLabel.text);    // items: 13 * 5/6 = 10.8
 		Assert.Equal("6", row.m_ItemFrames[2].m_ItemNumLabel.text);
 		Assert.Equal("7", row.m_ItemFrames[3].m_ItemNumLabel.text);
 
 		row.SetRobberyReward(rewards, states);
 
-		Assert.Equal("34", row.m_ItemFrames[0].m_ItemNumLabel.text);    // the robber: 17 per 100 of the money
+		Assert.Equal("42", row.m_ItemFrames[0].m_ItemNumLabel.text);    // the robber: 17% of the money, 42.5
 		Assert.Equal("3", row.m_ItemFrames[1].m_ItemNumLabel.text);     // and a sixth of each robbable item, 2.2
 		Assert.False(row.m_ItemFrames[3].m_ItemNumLabel.gameObject.activeSelf);
 	}
