@@ -289,12 +289,12 @@ public class MRealPVPManage : Singleton<MRealPVPManage>
             // next day.
             _EndRecord = (i == m_ActivityData.Length - 1);//看看是不是最後比記錄了
 
-            // Set when a previous pass ran past the stop time; pushes this start ahead by the days
-            // already skipped.
+            // Set on each step to the next day; pushes every activity's start one day ahead, to the
+            // day now walked.
             if (m_TF)
             {
-                StartTime[i] += new System.TimeSpan(RecordDay, 0, 0, 0);
-                m_TF = false;
+                StartTime[i] += new System.TimeSpan(1, 0, 0, 0);
+                m_TF = !_EndRecord;
             }
 
             //眼前星期為開放時間內的狀況
@@ -354,6 +354,7 @@ public class MRealPVPManage : Singleton<MRealPVPManage>
                 {
                     iWeek = iWeek + 1 <= System.DayOfWeek.Saturday ? iWeek + 1 : 0;
                     RecordDay++;//紀錄超出當天幾天
+                    m_TF = true;
                     RecordFirstOneData = false;
                     SetOpenTimeAndData(iWeek);
                 }

@@ -257,4 +257,23 @@ public class UIRealTimePVPScheduleTests : ScreenFixture
 
 		Assert.Equal(MRealPVPManage.eTimeStartORStop.None, MRealPVPManage.Inst.m_CurrentSituation);
 	}
+
+	// Wednesday 11:00, both rows closed today and on Thursday: the second row opens on Friday and the
+	// first on Saturday, each from 10:00 to 10:30, a time of day already past today.
+	[Fact]
+	public void RealTimePVP_AfterClosedDaysTheNextOpenRowsTimeIsCountedFromItsDay()
+	{
+		ActivityData first = new ActivityData { Id = (byte)EActivityType.TimePvP, available = 1, startHour = 10, endHour = 10, endMinute = 30 };
+		ActivityData second = new ActivityData { Id = (byte)EActivityType.TimePvP2, available = 1, startHour = 10, endHour = 10, endMinute = 30 };
+		first.weekFlag.flag = 1 << (int)DayOfWeek.Saturday;
+		second.weekFlag.flag = 1 << (int)DayOfWeek.Friday;
+		Singleton<Data>.Inst.m_DactivityData[first.Id] = first;
+		Singleton<Data>.Inst.m_DactivityData[second.Id] = second;
+
+		MRealPVPManage.Inst.DoSetActivityData();
+
+		Assert.Equal(MRealPVPManage.eTimeStartORStop.Start, MRealPVPManage.Inst.m_CurrentSituation);
+		Assert.Same(second, MRealPVPManage.Inst.m_NowData);
+		Assert.Equal(TimeSpan.FromHours(47), MRealPVPManage.Inst.m_LeftTime);
+	}
 }
