@@ -1547,9 +1547,9 @@ public static class Activities
 			uint n = reward.parameters[1];
 			int[] kept = { 100, 84, 68, 50 };
 			if (robber)
-				n = reward.kind == EReward.Money ? n / 100 * 17 : (uint)Math.Ceiling(n / 6.0);
+				n = reward.kind == EReward.Money ? n * 17 / 100 : (uint)Math.Ceiling(n / 6.0);
 			else if (cut && robbed > 0)
-				n = reward.kind == EReward.Money ? n / 100 * (uint)kept[Math.Min(robbed, 3)] : (uint)Math.Ceiling(n * (6 - Math.Min(robbed, 3)) / 6.0);
+				n = reward.kind == EReward.Money ? n * (uint)kept[Math.Min(robbed, 3)] / 100 : (uint)Math.Ceiling(n * (6 - Math.Min(robbed, 3)) / 6.0);
 			rewards.Add(new RewardData(reward.kind, reward.parameters[0], n));
 		}
 		return rewards;
