@@ -92,6 +92,17 @@ public class UIRealTimePVPTests : IDisposable
 		return second;
 	}
 
+	// The rival logged in on its own connection and queued for a solo duel (16/1).
+	Player QueueTheRival(RoleState second)
+	{
+		Player player = new Player(m_Game.Server.Port, "efgh", "secret1");
+		Assert.True(m_Game.RunUntil(() => m_Game.Server.Online(second.Id) != null, 100));
+		Packet queue = new Packet();
+		queue.Add(1);
+		player.Send(16, 1, queue);
+		return player;
+	}
+
 	[Fact]
 	public void TwoQueuedPlayersAreMatched_TheirHitsAreRelayed_AndTheLastTeamStandingWins()
 	{
@@ -100,12 +111,8 @@ public class UIRealTimePVPTests : IDisposable
 
 		m_Game.Click("UIRealTimePVP/Modes/Btn_Solo");
 		Assert.True(m_Game.RunUntil(() => m_Game.Visible("UIRealTimePVP/Loading"), 100));
-		using (Player player = new Player(m_Game.Server.Port, "efgh", "secret1"))
+		using (Player player = QueueTheRival(second))
 		{
-			Assert.True(m_Game.RunUntil(() => m_Game.Server.Online(second.Id) != null, 100));
-			Packet queue = new Packet();
-			queue.Add(1);
-			player.Send(16, 1, queue);
 			Assert.True(m_Game.RunUntil(() => UIs.Visible<UIRealTimePVP_TeamInfo>(), 100));
 			Assert.Equal("Efgh", m_Game.Label("UIRealTimePVP_TeamInfo/Self/Info1/Team/Name"));
 
@@ -159,12 +166,8 @@ public class UIRealTimePVPTests : IDisposable
 		});
 		UIs.GetUI<UIMain>().OnClickOpenUI(EInterFaceKind.UIRealTimePVP);
 		UITeamTests.Click(m_Game, "UIRealTimePVP/Modes/Btn_Solo");
-		using (Player player = new Player(m_Game.Server.Port, "efgh", "secret1"))
+		using (Player player = QueueTheRival(second))
 		{
-			Assert.True(m_Game.RunUntil(() => m_Game.Server.Online(second.Id) != null, 100));
-			Packet queue = new Packet();
-			queue.Add(1);
-			player.Send(16, 1, queue);
 			// A team of two against one of three; the game's two fall to the second player's hits.
 			Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Count == 5, 900));
 			uint theirs = Singleton<Stage>.Inst.roles.Values.First(r => r.force == 2).roleId;
@@ -198,12 +201,8 @@ public class UIRealTimePVPTests : IDisposable
 		Func<string, int> logged = line => { lock (shared) return log.ToString().Split('\n').Count(l => l.StartsWith(line)); };
 		try
 		{
-			using (Player player = new Player(m_Game.Server.Port, "efgh", "secret1"))
+			using (Player player = QueueTheRival(second))
 			{
-				Assert.True(m_Game.RunUntil(() => m_Game.Server.Online(second.Id) != null, 100));
-				Packet queue = new Packet();
-				queue.Add(1);
-				player.Send(16, 1, queue);
 				Assert.True(m_Game.RunUntil(() => Singleton<Stage>.Inst.roles.Count == 6, 900));
 				// The game's team stands idle but for the attacks asked here.
 				RoleController[] mine = Singleton<Stage>.Inst.roles.Values.Where(r => r.force == 1).ToArray();
