@@ -508,6 +508,19 @@ public class BattleTests : IDisposable
 		}
 	}
 
+	// Role 1 against roles 5 and 6, under way in the mixed verifier.
+	MixedBattle OneAgainstTwo(out FightUnit a, out FightUnit b, out FightUnit c)
+	{
+		MixedBattle battle = new MixedBattle();
+		battle.Sim.Summoner = m_Sim.Summoner;
+		a = battle.Add(Role(1, 1, 0f, Attr()));
+		b = battle.Add(Role(5, 2, 2f, Attr()));
+		c = battle.Add(Role(6, 2, -2f, Attr()));
+		battle.Sim.ToReady();
+		battle.Sim.ReadyToGo(true);
+		return battle;
+	}
+
 	static Packet ServerPacket(uint iRoleID, params object[] iFields)
 	{
 		Packet packet = new Packet();
@@ -522,13 +535,8 @@ public class BattleTests : IDisposable
 	public void MixedVerify_PlaysTheServersResultsAndDropsAttacksOnTheDead()
 	{
 		Singleton<Data>.Inst.m_SkillData[Normal].TargetKind = ETargetKind.Role;
-		MixedBattle battle = new MixedBattle();
-		battle.Sim.Summoner = m_Sim.Summoner;
-		FightUnit a = battle.Add(Role(1, 1, 0f, Attr()));
-		FightUnit b = battle.Add(Role(5, 2, 2f, Attr()));
-		FightUnit c = battle.Add(Role(6, 2, -2f, Attr()));
-		battle.Sim.ToReady();
-		battle.Sim.ReadyToGo(true);
+		FightUnit a, b, c;
+		MixedBattle battle = OneAgainstTwo(out a, out b, out c);
 		HEVector3 at = new Vector3(2f, 0f, 0f).ToHEVector3();
 
 		// Role 5 took 700 from role 1's normal attack: the server says it has 300 left.
@@ -571,13 +579,8 @@ public class BattleTests : IDisposable
 	public void MixedVerify_AStatusThisClientSentOnceKeepsTheNextAttackersOwn()
 	{
 		Status(91, EStatusKind.Damage, 7, 50);
-		MixedBattle battle = new MixedBattle();
-		battle.Sim.Summoner = m_Sim.Summoner;
-		FightUnit a = battle.Add(Role(1, 1, 0f, Attr()));
-		FightUnit b = battle.Add(Role(5, 2, 2f, Attr()));
-		FightUnit c = battle.Add(Role(6, 2, -2f, Attr()));
-		battle.Sim.ToReady();
-		battle.Sim.ReadyToGo(true);
+		FightUnit a, b, c;
+		MixedBattle battle = OneAgainstTwo(out a, out b, out c);
 		// Role 1 is this client's hero, in a fight under way.
 		Singleton<Role>.Inst.roleId = 77;
 		Singleton<Stage>.Inst.roles[1].ownerId = 77;
