@@ -37,6 +37,19 @@ public class UIActivityTests : ScreenFixture
 	            { "name": "S", "components": [ { "type": "UISprite" }, { "type": "UIButton" } ] } ] } ] } ] } ] }
 	""";
 
+	UIActivity OpenList()
+	{
+		File.WriteAllText(Path.Combine(m_Root, "UI_Activity.json"), ActivityView);
+		return ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Activity"))).GetComponent<UIActivity>();
+	}
+
+	// The ids of the activities shown, in the list's order.
+	static byte[] Listed(UIActivity iUI)
+	{
+		return iUI.m_InstantiateParent.GetComponentsInChildren<MActivityGUI>()
+			.Where(row => row.gameObject.activeSelf).OrderBy(row => row.m_GetDataIndex).Select(row => row.m_GetActivityIndex).ToArray();
+	}
+
 	private static ActivityData Activity(byte iId, EActivityTag iKind, ushort iStartDays = 0, ushort iDurationDays = 0)
 	{
 		ActivityData data = new ActivityData();
@@ -56,8 +69,7 @@ public class UIActivityTests : ScreenFixture
 	[Fact]
 	public void ActivityList_ShowsTheActivitiesOfItsTabOpenOnTheServersDay()
 	{
-		File.WriteAllText(Path.Combine(m_Root, "UI_Activity.json"), ActivityView);
-		UIActivity ui = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Activity"))).GetComponent<UIActivity>();
+		UIActivity ui = OpenList();
 		Singleton<Role>.Inst.serverStartTime = new DateTime(2024, 5, 6, 0, 0, 0);
 		// serverDateTime, 2024-05-08, is then the server's third day.
 		Activity(1, EActivityTag.Normal);
@@ -67,16 +79,13 @@ public class UIActivityTests : ScreenFixture
 
 		ui.LoadDataOpen((byte)EActivityTag.Normal);
 
-		byte[] shown = ui.m_InstantiateParent.GetComponentsInChildren<MActivityGUI>()
-			.Where(row => row.gameObject.activeSelf).Select(row => row.m_GetActivityIndex).OrderBy(id => id).ToArray();
-		Assert.Equal(new byte[] { 1, 2 }, shown);
+		Assert.Equal(new byte[] { 1, 2 }, Listed(ui).OrderBy(id => id).ToArray());
 	}
 
 	[Fact]
 	public void ActivityList_ShowsAnActivityOnlyInsideItsDateWindow()
 	{
-		File.WriteAllText(Path.Combine(m_Root, "UI_Activity.json"), ActivityView);
-		UIActivity ui = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Activity"))).GetComponent<UIActivity>();
+		UIActivity ui = OpenList();
 		// serverDateTime is 2024-05-08; a zero year, month or day is any.
 		ActivityData twoMonths = Activity(1, EActivityTag.Normal);  // 2024-05-05 to 2024-06-03
 		twoMonths.startYear = 24; twoMonths.startMonth = 5; twoMonths.startDay = 5;
@@ -90,16 +99,13 @@ public class UIActivityTests : ScreenFixture
 
 		ui.LoadDataOpen((byte)EActivityTag.Normal);
 
-		byte[] shown = ui.m_InstantiateParent.GetComponentsInChildren<MActivityGUI>()
-			.Where(row => row.gameObject.activeSelf).Select(row => row.m_GetActivityIndex).OrderBy(id => id).ToArray();
-		Assert.Equal(new byte[] { 1, 2 }, shown);
+		Assert.Equal(new byte[] { 1, 2 }, Listed(ui).OrderBy(id => id).ToArray());
 	}
 
 	[Fact]
 	public void ActivityList_ListsByStartTime_ThenByLevel()
 	{
-		File.WriteAllText(Path.Combine(m_Root, "UI_Activity.json"), ActivityView);
-		UIActivity ui = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI_Activity"))).GetComponent<UIActivity>();
+		UIActivity ui = OpenList();
 		Singleton<Role>.Inst.roleData.level = 50;
 		// Four all-day activities from level 40 down to 10, and one from 20:00 at level 5.
 		for (byte id = 1; id <= 4; id++)
@@ -110,8 +116,6 @@ public class UIActivityTests : ScreenFixture
 
 		ui.LoadDataOpen((byte)EActivityTag.Normal);
 
-		byte[] listed = ui.m_InstantiateParent.GetComponentsInChildren<MActivityGUI>()
-			.Where(row => row.gameObject.activeSelf).OrderBy(row => row.m_GetDataIndex).Select(row => row.m_GetActivityIndex).ToArray();
-		Assert.Equal(new byte[] { 4, 3, 2, 1, 5 }, listed);
+		Assert.Equal(new byte[] { 4, 3, 2, 1, 5 }, Listed(ui));
 	}
 }
