@@ -393,6 +393,8 @@ public class AsyncClientSocket
 	private void ReceiveCallback(IAsyncResult ar)
 	{
 		// A read of a socket that a later Connect has replaced no longer concerns the connection.
+		// Its end sets the status only under the status lock while the socket is still the
+		// connection's, so a read that Init's close aborts cannot fail the next connection.
 		if (ar.AsyncState != socket)
 			return;
 		try
@@ -409,7 +411,7 @@ public class AsyncClientSocket
 			}
 			else
 			{
-				currentStatus = ENetStatus.Disconnected;
+				lock(currentStatusLock) if(ar.AsyncState == socket) currentStatus = ENetStatus.Disconnected;
 				return;
 			}
 
@@ -425,7 +427,7 @@ public class AsyncClientSocket
 				errorCode = se.SocketErrorCode;
 
 				D.LogWarning("ReceiveCallback SocketException : " + errorCode);
-				currentStatus = ENetStatus.Error;
+				lock(currentStatusLock) if(ar.AsyncState == socket) currentStatus = ENetStatus.Error;
 			}
 		}
 		catch(Exception e)
@@ -433,7 +435,7 @@ public class AsyncClientSocket
 			errorCode = SocketError.SocketError;
 
 			D.LogWarning("ReceiveCallback Exception : " + e.Message);
-			currentStatus = ENetStatus.Error;
+			lock(currentStatusLock) if(ar.AsyncState == socket) currentStatus = ENetStatus.Error;
 		}
 	}
 
