@@ -79,4 +79,16 @@ public class ActivityData
 	/// <summary>依活動而定的參數 (素材活動讀到 [4]: 推薦部隊)</summary>
 	[myatt(5)]
 	public ushort[] parameter;
+
+	/// <summary>
+	/// Whether iToday lies in the row's date window, its years counted from iBaseYear. A zero year,
+	/// month or day means any, so it takes today's; the ends are compared with today as whole dates
+	/// (yyyymmdd), so a window may span months and years.
+	/// </summary>
+	public bool InDateWindow(DateTime iToday, int iBaseYear)
+	{
+		int today = iToday.Year * 10000 + iToday.Month * 100 + iToday.Day;
+		return (startYear == 0 ? iToday.Year : startYear + iBaseYear) * 10000 + (startMonth == 0 ? iToday.Month : startMonth) * 100 + (startDay == 0 ? iToday.Day : startDay) <= today &&
+			(endYear == 0 ? iToday.Year : endYear + iBaseYear) * 10000 + (endMonth == 0 ? iToday.Month : endMonth) * 100 + (endDay == 0 ? iToday.Day : endDay) >= today;
+	}
 }

@@ -142,13 +142,9 @@ public class ActivityRedDot : Singleton<ActivityRedDot>
         // passes the weekday and time checks.
         if (mDataTemp.endYear == 0 && mDataTemp.endMonth == 0 && mDataTemp.endDay == 0)
             return true;
-        // Years are stored as offsets from m_BaseYear, so 24 means 2024, and a zero year, month or
-        // day means any, so it takes today's. Year, month and day are compared as one date
-        // (yyyymmdd), so a range may span months and years.
-        DateTime mNow = Singleton<Role>.Inst.serverDateTime;
-        int mToday = mNow.Year * 10000 + mNow.Month * 100 + mNow.Day;
-        if ((mDataTemp.startYear == 0 ? mNow.Year : mDataTemp.startYear + m_BaseYear) * 10000 + (mDataTemp.startMonth == 0 ? mNow.Month : mDataTemp.startMonth) * 100 + (mDataTemp.startDay == 0 ? mNow.Day : mDataTemp.startDay) > mToday ||
-            (mDataTemp.endYear == 0 ? mNow.Year : mDataTemp.endYear + m_BaseYear) * 10000 + (mDataTemp.endMonth == 0 ? mNow.Month : mDataTemp.endMonth) * 100 + (mDataTemp.endDay == 0 ? mNow.Day : mDataTemp.endDay) < mToday)
+        // Years are stored as offsets from m_BaseYear, so 24 means 2024; a zero year, month or day
+        // means any, and the window may span months and years.
+        if (!mDataTemp.InDateWindow(Singleton<Role>.Inst.serverDateTime, m_BaseYear))
             return false;
         return true;
     }

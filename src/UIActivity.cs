@@ -323,15 +323,8 @@ public class UIActivity : UIController
 					if( _ActivityData.weekFlag.flag > 0 || (_ActivityData.startDays <= m_ServerStartDay &&
 					                                        _ActivityData.startDays + _ActivityData.durationDays >= m_ServerStartDay) )
 					{
-						// A zero year, month or day means any, so it takes today's; the window's ends are
-						// compared with today as whole dates (yyyymmdd), so it may span months and years.
-						int _Today = m_SystemTime.Year * 10000 + m_SystemTime.Month * 100 + m_SystemTime.Day;
-						if( ( _ActivityData.startYear == 0 ? m_SystemTime.Year : _ActivityData.startYear + m_YearAdd ) * 10000 +
-						    ( _ActivityData.startMonth == 0 ? m_SystemTime.Month : _ActivityData.startMonth ) * 100 +
-						    ( _ActivityData.startDay == 0 ? m_SystemTime.Day : _ActivityData.startDay ) <= _Today &&
-						    ( _ActivityData.endYear == 0 ? m_SystemTime.Year : _ActivityData.endYear + m_YearAdd ) * 10000 +
-						    ( _ActivityData.endMonth == 0 ? m_SystemTime.Month : _ActivityData.endMonth ) * 100 +
-						    ( _ActivityData.endDay == 0 ? m_SystemTime.Day : _ActivityData.endDay ) >= _Today )
+						// A zero year, month or day means any; the window may span months and years.
+						if( _ActivityData.InDateWindow( m_SystemTime, m_YearAdd ) )
 						{
 							switch( _ActivityData.activityKind )
 							{
